@@ -1,0 +1,7 @@
+namespace Syrilix.Tenant.Models.Security.Authentication;
+
+public class ForgotPasswordRequest
+{
+    public string Email { get; set; } = string.Empty;
+    public string ClientUrl { get; set; } = string.Empty;
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.Tenant.Models.Security.Authentication;
+
+public class GetSecurityPolicyRequest
+{
+}

@@ -1,0 +1,23 @@
+using Syrilix.Shared.Serialization;
+
+namespace Syrilix.Tenant.Models.Security.Authentication;
+
+public class SaveSecurityPolicyRequest
+{
+    public int MinCharactersPassword { get; set; }
+    public bool ContainNumber { get; set; }
+    public bool ContainSpecialCharacter { get; set; }
+    public bool AtLeastOneCapitalLetter { get; set; }
+    public int MaxPasswordLength { get; set; }
+    public string FreezeTimeManagement { get; set; } = "15 Minutes";
+    public int MaxLimitAttempts { get; set; }
+    public string UnknownChats { get; set; } = "Block";
+
+    // Platform-Level SMTP properties
+    public string? SystemSmtpServer { get; set; }
+    public int SystemSmtpPort { get; set; }
+    public string? SystemSmtpUser { get; set; }
+    [SensitiveAttribute]
+    public string? SystemSmtpPassword { get; set; }
+    public bool SystemSmtpEnableSsl { get; set; }
+}

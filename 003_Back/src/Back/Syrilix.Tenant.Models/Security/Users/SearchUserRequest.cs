@@ -1,0 +1,10 @@
+using Syrilix.Shared.Models;
+
+namespace Syrilix.Tenant.Models.Security.Users;
+
+public class SearchUserRequest : PagedRequest
+{
+    public string? SearchText { get; init; }
+    public Guid? RoleId { get; init; }
+    public bool? Status { get; init; }
+}

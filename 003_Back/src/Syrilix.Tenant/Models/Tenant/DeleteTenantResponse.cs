@@ -1,0 +1,6 @@
+namespace Syrilix.Tenant.Models.Tenant;
+
+public class DeleteTenantResponse
+{
+    public bool Success { get; set; }
+}

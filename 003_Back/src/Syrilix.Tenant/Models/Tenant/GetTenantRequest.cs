@@ -1,0 +1,6 @@
+namespace Syrilix.Tenant.Models.Tenant;
+
+public class GetTenantRequest
+{
+    public Guid TenantId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Syrilix.Tenant.Models.Tenant;
+
+public class SaveTenantResponse
+{
+    public Guid EntityId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Syrilix.Tenant.Models.Admin.State;
+
+public class DeleteStateRequest
+{
+    public Guid StateId { get; set; }
+}

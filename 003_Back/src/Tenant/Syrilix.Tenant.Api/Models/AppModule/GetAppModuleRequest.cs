@@ -1,0 +1,6 @@
+namespace Syrilix.Tenant.Models.AppModule;
+
+public class GetAppModuleRequest
+{
+    public Guid AppModuleId { get; set; }
+}

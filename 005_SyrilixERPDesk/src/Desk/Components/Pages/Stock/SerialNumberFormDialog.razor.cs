@@ -1,0 +1,111 @@
+using Syrilix.ERP.Client.Services;
+using Syrilix.ERP.Models.Stock.SerialNumber;
+using Syrilix.Shared.Messages;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using MudBlazor;
+
+namespace Syrilix.ERP.Desk.Components.Pages.Stock;
+
+public partial class SerialNumberFormDialog : ComponentBase
+{
+    [CascadingParameter]
+    private IMudDialogInstance MudDialog
+    {
+        get;
+        set;
+    }
+
+    [Parameter]
+    public Guid? SerialNumberId
+    {
+        get;
+        set;
+    }
+
+    [Inject]
+    private ISerialNumberService _serialNumberService
+    {
+        get;
+        set;
+    }
+
+    [Inject]
+    private ISnackbar Snackbar
+    {
+        get;
+        set;
+    }
+
+    private SaveSerialNumberRequest model =
+        new()
+        {
+            Active = true,
+            StatusCode = "Available"
+        };
+
+    protected override async Task OnInitializedAsync()
+    {
+        if (SerialNumberId.HasValue)
+        {
+            var result = await _serialNumberService
+                .GetSerialNumberAsync(
+                    SerialNumberId.Value
+                );
+
+            if (result.Status && result.Data is not null)
+            {
+                model =
+                    new SaveSerialNumberRequest
+                    {
+                        SerialNumberId = result.Data.SerialNumberId,
+                        Number = result.Data.Number,
+                        ProductId = result.Data.ProductId,
+                        BatchId = result.Data.BatchId,
+                        StatusCode = result.Data.StatusCode,
+                        WarehouseId = result.Data.WarehouseId,
+                        Active = result.Data.Active,
+                        RowVersion = result.Data.RowVersion
+                    };
+            }
+        }
+    }
+
+    private async Task Submit()
+    {
+        var response =
+            SerialNumberId.HasValue
+                ? await _serialNumberService
+                    .UpdateAsync(
+                        SerialNumberId.Value,
+                        model
+                    )
+                : await _serialNumberService
+                    .CreateAsync(
+                        model
+                    );
+
+        if (response.Status)
+        {
+            Snackbar.Add(
+                "Número de serie guardado correctamente",
+                Severity.Success
+            );
+
+            MudDialog.Close(
+                DialogResult.Ok(true)
+            );
+        }
+        else
+        {
+            Snackbar.Add(
+                response.Error?.ErrorMessage
+                ?? "Error al guardar número de serie",
+                Severity.Error
+            );
+        }
+    }
+
+    private void Cancel() =>
+        MudDialog.Cancel();
+}

@@ -1,0 +1,15 @@
+using Syrilix.Shared.Extensions;
+using Syrilix.Shared.Services;
+using System.IO.Ports;
+
+namespace Syrilix.ERP.Client.Services;
+
+public enum PosNetStatus
+{
+    Idle,
+    WaitingCard,
+    Processing,
+    Completed,
+    Error,
+    Cancelled
+}

@@ -1,0 +1,25 @@
+using Syrilix.Admin.Models.Client;
+using Syrilix.Cloud.Contracts.Response.Tenant;
+using Syrilix.ERP.Models.Security.Users;
+using Syrilix.Shared.Client.Services;
+using Syrilix.Shared.Extensions;
+using Syrilix.Shared.Models;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
+using System.Net.Http.Json;
+using Syrilix.Shared.Models.Interfaces;
+using Syrilix.Shared.Services;
+
+namespace Syrilix.ERP.Client.Services;
+
+public interface IUserService
+{
+    Task<ServiceResponse<PagedResult<UserItem>>> SearchUsersAsync(SearchUserRequest rq, CancellationToken ct = default);
+    Task<ServiceResponse<GetUserResponse>> GetUserAsync(Guid id, CancellationToken ct = default);
+    Task<ServiceResponse<SaveUserResponse>> SaveUserAsync(SaveUserRequest request, CancellationToken ct = default);
+    Task<ServiceResponse<SaveUserResponse>> CreateAsync(SaveUserRequest request, CancellationToken ct = default);
+    Task<ServiceResponse<SaveUserResponse>> UpdateAsync(SaveUserRequest request, CancellationToken ct = default);
+    Task<ServiceResponse<object>> DeleteAsync(Guid id, CancellationToken ct = default);
+
+}

@@ -1,0 +1,10 @@
+using Syrilix.Tenant.Models.Tenant;
+
+namespace Syrilix.Tenant.Client.Services.Tenant;
+
+public interface ITenantStateService
+{
+    Task<ResolveTenantResponse> GetCurrentTenantAsync(CancellationToken ct = default);
+
+    Task<Guid?> GetCurrentTenantIdAsync(CancellationToken ct = default);
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Admin.Mark;
+public class DeleteMarkRequest
+{
+    public Guid MarkId { get; set; }
+}

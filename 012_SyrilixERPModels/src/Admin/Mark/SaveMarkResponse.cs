@@ -1,0 +1,7 @@
+namespace Syrilix.ERP.Models.Admin.Mark;
+public class SaveMarkResponse
+{
+    public Guid EntityId { get; set; }
+
+    public uint RowVersion { get; set; }
+}

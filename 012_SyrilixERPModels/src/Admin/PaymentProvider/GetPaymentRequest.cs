@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Admin.PaymentProvider;
+public class GetPaymentRequest
+{
+    public Guid? PaymentId { get; set; }
+}

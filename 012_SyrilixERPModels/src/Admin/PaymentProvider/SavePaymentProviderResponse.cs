@@ -1,0 +1,7 @@
+namespace Syrilix.ERP.Models.Admin.PaymentProvider;
+public class SavePaymentProviderResponse
+{
+    public Guid EntityId { get; set; }
+
+    public uint RowVersion { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace Syrilix.ERP.Models.Production.ProductionOrder;
+
+public class CompleteProductionOrderResponse
+{
+    public Guid EntityId { get; set; }
+    public uint RowVersion { get; set; }
+    public decimal ActualCost { get; set; }
+}

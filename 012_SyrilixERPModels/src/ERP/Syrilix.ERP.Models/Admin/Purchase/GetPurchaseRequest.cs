@@ -1,0 +1,6 @@
+namespace Syrilix.ERP.Models.Admin.Purchase;
+
+public class GetPurchaseRequest
+{
+    public Guid PurchaseId { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace Syrilix.ERP.Models.Admin.Client
+{
+    public class SaveClientResponse
+    {
+        public Guid EntityId { get; set; }
+        public uint RowVersion { get; set; }
+    }
+}

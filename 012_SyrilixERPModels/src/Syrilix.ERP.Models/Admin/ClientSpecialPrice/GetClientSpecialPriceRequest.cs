@@ -1,0 +1,19 @@
+namespace Syrilix.ERP.Models.Admin.ClientSpecialPrice
+{
+    public class GetClientSpecialPriceRequest
+    {
+        public Guid Id { get; set; }
+    }
+
+    public class GetClientSpecialPriceResponse
+    {
+        public Guid Id { get; set; }
+        public Guid ClientId { get; set; }
+        public string? ClientName { get; set; }
+        public Guid ProductId { get; set; }
+        public string? ProductName { get; set; }
+        public decimal Price { get; set; }
+        public DateTime? ValidUntil { get; set; }
+        public bool Active { get; set; }
+    }
+}

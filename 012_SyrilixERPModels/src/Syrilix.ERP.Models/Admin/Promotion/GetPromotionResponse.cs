@@ -1,0 +1,26 @@
+using System;
+using Syrilix.Shared.Entities;
+namespace Syrilix.ERP.Models.Admin.Promotion;
+public class GetPromotionResponse
+{
+    public Guid PromotionId { get; set; }
+    public string? Name { get; set; }
+    public Guid? ProductId { get; set; }
+    public string? ProductName { get; set; }
+    public int? ProductCode { get; set; }
+    public Guid? CategoryId { get; set; }
+    public string? CategoryName { get; set; }
+    public Guid? MarkId { get; set; }
+    public string? MarkName { get; set; }
+    public DateTime StartDate { get; set; }
+    public DateTime? EndDate { get; set; }
+    public decimal DiscountPercent { get; set; }
+    public bool Active { get; set; }
+    public uint RowVersion { get; set; }
+    public PromotionType PromotionType { get; set; }
+    public int? BuyQuantity { get; set; }
+    public int? PayQuantity { get; set; }
+    public PromotionTargetType TargetType { get; set; } = PromotionTargetType.Product;
+    public string SalesChannel { get; set; } = "Both";
+    public bool IsFlashSale { get; set; }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Syrilix.ERP.Models.Manufacturing.WorkCenter;
+
+public class SaveWorkCenterResponse
+{
+    public Guid EntityId { get; set; }
+}

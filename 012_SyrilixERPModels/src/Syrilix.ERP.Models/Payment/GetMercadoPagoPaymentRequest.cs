@@ -1,0 +1,8 @@
+namespace Syrilix.ERP.Models.Payment;
+
+public class GetMercadoPagoPaymentRequest
+{
+	public long PaymentId { get; set; }
+
+	public GetMercadoPagoPaymentRequest() { }
+}

@@ -1,0 +1,9 @@
+using Microsoft.AspNetCore.Http;
+
+namespace Syrilix.ERP.Models.Payment
+{
+    public class PosNetGetTransactionRequest
+    {
+        public string TransactionId { get; set; }
+    }
+}

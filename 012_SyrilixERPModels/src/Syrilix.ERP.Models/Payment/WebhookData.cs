@@ -1,0 +1,8 @@
+namespace Syrilix.ERP.Models.Payment;
+
+public class WebhookData
+{
+	public string Id { get; set; }
+
+	public WebhookData() { }
+}

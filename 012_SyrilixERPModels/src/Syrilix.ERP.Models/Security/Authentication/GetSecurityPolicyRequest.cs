@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Security.Authentication;
+
+public class GetSecurityPolicyRequest
+{
+}

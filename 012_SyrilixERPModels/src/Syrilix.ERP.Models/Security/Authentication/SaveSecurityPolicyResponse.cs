@@ -1,0 +1,6 @@
+namespace Syrilix.ERP.Models.Security.Authentication;
+
+public class SaveSecurityPolicyResponse
+{
+    public bool Success { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Shared;
+
+public class GetBudgetResponse : GetInvoiceResponse
+{
+}

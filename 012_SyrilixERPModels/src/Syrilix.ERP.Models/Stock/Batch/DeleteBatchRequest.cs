@@ -1,0 +1,6 @@
+namespace Syrilix.ERP.Models.Stock.Batch;
+
+public class DeleteBatchRequest
+{
+    public Guid BatchId { get; set; }
+}

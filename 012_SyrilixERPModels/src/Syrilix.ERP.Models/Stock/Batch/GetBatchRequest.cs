@@ -1,0 +1,6 @@
+namespace Syrilix.ERP.Models.Stock.Batch;
+
+public class GetBatchRequest
+{
+    public Guid BatchId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Syrilix.Shared.Security;
+
+public interface IClientTenantProvider
+{
+    Guid GetTenantId();
+}

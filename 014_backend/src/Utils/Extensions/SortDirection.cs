@@ -1,0 +1,7 @@
+namespace Syrilix.Shared.Utils.Extensions;
+
+public static class SortDirection
+{
+    public const string ASC = "ASC";
+    public const string DESC = "DESC";
+}
