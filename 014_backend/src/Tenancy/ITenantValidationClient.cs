@@ -1,3 +1,6 @@
+using Syrilix.Tenant.Models.Tenancy;
+using Syrilix.Tenant.Models.Tenant;
+
 namespace Syrilix.Shared.Tenancy;
 
 /// <summary>
@@ -6,7 +9,7 @@ namespace Syrilix.Shared.Tenancy;
 /// </summary>
 public interface ITenantValidationClient
 {
-    Task<SharedTenantValidationPayload> GetValidationAsync(Guid tenantId, bool forceRefresh = false, CancellationToken ct = default);
+    Task<TenantValidationResponse> GetValidationAsync(Guid tenantId, bool forceRefresh = false, CancellationToken ct = default);
 
     Task<ResolveTenantResponse> ResolveBySlugAsync(string slug, CancellationToken ct = default);
 

@@ -1,6 +1,6 @@
 namespace Syrilix.ERP.Models.Admin.PriceList;
 using Syrilix.Shared.Messages;
-using System.ComponentModel.DataAnnotations;
+using global::System.ComponentModel.DataAnnotations;
 
 public class SavePriceListItemRequest
 {

@@ -14,5 +14,5 @@ public class SendEmailRequest
 
     public bool IsHtml { get; set; } = false;
 
-    public List<EmailAttachment>? Attachments { get; set; }
+    public List<Syrilix.Shared.Email.EmailAttachmentDto>? Attachments { get; set; }
 }

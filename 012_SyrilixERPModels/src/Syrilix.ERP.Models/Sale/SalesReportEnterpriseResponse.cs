@@ -6,7 +6,7 @@ public class SalesReportEnterpriseResponse
 {
     public PagedResult<SaleSummaryDto> Items { get; init; } = new()
     {
-        Items = Array.Empty<SaleSummaryDto>(),
+        Items = [],
         TotalCount = 0,
         PageIndex = 1,
         PageSize = 50

@@ -2,17 +2,6 @@ using System;
 
 namespace Syrilix.ERP.Models.Shared;
 
-/// <summary>Modo de redondeo de precios.</summary>
-public enum RoundingMode
-{
-    /// <summary>Redondear hacia arriba al múltiplo del paso más próximo.</summary>
-    Up,
-    /// <summary>Redondear hacia abajo al múltiplo del paso anterior.</summary>
-    Down,
-    /// <summary>Redondear al múltiplo del paso más cercano.</summary>
-    Nearest
-}
-
 /// <summary>
 /// Utilidad para redondear precios a múltiplos del paso elegido.
 /// </summary>

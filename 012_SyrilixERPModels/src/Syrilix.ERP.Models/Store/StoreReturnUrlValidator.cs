@@ -20,7 +20,7 @@ namespace Syrilix.ERP.Models.Store
                 return false;
             }
 
-            var decoded = System.Net.WebUtility.UrlDecode(candidate);
+            var decoded = global::System.Net.WebUtility.UrlDecode(candidate);
             if (!string.IsNullOrEmpty(decoded) && !IsCandidateSafe(decoded))
             {
                 return false;

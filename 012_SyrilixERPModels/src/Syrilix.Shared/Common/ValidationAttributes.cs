@@ -10,7 +10,7 @@ namespace Syrilix.Shared.Utils.Validation
     {
         private readonly string[] _extensions;
 
-        public AllowedExtensionsAttribute(string[] extensions)
+        public AllowedExtensionsAttribute(params string[] extensions)
         {
             _extensions = extensions;
         }

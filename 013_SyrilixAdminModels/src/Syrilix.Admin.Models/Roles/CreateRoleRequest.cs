@@ -45,5 +45,5 @@ public class CreateRoleRequest
     /// <summary>
     /// Gets or sets the detailed flag-based permissions.
     /// </summary>
-    public List<RolePermissionFlagDto> PermissionDetails { get; set; } = new();
+    public List<Syrilix.Authorization.Contracts.Models.RolePermissionResponse> PermissionDetails { get; set; } = new();
 }

@@ -61,5 +61,5 @@ public class RoleDto
     /// <summary>
     /// Gets or sets the detailed flag-based permissions.
     /// </summary>
-    public List<RolePermissionFlagDto> PermissionDetails { get; set; } = new();
+    public List<Syrilix.Authorization.Contracts.Models.RolePermissionResponse> PermissionDetails { get; set; } = new();
 }

@@ -51,5 +51,5 @@ public class UpdateRoleRequest
     /// <summary>
     /// Gets or sets the detailed flag-based permissions.
     /// </summary>
-    public List<RolePermissionFlagDto> PermissionDetails { get; set; } = new();
+    public List<Syrilix.Authorization.Contracts.Models.RolePermissionResponse> PermissionDetails { get; set; } = new();
 }

@@ -22,11 +22,11 @@ public class GetTenantCloudConfigResponse
     /// </summary>
     public string ProviderName => Provider switch
     {
-        CloudStorageProvider.GCS => "Google Cloud Storage",
-        CloudStorageProvider.GDRIVE => "Google Drive",
-        CloudStorageProvider.AWS_S3 => "Amazon Web Services (S3)",
-        CloudStorageProvider.CLOUDFLARE_R2 => "Cloudflare R2",
-        CloudStorageProvider.AZURE_BLOB => "Microsoft Azure Blob Storage",
+        CloudStorageProvider.GoogleCloudStorage => "Google Cloud Storage",
+        CloudStorageProvider.GoogleDrive => "Google Drive",
+        CloudStorageProvider.AwsS3 => "Amazon Web Services (S3)",
+        CloudStorageProvider.CloudflareR2 => "Cloudflare R2",
+        CloudStorageProvider.AzureBlobStorage => "Microsoft Azure Blob Storage",
         _ => "Servidor Local Aislado",
     };
 

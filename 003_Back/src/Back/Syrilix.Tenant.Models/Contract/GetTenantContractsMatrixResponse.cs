@@ -6,5 +6,5 @@ public class GetTenantContractsMatrixResponse
 {
     public Guid TenantId { get; set; }
     public string TenantName { get; set; } = string.Empty;
-    public List<TenantAppContractMatrixItem> Apps { get; set; } = new();
+    public List<GetTenantAppContractStatusResponse> Apps { get; set; } = new();
 }

@@ -65,7 +65,7 @@ namespace Syrilix.ERP.Models.Admin.Client
     {
         public PagedResult<CustomerReportItemDto> Items { get; init; } = new()
         {
-            Items = Array.Empty<CustomerReportItemDto>(),
+            Items = [],
             TotalCount = 0,
             PageIndex = 1,
             PageSize = 50

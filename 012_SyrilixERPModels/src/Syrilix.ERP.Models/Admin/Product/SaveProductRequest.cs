@@ -1,7 +1,7 @@
 namespace Syrilix.ERP.Models.Admin.Product;
 
 using Syrilix.Shared.Entities;
-using System.Collections.Generic;
+using global::System.Collections.Generic;
 
 public class SaveProductRequest
 {

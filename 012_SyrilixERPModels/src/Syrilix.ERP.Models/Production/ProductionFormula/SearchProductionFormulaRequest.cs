@@ -1,4 +1,3 @@
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 
 namespace Syrilix.ERP.Models.Production.ProductionFormula;

@@ -1,5 +1,4 @@
 using Syrilix.Shared.Models;
-using Syrilix.Shared.Extensions;
 
 namespace Syrilix.ERP.Models.Production.ProductionOrder;
 

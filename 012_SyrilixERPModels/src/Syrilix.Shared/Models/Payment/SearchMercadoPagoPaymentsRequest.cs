@@ -1,4 +1,3 @@
-using Syrilix.Shared.Models.Common;
 using System;
 
 namespace Syrilix.Shared.Models.Payment

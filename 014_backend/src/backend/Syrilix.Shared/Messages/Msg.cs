@@ -1,5 +1,4 @@
 using System.Globalization;
-using Syrilix.Shared.Messages.Resources;
 
 namespace Syrilix.Shared.Messages;
 

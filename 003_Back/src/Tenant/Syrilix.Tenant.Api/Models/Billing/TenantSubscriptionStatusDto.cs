@@ -1,3 +1,5 @@
+using Syrilix.Tenant.Models.Tenant;
+
 namespace Syrilix.Tenant.Models.Billing;
 
 public class TenantSubscriptionStatusDto
@@ -27,7 +29,7 @@ public class TenantSubscriptionStatusDto
     public decimal BasePlanPrice { get; set; }
     public decimal AddonsMonthlyPrice { get; set; }
     public decimal TotalMonthlyPrice { get; set; }
-    public List<SubscriptionAddonLineDto> AddonLines { get; set; } = new();
+    public List<TenantAddonModuleDto> AddonLines { get; set; } = new();
 
     public bool IsTrialActive => IsTrialing && DaysRemainingInTrial > 0;
     public bool RequiresCardForTrial { get; set; }

@@ -1,6 +1,6 @@
 namespace Syrilix.ERP.Models.Sales.DeliveryNote;
 
-public class SearchDeliveryNoteRequest : Shared.Models.PagedRequest
+public class SearchDeliveryNoteRequest : Syrilix.Shared.Models.PagedRequest
 {
     public string? Number { get; init; }
     public Guid? ClientId { get; init; }

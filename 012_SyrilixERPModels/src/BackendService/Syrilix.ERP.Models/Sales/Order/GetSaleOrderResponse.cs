@@ -66,7 +66,7 @@ public class GetSaleOrderProductResponse
 
     // ── Campos de promoción ──
     public bool IsPromo { get; set; }
-    public Shared.Entities.PromotionType? PromotionType { get; set; }
+    public Syrilix.Shared.Entities.PromotionType? PromotionType { get; set; }
     public decimal? PromotionDiscountPercent { get; set; }
     public int? PromotionBuyQuantity { get; set; }
     public int? PromotionPayQuantity { get; set; }

@@ -1,5 +1,5 @@
 namespace Syrilix.ERP.Models.Sales.Order;
-public class SearchSaleOrderRequest : Shared.Models.PagedRequest
+public class SearchSaleOrderRequest : Syrilix.Shared.Models.PagedRequest
 {
     public string? Number { get; init; }
     public Guid? ClientId { get; init; }

@@ -1,0 +1,8 @@
+namespace Syrilix.Shared.Models;
+
+public class LookupRequest
+{
+    public string? SearchTerm { get; set; }
+
+    public bool? Active { get; set; }
+}
