@@ -5,7 +5,7 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using Syrilix.ERP.Models.Database;
+using Syrilix.Tenant.Models.Database;
 using Syrilix.Cloud.Contracts;
 using Syrilix.Shared.Messages;
 using Syrilix.Shared.Models;

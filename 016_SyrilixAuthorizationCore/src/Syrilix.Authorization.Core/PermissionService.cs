@@ -42,12 +42,12 @@ public class PermissionService : IPermissionService
 
         PermissionFlags requiredFlags = action switch
         {
-            PermissionAction.Read => PermissionFlags.Read,
-            PermissionAction.Create => PermissionFlags.Create,
-            PermissionAction.Edit => PermissionFlags.Edit,
-            PermissionAction.Delete => PermissionFlags.Delete,
-            PermissionAction.Export => PermissionFlags.Export,
-            _ => PermissionFlags.None
+            PermissionAction.Read => PermissionFlags.AllowRead,
+            PermissionAction.Create => PermissionFlags.AllowCreate,
+            PermissionAction.Edit => PermissionFlags.AllowEdit,
+            PermissionAction.Delete => PermissionFlags.AllowDelete,
+            PermissionAction.Export => PermissionFlags.AllowExport,
+            _ => PermissionFlags.NotAllow
         };
 
         return _activeUser.Can(permissionCode, requiredFlags);
@@ -72,7 +72,7 @@ public class PermissionService : IPermissionService
         }
 
         return validCodes.Any(code =>
-            _activeUser.StringPermissions.TryGetValue(code, out var flags) && flags != PermissionFlags.None);
+            _activeUser.StringPermissions.TryGetValue(code, out var flags) && flags != PermissionFlags.NotAllow);
     }
 
     public bool HasAllPermissions(params string[] permissionCodes)
@@ -92,7 +92,7 @@ public class PermissionService : IPermissionService
         }
 
         return permissionCodes.All(code =>
-            _activeUser.StringPermissions.TryGetValue(code, out var flags) && flags != PermissionFlags.None);
+            _activeUser.StringPermissions.TryGetValue(code, out var flags) && flags != PermissionFlags.NotAllow);
     }
 
     public bool HasModuleAccess(string moduleCode)

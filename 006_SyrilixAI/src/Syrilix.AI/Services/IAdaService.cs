@@ -12,8 +12,8 @@ public interface IAdaService
     Task<TestAdaConnectionResponse> TestConnectionAsync(AdaSettingsDto settings, CancellationToken ct = default);
 
     // Guardrails de presupuesto genéricos y ahorro anti-DDoS
-    Task<(bool IsAllowed, int Remaining, int Used, string Message)> CheckDailyQuotaAsync(Guid tenantId, Guid userId, int maxDailyQueries = 100, CancellationToken ct = default);
+    Task<(bool IsAllowed, int CurrentCount, int MaxDailyLimit, string? BlockedMessage)> CheckDailyQuotaAsync(Guid tenantId, Guid userId, int maxDailyQueries = 100, CancellationToken ct = default);
     Task IncrementDailyQuotaAsync(Guid tenantId, Guid userId, CancellationToken ct = default);
-    Task<(bool IsAllowed, int Remaining, int Used, string Message)> CheckDailyQuotaAsync(Guid tenantId, int userId, int maxDailyQueries = 100, CancellationToken ct = default);
+    Task<(bool IsAllowed, int CurrentCount, int MaxDailyLimit, string? BlockedMessage)> CheckDailyQuotaAsync(Guid tenantId, int userId, int maxDailyQueries = 100, CancellationToken ct = default);
     Task IncrementDailyQuotaAsync(Guid tenantId, int userId, CancellationToken ct = default);
 }

@@ -348,7 +348,7 @@ public class LocalPersistenceService : ILocalPersistenceService
             var setting = new LocalSetting
             {
                 Key = keyQuery,
-                Value = JsonSerializer.Serialize(value)
+                Value = System.Text.Json.JsonSerializer.Serialize(value)
             };
             collection.Upsert(setting);
         });
@@ -364,7 +364,7 @@ public class LocalPersistenceService : ILocalPersistenceService
             var setting = collection.FindById(keyQuery);
             if (setting != null && !string.IsNullOrEmpty(setting.Value))
             {
-                return JsonSerializer.Deserialize<T>(setting.Value);
+                return System.Text.Json.JsonSerializer.Deserialize<T>(setting.Value);
             }
             return default;
         });

@@ -9,6 +9,7 @@ namespace Syrilix.ERP.Client.Services
         Task<ServiceResponse<LoginResponse>> LoginAsync(LoginRequest request);
         Task LogoutAsync();
         void Logout();
+        Task<string?> GetTokenAsync();
         void SetToken(string token);
         bool CheckTokenValidity();
         Task<bool> ValidateTokenAsync();

@@ -1,5 +1,5 @@
 using Syrilix.Cloud.Contracts;
-using Syrilix.ERP.Models.Database;
+using Syrilix.Tenant.Models.Database;
 using Syrilix.Shared.Models;
 
 

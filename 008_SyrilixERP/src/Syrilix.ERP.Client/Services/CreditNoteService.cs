@@ -1,6 +1,5 @@
 using Syrilix.Shared.Models;
 using Syrilix.ERP.Models.CreditNote;
-using Syrilix.Shared.Services;
 using System.Net.Http.Json;
 
 namespace Syrilix.ERP.Client.Services;

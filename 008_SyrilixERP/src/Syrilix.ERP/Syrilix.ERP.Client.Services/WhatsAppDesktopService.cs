@@ -1,7 +1,9 @@
 using Microsoft.Maui.ApplicationModel;
 using MudBlazor;
+#if WINDOWS
 using Windows.ApplicationModel.DataTransfer;
 using Windows.Storage;
+#endif
 using Syrilix.Shared.Messages;
 
 namespace Syrilix.ERP.Client.Services;
@@ -49,12 +51,14 @@ public class WhatsAppDesktopService : IWhatsAppDesktopService
 
             await MainThread.InvokeOnMainThreadAsync(async () =>
             {
+#if WINDOWS
                 var dataPackage = new DataPackage();
                 dataPackage.RequestedOperation = DataPackageOperation.Copy;
                 
                 var storageFile = await StorageFile.GetFileFromPathAsync(pdfPath);
                 dataPackage.SetStorageItems(new[] { storageFile });
                 Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(dataPackage);
+#endif
             });
 
             await Launcher.Default.OpenAsync(new Uri(whatsappUrl));

@@ -11,6 +11,7 @@ using Syrilix.Authorization.Contracts;
 using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Models.Security.Authentication;
 using Syrilix.Shared;
+using Messages = Syrilix.Shared.Messages;
 using Syrilix.Shared.Models;
 using Microsoft.Extensions.Logging;
 
@@ -122,6 +123,11 @@ namespace Syrilix.ERP.Client.Services
         public void Logout()
         {
             _ = LogoutAsync();
+        }
+
+        public Task<string?> GetTokenAsync()
+        {
+            return Task.FromResult(_authStateService.Token);
         }
 
         public void SetToken(string token)

@@ -1,5 +1,6 @@
 using Syrilix.Shared.Models;
 using Syrilix.Tenant.Models.Admin.City;
+using SaveCityRequest = Syrilix.Admin.Models.Cities.SaveCityRequest;
 
 namespace Syrilix.Tenant.Client.Services.Geography;
 

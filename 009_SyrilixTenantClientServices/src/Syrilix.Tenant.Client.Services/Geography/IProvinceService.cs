@@ -1,5 +1,6 @@
 using Syrilix.Shared.Models;
 using Syrilix.Tenant.Models.Admin.State;
+using SaveStateRequest = Syrilix.Admin.Models.States.SaveStateRequest;
 
 namespace Syrilix.Tenant.Client.Services.Geography;
 

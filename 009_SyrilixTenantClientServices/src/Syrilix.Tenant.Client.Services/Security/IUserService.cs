@@ -1,5 +1,5 @@
 using Syrilix.Shared.Models;
-using Syrilix.Tenant.Models.Security.Users;
+using Syrilix.ERP.Models.Security.Users;
 
 namespace Syrilix.Tenant.Client.Services.Security
 {

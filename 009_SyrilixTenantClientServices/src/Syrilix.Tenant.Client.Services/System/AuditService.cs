@@ -1,6 +1,7 @@
 using Syrilix.Shared.Models;
 using Syrilix.Tenant.Client.Services.Security;
-using Syrilix.Tenant.Models.Audit;
+using Syrilix.Admin.Models.Audit;
+using AuditItem = Syrilix.ERP.Models.Audit.AuditItem;
 using System.Net.Http.Json;
 
 namespace Syrilix.Tenant.Client.Services.System;

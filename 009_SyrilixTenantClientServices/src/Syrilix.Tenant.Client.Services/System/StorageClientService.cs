@@ -1,6 +1,7 @@
 using Syrilix.Shared.Messages;
 using Syrilix.Shared.Models;
 using Syrilix.Tenant.Client.Services.Security;
+using Syrilix.Cloud.Contracts;
 using Syrilix.Tenant.Models.Admin.System;
 using System.Net.Http.Json;
 

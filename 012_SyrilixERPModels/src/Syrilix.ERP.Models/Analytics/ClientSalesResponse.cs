@@ -11,3 +11,7 @@ public class ClientSalesData
     public Int32 InvoiceCount { get; set; }
     public Int32 TicketCount { get; set; }
 }
+
+public class ClientSalesResponse
+{
+}

@@ -9,3 +9,7 @@ public class ProviderPurchasesData
     public decimal AveragePurchase { get; set; }
     public DateTime? LastPurchaseDate { get; set; }
 }
+
+public class ProviderPurchasesResponse
+{
+}

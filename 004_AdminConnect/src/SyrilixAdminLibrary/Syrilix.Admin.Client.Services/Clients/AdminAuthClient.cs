@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
 using System.Net.Http.Json;
 using System.Text.Json;
-using Syrilix.Admin.Client.Services.Contracts;
+using Syrilix.Tenant.Models.Tenant;
 using Syrilix.Admin.Client.Services.Helpers;
 using Syrilix.Admin.Models.Auth;
 using Syrilix.Authorization.Contracts.Models;

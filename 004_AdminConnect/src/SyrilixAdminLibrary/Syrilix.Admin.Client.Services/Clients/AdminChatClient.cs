@@ -1,4 +1,3 @@
-using Syrilix.Admin.Client.Services.Contracts;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Options;
 

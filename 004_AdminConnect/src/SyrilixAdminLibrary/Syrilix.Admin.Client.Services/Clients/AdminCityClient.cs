@@ -1,6 +1,7 @@
-using Syrilix.Admin.Client.Services.Contracts;
 using Syrilix.Admin.Client.Services.Helpers;
 using Syrilix.Admin.Models.Cities;
+using CityItem = Syrilix.Tenant.Models.Admin.City.CityItem;
+using GetCityResponse = Syrilix.Tenant.Models.Admin.City.GetCityResponse;
 using Syrilix.Shared.Models;
 using Microsoft.Extensions.Options;
 

@@ -1,5 +1,7 @@
 using Syrilix.Admin.Client.Services.Helpers;
 using Syrilix.Admin.Models.States;
+using StateItem = Syrilix.Tenant.Models.Admin.State.StateItem;
+using GetStateResponse = Syrilix.Tenant.Models.Admin.State.GetStateResponse;
 using Syrilix.Shared.Models;
 using Microsoft.Extensions.Options;
 using System;

@@ -22,7 +22,7 @@ public sealed class AdminStorageClient(HttpClient httpClient) : IAdminStorageCli
         return baseUrl + "/" + relative;
     }
 
-    public async Task<(byte[] Bytes, string ContentType)?> GetPreviewAsync(Guid fileStorageId, Guid? tenantId = null, CancellationToken ct = default)
+    public async Task<(byte[] content, string mimeType)?> GetPreviewAsync(Guid fileStorageId, Guid? tenantId = null, CancellationToken ct = default)
     {
         var relative = tenantId is not null && tenantId != Guid.Empty
             ? $"api/storage/preview/{fileStorageId}?tenantId={tenantId}"

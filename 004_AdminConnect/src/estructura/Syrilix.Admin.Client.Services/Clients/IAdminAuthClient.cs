@@ -1,6 +1,7 @@
 using Syrilix.Admin.Models.Auth;
 using Syrilix.Authorization.Contracts.Models;
 using Syrilix.Shared.Models;
+using Syrilix.Tenant.Models.Tenant;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using System.Net.Http;
-using Syrilix.ERP.Models.Common;
 using Syrilix.ERP.Models.Sync.LegacyBridge;
 using Syrilix.Shared.Models;
 using Microsoft.Extensions.Logging;

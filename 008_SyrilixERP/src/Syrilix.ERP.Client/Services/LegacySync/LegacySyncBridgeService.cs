@@ -3,7 +3,6 @@ using System.Text;
 using System.Text.Json;
 using Syrilix.Authorization.Contracts;
 using Syrilix.ERP.Models.Sync.LegacyBridge;
-using Syrilix.Shared.Constants;
 using Syrilix.Shared.Models;
 using Syrilix.Shared.Security;
 using Syrilix.Shared.Serialization;
@@ -667,7 +666,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                             val = UnwrapJsonValue(val);
 
                             // Resolve foreign keys and categorical strings back to integer IDs in Legacy DB
-                            if (rule.SyncTransformType == SyncTransformType.Lookup ||
+                            if (rule.SyncTransformType == SyncTransformType.ForeignKeyLookup ||
                                 string.Equals(rule.LegacyColumnName, "CategoryId", StringComparison.OrdinalIgnoreCase) ||
                                 string.Equals(rule.LegacyColumnName, "MarkId", StringComparison.OrdinalIgnoreCase))
                             {
@@ -682,7 +681,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
 
                             if (val != null)
                             {
-                                if (rule.SyncTransformType == SyncTransformType.PercentFormat)
+                                if (rule.SyncTransformType == SyncTransformType.PercentageScale)
                                 {
                                     if (val is decimal d && d > 0 && d <= 1.0m) val = d * 100m;
                                     else if (val is double db && db > 0 && db <= 1.0) val = (decimal)db * 100m;
@@ -1162,13 +1161,13 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                         IsActive = true,
                         ColumnRules = new List<ColumnMappingRule>
                         {
-                            new ColumnMappingRule { LegacyColumnName = "id_articulo", ErpPropertyName = "Code", SyncTransformType = SyncTransformType.IntToString, IsPrimaryKey = true },
+                            new ColumnMappingRule { LegacyColumnName = "id_articulo", ErpPropertyName = "Code", SyncTransformType = SyncTransformType.PrimaryKeyCorrelation, IsPrimaryKey = true },
                             new ColumnMappingRule { LegacyColumnName = "descripcion", ErpPropertyName = "Name", SyncTransformType = SyncTransformType.Direct },
                             new ColumnMappingRule { LegacyColumnName = "precio_venta", ErpPropertyName = "Price", SyncTransformType = SyncTransformType.Direct },
                             new ColumnMappingRule { LegacyColumnName = "precio_costo", ErpPropertyName = "CostPrice", SyncTransformType = SyncTransformType.Direct, ProtectNonZeroErpValues = true },
-                            new ColumnMappingRule { LegacyColumnName = "costo_neto", ErpPropertyName = "CostPrice", SyncTransformType = SyncTransformType.Multiply, ProtectNonZeroErpValues = true },
-                            new ColumnMappingRule { LegacyColumnName = "alicuota_iva", ErpPropertyName = "Iva", SyncTransformType = SyncTransformType.PercentFormat, DefaultValue = "21" },
-                            new ColumnMappingRule { LegacyColumnName = "margen", ErpPropertyName = "MargenGanancia", SyncTransformType = SyncTransformType.PercentFormat, ProtectNonZeroErpValues = true },
+                            new ColumnMappingRule { LegacyColumnName = "costo_neto", ErpPropertyName = "CostPrice", SyncTransformType = SyncTransformType.ComputedCostWithoutIva, ProtectNonZeroErpValues = true },
+                            new ColumnMappingRule { LegacyColumnName = "alicuota_iva", ErpPropertyName = "Iva", SyncTransformType = SyncTransformType.PercentageScale, DefaultValue = "21" },
+                            new ColumnMappingRule { LegacyColumnName = "margen", ErpPropertyName = "MargenGanancia", SyncTransformType = SyncTransformType.PercentageScale, ProtectNonZeroErpValues = true },
                             new ColumnMappingRule { LegacyColumnName = "codigo_barra", ErpPropertyName = "Barcode", SyncTransformType = SyncTransformType.Direct },
                             new ColumnMappingRule { LegacyColumnName = "inactivo", ErpPropertyName = "Inactive", SyncTransformType = SyncTransformType.Direct }
                         }
@@ -1182,7 +1181,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                         IsActive = true,
                         ColumnRules = new List<ColumnMappingRule>
                         {
-                            new ColumnMappingRule { LegacyColumnName = "id_cliente", ErpPropertyName = "Code", SyncTransformType = SyncTransformType.IntToString, IsPrimaryKey = true },
+                            new ColumnMappingRule { LegacyColumnName = "id_cliente", ErpPropertyName = "Code", SyncTransformType = SyncTransformType.PrimaryKeyCorrelation, IsPrimaryKey = true },
                             new ColumnMappingRule { LegacyColumnName = "razon_social", ErpPropertyName = "Name", SyncTransformType = SyncTransformType.Direct },
                             new ColumnMappingRule { LegacyColumnName = "cuit", ErpPropertyName = "CuitOrCuil", SyncTransformType = SyncTransformType.Direct },
                             new ColumnMappingRule { LegacyColumnName = "direccion", ErpPropertyName = "Address", SyncTransformType = SyncTransformType.Direct },

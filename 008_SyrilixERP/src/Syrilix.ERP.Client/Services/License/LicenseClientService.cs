@@ -71,7 +71,7 @@ public class LicenseClientService : ILicenseClientService
         {
             IsValid = isAuthorized,
             HardwareIdForDisplay = hardwareId,
-            Modules = isAuthorized ? LicenseModule.Core : LicenseModule.None,
+            Modules = isAuthorized ? LicenseModule.Erp : LicenseModule.None,
             ErrorMessage = isAuthorized ? null : (payload?.Error ?? "Dispositivo no autorizado."),
         };
     }

@@ -1,5 +1,3 @@
-using Syrilix.Shared.Extensions;
-using Syrilix.Shared.Services;
 using System.IO.Ports;
 
 namespace Syrilix.ERP.Client.Services;

@@ -6,8 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components.Web;
 using Syrilix.ERP.Models.Admin.Purchase;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 
 namespace Syrilix.ERP.Client.Services;

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components.Web;
 using Syrilix.ERP.Models;
 using Syrilix.ERP.Models.Query;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 
 namespace Syrilix.ERP.Client.Services;

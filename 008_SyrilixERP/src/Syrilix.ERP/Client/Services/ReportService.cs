@@ -1,4 +1,3 @@
-using MudExtensions;
 using Syrilix.ERP.Models.Admin.Client;
 using Syrilix.ERP.Models.Admin.Product;
 using Syrilix.ERP.Models.Analytics;

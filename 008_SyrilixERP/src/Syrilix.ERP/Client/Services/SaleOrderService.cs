@@ -1,7 +1,4 @@
-using Syrilix.Cloud.Contracts.Response.Tenant;
 using Syrilix.ERP.Models.Sales.Order;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;

@@ -1,12 +1,8 @@
 using Syrilix.ERP.Models.Sale;
 using Syrilix.ERP.Models.Shared;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Json;
-using Syrilix.Shared.Models.Interfaces;
-using Syrilix.Shared.Services;
 
 namespace Syrilix.ERP.Client.Services;
 

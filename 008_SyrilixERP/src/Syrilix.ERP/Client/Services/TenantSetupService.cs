@@ -1,9 +1,6 @@
 using Syrilix.ERP.Client.Services;
-using Syrilix.Shared.Client.Services;
 using Syrilix.Shared.Models;
 using Microsoft.Extensions.Logging;
-using Syrilix.Shared.Models.Interfaces;
-using Syrilix.Shared.Services;
 using Microsoft.Maui.Storage;
 
 namespace Syrilix.ERP.Client.Services;

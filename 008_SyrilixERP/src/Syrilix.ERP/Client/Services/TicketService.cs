@@ -1,10 +1,5 @@
-using Syrilix.Cloud.Contracts.Response.Tenant;
 using Syrilix.ERP.Models.Shared;
-using Syrilix.Shared.Client.Enums;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
-using Syrilix.Shared.Services;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Json;
 using System.Threading.Tasks;

@@ -1,15 +1,9 @@
-using Syrilix.Admin.Models.Client;
-using Syrilix.Cloud.Contracts.Response.Tenant;
 using Syrilix.ERP.Models.Security.Users;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
 using System.Net.Http.Json;
-using Syrilix.Shared.Models.Interfaces;
-using Syrilix.Shared.Services;
 
 namespace Syrilix.ERP.Client.Services;
 

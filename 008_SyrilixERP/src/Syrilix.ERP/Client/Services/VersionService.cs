@@ -1,5 +1,3 @@
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Json;

@@ -1,6 +1,4 @@
 using Syrilix.ERP.Models.Admin.WarehouseStock;
-using Syrilix.Shared.Client.Services;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Json;

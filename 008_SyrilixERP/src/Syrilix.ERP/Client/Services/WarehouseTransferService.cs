@@ -1,5 +1,4 @@
 using Syrilix.ERP.Models.Admin.WarehouseTransfer;
-using Syrilix.Shared.Client.Services;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Json;

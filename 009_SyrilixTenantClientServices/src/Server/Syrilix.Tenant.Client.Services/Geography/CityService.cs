@@ -1,5 +1,7 @@
 using Syrilix.Shared.Models;
+using Syrilix.Tenant.Client.Services.Security;
 using Syrilix.Tenant.Models.Admin.City;
+using SaveCityRequest = Syrilix.Admin.Models.Cities.SaveCityRequest;
 using System.Net.Http;
 
 namespace Syrilix.Tenant.Client.Services.Geography;

@@ -1,5 +1,7 @@
 using Syrilix.Shared.Models;
+using Syrilix.Tenant.Client.Services.Security;
 using Syrilix.Tenant.Models.Admin.State;
+using SaveStateRequest = Syrilix.Admin.Models.States.SaveStateRequest;
 using System.Net.Http;
 
 namespace Syrilix.Tenant.Client.Services.Geography;

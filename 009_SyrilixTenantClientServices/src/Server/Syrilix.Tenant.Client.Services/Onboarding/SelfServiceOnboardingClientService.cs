@@ -1,4 +1,5 @@
 using Syrilix.Shared.Models;
+using Syrilix.Tenant.Client.Services.Security;
 using Syrilix.Tenant.Models.Billing;
 using System.Net.Http;
 

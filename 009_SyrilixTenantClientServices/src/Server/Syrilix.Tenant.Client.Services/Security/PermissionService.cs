@@ -98,11 +98,11 @@ public class PermissionService : IPermissionService
                     {
                         PermissionFlags flags = 0;
 
-                        if (permission.AllowRead) flags |= PermissionFlags.Read;
-                        if (permission.AllowCreate) flags |= PermissionFlags.Create;
-                        if (permission.AllowEdit) flags |= PermissionFlags.Edit;
-                        if (permission.AllowDelete) flags |= PermissionFlags.Delete;
-                        if (permission.AllowExport) flags |= PermissionFlags.Export;
+                        if (permission.AllowRead) flags |= PermissionFlags.AllowRead;
+                        if (permission.AllowCreate) flags |= PermissionFlags.AllowCreate;
+                        if (permission.AllowEdit) flags |= PermissionFlags.AllowEdit;
+                        if (permission.AllowDelete) flags |= PermissionFlags.AllowDelete;
+                        if (permission.AllowExport) flags |= PermissionFlags.AllowExport;
 
                         _cachedPermissions[permission.PermissionKey] = (int)flags;
                     }
@@ -143,12 +143,12 @@ public class PermissionService : IPermissionService
         // Map PermissionAction to the corresponding PermissionFlags bit
         PermissionFlags flag = action switch
         {
-            PermissionAction.Read => PermissionFlags.Read,
-            PermissionAction.Create => PermissionFlags.Create,
-            PermissionAction.Edit => PermissionFlags.Edit,
-            PermissionAction.Delete => PermissionFlags.Delete,
-            PermissionAction.Export => PermissionFlags.Export,
-            _ => PermissionFlags.None
+            PermissionAction.Read => PermissionFlags.AllowRead,
+            PermissionAction.Create => PermissionFlags.AllowCreate,
+            PermissionAction.Edit => PermissionFlags.AllowEdit,
+            PermissionAction.Delete => PermissionFlags.AllowDelete,
+            PermissionAction.Export => PermissionFlags.AllowExport,
+            _ => PermissionFlags.NotAllow
         };
 
         return (permissionValue & (int)flag) > 0;

@@ -1,5 +1,6 @@
 using Syrilix.Shared.Models;
-using Syrilix.Tenant.Models.Audit;
+using Syrilix.Admin.Models.Audit;
+using AuditItem = Syrilix.ERP.Models.Audit.AuditItem;
 
 namespace Syrilix.Tenant.Client.Services.System;
 

@@ -1,4 +1,5 @@
 using Syrilix.Shared.Models;
+using Syrilix.Cloud.Contracts;
 using Syrilix.Tenant.Models.Admin.System;
 
 namespace Syrilix.Tenant.Client.Services.System;

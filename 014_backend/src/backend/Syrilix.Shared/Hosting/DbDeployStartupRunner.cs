@@ -94,6 +94,50 @@ public static partial class DbDeployStartupRunner
             stoppingToken: stoppingToken);
 
     /// <summary>
+    /// Ejecuta el deploy en un scope DI nuevo por intento. Ante un error transitorio reintenta tras cada demora;
+    /// agotadas, difiere el deploy al loop en segundo plano (si está habilitado) y devuelve false.
+    /// Un error no transitorio se propaga sin reintentos. Devuelve true si el deploy se completó en el arranque.
+    /// </summary>
+    public static async Task<bool> ExecuteWithStartupRetryAsync(
+        IServiceProvider rootServices,
+        string serviceName,
+        Func<IServiceProvider, CancellationToken, Task> deployAction,
+        IReadOnlyList<TimeSpan>? retryDelays,
+        bool enableDeferredBackgroundRetry,
+        TimeSpan? deferredRetryInterval,
+        CancellationToken stoppingToken = default)
+    {
+        var delays = retryDelays ?? DefaultRetryDelays;
+        var logger = rootServices.GetService<ILoggerFactory>()?.CreateLogger(typeof(DbDeployStartupRunner));
+
+        for (var attempt = 1; ; attempt++)
+        {
+            try
+            {
+                await using var scope = rootServices.CreateAsyncScope();
+                await deployAction(scope.ServiceProvider, stoppingToken);
+                return true;
+            }
+            catch (Exception ex) when (IsTransientConnectivityError(ex) && attempt <= delays.Count)
+            {
+                logger?.LogWarning(
+                    "[DbDeploy:{ServiceName}] PostgreSQL no disponible en el intento #{Attempt} ({Reason}). Próximo reintento en {DelaySeconds:0.#}s.",
+                    serviceName, attempt, ExtractConciseReason(ex), delays[attempt - 1].TotalSeconds);
+                await Task.Delay(delays[attempt - 1], stoppingToken);
+            }
+            catch (Exception ex) when (IsTransientConnectivityError(ex) && enableDeferredBackgroundRetry)
+            {
+                var interval = deferredRetryInterval ?? DefaultDeferredInterval;
+                logger?.LogWarning(
+                    "[DbDeploy:{ServiceName}] PostgreSQL sigue sin estar disponible tras {Attempts} intentos ({Reason}); el deploy se difiere a segundo plano cada {IntervalSeconds:0.#}s.",
+                    serviceName, attempt, ExtractConciseReason(ex), interval.TotalSeconds);
+                _ = Task.Run(() => RunDeferredDeployLoopAsync(rootServices, serviceName, deployAction, interval, logger, stoppingToken), CancellationToken.None);
+                return false;
+            }
+        }
+    }
+
+    /// <summary>
     /// Loop diferido para recuperar el deploy cuando PostgreSQL ya está en línea.
     /// Usa un scope DI nuevo por ciclo para respetar el ciclo de vida de los servicios scoped (DbContext, runners, etc.).
     /// </summary>

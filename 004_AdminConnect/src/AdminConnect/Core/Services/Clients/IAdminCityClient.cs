@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Syrilix.Admin.Models.Cities;
+using CityItem = Syrilix.Tenant.Models.Admin.City.CityItem;
+using GetCityResponse = Syrilix.Tenant.Models.Admin.City.GetCityResponse;
 using Syrilix.Shared.Models;
 
 namespace Syrilix.Admin.Client.Services.Clients;

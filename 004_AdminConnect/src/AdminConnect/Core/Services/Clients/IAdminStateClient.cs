@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Syrilix.Admin.Models.States;
+using StateItem = Syrilix.Tenant.Models.Admin.State.StateItem;
+using GetStateResponse = Syrilix.Tenant.Models.Admin.State.GetStateResponse;
 using Syrilix.Shared.Models;
 
 namespace Syrilix.Admin.Client.Services.Clients;

@@ -19,6 +19,12 @@ public sealed record AdaContextPreset(
     public string Code => PresetCode;
     public string Name => Title;
     public string SystemPromptTemplate => SystemInstruction;
+
+    /// <summary>
+    /// Nombres que usa AdaContextRegistry (AppTag va primero para no repetir la firma del constructor principal).
+    /// </summary>
+    public AdaContextPreset(AdaAppTag AppTag, string PresetCode, AdaSkillTag SkillTag, string DisplayName, string Description, string SystemPrompt, double Temperature, int MaxOutputTokens)
+        : this(PresetCode, AppTag, SkillTag, DisplayName, Description, SystemPrompt, Temperature, MaxOutputTokens) { }
 }
 
 /// <summary>

@@ -1,0 +1,8 @@
+namespace Syrilix.Tenant.Models.Database;
+
+/// <summary>
+/// Result of a database backup.
+/// </summary>
+public class BackupResponse
+{
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.CreditNote;
+
+public class CreditNoteItem
+{
+}

@@ -1,0 +1,7 @@
+using Syrilix.Shared.Models;
+
+namespace Syrilix.ERP.Models.CreditNote;
+
+public class SearchCreditNotesRequest : PagedRequest
+{
+}

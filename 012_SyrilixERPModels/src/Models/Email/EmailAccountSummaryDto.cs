@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Email;
+
+public class EmailAccountSummaryDto
+{
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Admin.Category;
+
+public class GetCategoryResponse
+{
+}

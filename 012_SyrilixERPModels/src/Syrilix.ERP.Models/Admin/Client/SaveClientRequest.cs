@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Admin.Client;
+
+public class SaveClientRequest
+{
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Admin.Provider;
+
+public class SaveProviderRequest
+{
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Draft;
+
+public class SaveDraftDocumentRequest
+{
+}

@@ -1,0 +1,5 @@
+namespace Syrilix.ERP.Models.Production.PastryOrder;
+
+public class GetPastryOrderResponse
+{
+}

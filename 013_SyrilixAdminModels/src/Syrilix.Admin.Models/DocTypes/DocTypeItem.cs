@@ -1,0 +1,8 @@
+namespace Syrilix.Admin.Models.DocTypes;
+
+public class DocTypeItem
+{
+    public int DocTypeId { get; set; }
+    public string Name { get; set; } = string.Empty;
+    public bool Active { get; set; }
+}
