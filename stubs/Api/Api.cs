@@ -167,8 +167,16 @@ public static class Api
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))
-            return Reply.Fail(200, "EXTERNAL_SERVICE_UNAVAILABLE",
-                "El servicio externo no está disponible en el entorno de prueba (stand-in).");
+        {
+            const string unavailable = "El servicio externo no está disponible en el entorno de prueba (stand-in).";
+            // The POSNet terminal client reads the bare PosNetTerminalResponse; the copilot stream reads SSE "data:" lines.
+            if (s0 == "posnet")
+                return new Reply(200, new JsonObject { ["success"] = false, ["errorMessage"] = unavailable, ["errorCode"] = "EXTERNAL_SERVICE_UNAVAILABLE" });
+            if (path == "copilot/stream")
+                return new Reply(200, null, Encoding.UTF8.GetBytes("data: " + new JsonObject { ["text"] = unavailable, ["isComplete"] = true }
+                    .ToJsonString(JsonOut) + "\n\ndata: [DONE]\n\n"), "text/event-stream", "stream.txt");
+            return Reply.Fail(200, "EXTERNAL_SERVICE_UNAVAILABLE", unavailable);
+        }
 
         var store = st.StoreOf(r.Backend);
         if (path.EndsWith("publicname", StringComparison.Ordinal)) return Reply.Ok(TenantOf(r, st)?.Name ?? "");

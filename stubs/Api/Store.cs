@@ -219,7 +219,7 @@ public static class Resources
 
         var rawLast = toks.Count >= 2 && id is null && action is null && finder is null && listWord is null ? toks[^1] : null;
         var coll = string.Join('/', toks.Select(J.Norm));
-        coll = Aliases.GetValueOrDefault(coll, coll);
+        if (Aliases.TryGetValue(coll, out var alias)) (coll, rawLast) = (alias, null); // cashregister/manual is cashregister itself
         return new Route(coll, id, action, parentField, parentId, hint, listWord, finder, finderValue, rawLast);
     }
 

@@ -21,6 +21,7 @@ using Syrilix.Admin.Models.Units;
 using Syrilix.Admin.Models.Users;
 using Syrilix.Cloud.Client;
 using Syrilix.Cloud.Extensions;
+using Syrilix.ERP.Client.Services.License;
 using Syrilix.Shared.Messages;
 using Syrilix.Shared.Models;
 using Syrilix.Stub;
@@ -57,8 +58,7 @@ public sealed class ClientServicesStub : IAsyncLifetime
 
 /// <summary>
 /// The HTTP clients as 005's <c>RegisterApplicationServices</c> registers them (its lines for the typed Admin
-/// clients, "AdminApiClient", "SyrilixAPI", "SyrilixAPI.License" and the cloud client; its licence client, 008's
-/// LicenseClientService, is still out of the build).
+/// clients, "AdminApiClient", "SyrilixAPI", "SyrilixAPI.License", the licence client and the cloud client).
 /// Its CustomHttpHandler (bearer token from the desk's session) is still out of the build, so the calls pass the token.
 /// </summary>
 public static class ClientServicesRegistration
@@ -94,6 +94,8 @@ public static class ClientServicesRegistration
             client.BaseAddress = new Uri(adminUrl.TrimEnd('/') + "/api/");
             client.Timeout = TimeSpan.FromSeconds(15);
         });
+        services.AddTransient<ILicenseClientService>(sp =>
+            new LicenseClientService(sp.GetRequiredService<IHttpClientFactory>().CreateClient("SyrilixAPI.License")));
         services.AddSyrilixCloudClient("AdminApiClient");
         return services;
     }
@@ -224,6 +226,7 @@ public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<C
         Assert.True(await c.RegisterDeviceAsync(new RegisterDeviceRequest(), _token));
         Assert.Equal(before + 1, (await c.GetDevicesAsync(_token)).Count);
         Assert.False(await c.DeactivateDeviceAsync(Guid.NewGuid(), _token));
+        Assert.Equal("LICENSE_DEVICE_NOT_AUTHORIZED", (await c.ValidateDeviceAsync(Guid.Parse("7d19d21b-1374-4a8d-9302-805ba5cb9e02"), "HW-ADMIN-1"))!.Code);
     }
 
     [Fact]
@@ -370,12 +373,12 @@ public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<C
     }
 
     [Fact]
-    public async Task Licence_devices_validate_is_refused()
+    public async Task Licence_client_gets_the_device_refused()
     {
-        var result = await Get<IAdminDeviceClient>().ValidateDeviceAsync(Guid.Parse("7d19d21b-1374-4a8d-9302-805ba5cb9e02"), "HW-0001");
-        Assert.False(result!.IsAuthorized);
-        Assert.Equal("LICENSE_DEVICE_NOT_AUTHORIZED", result.Code);
-        Assert.False(string.IsNullOrWhiteSpace(result.Error));
+        var result = await Get<ILicenseClientService>().ValidateDeviceAsync("HW-0001", Guid.Parse("7d19d21b-1374-4a8d-9302-805ba5cb9e02"));
+        Assert.False(result.IsValid);
+        Assert.Equal("HW-0001", result.HardwareIdForDisplay);
+        Assert.False(string.IsNullOrWhiteSpace(result.ErrorMessage));
     }
 
     [Fact]

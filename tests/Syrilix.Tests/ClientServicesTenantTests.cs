@@ -1,5 +1,5 @@
+using System.Collections.Concurrent;
 using System.Net.Http.Json;
-using System.Reflection;
 using System.Text.Json;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
@@ -25,6 +25,9 @@ using Syrilix.Tenant.Models.Database;
 using Syrilix.Tenant.Models.Security.Authentication;
 using Syrilix.Tenant.Models.SubscriptionPlan;
 using Syrilix.Tenant.Models.Terms;
+using ErpAuthState = Syrilix.ERP.Client.Services.IAuthStateService;
+using ErpSecureStorage = Syrilix.ERP.Client.Services.ISecureStorageService;
+using ErpRoleService = Syrilix.ERP.Client.Services.RoleService;
 using GetAuditTrailRequest = Syrilix.Admin.Models.Audit.GetAuditTrailRequest;
 using GetTenantDeviceRequest = Syrilix.Tenant.Models.Security.Tenants.GetTenantDeviceRequest;
 using SaveCityRequest = Syrilix.Admin.Models.Cities.SaveCityRequest;
@@ -39,19 +42,26 @@ using SearchTenantRequest = Syrilix.Tenant.Models.Tenant.SearchTenantRequest;
 namespace Syrilix.Tests.ClientServices;
 
 /// <summary>
-/// 008's RoleService, the desk's IRoleManagerService, is still out of the build. PermissionService only asks it
-/// when a login carries no permissions; the logins here carry theirs, so a call to it is a failure.
+/// Session values kept in memory: the desk's SecureStorageService writes a file in the user's app-data folder, which
+/// every test process and a run of the desk would share.
 /// </summary>
-public class RoleManagerOutOfBuild : DispatchProxy
+public sealed class TenantMemorySecureStorage : ISecureStorageService
 {
-    protected override object? Invoke(MethodInfo? targetMethod, object?[]? args) =>
-        throw new NotSupportedException($"IRoleManagerService.{targetMethod?.Name}: 008's RoleService is out of the build.");
+    private readonly ConcurrentDictionary<string, string> _values = new();
+
+    public Task SetAsync(string key, string value) => Task.FromResult(_values[key] = value);
+
+    public Task<string?> GetAsync(string key) => Task.FromResult(_values.TryGetValue(key, out var value) ? value : null);
+
+    public Task RemoveAsync(string key) => Task.FromResult(_values.TryRemove(key, out _));
 }
 
 /// <summary>
 /// 009's tenant services on the desk's clients: the one 009 service 005 registers (ContractClientService) sits on
 /// "SyrilixAPI" with the tenant auth state, and the others are registered the same way; AuthService as 005's
-/// IAuthService line ("AdminApiClient"). The tenant auth state is 009's own (005's ERP adapter is out of the build).
+/// IAuthService line ("AdminApiClient"); IRoleManagerService (which PermissionService asks when a login carries no
+/// permissions) and its ERP auth state as 005's lines. The tenant auth state is 009's own (005's adapter from the ERP
+/// auth state, ErpTenantAuthStateAdapter, is still out of the build), on a secure storage kept in memory.
 /// </summary>
 public static class TenantServicesRegistration
 {
@@ -59,9 +69,12 @@ public static class TenantServicesRegistration
         IEnumerable<KeyValuePair<string, string?>>? settings = null)
     {
         services.AddApiClients(erpApiUrl, adminApiUrl, settings);
-        services.AddSingleton<ISecureStorageService, SecureStorageService>();
+        services.AddSingleton<ISecureStorageService, TenantMemorySecureStorage>();
         services.AddScoped<IAuthStateService, AuthStateService>();
-        services.AddScoped(_ => DispatchProxy.Create<IRoleManagerService, RoleManagerOutOfBuild>());
+        services.AddSingleton<ErpSecureStorage, Syrilix.ERP.Client.Services.SecureStorageService>();
+        services.AddSingleton<ErpAuthState, Syrilix.ERP.Client.Services.AuthStateService>();
+        services.AddScoped<IRoleManagerService>(sp => new ErpRoleService(
+            sp.GetRequiredService<IHttpClientFactory>().CreateClient("AdminApiClient"), sp.GetRequiredService<ErpAuthState>()));
         services.AddScoped<IPermissionService, PermissionService>();
         services.AddScoped<IAuthService>(sp => new AuthService(
             sp.GetRequiredService<IHttpClientFactory>().CreateClient("AdminApiClient"),
@@ -115,10 +128,18 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
     private async Task<ServiceResponse<LoginResponse>> LoginAsync(string user = "vendedor", string password = "Vendedor123!") =>
         await Get<IAuthService>().LoginAsync(new LoginRequest { UserName = user, Password = password });
 
+    /// <summary>The auth state a new session (scope) loads from the secure storage.</summary>
+    private async Task<IAuthStateService> RestoredStateAsync()
+    {
+        var state = _ctx.Services.CreateScope().ServiceProvider.GetRequiredService<IAuthStateService>();
+        await state.InitializeAsync();
+        return state;
+    }
+
     private static string Totp(string secret) => new Totp(Base32Encoding.ToBytes(secret)).ComputeTotp();
 
     [Fact]
-    public async Task Login_fills_the_auth_state_and_permissions_and_logout_clears_them()
+    public async Task Login_fills_the_stored_auth_state_and_permissions_and_logout_clears_them()
     {
         var auth = Get<IAuthService>();
         var state = Get<IAuthStateService>();
@@ -132,9 +153,11 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
         var permissions = Get<IPermissionService>();
         Assert.True(permissions.HasPermission("ERP_SALES_SALE", PermissionAction.Delete));
         Assert.False(permissions.HasPermission("ERP_INV_PRODUCT", PermissionAction.Edit));
+        Assert.Equal("vendedor", (await RestoredStateAsync()).CurrentUser?.UserName);
 
         await auth.LogoutAsync();
         Assert.False(state.IsAuthenticated);
+        Assert.False((await RestoredStateAsync()).IsAuthenticated);
         Assert.False(await auth.ValidateTokenAsync());
         Assert.Equal("INVALID_CREDENTIALS", (await LoginAsync(password: "mala")).ErrorCode);
     }
@@ -158,6 +181,7 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
     {
         var auth = Get<IAuthService>();
         await LoginAsync("admin", "Admin123!");
+        Assert.True(Get<IPermissionService>().HasPermissions); // the admin login carries none: read from its roles
         var secret = (await auth.SetupTwoFactorAsync()).Data!.SecretKey;
         Assert.True((await auth.VerifyTwoFactorSetupAsync(new VerifyTwoFactorSetupRequest { Code = Totp(secret) })).Data);
         Assert.True((await LoginAsync("admin", "Admin123!")).Data!.RequiresTwoFactor);

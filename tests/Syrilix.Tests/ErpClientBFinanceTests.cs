@@ -127,14 +127,14 @@ public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IA
     }
 
     [Fact]
-    public async Task Purchase_is_pending_for_its_provider_counted_in_the_summary_and_has_print_data()
+    public async Task Purchase_is_pending_for_its_provider_has_print_data_and_the_summary_answers()
     {
         var purchases = Get<IPurchaseService>();
         var providerId = Guid.NewGuid();
         var number = ErpBStub.Unique("0001");
         var saved = await purchases.SavePurchaseAsync(new SavePurchaseRequest
         {
-            ProviderId = providerId, WarehouseId = Guid.NewGuid(), Type = "FA", InvoiceNumber = number, PointOfSale = "1", StatusCode = "Confirmed", Total = 5000
+            ProviderId = providerId, WarehouseId = Guid.NewGuid(), IvaId = 5, Type = "FA", InvoiceNumber = number, PointOfSale = "1", StatusCode = "Confirmed", Total = 5000
         });
         Assert.True(saved.Status, saved.Message);
         var id = saved.Data!.EntityId;
@@ -186,13 +186,13 @@ public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IA
     }
 
     [Fact]
-    public async Task Fiscal_export_gives_the_sifere_summary_and_a_file()
+    public async Task Fiscal_export_gives_the_sifere_summary_and_a_file_of_the_month_without_sales()
     {
         var fiscal = Get<IFiscalExportServiceClient>();
         var summary = await fiscal.GetSifereReportAsync(2026, 11);
         Assert.True(summary.Status, summary.Message);
         var file = await fiscal.DownloadSifereExcelAsync(2026, 11);
         Assert.True(file.Status, file.Message);
-        Assert.NotEmpty(file.Data!);
+        Assert.Empty(file.Data!);
     }
 }

@@ -17,6 +17,8 @@ using Syrilix.ERP.Models.Manufacturing.Bom;
 using Syrilix.ERP.Models.Manufacturing.Routing;
 using Syrilix.ERP.Models.Manufacturing.WorkCenter;
 using Syrilix.ERP.Models.Production.ProductionFormula;
+using Syrilix.ERP.Models.Notifications;
+using Syrilix.ERP.Models.Production.PastryOrder;
 using Syrilix.ERP.Models.Production.ProductionOrder;
 using Syrilix.ERP.Models.Admin.Product;
 using Syrilix.ERP.Models.Security.Authentication;
@@ -31,11 +33,19 @@ namespace Syrilix.Tests.ErpClientB;
 /// <summary>The API stand-in on free loopback ports, one per test class; the app-data folder under a temp dir.</summary>
 public sealed class ErpBStub : IAsyncLifetime
 {
-    static ErpBStub()
+    /// <summary>
+    /// The Maui stand-in keeps secure values, preferences and the LiteDB file under LocalApplicationData
+    /// (XDG_DATA_HOME): point it at a temp dir when the test assembly loads, before any test, not the real home.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseTempAppData()
     {
-        // The Maui stand-in keeps secure values, preferences and the LiteDB file under LocalApplicationData (XDG_DATA_HOME).
         if (!(Environment.GetEnvironmentVariable("XDG_DATA_HOME") ?? "").StartsWith(Path.GetTempPath(), StringComparison.Ordinal))
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("syrilix-tests-").FullName);
+        {
+            var dir = Directory.CreateTempSubdirectory("syrilix-tests-").FullName;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
+            AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+        }
     }
 
     public StubHost Host { get; private set; } = null!;
@@ -105,6 +115,7 @@ public static class ErpBRegistration
         services.AddScoped<IWorkCenterService, WorkCenterService>();
         services.AddScoped<IRoutingService, RoutingService>();
         services.AddScoped<IBillOfMaterialsService, BillOfMaterialsService>();
+        services.AddScoped<IPastryOrderService, PastryOrderService>();
         more?.Invoke(services);
         return services.BuildServiceProvider();
     }
@@ -397,5 +408,38 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
 
         var unknown = await orders.UpdateStatusAsync(new UpdateProductionOrderStatusRequest { OrderId = Guid.NewGuid(), NewStatusCode = "InProgress" });
         Assert.Equal("NOT_FOUND", unknown.Error.ErrorCode);
+    }
+    [Fact]
+    public async Task Pastry_order_is_created_moved_to_a_status_completed_and_found()
+    {
+        var pastry = Get<IPastryOrderService>();
+        var address = ErpBStub.Unique("Calle Falsa");
+        var created = await pastry.CreateAsync(new CreatePastryOrderRequest
+        {
+            ClientId = Guid.NewGuid(), DeliveryDate = DateTime.Today.AddDays(2), IsDelivery = true, DeliveryAddress = address, TotalAmount = 18000, DepositAmount = 5000
+        });
+        Assert.True(created.Status, created.Message);
+        var id = created.Data;
+        Assert.NotEqual(Guid.Empty, id);
+
+        Assert.True((await pastry.UpdateStatusAsync(new UpdatePastryOrderStatusRequest { OrderId = id, StatusCode = "InProduction" })).Data);
+        Assert.True((await pastry.CompleteAsync(new CompletePastryOrderRequest { OrderId = id, PaymentAmount = 13000 })).Data);
+        var found = await pastry.SearchPastryOrdersAsync(new SearchPastryOrderRequest { SearchTerm = address });
+        Assert.Equal(1, found.Data!.TotalCount);
+
+        var unknown = await pastry.UpdateStatusAsync(new UpdatePastryOrderStatusRequest { OrderId = Guid.NewGuid(), StatusCode = "InProduction" });
+        Assert.False(unknown.Status);
+        Assert.Equal("NOT_FOUND", unknown.Error.ErrorCode);
+    }
+
+    [Fact]
+    public async Task Stock_notifications_analysis_answers_and_the_list_is_empty_without_notifications()
+    {
+        var notifications = Get<IStockNotificationService>();
+        var analysis = await notifications.AnalyzeStockLevelsAsync(new AnalyzeStockLevelsRequest { ForceAnalysis = true });
+        Assert.True(analysis.Status, analysis.Message);
+        var list = await notifications.GetStockNotificationsAsync(new GetStockNotificationsRequest { OnlyUnread = true, ProductId = Guid.NewGuid() });
+        Assert.True(list.Status, list.Message);
+        Assert.Empty(list.Data!.Items);
     }
 }
