@@ -164,6 +164,10 @@ public static class Api
             case "contracts" when r.S(1) == "status" && r.Segs.Count > 2: return ContractStatus(r, st);
             case "onboarding" when r.S(1) == "checkslug" && r.Segs.Count > 2: return Reply.Ok(SlugIsFree(r.Segs[2], st, r.Backend));
             case "logs" when r.Backend == Backend.Admin && r.Segs.Count == 1 && r.Method == "GET": return AdminLogs(r, st.Admin);
+            case "pricecalculator" when r.Backend == Backend.Erp: return Derived.Prices(r, st.Erp);
+            case "creditnote" when r.S(1) == "availableitems": return Derived.AvailableItems(r, st.StoreOf(r.Backend));
+            case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));
+            case "productprice" when r.Method == "GET" && r.Segs.Count == 1: return Derived.PriceHistory(r, st.StoreOf(r.Backend));
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

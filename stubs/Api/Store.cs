@@ -249,8 +249,10 @@ public static class Resources
         var pk = J.PkName(body, rt.Coll);
         var target = rt.Id ?? (pk is not null && !J.IsEmptyId(body[pk]) ? J.Str(body[pk]) : null);
         var e = target is not null ? s.Find(rt.Coll, target) : IsSingleton(rt.Coll) ? s.Coll(rt.Coll).LastOrDefault() : null;
+        var oldPrice = J.Dec(J.Get(e?.Doc, "price"));
         if (e is null) e = s.Add(rt.Coll, body, rt.Id);
         else s.Update(e, body);
+        if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice);
 
         if (rt.Hint is null && In(BoolWrites, r, rt.Coll)) return Reply.Ok(true);
         if (rt.Hint is null && r.Method == "POST" && In(IdReturns, r, rt.Coll)) return Reply.Ok(e.Id); // their POST saves create or update

@@ -50,6 +50,7 @@ public sealed class MemorySecureStorage : ISecureStorageService
 public sealed class FixedTenantProvider : IClientTenantProvider
 {
     public Guid GetTenantId() => Guid.Parse("7d19d21b-1374-4a8d-9302-805ba5cb9e02");
+    public string? GetTenantCodeOrNull() => null;
 }
 
 /// <summary>
@@ -58,7 +59,7 @@ public sealed class FixedTenantProvider : IClientTenantProvider
 /// </summary>
 public static class ErpClientARegistration
 {
-    public static ServiceProvider Build(ErpClientAStub stub)
+    public static ServiceProvider Build(ErpClientAStub stub, Action<IServiceCollection>? more = null)
     {
         var services = new ServiceCollection();
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
@@ -130,13 +131,14 @@ public static class ErpClientARegistration
         services.AddScoped<IPriceHistoryService, PriceHistoryService>();
         services.AddScoped<IPointOfSaleServiceClient, PointOfSaleServiceClient>();
         services.AddScoped<IPaymentProviderService, PaymentProviderService>();
+        more?.Invoke(services);
         return services.BuildServiceProvider();
     }
 
     /// <summary>A provider with "admin" signed in through the real IAuthService.</summary>
-    public static async Task<ServiceProvider> SignedInAsync(ErpClientAStub stub, string user = "admin", string password = "Admin123!")
+    public static async Task<ServiceProvider> SignedInAsync(ErpClientAStub stub, string user = "admin", string password = "Admin123!", Action<IServiceCollection>? more = null)
     {
-        var sp = Build(stub);
+        var sp = Build(stub, more);
         var login = await sp.GetRequiredService<IAuthService>().LoginAsync(new LoginRequest { UserName = user, Password = password });
         Assert.True(login.Status, login.Message);
         return sp;

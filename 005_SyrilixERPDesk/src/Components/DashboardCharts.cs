@@ -209,8 +209,8 @@ public class DashboardCharts : ComponentBase
         builder.AddAttribute(41, "class", "flex-grow-1 d-flex align-center justify-center");
         builder.OpenComponent<MudChart<double>>(42);
         builder.AddComponentParameter(43, "ChartType", ChartType.Donut);
-        builder.AddComponentParameter(44, "InputData", _categoryData);
-        builder.AddComponentParameter(45, "InputLabels", _categoryLabels);
+        builder.AddComponentParameter(44, "ChartSeries", _categoryData.AsChartDataSet());
+        builder.AddComponentParameter(45, "ChartLabels", _categoryLabels);
         builder.AddComponentParameter(46, "Width", "100%");
         builder.AddComponentParameter(47, "Height", "250px");
         builder.AddComponentParameter(48, "ChartOptions", _donutOptions);

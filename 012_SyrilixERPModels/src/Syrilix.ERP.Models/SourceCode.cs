@@ -7,6 +7,7 @@ namespace Syrilix.ERP.Models
         Presupuesto = 4,
         PendingFiscalization = 5,
         Remito = 6,
-        SaleOrder = 7
+        SaleOrder = 7,
+        PosOffline = 8
     }
 }

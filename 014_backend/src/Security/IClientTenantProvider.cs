@@ -3,4 +3,5 @@ namespace Syrilix.Shared.Security;
 public interface IClientTenantProvider
 {
     Guid GetTenantId();
+    string? GetTenantCodeOrNull() => null;
 }

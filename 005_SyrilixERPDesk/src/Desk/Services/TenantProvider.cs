@@ -50,9 +50,9 @@ namespace Syrilix.ERP.Desk.Services
             {
                 var appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var cfgFile = Path.Combine(appData, "SyrilixCore", "tenant.cfg");
-                if (File.Exists(cfgFile))
+                if (System.IO.File.Exists(cfgFile))
                 {
-                    var cfgContent = File.ReadAllText(cfgFile).Trim();
+                    var cfgContent = System.IO.File.ReadAllText(cfgFile).Trim();
                     if (Guid.TryParse(cfgContent, out var cfgTenant) && cfgTenant != Guid.Empty)
                     {
                         try
@@ -77,6 +77,12 @@ namespace Syrilix.ERP.Desk.Services
 
             _cachedTenantId = Guid.Empty;
             return Guid.Empty;
+        }
+
+        public string? GetTenantCodeOrNull()
+        {
+            var code = _configuration["License:TenantCode"];
+            return string.IsNullOrWhiteSpace(code) ? null : code;
         }
     }
 }

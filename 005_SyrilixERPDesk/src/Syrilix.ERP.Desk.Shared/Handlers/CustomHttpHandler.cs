@@ -95,11 +95,11 @@ public class CustomHttpHandler : DelegatingHandler
             request.Headers.Remove("X-Request-Tenant-Id");
             request.Headers.Remove(AuthenticationConstants.ImpersonationCodeHeader);
 
-            request.Headers.TryAddWithoutValidation("X-Tenant-Id", _impersonationService.MasterTenantId!.Value.ToString());
-            request.Headers.TryAddWithoutValidation("X-Request-Tenant-Id", _impersonationService.SelectedTenantId!.Value.ToString());
+            request.Headers.TryAddWithoutValidation("X-Tenant-Id", _tenantProvider.GetTenantId().ToString());
+            request.Headers.TryAddWithoutValidation("X-Request-Tenant-Id", _impersonationService.ImpersonatedTenantId!.Value.ToString());
             request.Headers.TryAddWithoutValidation(
                 AuthenticationConstants.ImpersonationCodeHeader,
-                _impersonationService.TargetTenantCode!);
+                _impersonationService.ImpersonatedTenantId!.Value.ToString());
         }
         
         // Ensure the active tenant code is attached to every outgoing request
@@ -137,7 +137,7 @@ public class CustomHttpHandler : DelegatingHandler
                 }
 
                 // Make sure the refresh process is not triggered on the already retried request, or on refresh endpoints scoped to http status unauthorized
-                if (!_isRetriedKey.TryGetValue(cloned.Options, out var isRetried) || !isRetried)
+                if (!cloned.Options.TryGetValue(_isRetriedKey, out var isRetried) || !isRetried)
                 {
                     if (!_refreshExcludedPaths.Any(p => requestPath.Contains(p, StringComparison.OrdinalIgnoreCase)))
                     {

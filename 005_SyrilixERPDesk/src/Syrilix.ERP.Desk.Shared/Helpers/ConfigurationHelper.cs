@@ -1,5 +1,5 @@
 using Microsoft.Extensions.Configuration;
-using Microsoft.Maui.Hosting;
+using Microsoft.Extensions.Hosting;
 using System;
 using System.IO;
 using System.Reflection;
@@ -18,9 +18,9 @@ public static class ConfigurationHelper
     /// Initializes application settings from embedded resources and external files.
     /// </summary>
     /// <param name="builder">The MAUI app builder.</param>
-    public static void InitializeAppSettings(this MauiAppBuilder builder)
+    public static void InitializeAppSettings(this IHostApplicationBuilder builder)
     {
-        var assembly = typeof(MauiProgram).Assembly;
+        var assembly = typeof(ConfigurationHelper).Assembly;
         var assemblyName = "Syrilix.ERP.Desk.appsettings.json";
         var executableDirectory = AppContext.BaseDirectory;
 

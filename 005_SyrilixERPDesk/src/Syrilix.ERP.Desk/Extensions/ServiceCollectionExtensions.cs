@@ -4,7 +4,7 @@ using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using Microsoft.Maui.Hosting;
+using Microsoft.Extensions.Hosting;
 using MudBlazor;
 using MudBlazor.Services;
 using Syrilix.ERP.Client.Services;
@@ -29,32 +29,27 @@ using Syrilix.ERP.Client.Services.Stock;
 using Syrilix.Authorization.Core.Client;
 using Syrilix.Shared.Security;
 using Syrilix.ERP.Desk.Services.Pos;
-using Syrilix.Tenant.Client.Services.Contracts;
-using Syrilix.Tenant.Client.Services.Security.Permissions;
 using Syrilix.ERP.Desk.Services.License;
 using Syrilix.ERP.Desk.Services.State;
 using Syrilix.Authorization.Core;
 using Syrilix.Tenant.Client.Services;
-using Syrilix.Tenant.Client.Services.Template;
-using Syrilix.Tenant.Models.Tenants;
-using Syrilix.ERP.Client.Services.Bank;
 using Syrilix.ERP.Client.Services.Draft;
 using Syrilix.ERP.Client.Services.Manufacturing;
-using Syrilix.Tenant.Models.Taxes;
-using Syrilix.ERP.Client.Services.Taxes;
-using Syrilix.ERP.Client.Services.Tenant;
 using Syrilix.ERP.Desk.Handlers;
-using Syrilix.ERP.Client.Services.Assets;
-using Syrilix.ERP.Client.Services.Attendance;
-using Syrilix.ERP.Client.Services.Security.Companies;
-using Syrilix.ERP.Client.Services.Employees;
-using Syrilix.ERP.Client.Services.Helpers;
+using Syrilix.ERP.Desk.Core.Client.Services;
 using Syrilix.ERP.Desk.Services.TicketPrinter;
 using Syrilix.ERP.Desk.Services.Update;
-using Syrilix.Authorization.Contracts.Position;
-using Syrilix.ERP.Client.Services.Position;
 using Syrilix.ERP.Client.Services.License;
 using IAuthStateService = Syrilix.ERP.Client.Services.IAuthStateService;
+using AuthStateService = Syrilix.ERP.Client.Services.AuthStateService;
+using IImpersonationService = Syrilix.ERP.Client.Services.Security.IImpersonationService;
+using ImpersonationService = Syrilix.ERP.Client.Services.Security.ImpersonationService;
+using ISecureStorageService = Syrilix.ERP.Client.Services.ISecureStorageService;
+using SecureStorageService = Syrilix.ERP.Client.Services.SecureStorageService;
+using IUserService = Syrilix.ERP.Client.Services.IUserService;
+using UserService = Syrilix.ERP.Client.Services.UserService;
+using IVersionService = Syrilix.ERP.Client.Services.IVersionService;
+using VersionService = Syrilix.ERP.Client.Services.VersionService;
 
 /// <summary>
 /// Métodos de extensión para la configuración de servicios en el contenedor de inyección de dependencias
@@ -66,7 +61,7 @@ public static class ServiceCollectionExtensions
     /// </summary>
     /// <param name="builder">El builder de la aplicación MAUI</param>
     /// <returns>El builder para encadenar</returns>
-    public static MauiAppBuilder RegisterApplicationServices(this MauiAppBuilder builder)
+    public static IHostApplicationBuilder RegisterApplicationServices(this IHostApplicationBuilder builder)
     {
         #region MudBlazor Services
 
@@ -93,6 +88,7 @@ public static class ServiceCollectionExtensions
         var baseAddress = builder.Configuration["ApiSettings:ErpApiUrl"];
         var timeoutMinutes = builder.Configuration.GetValue<int>("ApiSettings:TimeoutMinutes", 3);
         var adminApiUrl = builder.Configuration["ApiSettings:AdminApiUrl"] ?? "http://localhost:5006/";
+        ApiEndpoints.BaseApiUrl = baseAddress;
 
         builder.Services.AddSyrilixAdminClientServices(options =>
         {

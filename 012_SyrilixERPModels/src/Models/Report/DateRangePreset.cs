@@ -13,6 +13,7 @@ namespace Syrilix.ERP.Models.Report
         Last2Months = 6,
         Last6Months = 7,
         ThisYear = 8,
-        Custom = 9
+        Custom = 9,
+        Last7Days = 10
     }
 }

@@ -1,7 +1,5 @@
 using Syrilix.Admin.Client.Services.Clients;
-using Syrilix.Shared.Extensions;
 using Syrilix.Shared.Models;
-using Syrilix.Shared.Models.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;

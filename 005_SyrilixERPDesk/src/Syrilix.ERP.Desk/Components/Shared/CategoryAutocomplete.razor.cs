@@ -1,5 +1,4 @@
 using Syrilix.ERP.Client.Services.Admin;
-using Syrilix.ERP.Client.Services.Common;
 using Syrilix.ERP.Desk.Components.Pages.Admin.Category;
 using Syrilix.Shared.Messages;
 using Syrilix.Shared.Models;

@@ -1,4 +1,3 @@
-using Syrilix.ERP.Client.Services.DataAccess;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -151,8 +150,8 @@ namespace Syrilix.ERP.Desk.Components.Shared
             {
                 var req = new LookupRequest { SearchTerm = value };
                 var response = ForClient
-                    ? await IvaClient.GetIvaLookupAsync(req, true, null, 50, cancellationToken: cancellationToken)
-                    : await IvaClient.GetIvaLookupAsync(req, null, true, 50, cancellationToken: cancellationToken);
+                    ? await IvaClient.GetIvaLookupAsync(req, true, null, 50, ct: cancellationToken)
+                    : await IvaClient.GetIvaLookupAsync(req, null, true, 50, ct: cancellationToken);
                 if (response?.Status == true && response.Data != null)
                 {
                     foreach (var iva in response.Data)

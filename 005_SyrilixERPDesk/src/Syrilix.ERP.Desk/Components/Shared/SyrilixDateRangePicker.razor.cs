@@ -10,18 +10,18 @@ namespace Syrilix.ERP.Desk.Components.Shared;
 public class SyrilixDateRangePicker : ComponentBase
 {
 	private static readonly CultureInfo _culture = CultureInfo.GetCultureInfo("es-AR");
-	private DateRangePreset _activePreset = DateRangePreset.Manual;
+	private DateRangePreset _activePreset = DateRangePreset.Custom;
 
 	private static readonly (DateRangePreset Preset, string Label)[] _presets =
 	[
-		(DateRangePreset.Hoy,      "Hoy"),
-		(DateRangePreset.Ult7Dias, "7d"),
-		(DateRangePreset.Mes,      "Mes"),
-		(DateRangePreset.MesAnt,   "Mes Ant."),
-		(DateRangePreset.Ult30Dias, "30d"),
-		(DateRangePreset.Ult2Meses, "2M"),
-		(DateRangePreset.Ult6Meses, "6M"),
-		(DateRangePreset.Ano,      "Año"),
+		(DateRangePreset.Today,    "Hoy"),
+		(DateRangePreset.Last7Days, "7d"),
+		(DateRangePreset.ThisMonth, "Mes"),
+		(DateRangePreset.LastMonth, "Mes Ant."),
+		(DateRangePreset.Last30Days, "30d"),
+		(DateRangePreset.Last2Months, "2M"),
+		(DateRangePreset.Last6Months, "6M"),
+		(DateRangePreset.ThisYear,  "Año"),
 	];
 
 	// ── Parameters ───────────────────────────────────────────────────────────
@@ -95,7 +95,7 @@ public class SyrilixDateRangePicker : ComponentBase
 		builder.AddComponentParameter(14, "DateFormat", DateFormat);
 		builder.AddComponentParameter(15, "Culture", _culture);
 		builder.AddComponentParameter(16, "AutoClose", AutoClose);
-		builder.AddComponentParameter(17, "HideHeader", HideHeader);
+		builder.AddComponentParameter(17, "ShowToolbar", !HideHeader);
 		builder.AddComponentParameter(18, "Clearable", Clearable);
 		builder.AddComponentParameter(19, "Disabled", Disabled);
 		builder.AddComponentParameter(20, "ReadOnly", ReadOnly);
@@ -127,7 +127,7 @@ public class SyrilixDateRangePicker : ComponentBase
 				builder.CloseComponent();
 			}
 
-			if (_activePreset == DateRangePreset.Manual)
+			if (_activePreset == DateRangePreset.Custom)
 			{
 				builder.OpenComponent<MudChip<string>>(38);
 				builder.AddComponentParameter(39, "Size", (Size?)Size.Small);
@@ -161,9 +161,9 @@ public class SyrilixDateRangePicker : ComponentBase
 
 	private async Task ApplyPresetAsync(DateRangePreset preset)
 	{
-		if (preset == DateRangePreset.Manual)
+		if (preset == DateRangePreset.Custom)
 		{
-			_activePreset = DateRangePreset.Manual;
+			_activePreset = DateRangePreset.Custom;
 			return;
 		}
 
@@ -188,7 +188,7 @@ public class SyrilixDateRangePicker : ComponentBase
 	private DateRangePreset ResolveMatchingPreset(DateRange? range)
 	{
 		if (range?.Start == null || range.End == null)
-			return DateRangePreset.Manual;
+			return DateRangePreset.Custom;
 
 		var rangeStart = range.Start.Value.Date;
 		var rangeEnd = range.End.Value.Date;
@@ -201,7 +201,7 @@ public class SyrilixDateRangePicker : ComponentBase
 				return preset;
 		}
 
-		return DateRangePreset.Manual;
+		return DateRangePreset.Custom;
 	}
 
 	private async Task NotifyRangeChangedAsync(DateRange newRange)

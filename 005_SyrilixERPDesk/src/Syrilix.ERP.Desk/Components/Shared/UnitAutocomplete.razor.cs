@@ -201,9 +201,9 @@ public class UnitAutocomplete : ComponentBase
 
             var response = await this.UnitService.GetUnitLookupAsync(
                 request,
-                basic: false,
-                maxResults: 50,
-                cancellationToken: cancellationToken);
+                useAbbreviation: false,
+                take: 50,
+                ct: cancellationToken);
 
             cancellationToken.ThrowIfCancellationRequested();
 

@@ -1,5 +1,7 @@
 using Microsoft.Extensions.Logging;
 using Microsoft.JSInterop;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Storage;
 using MudBlazor;
 
 namespace Syrilix.ERP.Desk.Services.File
@@ -83,6 +85,7 @@ namespace Syrilix.ERP.Desk.Services.File
 
         private async Task<string> TryWindowsFolderPicker()
         {
+#if WINDOWS
             try
             {
                 var folderPicker = new Windows.Storage.Pickers.FolderPicker();
@@ -106,6 +109,7 @@ namespace Syrilix.ERP.Desk.Services.File
             {
                 _logger.LogError(ex, "Error en TryWindowsFolderPicker con FolderPicker nativo");
             }
+#endif
 
             return string.Empty;
         }

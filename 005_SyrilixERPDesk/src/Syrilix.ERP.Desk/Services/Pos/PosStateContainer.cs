@@ -12,6 +12,8 @@ public class PosStateContainer
     private readonly FormDraftManager _draftManager;
     private const string DRAFT_KEY = "pos_sessions";
 
+    public PosStateContainer(FormDraftManager draftManager) => _draftManager = draftManager;
+
     public List<PosSession> Sessions { get; private set; } = [];
     public int ActiveSessionIndex { get; set; } = 0;
     public bool IsInitialized { get; set; } = false;

@@ -11,7 +11,7 @@ public class Routes : ComponentBase
 	protected override void BuildRenderTree(RenderTreeBuilder __builder)
 	{
 		__builder.OpenComponent<Router>(0);
-		__builder.AddComponentParameter(1, "AppAssembly", RuntimeHelpers.TypeCheck<Assembly>(typeof(MauiProgram).Assembly));
+		__builder.AddComponentParameter(1, "AppAssembly", RuntimeHelpers.TypeCheck<Assembly>(typeof(Routes).Assembly));
 		__builder.AddComponentParameter(2, "NotFoundPage", RuntimeHelpers.TypeCheck<global::System.Type>(typeof(global::Syrilix.ERP.Desk.Components.Pages.NotFound)));
 		__builder.AddAttribute(3, "Found", (global::Microsoft.AspNetCore.Components.RenderFragment<global::Microsoft.AspNetCore.Components.RouteData>)((routeData) => (__builder2) => {
 			__builder2.OpenComponent<global::Microsoft.AspNetCore.Components.RouteView>(4);

@@ -25,6 +25,9 @@ public static class DateRangePresetHelper
                 GetPreviousMonthRange(today),
 
             // "Últimos N días" inclusivo: today..(today - (N-1))
+            DateRangePreset.Last7Days =>
+                (today.AddDays(-6), today),
+
             DateRangePreset.Last30Days =>
                 (today.AddDays(-29), today),
 

@@ -1,7 +1,6 @@
 using Syrilix.Authorization.Contracts;
 using Syrilix.ERP.Client.Services.Stock;
 using Syrilix.ERP.Desk.Extensions;
-using Syrilix.ERP.Desk.Localization.Stock;
 using Syrilix.ERP.Models.Stock;
 using Syrilix.Shared.Utils.Extensions;
 using Microsoft.AspNetCore.Components;

@@ -83,7 +83,7 @@ public class SalesHeatmap : ComponentBase
 		builder.OpenComponent<MudChart<double>>(8);
 		builder.AddComponentParameter(9, "ChartType", ChartType.HeatMap);
 		builder.AddComponentParameter(10, "ChartSeries", _series);
-		builder.AddComponentParameter(11, "XAxisLabels", _xAxisLabels);
+		builder.AddComponentParameter(11, "ChartLabels", _xAxisLabels);
 		builder.AddComponentParameter(12, "ChartOptions", _options);
 		builder.AddComponentParameter(13, "Width", "100%");
 		builder.AddComponentParameter(14, "Height", "350px");

@@ -1,9 +1,7 @@
 using Syrilix.ERP.Client.Services.Admin;
-using Syrilix.ERP.Desk.Components.Common;
 using Syrilix.ERP.Models.Admin.Provider;
-using Syrilix.Shared.Exceptions;
 using Syrilix.Shared.Messages;
-using Syrilix.Shared.Messages.Err;
+using static Syrilix.Shared.Messages.Err;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;

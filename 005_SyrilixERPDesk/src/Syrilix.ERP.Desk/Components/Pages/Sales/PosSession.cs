@@ -46,7 +46,7 @@ public class PosSession
 	public bool IsGridFocused { get; set; } = false;
 
 	// Payment State
-	public Models.PaymentMethodCode SelectedPaymentMethod { get; set; } = Models.PaymentMethodCode.Efectivo;
+	public Models.PaymentMethodCode SelectedPaymentMethod { get; set; } = Models.PaymentMethodCode.Cash;
 	// Store the last transaction ID from external device (like POSNET) to pass to backend
 	public string? LastExternalPaymentId { get; set; }
 }

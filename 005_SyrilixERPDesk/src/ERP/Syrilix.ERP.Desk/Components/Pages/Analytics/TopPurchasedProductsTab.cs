@@ -90,14 +90,12 @@ using Syrilix.ERP.Client.Services;
 #nullable disable
 #nullable restore
 #line 13 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.ERP.Client.Services.Animator;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 14 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.ERP.Client.Services.Printing;
 
 #line default
 #line hidden
@@ -118,21 +116,18 @@ using Syrilix.Tenant.Client.Services;
 #nullable disable
 #nullable restore
 #line 24 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.Authorization.UI.Components.Account;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 25 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.Authorization.UI.Components.CRUD;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 26 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.Authorization.UI.Components.Layout;
 
 #line default
 #line hidden
@@ -146,14 +141,12 @@ using Syrilix.Cloud.Contracts;
 #nullable disable
 #nullable restore
 #line 28 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.Cloud.UI.Components.Cloud;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 30 "ERP\Syrilix.ERP.Desk\_Imports.razor"
-using Syrilix.Cloud.UI.Components.Layout;
 
 #line default
 #line hidden

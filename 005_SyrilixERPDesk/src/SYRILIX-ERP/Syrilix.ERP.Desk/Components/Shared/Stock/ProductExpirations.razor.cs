@@ -205,7 +205,7 @@ public partial class ProductExpirations : ComponentBase, IAsyncDisposable
 
 	private async Task ExportToPdf()
 	{
-		if (!PermissionService.HasPermission("ERP_INV_EXPIRATION", PermissionAction.Select))
+		if (!PermissionService.HasPermission("ERP_INV_EXPIRATION", PermissionAction.Read))
 		{
 			Snackbar.Add("No tiene permisos para exportar lotes y vencimientos.", Severity.Error);
 			return;

@@ -14,6 +14,7 @@ using Syrilix.Authorization.Core;
 using Syrilix.Admin.Client.Services.Clients;
 using Syrilix.ERP.Client.Services;
 using Syrilix.Admin.Models.Cities;
+using CityItem = Syrilix.Tenant.Models.Admin.City.CityItem;
 using Syrilix.Shared.Models;
 using Syrilix.Shared.Messages;
 using Syrilix.ERP.Desk.Extensions;
@@ -147,7 +148,7 @@ public class Cities : ComponentBase
 	/// </summary>
 	private async Task ExportToPdf()
 	{
-		if (!PermissionService.HasPermission(CityPermission, PermissionAction.Print))
+		if (!PermissionService.HasPermission(CityPermission, PermissionAction.Export))
 		{
 			Snackbar.Add("No tiene permisos para exportar ciudades.", Severity.Error);
 			return;
@@ -232,7 +233,7 @@ public class Cities : ComponentBase
 		builder.AddComponentParameter(16, "Topic", "configuracion/ciudades");
 		builder.AddComponentParameter(17, "Title", "Ciudades y Localidades");
 		builder.CloseComponent();
-		builder.AddContent(18, Guard(PermissionAction.Print,
+		builder.AddContent(18, Guard(PermissionAction.Export,
 			Button(Variant.Outlined, Color.Error, Icons.Custom.FileFormats.FilePdf, ExportToPdf, "PDF")));
 		builder.AddContent(19, Guard(PermissionAction.Create,
 			Button(Variant.Filled, Color.Primary, Icons.Material.Filled.Add, OpenCreateDialog, "Nueva Ciudad")));

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Syrilix.ERP.Client.Services;
-using Syrilix.ERP.Client.Services.ReportService;
+using static Syrilix.ERP.Client.Services.ReportService;
 using Syrilix.ERP.Desk.Services.Pos;
 using Syrilix.ERP.Desk.Services.TicketPrinter;
 using Syrilix.ERP.Models.Pricing;

@@ -27,12 +27,12 @@ public partial class EcommerceStoreTab : ComponentBase
     private bool _isTestingZipnova;
     private bool _zipnovaTestSuccess;
     private string? _zipnovaTestMessage;
-    private List<LookupItemDTO>? _warehouses;
+    private List<LookupItemDTO> _warehouses = [];
     private List<StoreBannerItem> _banners = new();
     private SaveStoreBannerRequest _editingBanner = new();
     private List<StoreShippingZoneItem> _shippingZones = new();
     private StoreShippingZoneItem _editingZone = new();
-    private string _testDestinationZip = "1000";
+    private string _testDestinationZip = "1425";
 
     protected override async Task OnInitializedAsync()
     {

@@ -1,0 +1,96 @@
+using Syrilix.ERP.Client.Services.Admin;
+using Syrilix.ERP.Models.Admin.Product;
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
+
+namespace Syrilix.ERP.Desk.Components.Pages.Admin.Product;
+
+/// <summary>Alta y edición de un producto con sus datos básicos; al guardar devuelve el id del producto.</summary>
+public partial class ProductFormDialog : ComponentBase
+{
+	[Inject] private IProductService ProductService { get; set; } = default!;
+	[Inject] private ISnackbar Snackbar { get; set; } = default!;
+
+	[CascadingParameter] private IMudDialogInstance MudDialog { get; set; } = default!;
+
+	[Parameter] public Guid? ProductId { get; set; }
+
+	private MudForm _form = default!;
+	private bool _isValid = true;
+	private bool _isSaving;
+
+	private SaveProductRequest _product = new() { Active = true };
+	private Guid? _categoryId;
+	private Guid? _markId;
+	private Guid? _unitId;
+	private int? _ivaId;
+	private string? _categoryName;
+	private string? _markName;
+	private string? _unitName;
+
+	protected override async Task OnInitializedAsync()
+	{
+		if (!ProductId.HasValue)
+			return;
+
+		var response = await ProductService.GetProductAsync(ProductId.Value);
+		if (response is not { Status: true, Data: { } p })
+		{
+			Snackbar.Add(response?.Error?.ErrorMessage ?? "No se pudo cargar el producto.", Severity.Error);
+			MudDialog.Cancel();
+			return;
+		}
+
+		_product = new SaveProductRequest
+		{
+			ProductId = p.ProductId,
+			Name = p.Name,
+			Barcode = p.Barcode ?? string.Empty,
+			ProductTypeCode = p.ProductTypeCode ?? "FinishedProduct",
+			Price = p.Price,
+			CostPrice = p.CostPrice,
+			Iva = p.Iva,
+			Active = p.Active
+		};
+		(_categoryId, _categoryName) = (p.CategoryId, p.CategoryName);
+		(_markId, _markName) = (p.MarkId, p.MarkName);
+		(_unitId, _unitName) = (p.UnitId, p.UnitName);
+		_ivaId = p.IvaId;
+	}
+
+	private async Task Save()
+	{
+		await _form.ValidateAsync();
+		if (!_form.IsValid)
+			return;
+
+		_product.CategoryId = _categoryId ?? Guid.Empty;
+		_product.MarkId = _markId ?? Guid.Empty;
+		_product.UnitId = _unitId ?? Guid.Empty;
+		_product.IvaId = _ivaId ?? 0;
+
+		_isSaving = true;
+		try
+		{
+			var response = ProductId.HasValue
+				? await ProductService.UpdateProductAsync(ProductId.Value, _product)
+				: await ProductService.CreateProductAsync(_product);
+
+			if (response.Status)
+			{
+				Snackbar.Add(ProductId.HasValue ? "Producto actualizado correctamente" : "Producto creado correctamente", Severity.Success);
+				MudDialog.Close(DialogResult.Ok(ProductId ?? response.Data?.EntityId ?? Guid.Empty));
+			}
+			else
+			{
+				Snackbar.Add(response.Error?.ErrorMessage ?? response.Message ?? "No se pudo guardar el producto.", Severity.Error);
+			}
+		}
+		finally
+		{
+			_isSaving = false;
+		}
+	}
+
+	private void Cancel() => MudDialog.Cancel();
+}

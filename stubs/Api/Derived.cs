@@ -1,0 +1,106 @@
+// Stand-in for the Syrilix ERP API, which this repository doesn't hold: the answers worked out from several
+// stored documents (effective prices, what a sale has left to return, an integration toggled by provider).
+using System.Text.Json.Nodes;
+
+namespace Syrilix.Stub;
+
+public static class Derived
+{
+    /// <summary>PriceCalculator/{productId}?clientId= and PriceCalculator/batch: the product's price, or the client's active special price.</summary>
+    public static Reply Prices(Req r, Store s)
+    {
+        if (r.S(1) == "batch")
+        {
+            var ids = (J.Get(r.BodyObj, "productIds") as JsonArray ?? []).Select(J.Str).ToList();
+            var client = J.Str(J.Get(r.BodyObj, "clientId"));
+            return Reply.Ok(new JsonArray(ids.Select(id => Price(s, id, client)).OfType<JsonNode>().ToArray()));
+        }
+        return Price(s, r.Segs.Count > 1 ? r.Segs[1] : null, r.Q("clientId")) is { } one ? Reply.Ok(one) : Reply.NotFound("el producto");
+    }
+
+    private static JsonObject? Price(Store s, string? productId, string? clientId)
+    {
+        if (s.Find("products", productId) is not { } product) return null;
+        var basePrice = J.Dec(J.Get(product.Doc, "price", "salePrice")) ?? 0;
+        var special = clientId is null ? null : s.Coll("clientspecialprice").LastOrDefault(e =>
+            J.Eq(J.Get(e.Doc, "clientId"), clientId) && J.Eq(J.Get(e.Doc, "productId"), product.Key)
+            && J.Str(J.Get(e.Doc, "active")) != "false"
+            && (J.Str(J.Get(e.Doc, "validUntil")) is not { } until || !DateTime.TryParse(until, out var d) || d.Date >= DateTime.Today));
+        var specialPrice = J.Dec(J.Get(special?.Doc, "price"));
+        return new JsonObject
+        {
+            ["productId"] = product.Id, ["basePrice"] = basePrice, ["effectivePrice"] = specialPrice ?? basePrice,
+            ["priceSource"] = specialPrice is null ? 0 : 3 // PriceSource.BasePrice / ClientSpecialPrice
+        };
+    }
+
+    /// <summary>creditnote/available-items/{FE|Ticket}/{id}: the sale's (ticket's) lines less what its credit notes returned.</summary>
+    public static Reply AvailableItems(Req r, Store s)
+    {
+        var isTicket = r.S(2) == "ticket";
+        var docId = r.Segs.Count > 3 ? r.Segs[3] : null;
+        if (s.Find(isTicket ? "tickets" : "sales", docId) is not { } doc) return Reply.NotFound("el comprobante");
+        var returned = s.Coll("creditnote").Where(e => J.Eq(J.Get(e.Doc, isTicket ? "ticketId" : "saleId"), doc.Key))
+            .SelectMany(e => (J.Get(e.Doc, "products", "items") as JsonArray ?? []).OfType<JsonObject>()).ToList();
+        var items = (J.Get(doc.Doc, "saleProducts", "products", "items") as JsonArray ?? []).OfType<JsonObject>().Select(line =>
+        {
+            var product = J.Str(J.Get(line, "productId"));
+            var quantity = J.Dec(J.Get(line, "quantity")) ?? 0;
+            var back = returned.Where(x => J.Eq(J.Get(x, "productId"), product)).Sum(x => J.Dec(J.Get(x, "quantity")) ?? 0);
+            return (JsonNode)new JsonObject
+            {
+                ["productId"] = product, ["productName"] = J.Str(J.Get(line, "productName", "description")) ?? "",
+                ["originalQuantity"] = quantity, ["returnedQuantity"] = back, ["availableQuantity"] = Math.Max(quantity - back, 0),
+                ["unitPrice"] = J.Dec(J.Get(line, "unitPrice", "price")) ?? 0, ["iva"] = J.Dec(J.Get(line, "iva", "taxRate")) ?? 0,
+                ["isExempt"] = J.Str(J.Get(line, "isExempt")) == "true", ["unitAbbreviation"] = J.Str(J.Get(line, "unitAbbreviation")) ?? ""
+            };
+        }).ToArray();
+        return Reply.Ok(new JsonObject
+        {
+            ["documentNumber"] = J.Str(J.Get(doc.Doc, "invoiceNumber", "number")) ?? "", ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
+            ["pointOfSale"] = J.Dec(J.Get(doc.Doc, "posId")) ?? 0, ["items"] = new JsonArray(items)
+        });
+    }
+
+    /// <summary>PaymentIntegration/toggle/{provider}?inactive=: sets the flag on that provider's integrations.</summary>
+    public static Reply ToggleIntegrations(Req r, Store s)
+    {
+        var provider = r.Segs.Count > 2 ? r.Segs[2] : "";
+        var rows = s.Coll("paymentintegration").Where(e => string.Equals(J.Str(J.Get(e.Doc, "provider")), provider, StringComparison.OrdinalIgnoreCase)).ToList();
+        if (rows.Count == 0) return Reply.NotFound("una integración de ese proveedor");
+        foreach (var e in rows) s.Update(e, new JsonObject { ["inactive"] = string.Equals(r.Q("inactive"), "true", StringComparison.OrdinalIgnoreCase) });
+        return Reply.Ok(true);
+    }
+
+    /// <summary>A product saved with a new price leaves a row of its price history (product-price).</summary>
+    public static void RecordPrice(Store s, Entry product, decimal? oldPrice)
+    {
+        if (J.Dec(J.Get(product.Doc, "price")) is not { } price || price == oldPrice) return;
+        s.Add("productprice", new JsonObject
+        {
+            ["id"] = null, ["productId"] = product.Id, ["name"] = J.NameOf(product), ["newPrice"] = price, ["updateDt"] = DateTime.Now
+        });
+    }
+
+    /// <summary>product-price?productId=&amp;yearFrom=&amp;yearTo=: the product's price changes in those years, oldest first.</summary>
+    public static Reply PriceHistory(Req r, Store s)
+    {
+        var from = int.TryParse(r.Q("yearFrom"), out var f) ? f : int.MinValue;
+        var to = int.TryParse(r.Q("yearTo"), out var t) ? t : int.MaxValue;
+        string[] months = ["enero", "febrero", "marzo", "abril", "mayo", "junio", "julio", "agosto", "septiembre", "octubre", "noviembre", "diciembre"];
+        var rows = s.Coll("productprice")
+            .Where(e => string.IsNullOrEmpty(r.Q("productId")) || J.Eq(J.Get(e.Doc, "productId"), r.Q("productId")))
+            .Select(e => (e, dt: DateTime.Parse(J.Str(J.Get(e.Doc, "updateDt"))!, System.Globalization.CultureInfo.InvariantCulture)))
+            .Where(x => x.dt.Year >= from && x.dt.Year <= to)
+            .OrderBy(x => x.e.Seq)
+            .Select(x =>
+            {
+                var row = (JsonObject)x.e.Doc.DeepClone();
+                row["montValue"] = x.dt.Month;
+                row["montYear"] = x.dt.Year.ToString();
+                row["montName"] = months[x.dt.Month - 1];
+                return (JsonNode)row;
+            });
+        return Reply.Ok(new JsonObject { ["priceHistories"] = new JsonArray(rows.ToArray()) });
+    }
+}
