@@ -225,12 +225,15 @@ public static class Resources
 
     public static bool IsSingleton(string coll) => coll.Split('/').Skip(1).Any(Singletons.Contains) || Singletons.Contains(coll);
 
-    // One document, without the members saved as null: the API answers its own values there (a null sent for an
+    // A document (one, or each row of a list or search) without the members saved as null: the API answers its own values there (a null sent for an
     // optional request field is read back into a non-nullable one, e.g. SaveTenantRequest → GetTenantResponse).
     private static Reply Get(Store s, Route rt) =>
         s.Find(rt.Coll, rt.Id) is { } e
-            ? Reply.Ok(new JsonObject(e.Doc.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value!.DeepClone()))))
+            ? Reply.Ok(WithoutNulls(e))
             : Reply.NotFound();
+
+    private static JsonObject WithoutNulls(Entry e) =>
+        new(e.Doc.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value!.DeepClone())));
 
     private static Reply List(Req r, Store s, Route rt)
     {
@@ -239,7 +242,7 @@ public static class Resources
             return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt).LastOrDefault()?.Doc.DeepClone() ?? new JsonObject());
         var coll = rt.Coll;
         if (!s.Has(coll) && rt.RawLast is not null && rt.ParentId is null && s.Has(coll[..coll.LastIndexOf('/')])) coll = coll[..coll.LastIndexOf('/')];
-        return Reply.Ok(new JsonArray(Filter(s.Coll(coll), crit, rt).Select(e => (JsonNode)e.Doc.DeepClone()).ToArray()));
+        return Reply.Ok(new JsonArray(Filter(s.Coll(coll), crit, rt).Select(e => (JsonNode)WithoutNulls(e)).ToArray()));
     }
 
     private static Reply Save(Req r, Store s, Route rt)
@@ -306,7 +309,7 @@ public static class Resources
         var page = all ? rows : rows.Skip(index * size).Take(size).ToList();
         return Reply.Ok(new JsonObject
         {
-            ["items"] = new JsonArray(page.Select(e => (JsonNode)e.Doc.DeepClone()).ToArray()),
+            ["items"] = new JsonArray(page.Select(e => (JsonNode)WithoutNulls(e)).ToArray()),
             ["totalCount"] = rows.Count,
             ["pageIndex"] = all ? 0 : index,
             ["pageSize"] = all ? Math.Max(rows.Count, 1) : size

@@ -370,3 +370,21 @@ public class ErpClientAAuthTests(ErpClientAStub stub) : IClassFixture<ErpClientA
         Assert.False(after.IsImpersonating);
     }
 }
+
+/// <summary>A test class signed in as admin against its own stand-in, with the services registered as the program does.</summary>
+public abstract class SignedInErpTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+{
+    private ServiceProvider _sp = null!;
+
+    public async Task InitializeAsync() => _sp = await ErpClientARegistration.SignedInAsync(stub);
+
+    public async Task DisposeAsync() => await _sp.DisposeAsync();
+
+    protected T Get<T>() where T : notnull => _sp.GetRequiredService<T>();
+
+    protected static T Ok<T>(Syrilix.Shared.Models.ServiceResponse<T> r)
+    {
+        Assert.True(r.Status, r.Error?.ErrorMessage ?? r.Message);
+        return r.Data!;
+    }
+}

@@ -11,21 +11,8 @@ using Syrilix.Shared.Models;
 
 namespace Syrilix.Tests.ErpClientA;
 
-public class ErpClientAMastersTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+public class ErpClientAMastersTests(ErpClientAStub stub) : SignedInErpTests(stub)
 {
-    private ServiceProvider _sp = null!;
-
-    public async Task InitializeAsync() => _sp = await ErpClientARegistration.SignedInAsync(stub);
-
-    public async Task DisposeAsync() => await _sp.DisposeAsync();
-
-    private T Get<T>() where T : notnull => _sp.GetRequiredService<T>();
-
-    private static T Ok<T>(ServiceResponse<T> r)
-    {
-        Assert.True(r.Status, r.Error?.ErrorMessage ?? r.Message);
-        return r.Data!;
-    }
 
     /// <summary>Create, search finds it, get, update, get shows the change, delete, get finds nothing.</summary>
     private static async Task RoundTrip(string prefix, Func<string, Task<Guid>> create, Func<string, Task<int>> count,

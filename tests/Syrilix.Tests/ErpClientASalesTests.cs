@@ -6,21 +6,8 @@ using Syrilix.Shared.Models;
 
 namespace Syrilix.Tests.ErpClientA;
 
-public class ErpClientASalesTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+public class ErpClientASalesTests(ErpClientAStub stub) : SignedInErpTests(stub)
 {
-    private ServiceProvider _sp = null!;
-
-    public async Task InitializeAsync() => _sp = await ErpClientARegistration.SignedInAsync(stub);
-
-    public async Task DisposeAsync() => await _sp.DisposeAsync();
-
-    private T Get<T>() where T : notnull => _sp.GetRequiredService<T>();
-
-    private static T Ok<T>(ServiceResponse<T> r)
-    {
-        Assert.True(r.Status, r.Error?.ErrorMessage ?? r.Message);
-        return r.Data!;
-    }
 
     [Fact]
     public async Task Ticket_is_saved_and_read_back()

@@ -15,21 +15,8 @@ using Syrilix.Tests.ErpClientA;
 
 namespace Syrilix.Tests.ErpClientC;
 
-public class ErpClientCSalesTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+public class ErpClientCSalesTests(ErpClientAStub stub) : SignedInErpTests(stub)
 {
-    private ServiceProvider _sp = null!;
-
-    public async Task InitializeAsync() => _sp = await ErpClientARegistration.SignedInAsync(stub);
-
-    public async Task DisposeAsync() => await _sp.DisposeAsync();
-
-    private T Get<T>() where T : notnull => _sp.GetRequiredService<T>();
-
-    private static T Ok<T>(ServiceResponse<T> r)
-    {
-        Assert.True(r.Status, r.Error?.ErrorMessage ?? r.Message);
-        return r.Data!;
-    }
 
     private static void NotFound<T>(ServiceResponse<T> r)
     {

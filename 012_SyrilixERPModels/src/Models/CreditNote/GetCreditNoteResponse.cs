@@ -2,4 +2,14 @@ namespace Syrilix.ERP.Models.CreditNote;
 
 public class GetCreditNoteResponse
 {
+    public Guid CreditNoteId { get; set; }
+    public string CreditNoteNumber { get; set; } = string.Empty;
+    public DateTime CreditNoteDt { get; set; }
+    public string ClientName { get; set; } = string.Empty;
+    public string OriginalDocumentType { get; set; } = string.Empty;
+    public string? OriginalDocumentNumber { get; set; }
+    public string? Reason { get; set; }
+    public string? CAE { get; set; }
+    public decimal Total { get; set; }
+    public List<CreditNoteProductModel> CreditNoteProducts { get; set; } = [];
 }

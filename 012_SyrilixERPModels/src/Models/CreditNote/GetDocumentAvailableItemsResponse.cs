@@ -8,6 +8,9 @@ public class GetDocumentAvailableItemsResponse
     public string? ClientName { get; set; }
     public string? DocNumber { get; set; }
     public int PointOfSale { get; set; }
+    public DateTime DocumentDt { get; set; }
+    public decimal Total { get; set; }
+    public string CreditNoteStatus { get; set; } = Syrilix.ERP.Models.CreditNote.CreditNoteStatus.None;
     public List<DocumentAvailableItem> Items { get; set; } = [];
 }
 

@@ -12,6 +12,7 @@ public class LogItem
     public string? Source { get; set; }
     public string? Category { get; set; }
     public Guid? UserId { get; set; }
+    public string? UserName { get; set; }
     public string? RequestPath { get; set; }
     public string? RequestMethod { get; set; }
     public string? IpAddress { get; set; }

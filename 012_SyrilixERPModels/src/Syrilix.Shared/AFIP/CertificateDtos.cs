@@ -5,6 +5,12 @@ namespace Syrilix.Shared.AFIP.DTOs
     /// </summary>
     public class ConsultTaxpayerResponse
     {
+        public string Denomination { get; set; } = string.Empty;
+        public string Address { get; set; } = string.Empty;
+        public string? ZipCode { get; set; }
+        public string? State { get; set; }
+        public string? City { get; set; }
+        public int IvaConditionCode { get; set; }
     }
 
     /// <summary>
@@ -12,6 +18,8 @@ namespace Syrilix.Shared.AFIP.DTOs
     /// </summary>
     public class GenerateCertificateRequest
     {
+        public string Cuit { get; set; } = string.Empty;
+        public string CompanyName { get; set; } = string.Empty;
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ public class Routings : ComponentBase
 	{
 		builder.OpenComponent<PermissionGuard>(0);
 		builder.AddComponentParameter(1, "Permission", "ERP_PROD_ROUTING");
-		builder.AddComponentParameter(2, "Access", PermissionAction.View);
+		builder.AddComponentParameter(2, "Access", PermissionAction.Read);
 		builder.AddComponentParameter(3, "ShowMessage", true);
 		builder.AddComponentParameter(4, "ChildContent", (RenderFragment)BuildPageContent);
 		builder.CloseComponent();

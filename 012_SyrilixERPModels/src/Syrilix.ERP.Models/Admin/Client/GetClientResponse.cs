@@ -6,4 +6,6 @@ public class GetClientResponse
     public int ClientCode { get; set; }
     public string Name { get; set; } = string.Empty;
     public string CuitOrCuil { get; set; } = string.Empty;
+    public string? Email { get; set; }
+    public string? Phone { get; set; }
 }

@@ -6,6 +6,7 @@ using global::System.Collections.Generic;
 public class SaveProductRequest
 {
     public Guid? ProductId { get; set; }
+    public string ProductCode { get; set; }
     public string Name { get; set; } = string.Empty;
     public Guid CategoryId { get; set; }
     public List<Guid> SubCategories { get; set; }
@@ -18,6 +19,7 @@ public class SaveProductRequest
     public decimal Iva { get; set; }
     public int IvaId { get; set; }
     public bool Active { get; set; }
+    public bool CheckStock { get; set; }
     public bool Promotion { get; set; }
     public decimal? MargenGanancia { get; set; }
     public IibbTreatment IibbTreatment { get; set; }

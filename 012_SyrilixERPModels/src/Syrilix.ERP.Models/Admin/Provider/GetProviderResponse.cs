@@ -5,4 +5,11 @@ public class GetProviderResponse
     public Guid ProviderId { get; set; }
     public string Name { get; set; } = string.Empty;
     public string Cuit { get; set; } = string.Empty;
+    public string Address { get; set; } = string.Empty;
+    public Guid StateId { get; set; }
+    public Guid CityId { get; set; }
+    public int IvaId { get; set; }
+    public string? Zip { get; set; }
+    public string? Phone { get; set; }
+    public bool Active { get; set; }
 }

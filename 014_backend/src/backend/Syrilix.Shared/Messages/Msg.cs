@@ -11,7 +11,7 @@ public static class Msg
     // El idioma del sistema es español: si la cultura activa no tiene la clave, se resuelve por es-AR.
     private static readonly CultureInfo DefaultFallbackCulture = CultureInfo.GetCultureInfo("es-AR");
 
-    public static string Get(MessageDef def, params object?[] args)
+    public static string Get(this MessageDef def, params object?[] args)
         => Get(def, CultureInfo.CurrentUICulture, args);
 
     /// <summary>

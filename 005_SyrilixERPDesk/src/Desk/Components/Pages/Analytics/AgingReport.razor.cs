@@ -18,7 +18,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Analytics
 	public partial class AgingReport : IDisposable
 	{
 		private DateRange _dateRange;
-		private AgingAccountScope _scope = AgingAccountScope.Both;
+		private AgingAccountScope _scope = AgingAccountScope.All;
 		private string? _searchTerm;
 		private int _timezoneOffsetMinutes;
 
@@ -133,7 +133,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Analytics
 					Value = FormatCurrency(summary.TotalReceivables),
 					Subtitle = $"{summary.DebtorsCount:N0} clientes con saldo",
 					Icon = Icons.Material.Filled.ArrowDownward,
-					Tone = EnterpriseKpiTone.Info
+					Tone = EnterpriseKpiTone.Primary
 				},
 				new ReportKpiCardItem
 				{

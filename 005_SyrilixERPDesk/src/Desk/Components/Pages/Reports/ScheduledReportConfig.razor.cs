@@ -78,7 +78,7 @@ public partial class ScheduledReportConfig : ComponentBase
 				Value = totalCount.ToString("N0"),
 				Subtitle = "Reglas registradas",
 				Icon = Icons.Material.Filled.ScheduleSend,
-				Tone = EnterpriseKpiTone.Info,
+				Tone = EnterpriseKpiTone.Primary,
 			},
 			new ReportKpiCardItem
 			{

@@ -361,7 +361,6 @@ public class PhysicalInventories : ComponentBase, IAsyncDisposable
 
         builder.OpenComponent<TemplateColumn<InventorySummaryDto>>(22);
         builder.AddAttribute(23, "Sortable", true);
-        builder.AddAttribute(24, "Identifier", "x => x.StatusCode");
         builder.AddAttribute(25, "SortBy", new Func<InventorySummaryDto, object>(x => x.StatusCode));
         builder.AddAttribute(26, "Title", "Estado");
         builder.AddAttribute(27, "CellTemplate", (RenderFragment<CellContext<InventorySummaryDto>>)(context => cell =>
@@ -387,7 +386,7 @@ public class PhysicalInventories : ComponentBase, IAsyncDisposable
             {
                 cell.OpenComponent<PermissionGuard>(40);
                 cell.AddAttribute(41, "Permission", "ERP_INV_PHYSICAL_INV");
-                cell.AddAttribute(42, "Access", PermissionAction.Update);
+                cell.AddAttribute(42, "Access", PermissionAction.Edit);
                 cell.AddAttribute(43, "ShowMessage", false);
                 cell.AddAttribute(44, "ChildContent", (RenderFragment)(guard =>
                 {

@@ -6,6 +6,8 @@ using Syrilix.Shared.Messages;
 using Syrilix.Shared.Models.Admin;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Storage;
 using MudBlazor;
 
 namespace Syrilix.ERP.Desk.Components.Pages.CreditNotes;

@@ -12,7 +12,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using Syrilix.ERP.Client.Extensions;
 using Syrilix.ERP.Desk.Components.Shared;
 
 namespace Syrilix.ERP.Desk.Components.Pages.Production;

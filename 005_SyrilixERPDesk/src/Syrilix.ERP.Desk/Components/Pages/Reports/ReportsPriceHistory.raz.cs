@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Microsoft.JSInterop;
 using System;
 using Syrilix.Shared.Utils.Extensions;
+using SortDirection = MudBlazor.SortDirection;
 using Syrilix.ERP.Desk.Components.Shared;
 using Syrilix.ERP.Desk.Components.Shared.Reports;
 using Syrilix.ERP.Models.Report;
@@ -188,7 +189,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Reports
 					Value = _totalCount.ToString("N0"),
 					Subtitle = "Actualizaciones registradas",
 					Icon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 4V1L8 5l4 4V6c3.31 0 6 2.69 6 6 0 1.01-.25 1.97-.7 2.8l1.46 1.46C19.54 15.03 20 13.57 20 12c0-4.42-3.58-8-8-8zm0 14c-3.31 0-6-2.69-6-6 0-1.01.25-1.97.7-2.8L5.24 7.74C4.46 8.97 4 10.43 4 12c0 4.42 3.58 8 8 8v3l4-4-4-4v3z\"/>",
-					Tone = EnterpriseKpiTone.Info
+					Tone = EnterpriseKpiTone.Primary
 				},
 				new ReportKpiCardItem
 				{
@@ -762,7 +763,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Reports
 				panel.OpenComponent<MudChart<double>>(20);
 				panel.AddComponentParameter(21, "ChartType", ChartType.Line);
 				panel.AddComponentParameter(22, "ChartSeries", _chartSeries);
-				panel.AddComponentParameter(23, "XAxisLabels", _xAxisLabels);
+				panel.AddComponentParameter(23, "ChartLabels", _xAxisLabels);
 				panel.AddComponentParameter(24, "Width", "100%");
 				panel.AddComponentParameter(25, "Height", "320px");
 				panel.CloseComponent();

@@ -25,7 +25,7 @@ public class PostnetDialog : ComponentBase
 	
 	[Inject] IPosNetService PosNetService { get; set; } = default!;
 	
-	private PosNetStatus _status = PosNetStatus.WaitingForCard;
+	private PosNetStatus _status = PosNetStatus.WaitingCard;
 	private string _errorMessage = string.Empty;
 	private PosNetTransactionResponse? _result;
 	private bool _isPolling = false;
@@ -39,7 +39,7 @@ public class PostnetDialog : ComponentBase
 	private async Task IniciarPagoEnTerminal()
 	{
 		_isPolling = true;
-		_status = PosNetStatus.WaitingForCard;
+		_status = PosNetStatus.WaitingCard;
 		StateHasChanged();
 
 		var response = await PosNetService.InitiateTerminalPayment(Monto, Label, PaymentMethodType, SubnetAcquirerId);
@@ -70,7 +70,7 @@ public class PostnetDialog : ComponentBase
 				
 				if (data.Status == "approved")
 				{
-					_status = PosNetStatus.Approved;
+					_status = PosNetStatus.Completed;
 					_result = new PosNetTransactionResponse 
 					{ 
 						Success = true, 
@@ -104,7 +104,7 @@ public class PostnetDialog : ComponentBase
 	
 	private void Cerrar()
 	{
-		if (_status == PosNetStatus.Approved)
+		if (_status == PosNetStatus.Completed)
 			MudDialog.Close(DialogResult.Ok(_result));
 		else
 			MudDialog.Cancel();
@@ -114,7 +114,7 @@ public class PostnetDialog : ComponentBase
 	{
 		if (e.Key is "Enter" or "NumpadEnter")
 		{
-			if (_status == PosNetStatus.Approved || _status == PosNetStatus.Error)
+			if (_status == PosNetStatus.Completed || _status == PosNetStatus.Error)
 			{
 				Cerrar();
 			}
@@ -136,7 +136,7 @@ public class PostnetDialog : ComponentBase
 		builder.AddAttribute(1, "class", "d-flex flex-column align-center py-4 postnet-dialog-content");
 		builder.AddAttribute(2, CssScope);
 
-		if (_status == PosNetStatus.WaitingForCard)
+		if (_status == PosNetStatus.WaitingCard)
 		{
 			if (PaymentMethodType == "Modo QR")
 			{
@@ -159,7 +159,7 @@ public class PostnetDialog : ComponentBase
 			builder.CloseComponent();
 			AddText(builder, 12, Typo.h6, t => t.AddContent(0, "Procesando pago..."), align: Align.Center);
 		}
-		else if (_status == PosNetStatus.Approved)
+		else if (_status == PosNetStatus.Completed)
 		{
 			AddIcon(builder, 13, ApprovedIcon, Color.Success, "mb-4");
 			AddText(builder, 14, Typo.h6, t => t.AddContent(0, "Pago Aprobado"), align: Align.Center, color: Color.Success);
@@ -200,7 +200,7 @@ public class PostnetDialog : ComponentBase
 
 	private void BuildDialogActions(RenderTreeBuilder builder)
 	{
-		if (_status != PosNetStatus.Approved && _status != PosNetStatus.Processing)
+		if (_status != PosNetStatus.Completed && _status != PosNetStatus.Processing)
 		{
 			builder.OpenComponent<MudButton>(0);
 			builder.AddAttribute(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
@@ -209,7 +209,7 @@ public class PostnetDialog : ComponentBase
 			builder.CloseComponent();
 		}
 
-		if (_status == PosNetStatus.Approved || _status == PosNetStatus.Error)
+		if (_status == PosNetStatus.Completed || _status == PosNetStatus.Error)
 		{
 			builder.OpenComponent<MudButton>(4);
 			builder.AddAttribute(5, "Color", Color.Primary);

@@ -151,7 +151,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 				Guid? clientId = null;
 
 				// 1. Obtener datos iniciales del comprobante dependiendo del tipo
-				if (SourceType == Syrilix.ERP.Models.SourceCode.Invoices)
+				if (SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica)
 				{
 					var resInvoice = await SaleService.GetInvoiceAsync(InvoiceId);
 					if (resInvoice.Status)
@@ -179,7 +179,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 						Snackbar.Add(resInvoice.Message, Severity.Error);
 					}
 				}
-				else if (SourceType == Syrilix.ERP.Models.SourceCode.Budgets)
+				else if (SourceType == Syrilix.ERP.Models.SourceCode.Presupuesto)
 				{
 					var resBudget = await SaleService.GetBudgetAsync(InvoiceId);
 					if (resBudget.Status)
@@ -293,7 +293,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 				Stream? fileStream = null;
 
 				// Generamos el flujo del archivo localmente
-				if (SourceType == Syrilix.ERP.Models.SourceCode.Invoices)
+				if (SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica)
 				{
 					fileStream = await ReportService.GenerateInvoicePdfAsync(InvoiceId);
 				}
@@ -308,7 +308,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 					{
 						// Guardamos en el directorio cache local para abrir el visor nativo de .NET MAUI
 						string cacheDir = Microsoft.Maui.Storage.FileSystem.CacheDirectory;
-						string fileName = SourceType == Syrilix.ERP.Models.SourceCode.Invoices ? $"Factura_{InvoiceId}.pdf" : $"Presupuesto_{InvoiceId}.pdf";
+						string fileName = SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica ? $"Factura_{InvoiceId}.pdf" : $"Presupuesto_{InvoiceId}.pdf";
 						string fullPath = Path.Combine(cacheDir, fileName);
 
 						// Guardar el archivo asíncronamente
@@ -359,7 +359,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 				StateHasChanged();
 
 				Stream? pdfStream = null;
-				if (SourceType == Syrilix.ERP.Models.SourceCode.Invoices)
+				if (SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica)
 				{
 					pdfStream = await ReportService.GenerateInvoicePdfAsync(InvoiceId);
 				}
@@ -373,7 +373,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 					if (pdfStream != null)
 					{
 						string cacheDir = Microsoft.Maui.Storage.FileSystem.CacheDirectory;
-						string fileName = SourceType == Syrilix.ERP.Models.SourceCode.Invoices ? $"Factura_{InvoiceId}.pdf" : $"Presupuesto_{InvoiceId}.pdf";
+						string fileName = SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica ? $"Factura_{InvoiceId}.pdf" : $"Presupuesto_{InvoiceId}.pdf";
 						string fullPath = Path.Combine(cacheDir, fileName);
 
 						using (var fileStream = File.Create(fullPath))
@@ -382,6 +382,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 						}
 
 						// Copiar al portapapeles del sistema en el hilo principal (UI) de MAUI
+#if WINDOWS
 						await Microsoft.Maui.ApplicationModel.MainThread.InvokeOnMainThreadAsync(async () =>
 						{
 							var file = await Windows.Storage.StorageFile.GetFileFromPathAsync(fullPath);
@@ -391,6 +392,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 
 							Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(dataPackage);
 						});
+#endif
 
 						Snackbar.Add("El PDF ha sido copiado al portapapeles (listo para Ctrl+V).", Severity.Success);
 					}
@@ -429,7 +431,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 				string phone = _selectedCountry.GetDialCode() + _clientPhone.Replace(" ", "");
 
 				Stream? pdfStream = null;
-				if (SourceType == Syrilix.ERP.Models.SourceCode.Invoices)
+				if (SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica)
 				{
 					pdfStream = await ReportService.GenerateInvoicePdfAsync(InvoiceId);
 				}
@@ -444,7 +446,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 					{
 						// Guardamos local para adjuntar a WhatsApp API de escritorio
 						string cacheDir = Microsoft.Maui.Storage.FileSystem.CacheDirectory;
-						string fileName = SourceType == Syrilix.ERP.Models.SourceCode.Invoices ? $"Factura_{InvoiceId}.pdf" : $"Presupuesto_{InvoiceId}.pdf";
+						string fileName = SourceType == Syrilix.ERP.Models.SourceCode.FacturaElectronica ? $"Factura_{InvoiceId}.pdf" : $"Presupuesto_{InvoiceId}.pdf";
 						string fullPath = Path.Combine(cacheDir, fileName);
 
 						using (var fileStream = File.Create(fullPath))
@@ -544,12 +546,12 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 
 				// 2. Obtener datos del comprobante y mapear a GetTicketResponse
 				GetInvoiceResponse? docData = null;
-				if (SourceType == SourceCode.Invoices)
+				if (SourceType == SourceCode.FacturaElectronica)
 				{
 					var resInvoice = await SaleService.GetInvoiceAsync(InvoiceId);
 					if (resInvoice.Status) docData = resInvoice.Data;
 				}
-				else if (SourceType == SourceCode.Budgets)
+				else if (SourceType == SourceCode.Presupuesto)
 				{
 					var resBudget = await SaleService.GetBudgetAsync(InvoiceId);
 					if (resBudget.Status) docData = resBudget.Data;
@@ -799,7 +801,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 			RenderActionButton(builder, 13, MudBlazor.Color.Secondary, Icons.Material.Filled.ContentCopy, CopiarAlPortapapelesAsync, "action-btn", "copy", "Copiando...", "Copiar PDF");
 			RenderActionButton(builder, 14, MudBlazor.Color.Success, Icons.Custom.Brands.WhatsApp, EnviarWhatsApp, "action-btn", "whatsapp", "Enviando...", "Enviar WhatsApp");
 			RenderActionButton(builder, 15, MudBlazor.Color.Info, Icons.Material.Filled.Email, EnviarEmail, "action-btn", "email", "Enviando...", "Enviar Email");
-			if (SourceType != Syrilix.ERP.Models.SourceCode.Budgets)
+			if (SourceType != Syrilix.ERP.Models.SourceCode.Presupuesto)
 			{
 				RenderActionButton(builder, 16, MudBlazor.Color.Dark, Icons.Material.Filled.Print, ImprimirEnTicketera, "action-btn full-width-btn", "ticketera", "Imprimiendo...", "Imprimir en Ticketera");
 			}

@@ -1,10 +1,6 @@
 using Syrilix.ERP.Client.Services;
-using Syrilix.ERP.Desk.Components.Pages.Purchase;
 using Syrilix.ERP.Desk.Extensions;
-using Syrilix.ERP.Desk.Util;
-using Syrilix.ERP.Models.Purchase.PurchaseInvoice;
 using Syrilix.ERP.Models.Stock.SerialNumber;
-using Syrilix.ERP.Models.Stock.Warehouse;
 using Syrilix.Authorization.Contracts;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;

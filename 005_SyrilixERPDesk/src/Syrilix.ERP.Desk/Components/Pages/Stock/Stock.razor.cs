@@ -434,7 +434,7 @@ public class Stock : ComponentBase
 		{
 			cell.OpenComponent<PermissionGuard>(0);
 			cell.AddComponentParameter(1, "Permission", "ERP_INV_ADJUSTMENT");
-			cell.AddComponentParameter(2, "Access", PermissionAction.Update);
+			cell.AddComponentParameter(2, "Access", PermissionAction.Edit);
 			cell.AddComponentParameter(3, "ShowMessage", false);
 			cell.AddComponentParameter(4, "ChildContent", (RenderFragment)(guard =>
 			{

@@ -211,7 +211,7 @@ public class LogDetailsDialog : ComponentBase
             item.OpenComponent<MudIconButton>(6);
             item.AddComponentParameter(7, "Icon", Icons.Material.Filled.ContentCopy);
             item.AddComponentParameter(8, "Size", Size.Small);
-            item.AddComponentParameter(9, "Title", copyTitle);
+            item.AddComponentParameter(9, "title", copyTitle);
             item.AddComponentParameter(10, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CopyToClipboardAsync(value, copiedMessage)));
             item.CloseComponent();
             item.CloseElement();

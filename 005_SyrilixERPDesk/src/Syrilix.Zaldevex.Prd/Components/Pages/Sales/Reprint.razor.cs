@@ -152,7 +152,7 @@ public partial class Reprint : ComponentBase
 					Snackbar.Add("Reimpresión finalizada.", Severity.Success);
 				}
 			}
-			else if (sourceCode == SourceCode.Sale)
+			else if (sourceCode == SourceCode.FacturaElectronica)
 			{
 				var printData = await ReportService.GetSalePrintDataAsync(comprobante.InvoiceId);
 				if (printData?.Ticket == null)
@@ -172,7 +172,7 @@ public partial class Reprint : ComponentBase
 					Snackbar.Add("Reimpresión de factura finalizada.", Severity.Success);
 				}
 			}
-			else if (sourceCode == SourceCode.Quote)
+			else if (sourceCode == SourceCode.Presupuesto)
 			{
 				// Quotes are opened as PDF
 				await ViewInvoicePdfAsync(comprobante.InvoiceId);
@@ -186,17 +186,17 @@ public partial class Reprint : ComponentBase
 
 	protected static Color GetSourceColor(int source) => source switch
 	{
-		(int)SourceCode.Sale => Color.Success,
+		(int)SourceCode.FacturaElectronica => Color.Success,
 		(int)SourceCode.Ticket => Color.Info,
-		(int)SourceCode.Quote => Color.Warning,
+		(int)SourceCode.Presupuesto => Color.Warning,
 		_ => Color.Default
 	};
 
 	protected static string GetSourceLabel(int source) => source switch
 	{
-		(int)SourceCode.Sale => "Factura",
+		(int)SourceCode.FacturaElectronica => "Factura",
 		(int)SourceCode.Ticket => "Ticket",
-		(int)SourceCode.Quote => "Presupuesto",
+		(int)SourceCode.Presupuesto => "Presupuesto",
 		_ => "Desconocido"
 	};
 

@@ -132,9 +132,9 @@ public class ClientSpecialPriceFormDialog : ComponentBase
                         item.OpenComponent<ClientAutocomplete>(18);
                         item.AddComponentParameter(19, "Label", "Cliente");
                         item.AddComponentParameter(20, "Disabled", _isEdit);
-                        item.AddComponentParameter(21, "ClientId", _model.ClientId);
-                        item.AddComponentParameter(22, "ClientIdChanged",
-                            EventCallback.Factory.Create<Guid>(this, value => _model.ClientId = value));
+                        item.AddComponentParameter(21, "SelectedClientId", _model.ClientId == Guid.Empty ? null : _model.ClientId);
+                        item.AddComponentParameter(22, "SelectedClientIdChanged",
+                            EventCallback.Factory.Create<Guid?>(this, value => _model.ClientId = value ?? Guid.Empty));
                         item.CloseComponent();
                     }));
                     grid.CloseComponent();
@@ -147,9 +147,9 @@ public class ClientSpecialPriceFormDialog : ComponentBase
                         item.OpenComponent<ProductAutocomplete>(27);
                         item.AddComponentParameter(28, "Label", "Producto");
                         item.AddComponentParameter(29, "Disabled", _isEdit);
-                        item.AddComponentParameter(30, "ProductId", _model.ProductId);
-                        item.AddComponentParameter(31, "ProductIdChanged",
-                            EventCallback.Factory.Create<Guid>(this, value => _model.ProductId = value));
+                        item.AddComponentParameter(30, "SelectedProductId", _model.ProductId == Guid.Empty ? null : _model.ProductId);
+                        item.AddComponentParameter(31, "SelectedProductIdChanged",
+                            EventCallback.Factory.Create<Guid?>(this, value => _model.ProductId = value ?? Guid.Empty));
                         item.CloseComponent();
                     }));
                     grid.CloseComponent();

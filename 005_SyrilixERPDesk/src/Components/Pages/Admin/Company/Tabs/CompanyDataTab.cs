@@ -1663,7 +1663,7 @@ _isValid
 							__Blazor.Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs.CompanyDataTab.TypeInference.CreateMudSelectItem_16<CompanyIndustry>(__builder5, 296, 297, 
 #nullable restore
 #line 233 "/home/talrerel/Repositories/Syrilix.ERP/Syrilix.ERP.Desk/Components/Pages/Admin/Company/Tabs/CompanyDataTab.razor"
-                           CompanyIndustry.Fashion
+                           CompanyIndustry.ApparelAndFootwear
 
 #line default
 #line hidden
@@ -1676,7 +1676,7 @@ _isValid
 							__Blazor.Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs.CompanyDataTab.TypeInference.CreateMudSelectItem_17<CompanyIndustry>(__builder5, 301, 302, 
 #nullable restore
 #line 234 "/home/talrerel/Repositories/Syrilix.ERP/Syrilix.ERP.Desk/Components/Pages/Admin/Company/Tabs/CompanyDataTab.razor"
-                           CompanyIndustry.Pastry
+                           CompanyIndustry.GastronomyPastry
 
 #line default
 #line hidden
@@ -1689,7 +1689,7 @@ _isValid
 							__Blazor.Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs.CompanyDataTab.TypeInference.CreateMudSelectItem_18<CompanyIndustry>(__builder5, 306, 307, 
 #nullable restore
 #line 235 "/home/talrerel/Repositories/Syrilix.ERP/Syrilix.ERP.Desk/Components/Pages/Admin/Company/Tabs/CompanyDataTab.razor"
-                           CompanyIndustry.Hardware
+                           CompanyIndustry.HardwareStore
 
 #line default
 #line hidden
@@ -2278,7 +2278,7 @@ _isValid
 							__Blazor.Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs.CompanyDataTab.TypeInference.CreateMudSelectItem_34<Syrilix.Shared.AFIP.DTOs.InvoiceASubtype>(__builder5, 500, 501, 
 #nullable restore
 #line 320 "/home/talrerel/Repositories/Syrilix.ERP/Syrilix.ERP.Desk/Components/Pages/Admin/Company/Tabs/CompanyDataTab.razor"
-                    InvoiceASubtype.MSubject
+                    InvoiceASubtype.SubjectToWithholding
 
 #line default
 #line hidden
@@ -2291,7 +2291,7 @@ _isValid
 							__Blazor.Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs.CompanyDataTab.TypeInference.CreateMudSelectItem_35<Syrilix.Shared.AFIP.DTOs.InvoiceASubtype>(__builder5, 505, 506, 
 #nullable restore
 #line 321 "/home/talrerel/Repositories/Syrilix.ERP/Syrilix.ERP.Desk/Components/Pages/Admin/Company/Tabs/CompanyDataTab.razor"
-                    InvoiceASubtype.ReportedCbu
+                    InvoiceASubtype.PaymentToInformedCbu
 
 #line default
 #line hidden
@@ -2564,10 +2564,9 @@ _isValid
 						__builder4.OpenComponent<MudBlazor.MudFileUpload<Microsoft.AspNetCore.Components.Forms.IBrowserFile>>(569);
 						__builder4.AddComponentParameter(570, "OnFilesChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>(this, OnLogoFileSelected)));
 						__builder4.AddComponentParameter(571, "Accept", "image/*");
-						__builder4.AddAttribute(572, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
-							__builder5.OpenElement(573, "ActivatorContent");
-							__builder5.AddAttribute(574, "Context", "fileUploadContext");
+						__builder4.AddAttribute(572, "CustomContent", (Microsoft.AspNetCore.Components.RenderFragment<MudBlazor.MudFileUpload<Microsoft.AspNetCore.Components.Forms.IBrowserFile>>)(fileUploadContext => (__builder5) => {
 							__builder5.OpenComponent<MudBlazor.MudButton>(575);
+							__builder5.AddComponentParameter(574, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, fileUploadContext.OpenFilePickerAsync));
 							__builder5.AddComponentParameter(576, "Variant", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(
 #nullable restore
 #line 370 "/home/talrerel/Repositories/Syrilix.ERP/Syrilix.ERP.Desk/Components/Pages/Admin/Company/Tabs/CompanyDataTab.razor"
@@ -2667,7 +2666,6 @@ _isValid
 							}
 							));
 							__builder5.CloseComponent();
-							__builder5.CloseElement();
 						}
 						));
 						__builder4.CloseComponent();
@@ -2798,21 +2796,21 @@ _form = (MudBlazor.MudForm)__value;
 		// Configurar módulos activos predeterminados por rubro
 		switch (industry)
 		{
-			case CompanyIndustry.Fashion:
+			case CompanyIndustry.ApparelAndFootwear:
 				Company.EnableProductSizes = true;
 				Company.EnableGiftReceipts = true;
 				Company.EnablePastryProduction = false;
 				Company.EnableBatchAndSerial = false;
 				Company.EnableFoodOctagons = false;
 				break;
-			case CompanyIndustry.Pastry:
+			case CompanyIndustry.GastronomyPastry:
 				Company.EnableProductSizes = false;
 				Company.EnableGiftReceipts = false;
 				Company.EnablePastryProduction = true;
 				Company.EnableBatchAndSerial = true;
 				Company.EnableFoodOctagons = true;
 				break;
-			case CompanyIndustry.Hardware:
+			case CompanyIndustry.HardwareStore:
 				Company.EnableProductSizes = false;
 				Company.EnableGiftReceipts = false;
 				Company.EnablePastryProduction = false;
@@ -2945,5 +2943,396 @@ _form = (MudBlazor.MudForm)__value;
 	}
     #pragma warning restore 1591
 }
+}
+namespace __Blazor.Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs.CompanyDataTab
+{
+    #line hidden
+    internal static class TypeInference
+    {
+        public static void CreateMudTextField_0<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::System.Boolean __arg2, int __seq3, global::System.String __arg3, int __seq4, global::MudBlazor.Margin __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Required", __arg2);
+            __builder.AddComponentParameter(__seq3, "RequiredError", __arg3);
+            __builder.AddComponentParameter(__seq4, "Margin", __arg4);
+            __builder.AddComponentParameter(__seq5, "Value", __arg5);
+            __builder.AddComponentParameter(__seq6, "ValueChanged", __arg6);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_1<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_2<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::System.Boolean __arg2, int __seq3, global::System.String __arg3, int __seq4, global::MudBlazor.Margin __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Required", __arg2);
+            __builder.AddComponentParameter(__seq3, "RequiredError", __arg3);
+            __builder.AddComponentParameter(__seq4, "Margin", __arg4);
+            __builder.AddComponentParameter(__seq5, "Value", __arg5);
+            __builder.AddComponentParameter(__seq6, "ValueChanged", __arg6);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_3<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_4<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_5<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_6<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.InputType __arg2, int __seq3, global::MudBlazor.Margin __arg3, int __seq4, T __arg4, int __seq5, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg5)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "InputType", __arg2);
+            __builder.AddComponentParameter(__seq3, "Margin", __arg3);
+            __builder.AddComponentParameter(__seq4, "Value", __arg4);
+            __builder.AddComponentParameter(__seq5, "ValueChanged", __arg5);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_7<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::System.Int32 __arg2, int __seq3, global::MudBlazor.Margin __arg3, int __seq4, T __arg4, int __seq5, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg5)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Lines", __arg2);
+            __builder.AddComponentParameter(__seq3, "Margin", __arg3);
+            __builder.AddComponentParameter(__seq4, "Value", __arg4);
+            __builder.AddComponentParameter(__seq5, "ValueChanged", __arg5);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_8<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_9<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_10<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, T __arg4, int __seq5, T __arg5, int __seq6, global::System.String __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Min", __arg3);
+            __builder.AddComponentParameter(__seq4, "Max", __arg4);
+            __builder.AddComponentParameter(__seq5, "Step", __arg5);
+            __builder.AddComponentParameter(__seq6, "HelperText", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_11<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_12<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_13<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::System.Int32 __arg2, int __seq3, global::System.Int32 __arg3, int __seq4, global::System.String __arg4, int __seq5, global::MudBlazor.Margin __arg5, int __seq6, T __arg6, int __seq7, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg7)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Lines", __arg2);
+            __builder.AddComponentParameter(__seq3, "MaxLength", __arg3);
+            __builder.AddComponentParameter(__seq4, "HelperText", __arg4);
+            __builder.AddComponentParameter(__seq5, "Margin", __arg5);
+            __builder.AddComponentParameter(__seq6, "Value", __arg6);
+            __builder.AddComponentParameter(__seq7, "ValueChanged", __arg7);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_14<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_15<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_16<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_17<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_18<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_19<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_20<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_21<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_22<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_23<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSwitch_24<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Color __arg1, int __seq2, T __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg3)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSwitch<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Color", __arg1);
+            __builder.AddComponentParameter(__seq2, "Value", __arg2);
+            __builder.AddComponentParameter(__seq3, "ValueChanged", __arg3);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_25<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, T __arg2, int __seq3, T __arg3, int __seq4, T __arg4, int __seq5, global::System.String __arg5, int __seq6, global::MudBlazor.Margin __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Min", __arg2);
+            __builder.AddComponentParameter(__seq3, "Max", __arg3);
+            __builder.AddComponentParameter(__seq4, "Step", __arg4);
+            __builder.AddComponentParameter(__seq5, "HelperText", __arg5);
+            __builder.AddComponentParameter(__seq6, "Margin", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_26<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, T __arg2, int __seq3, T __arg3, int __seq4, global::System.String __arg4, int __seq5, global::System.String __arg5, int __seq6, global::MudBlazor.Margin __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Min", __arg2);
+            __builder.AddComponentParameter(__seq3, "Step", __arg3);
+            __builder.AddComponentParameter(__seq4, "Format", __arg4);
+            __builder.AddComponentParameter(__seq5, "HelperText", __arg5);
+            __builder.AddComponentParameter(__seq6, "Margin", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_27<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.InputType __arg2, int __seq3, global::System.String __arg3, int __seq4, global::MudBlazor.Margin __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "InputType", __arg2);
+            __builder.AddComponentParameter(__seq3, "HelperText", __arg3);
+            __builder.AddComponentParameter(__seq4, "Margin", __arg4);
+            __builder.AddComponentParameter(__seq5, "Value", __arg5);
+            __builder.AddComponentParameter(__seq6, "ValueChanged", __arg6);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_28<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, T __arg2, int __seq3, T __arg3, int __seq4, global::System.String __arg4, int __seq5, global::System.String __arg5, int __seq6, global::MudBlazor.Margin __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Min", __arg2);
+            __builder.AddComponentParameter(__seq3, "Step", __arg3);
+            __builder.AddComponentParameter(__seq4, "Format", __arg4);
+            __builder.AddComponentParameter(__seq5, "HelperText", __arg5);
+            __builder.AddComponentParameter(__seq6, "Margin", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_29<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, T __arg2, int __seq3, T __arg3, int __seq4, T __arg4, int __seq5, global::System.String __arg5, int __seq6, global::MudBlazor.Margin __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Min", __arg2);
+            __builder.AddComponentParameter(__seq3, "Max", __arg3);
+            __builder.AddComponentParameter(__seq4, "Step", __arg4);
+            __builder.AddComponentParameter(__seq5, "HelperText", __arg5);
+            __builder.AddComponentParameter(__seq6, "Margin", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_30<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, T __arg2, int __seq3, T __arg3, int __seq4, global::System.String __arg4, int __seq5, global::System.String __arg5, int __seq6, global::MudBlazor.Margin __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Min", __arg2);
+            __builder.AddComponentParameter(__seq3, "Step", __arg3);
+            __builder.AddComponentParameter(__seq4, "Format", __arg4);
+            __builder.AddComponentParameter(__seq5, "HelperText", __arg5);
+            __builder.AddComponentParameter(__seq6, "Margin", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudNumericField_31<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, T __arg2, int __seq3, T __arg3, int __seq4, global::System.String __arg4, int __seq5, global::System.String __arg5, int __seq6, global::MudBlazor.Margin __arg6, int __seq7, T __arg7, int __seq8, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg8)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Min", __arg2);
+            __builder.AddComponentParameter(__seq3, "Step", __arg3);
+            __builder.AddComponentParameter(__seq4, "Format", __arg4);
+            __builder.AddComponentParameter(__seq5, "HelperText", __arg5);
+            __builder.AddComponentParameter(__seq6, "Margin", __arg6);
+            __builder.AddComponentParameter(__seq7, "Value", __arg7);
+            __builder.AddComponentParameter(__seq8, "ValueChanged", __arg8);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelect_32<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::MudBlazor.Margin __arg2, int __seq3, T __arg3, int __seq4, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg4, int __seq5, global::Microsoft.AspNetCore.Components.RenderFragment __arg5)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelect<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "Margin", __arg2);
+            __builder.AddComponentParameter(__seq3, "Value", __arg3);
+            __builder.AddComponentParameter(__seq4, "ValueChanged", __arg4);
+            __builder.AddComponentParameter(__seq5, "ChildContent", __arg5);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_33<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_34<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudSelectItem_35<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, T __arg0, int __seq1, global::Microsoft.AspNetCore.Components.RenderFragment __arg1)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudSelectItem<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Value", __arg0);
+            __builder.AddComponentParameter(__seq1, "ChildContent", __arg1);
+            __builder.CloseComponent();
+        }
+        public static void CreateMudTextField_36<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::MudBlazor.Variant __arg1, int __seq2, global::System.Int32 __arg2, int __seq3, global::System.String __arg3, int __seq4, global::MudBlazor.Margin __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
+        {
+            __builder.OpenComponent<global::MudBlazor.MudTextField<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Label", __arg0);
+            __builder.AddComponentParameter(__seq1, "Variant", __arg1);
+            __builder.AddComponentParameter(__seq2, "MaxLength", __arg2);
+            __builder.AddComponentParameter(__seq3, "HelperText", __arg3);
+            __builder.AddComponentParameter(__seq4, "Margin", __arg4);
+            __builder.AddComponentParameter(__seq5, "Value", __arg5);
+            __builder.AddComponentParameter(__seq6, "ValueChanged", __arg6);
+            __builder.CloseComponent();
+        }
+    }
 }
 #pragma warning restore 1591

@@ -452,7 +452,6 @@ public class Marks : ComponentBase
 
         builder.OpenComponent<TemplateColumn<MarkItem>>(15);
         builder.AddComponentParameter(16, "Sortable", true);
-        builder.AddAttribute(17, "Property", "x => x.Active");
         builder.AddComponentParameter(18, "SortBy", new Func<MarkItem, object>(x => x.Active));
         builder.AddComponentParameter(19, "Title", "Estado");
         builder.AddComponentParameter(20, "CellTemplate", (RenderFragment<CellContext<MarkItem>>)(context => cell =>

@@ -381,7 +381,6 @@ public class WarehouseTransfers : ComponentBase
 				item.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<string>(this, OnSearchNumberChanged));
 				item.AddComponentParameter(3, "Label", "Número");
 				item.AddComponentParameter(4, "Variant", Variant.Outlined);
-				item.AddComponentParameter(5, "Dense", "true");
 				item.AddComponentParameter(6, "Margin", Margin.Dense);
 				item.AddComponentParameter(7, "Clearable", true);
 				item.AddComponentParameter(8, "OnAdornmentClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _dataGrid.ReloadServerData()));
@@ -560,7 +559,7 @@ public class WarehouseTransfers : ComponentBase
 			{
 				stack.OpenComponent<PermissionGuard>(0);
 				stack.AddComponentParameter(1, "Permission", TransferPermission);
-				stack.AddComponentParameter(2, "Access", PermissionAction.Update);
+				stack.AddComponentParameter(2, "Access", PermissionAction.Edit);
 				stack.AddComponentParameter(3, "ShowMessage", false);
 				stack.AddComponentParameter(4, "ChildContent", (RenderFragment)(guard =>
 				{

@@ -357,29 +357,18 @@ namespace __Blazor.Syrilix.ERP.Desk.Components.Pages.Analytics.TopPurchasedProdu
     {
         public static void CreateMudTable_0<T>(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.Collections.Generic.IEnumerable<T> __arg0, int __seq1, global::System.Boolean __arg1, int __seq2, global::System.String __arg2, int __seq3, global::System.Boolean __arg3, int __seq4, global::System.Boolean __arg4, int __seq5, global::System.Boolean __arg5, int __seq6, global::System.Int32 __arg6, int __seq7, global::System.Boolean __arg7, int __seq8, global::System.String __arg8, int __seq9, Microsoft.AspNetCore.Components.RenderFragment __arg9, int __seq10, Microsoft.AspNetCore.Components.RenderFragment<T> __arg10)
         {
-            __builder.OpenComponent<MudBlazor.MudTable<T>>(seq);
-            __builder.AddAttributeName("Items");
-            __builder.AddAttributeValue(__seq0, __arg0);
-            __builder.AddAttributeName("Loading");
-            __builder.AddAttributeValue(__seq1, __arg1);
-            __builder.AddAttributeName("Class");
-            __builder.AddAttributeValue(__seq2, __arg2);
-            __builder.AddAttributeName("Dense");
-            __builder.AddAttributeValue(__seq3, __arg3);
-            __builder.AddAttributeName("Hover");
-            __builder.AddAttributeValue(__seq4, __arg4);
-            __builder.AddAttributeName("Striped");
-            __builder.AddAttributeValue(__seq5, __arg5);
-            __builder.AddAttributeName("Elevation");
-            __builder.AddAttributeValue(__seq6, __arg6);
-            __builder.AddAttributeName("FixedHeader");
-            __builder.AddAttributeValue(__seq7, __arg7);
-            __builder.AddAttributeName("Height");
-            __builder.AddAttributeValue(__seq8, __arg8);
-            __builder.AddAttributeName("HeaderContent");
-            __builder.AddAttributeValue(__seq9, __arg9);
-            __builder.AddAttributeName("RowTemplate");
-            __builder.AddAttributeValue(__seq10, __arg10);
+            __builder.OpenComponent<global::MudBlazor.MudTable<T>>(seq);
+            __builder.AddComponentParameter(__seq0, "Items", __arg0);
+            __builder.AddComponentParameter(__seq1, "Loading", __arg1);
+            __builder.AddComponentParameter(__seq2, "Class", __arg2);
+            __builder.AddComponentParameter(__seq3, "Dense", __arg3);
+            __builder.AddComponentParameter(__seq4, "Hover", __arg4);
+            __builder.AddComponentParameter(__seq5, "Striped", __arg5);
+            __builder.AddComponentParameter(__seq6, "Elevation", __arg6);
+            __builder.AddComponentParameter(__seq7, "FixedHeader", __arg7);
+            __builder.AddComponentParameter(__seq8, "Height", __arg8);
+            __builder.AddComponentParameter(__seq9, "HeaderContent", __arg9);
+            __builder.AddComponentParameter(__seq10, "RowTemplate", __arg10);
             __builder.CloseComponent();
         }
     }

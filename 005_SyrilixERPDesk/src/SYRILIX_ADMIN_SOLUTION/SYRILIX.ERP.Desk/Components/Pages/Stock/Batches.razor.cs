@@ -436,7 +436,7 @@ public class Batches : ComponentBase
 			cell.AddAttribute(4, "ChildContent", (RenderFragment)(stack =>
 			{
 				stack.OpenRegion(0);
-				RenderActionButton(stack, PermissionAction.Update, "Editar", Icons.Material.Filled.Edit, Color.Primary, () => OpenEditDialog(context.Item.BatchId));
+				RenderActionButton(stack, PermissionAction.Edit, "Editar", Icons.Material.Filled.Edit, Color.Primary, () => OpenEditDialog(context.Item.BatchId));
 				stack.CloseRegion();
 
 				stack.OpenRegion(1);

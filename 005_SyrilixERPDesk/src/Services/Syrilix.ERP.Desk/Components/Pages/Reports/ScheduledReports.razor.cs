@@ -1,8 +1,6 @@
 namespace Syrilix.ERP.Desk.Components.Pages.Reports;
 
-using Syrilix.Admin.Client.Services.Reports;
 using Syrilix.Admin.Models.Reports;
-using Syrilix.Shared.Api.Client.Http;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;

@@ -238,13 +238,13 @@ public class WarehouseStockConfigDialog : ComponentBase
 
 					row.OpenComponent<MudTd>(63);
 					row.AddComponentParameter(64, "DataLabel", "Stock Actual");
-					row.AddComponentParameter(65, "Align", "Align.Right");
+					row.AddComponentParameter(65, "Style", "text-align: right");
 					row.AddAttribute(66, "ChildContent", (RenderFragment)(td => td.AddContent(67, UnitHelper.FormatQuantity(context.Stock, null))));
 					row.CloseComponent();
 
 					row.OpenComponent<MudTd>(69);
 					row.AddComponentParameter(70, "DataLabel", "Stock Mínimo");
-					row.AddComponentParameter(71, "Align", "Align.Right");
+					row.AddComponentParameter(71, "Style", "text-align: right");
 					row.AddAttribute(72, "ChildContent", (RenderFragment)(td =>
 					{
 						td.OpenComponent<MudNumericField<decimal>>(73);
@@ -261,7 +261,7 @@ public class WarehouseStockConfigDialog : ComponentBase
 
 					row.OpenComponent<MudTd>(82);
 					row.AddComponentParameter(83, "DataLabel", "Stock Máximo");
-					row.AddComponentParameter(84, "Align", "Align.Right");
+					row.AddComponentParameter(84, "Style", "text-align: right");
 					row.AddAttribute(85, "ChildContent", (RenderFragment)(td =>
 					{
 						td.OpenComponent<MudNumericField<decimal>>(86);

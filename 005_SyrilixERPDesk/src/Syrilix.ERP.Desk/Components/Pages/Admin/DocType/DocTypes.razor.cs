@@ -212,7 +212,7 @@ public class DocTypes : ComponentBase
 			{
 				stack.OpenComponent<PermissionGuard>(39);
 				stack.AddComponentParameter(40, "Permission", "SYS_DOCUMENT_TYPE");
-				stack.AddComponentParameter(41, "Access", PermissionAction.Update);
+				stack.AddComponentParameter(41, "Access", PermissionAction.Edit);
 				stack.AddComponentParameter(42, "ShowMessage", false);
 				stack.AddAttribute(43, "ChildContent", (RenderFragment)(guard =>
 				{

@@ -150,7 +150,7 @@ public class BillOfMaterialsList : ComponentBase
 	{
 		builder.OpenComponent<PermissionGuard>(0);
 		builder.AddComponentParameter(1, "Permission", BomPermission);
-		builder.AddComponentParameter(2, "Access", PermissionAction.View);
+		builder.AddComponentParameter(2, "Access", PermissionAction.Read);
 		builder.AddComponentParameter(3, "ShowMessage", true);
 		builder.AddAttribute(4, "ChildContent", (RenderFragment)(page =>
 		{
@@ -371,7 +371,7 @@ public class BillOfMaterialsList : ComponentBase
 		builder.OpenComponent<TemplateColumn<BomListItem>>(174);
 		builder.AddComponentParameter(175, "Title", "Estado");
 		builder.AddComponentParameter(176, "Sortable", true);
-		builder.AddAttribute(177, "SortProperty", "x => x.Inactive");
+		builder.AddComponentParameter(177, "SortBy", (Func<BomListItem, object>)(x => x.Inactive));
 		builder.AddComponentParameter(178, "CellTemplate", (RenderFragment<CellContext<BomListItem>>)(context => cell =>
 		{
 			cell.OpenComponent<MudChip<string>>(179);

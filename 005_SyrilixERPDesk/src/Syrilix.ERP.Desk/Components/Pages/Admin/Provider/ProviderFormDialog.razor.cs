@@ -6,7 +6,7 @@ using Syrilix.ERP.Models.Admin.Finance;
 using Syrilix.ERP.Models.Admin.Provider;
 using Syrilix.Shared.AFIP.DTOs;
 using Syrilix.Shared.Messages;
-using Syrilix.Shared.Messages.Err;
+using static Syrilix.Shared.Messages.Err;
 using Syrilix.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
@@ -274,7 +274,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Provider
 					// 3. Resolve State
 					if (!string.IsNullOrEmpty(data.State))
 					{
-						var statesResponse = await StateClient.GetStateLookupAsync(new LookupRequest(), countryId: 0);
+						var statesResponse = await StateClient.GetStateLookupAsync(new LookupRequest(), take: 0);
 						if (statesResponse is { Status: true, Data: not null })
 						{
 							// Normalize and search for state

@@ -1,5 +1,6 @@
 using Syrilix.Admin.Client.Services.Clients;
 using Syrilix.Admin.Models.States;
+using StateItem = Syrilix.Tenant.Models.Admin.State.StateItem;
 using Syrilix.Authorization.Contracts;
 using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Desk.Components.Shared;
@@ -56,7 +57,7 @@ public partial class States : ComponentBase
 
         query.MapState(state, "Id desc");
 
-        var response = await StateService.SearchStatesAsync(query, cancellationToken: ct);
+        var response = await StateService.SearchStatesAsync(query, ct: ct);
         if (response.Status)
         {
             return response.ToGridData();

@@ -20,7 +20,7 @@ public class SalesEvolutionTab : ComponentBase
     [Parameter] public string[] XAxisLabels { get; set; } = [];
     [Parameter] public string[] FullLabels { get; set; } = [];
     [Parameter] public double[] TrendSales { get; set; } = [];
-    [Parameter] public TrendPeriod Period { get; set; } = TrendPeriod.Month;
+    [Parameter] public TrendPeriod Period { get; set; } = TrendPeriod.Monthly;
     [Parameter] public bool Loading { get; set; }
 
     private ChartOptions _chartOptions = new() { };

@@ -33,7 +33,7 @@ public partial class BulkPriceUpdate
 	private bool _includeBarcode = false;
 
 	// Bulk update parameters
-	private PriceUpdateMode _updateMode = PriceUpdateMode.IncreaseCost;
+	private PriceUpdateMode _updateMode = PriceUpdateMode.CostPercentage;
 	private decimal _updateValue = 0m;
 	private RoundingMode _roundingMode = RoundingMode.None;
 	private decimal _roundingStep = 100m;
@@ -136,11 +136,11 @@ public partial class BulkPriceUpdate
 	{
 		return _updateMode switch
 		{
-			PriceUpdateMode.IncreaseCost => "Porcentaje de Incremento (%)",
-			PriceUpdateMode.IncreaseCostAmount => "Monto de Incremento ($)",
-			PriceUpdateMode.IncreaseSaleWholesale => "Porcentaje de Incremento (%)",
-			PriceUpdateMode.IncreaseSaleAmount => "Monto de Incremento ($)",
-			PriceUpdateMode.SetProfitMargin => "Nuevo Margen de Ganancia (%)",
+			PriceUpdateMode.CostPercentage => "Porcentaje de Incremento (%)",
+			PriceUpdateMode.CostFixedAmount => "Monto de Incremento ($)",
+			PriceUpdateMode.SalePercentage => "Porcentaje de Incremento (%)",
+			PriceUpdateMode.SaleFixedAmount => "Monto de Incremento ($)",
+			PriceUpdateMode.DesiredMargin => "Nuevo Margen de Ganancia (%)",
 			_ => "Valor"
 		};
 	}
@@ -171,13 +171,13 @@ public partial class BulkPriceUpdate
 			return;
 		}
 
-		if (_updateMode == PriceUpdateMode.SetProfitMargin && (_updateValue < 0 || _updateValue >= 100))
+		if (_updateMode == PriceUpdateMode.DesiredMargin && (_updateValue < 0 || _updateValue >= 100))
 		{
 			Snackbar.Add("El margen de ganancia debe ser un porcentaje válido entre 0% y 99.99%.", Severity.Warning);
 			return;
 		}
 
-		if (_updateValue == 0 && _updateMode != PriceUpdateMode.SetProfitMargin)
+		if (_updateValue == 0 && _updateMode != PriceUpdateMode.DesiredMargin)
 		{
 			Snackbar.Add("El valor de incremento no puede ser cero.", Severity.Warning);
 			return;
@@ -185,11 +185,11 @@ public partial class BulkPriceUpdate
 
 		var modeDescription = _updateMode switch
 		{
-			PriceUpdateMode.IncreaseCost => $"¿Está seguro de que desea incrementar el costo un {_updateValue}% y recalcular el precio de venta para los {_selectedProducts.Count} productos seleccionados?",
-			PriceUpdateMode.IncreaseCostAmount => $"¿Está seguro de que desea incrementar el costo ${_updateValue} y recalcular el precio de venta para los {_selectedProducts.Count} productos seleccionados?",
-			PriceUpdateMode.IncreaseSaleWholesale => $"¿Está seguro de que desea incrementar el precio de venta un {_updateValue}% directamente para los {_selectedProducts.Count} productos seleccionados?",
-			PriceUpdateMode.IncreaseSaleAmount => $"¿Está seguro de que desea incrementar el precio de venta ${_updateValue} directamente para los {_selectedProducts.Count} productos seleccionados?",
-			PriceUpdateMode.SetProfitMargin => $"¿Está seguro de que desea establecer un nuevo margen del {_updateValue}% para los {_selectedProducts.Count} productos seleccionados?",
+			PriceUpdateMode.CostPercentage => $"¿Está seguro de que desea incrementar el costo un {_updateValue}% y recalcular el precio de venta para los {_selectedProducts.Count} productos seleccionados?",
+			PriceUpdateMode.CostFixedAmount => $"¿Está seguro de que desea incrementar el costo ${_updateValue} y recalcular el precio de venta para los {_selectedProducts.Count} productos seleccionados?",
+			PriceUpdateMode.SalePercentage => $"¿Está seguro de que desea incrementar el precio de venta un {_updateValue}% directamente para los {_selectedProducts.Count} productos seleccionados?",
+			PriceUpdateMode.SaleFixedAmount => $"¿Está seguro de que desea incrementar el precio de venta ${_updateValue} directamente para los {_selectedProducts.Count} productos seleccionados?",
+			PriceUpdateMode.DesiredMargin => $"¿Está seguro de que desea establecer un nuevo margen del {_updateValue}% para los {_selectedProducts.Count} productos seleccionados?",
 			_ => $"¿Desea aplicar los cambios a los {_selectedProducts.Count} productos seleccionados?"
 		};
 

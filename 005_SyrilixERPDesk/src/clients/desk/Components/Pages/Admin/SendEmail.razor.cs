@@ -1,7 +1,7 @@
 using Syrilix.ERP.Client.Services.Email;
 using Syrilix.ERP.Models.Email;
 using Syrilix.Shared.Messages;
-using Syrilix.Shared.Messages.Err;
+using static Syrilix.Shared.Messages.Err;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -273,18 +273,15 @@ public class SendEmail : ComponentBase
 					stack.AddComponentParameter(113, "OnFilesChanged", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, new Action<InputFileChangeEventArgs>(OnFilesChanged)));
 					stack.AddComponentParameter(114, "Hidden", false);
 					stack.AddComponentParameter(115, "Class", "flex-1");
-					stack.AddAttribute(116, "ChildContent", (RenderFragment)(upload =>
+					stack.AddAttribute(116, "CustomContent", (RenderFragment<MudFileUpload<IReadOnlyList<IBrowserFile>>>)(fileUploadContext => upload =>
 					{
-						upload.OpenElement(117, "ActivatorContent");
-						upload.AddAttribute(118, "Context", "fileUploadContext");
 						upload.OpenComponent<MudButton>(119);
-						upload.AddComponentParameter(120, "HtmlTag", "label");
+						upload.AddComponentParameter(120, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, fileUploadContext.OpenFilePickerAsync));
 						upload.AddComponentParameter(121, "Variant", Variant.Outlined);
 						upload.AddComponentParameter(122, "Color", Color.Info);
 						upload.AddComponentParameter(123, "StartIcon", AttachFileIcon);
 						upload.AddAttribute(124, "ChildContent", (RenderFragment)(button => button.AddMarkupContent(125, "\r\n\t\t\t\t\t\t\t\t\tAdjuntar Archivos\r\n\t\t\t\t\t\t\t\t")));
 						upload.CloseComponent();
-						upload.CloseElement();
 					}));
 					stack.AddComponentReferenceCapture(126, value => _fileUpload = (MudFileUpload<IReadOnlyList<IBrowserFile>>)value);
 					stack.CloseComponent();

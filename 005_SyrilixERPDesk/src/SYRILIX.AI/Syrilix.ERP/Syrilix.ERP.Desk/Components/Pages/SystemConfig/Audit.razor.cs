@@ -102,7 +102,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.SystemConfig
 				DateTo = _dateRange.End?.ToLocalUtcEndInclusive()
 			};
 
-			request.MapState(state, defaultOrderBy: "CreatedAt desc");
+			request.MapState(state, defaultSort: "CreatedAt desc");
 			var response = await AuditService.SearchAuditAsync(request);
 
 			if (response.Status)
@@ -345,7 +345,6 @@ namespace Syrilix.ERP.Desk.Components.Pages.SystemConfig
 			builder.AddComponentParameter(4, "Variant", Variant.Outlined);
 			builder.AddComponentParameter(5, "Adornment", Adornment.End);
 			builder.AddComponentParameter(6, "AdornmentIcon", Icons.Material.Filled.Search);
-			builder.AddComponentParameter(7, "Dense", "true");
 			builder.AddComponentParameter(8, "Margin", Margin.Dense);
 			builder.AddComponentParameter(9, "Clearable", true);
 			builder.AddComponentParameter(10, "Class", "custom-input");
@@ -360,7 +359,6 @@ namespace Syrilix.ERP.Desk.Components.Pages.SystemConfig
 			builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<string?>(this, OnEntityTypeChanged));
 			builder.AddComponentParameter(3, "Label", "Tipo de Entidad");
 			builder.AddComponentParameter(4, "Variant", Variant.Outlined);
-			builder.AddComponentParameter(5, "Dense", "true");
 			builder.AddComponentParameter(6, "Margin", Margin.Dense);
 			builder.AddComponentParameter(7, "Clearable", true);
 			builder.AddComponentParameter(8, "Class", "custom-input");
@@ -398,7 +396,6 @@ namespace Syrilix.ERP.Desk.Components.Pages.SystemConfig
 			builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<Guid?>(this, OnUserIdChanged));
 			builder.AddComponentParameter(3, "Label", "Usuario ID");
 			builder.AddComponentParameter(4, "Variant", Variant.Outlined);
-			builder.AddComponentParameter(5, "Dense", "true");
 			builder.AddComponentParameter(6, "Margin", Margin.Dense);
 			builder.AddComponentParameter(7, "Clearable", true);
 			builder.AddComponentParameter(8, "Class", "custom-input");

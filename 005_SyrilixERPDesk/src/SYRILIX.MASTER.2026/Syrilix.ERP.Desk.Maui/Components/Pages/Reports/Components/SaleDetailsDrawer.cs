@@ -37,7 +37,6 @@ using Microsoft.AspNetCore.Components.Web.Virtualization;
 
 #line default
 #line 8 "$rootnamespace$.Pages._Imports"
-using Microsoft.AspNetCore.Components.WebView.Maui;
 
 #line default
 #line 9 "$rootnamespace$.Pages._Imports"

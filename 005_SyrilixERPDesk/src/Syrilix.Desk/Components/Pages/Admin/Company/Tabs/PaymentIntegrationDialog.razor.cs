@@ -3,6 +3,7 @@ using Syrilix.ERP.Models.Payment;
 using Syrilix.Shared.Messages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.JSInterop;
 using MudBlazor;
 
 namespace Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs;

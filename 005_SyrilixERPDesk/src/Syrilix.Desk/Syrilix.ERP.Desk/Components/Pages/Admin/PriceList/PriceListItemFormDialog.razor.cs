@@ -141,8 +141,8 @@ public class PriceListItemFormDialog : ComponentBase
 				item.OpenComponent<ProductAutocomplete>(14);
 				item.AddAttribute(15, "Label", "Producto");
 				item.AddAttribute(16, "Disabled", _isEdit);
-				item.AddAttribute(17, "ProductId", _model.ProductId);
-				item.AddAttribute(18, "ProductIdChanged", EventCallback.Factory.Create<Guid>(this, value => _model.ProductId = value));
+				item.AddAttribute(17, "SelectedProductId", _model.ProductId == Guid.Empty ? null : _model.ProductId);
+				item.AddAttribute(18, "SelectedProductIdChanged", EventCallback.Factory.Create<Guid?>(this, value => _model.ProductId = value ?? Guid.Empty));
 				item.CloseComponent();
 			}));
 			grid.CloseComponent();

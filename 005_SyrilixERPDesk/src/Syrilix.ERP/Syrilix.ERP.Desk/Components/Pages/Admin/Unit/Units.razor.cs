@@ -67,7 +67,7 @@ public partial class Units
             };
 
             // 3. Mapear Ordenamiento
-            request.MapState(state, sortBackup: "Id desc");
+            request.MapState(state, defaultSort: "Id desc");
 
             var response = await UnitService.SearchUnitsAsync(request, ct: ct);
 

@@ -14,7 +14,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Syrilix.Shared.Messages;
-using Syrilix.Shared.Messages.ErrorDetails;
 
 namespace Syrilix.ERP.Desk.Components.Pages.Inventory.Warehouses;
 

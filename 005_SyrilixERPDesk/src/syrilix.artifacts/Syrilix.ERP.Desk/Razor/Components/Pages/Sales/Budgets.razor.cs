@@ -345,7 +345,7 @@ public class Budgets : ComponentBase
 		{
 			stack.OpenComponent<PermissionGuard>(0);
 			stack.AddComponentParameter(1, "Permission", QuotationPermission);
-			stack.AddComponentParameter(2, "Access", PermissionAction.View);
+			stack.AddComponentParameter(2, "Access", PermissionAction.Read);
 			stack.AddComponentParameter(3, "ShowMessage", false);
 			stack.AddComponentParameter(4, "ChildContent", (RenderFragment)(guard =>
 			{

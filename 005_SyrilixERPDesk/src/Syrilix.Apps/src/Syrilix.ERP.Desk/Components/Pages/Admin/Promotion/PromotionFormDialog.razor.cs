@@ -124,7 +124,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Promotion
 				}
 			}
 
-			if (_request.TargetType == PromotionTargetType.SingleProduct && (!_request.ProductId.HasValue || _request.ProductId == Guid.Empty))
+			if (_request.TargetType == PromotionTargetType.Product && (!_request.ProductId.HasValue || _request.ProductId == Guid.Empty))
 			{
 				Snackbar.Add("Debe seleccionar un producto.", Severity.Warning);
 				return;
@@ -136,7 +136,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Promotion
 				return;
 			}
 
-			if (_request.TargetType == PromotionTargetType.Mark && (!_request.MarkId.HasValue || _request.MarkId == Guid.Empty))
+			if (_request.TargetType == PromotionTargetType.Brand && (!_request.MarkId.HasValue || _request.MarkId == Guid.Empty))
 			{
 				Snackbar.Add("Debe seleccionar una marca.", Severity.Warning);
 				return;
@@ -250,7 +250,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Promotion
 		{
 			AddItem(builder, 0, null, RenderTargetTypeSelector);
 
-			if (_request.TargetType == PromotionTargetType.SingleProduct)
+			if (_request.TargetType == PromotionTargetType.Product)
 			{
 				AddItem(builder, 10, null, item => AddAutocomplete<ProductAutocomplete>(item, "SelectedProductId", _request.ProductId, id => _request.ProductId = id, "Producto a Promocionar"));
 			}
@@ -258,7 +258,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Promotion
 			{
 				AddItem(builder, 20, null, item => AddAutocomplete<CategoryAutocomplete>(item, "SelectedCategoryId", _request.CategoryId, id => _request.CategoryId = id, "Categoría a Promocionar"));
 			}
-			else if (_request.TargetType == PromotionTargetType.Mark)
+			else if (_request.TargetType == PromotionTargetType.Brand)
 			{
 				AddItem(builder, 30, null, item => AddAutocomplete<MarkAutocomplete>(item, "SelectedMarkId", _request.MarkId, id => _request.MarkId = id, "Marca a Promocionar"));
 			}
@@ -306,7 +306,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Promotion
 				{
 					AddSelectItem(options, 0, PromotionType.SecondUnitDiscount, "2da Unidad al XX% de descuento");
 					AddSelectItem(options, 10, PromotionType.BuyXPayY, "Lleve Y Pague V (NxM - ej. 4x3, 3x2, 2x1)");
-					AddSelectItem(options, 20, PromotionType.PercentageDiscount, "Descuento Directo Porcentual (%)");
+					AddSelectItem(options, 20, PromotionType.Percentage, "Descuento Directo Porcentual (%)");
 				}));
 				item.CloseComponent();
 			});
@@ -420,9 +420,9 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Promotion
 			builder.AddComponentParameter(7, "ValueChanged", EventCallback.Factory.Create<PromotionTargetType>(this, value => _request.TargetType = value));
 			builder.AddComponentParameter(8, "ChildContent", (RenderFragment)(radios =>
 			{
-				AddRadio(radios, 0, PromotionTargetType.SingleProduct, "Por Producto");
+				AddRadio(radios, 0, PromotionTargetType.Product, "Por Producto");
 				AddRadio(radios, 10, PromotionTargetType.Category, "Por Categoría");
-				AddRadio(radios, 20, PromotionTargetType.Mark, "Por Marca");
+				AddRadio(radios, 20, PromotionTargetType.Brand, "Por Marca");
 			}));
 			builder.CloseComponent();
 		}

@@ -192,9 +192,8 @@ namespace Syrilix.ERP.Desk.Components.Pages.Security.User
 			builder.AddComponentParameter(3, "Width", "450px");
 			builder.AddComponentParameter(4, "Class", "crm-premium-drawer shadow-lg");
 			builder.AddComponentParameter(5, "Elevation", 10);
-			builder.AddComponentParameter(6, "OnClose", "CloseAsync");
 			builder.AddComponentParameter(7, "Open", _isOpen);
-			builder.AddComponentParameter(8, "OpenChanged", EventCallback.Factory.Create<bool>(this, value => _isOpen = value));
+			builder.AddComponentParameter(8, "OpenChanged", EventCallback.Factory.Create<bool>(this, async value => { if (value) _isOpen = true; else await CloseAsync(); }));
 			builder.AddComponentParameter(9, "ChildContent", (RenderFragment)BuildDrawerContent);
 			builder.CloseComponent();
 		}

@@ -146,7 +146,7 @@ public class IntegrationsTab : ComponentBase
     {
         var parameters = new DialogParameters();
         var options = new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.Medium, FullWidth = true };
-        var dialog = await DialogService.ShowAsync<Pages.Admin.Payment.PaymentIntegrationDialog>("Nueva Integración de Pago", parameters, options);
+        var dialog = await DialogService.ShowAsync<PaymentIntegrationDialog>("Nueva Integración de Pago", parameters, options);
         var result = await dialog.Result;
         
         if (result != null && !result.Canceled)
@@ -159,7 +159,7 @@ public class IntegrationsTab : ComponentBase
     {
         var parameters = new DialogParameters { ["IntegrationId"] = id };
         var options = new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.Medium, FullWidth = true };
-        var dialog = await DialogService.ShowAsync<Pages.Admin.Payment.PaymentIntegrationDialog>("Editar Integración de Pago", parameters, options);
+        var dialog = await DialogService.ShowAsync<PaymentIntegrationDialog>("Editar Integración de Pago", parameters, options);
         var result = await dialog.Result;
         
         if (result != null && !result.Canceled)
@@ -737,7 +737,7 @@ public class IntegrationsTab : ComponentBase
         builder.OpenRegion(sequence);
         builder.OpenComponent<MudExpansionPanel>(0);
         builder.AddComponentParameter(1, "Text", text);
-        builder.AddComponentParameter(2, "IsInitiallyExpanded", "false");
+        builder.AddComponentParameter(2, "Expanded", false);
         builder.AddComponentParameter(3, "TitleContent", (RenderFragment)(titleBuilder => AddTitle(titleBuilder, 0, icon, title)));
         builder.AddComponentParameter(4, "ChildContent", content);
         builder.CloseComponent();
@@ -791,7 +791,6 @@ public class IntegrationsTab : ComponentBase
         builder.AddComponentParameter(1, "Label", label);
         builder.AddComponentParameter(2, "Variant", Variant.Outlined);
         builder.AddComponentParameter(3, "Margin", Margin.Dense);
-        builder.AddComponentParameter(4, "Color", "Color.Primary");
         builder.AddComponentParameter(5, "Value", value);
         builder.AddComponentParameter(6, "ValueChanged", valueChanged);
         builder.AddComponentParameter(7, "ChildContent", options);
