@@ -37,14 +37,16 @@ internal sealed class MemorySecureStorage : ISecureStorageService
 
 public class DeskShellTests(DeskShellStub stub) : IClassFixture<DeskShellStub>
 {
+    private BunitContext NewContext() => NewContext(stub.Host);
+
     /// <summary>A bunit context with the program's services: RegisterApplicationServices on a host builder pointed at the stand-in.</summary>
-    private BunitContext NewContext()
+    internal static BunitContext NewContext(StubHost api)
     {
         var builder = Host.CreateEmptyApplicationBuilder(new HostApplicationBuilderSettings());
         builder.Configuration.AddInMemoryCollection(new Dictionary<string, string?>
         {
-            ["ApiSettings:ErpApiUrl"] = stub.Host.ErpUrl + "api/",
-            ["ApiSettings:AdminApiUrl"] = stub.Host.AdminUrl,
+            ["ApiSettings:ErpApiUrl"] = api.ErpUrl + "api/",
+            ["ApiSettings:AdminApiUrl"] = api.AdminUrl,
             ["License:TenantId"] = "7d19d21b-1374-4a8d-9302-805ba5cb9e02"
         });
         builder.Services.AddLogging();
@@ -62,13 +64,13 @@ public class DeskShellTests(DeskShellStub stub) : IClassFixture<DeskShellStub>
         return ctx;
     }
 
-    private static async Task SignInAsync(BunitContext ctx, string user, string password)
+    internal static async Task SignInAsync(BunitContext ctx, string user, string password)
     {
         var login = await ctx.Services.GetRequiredService<IAuthService>().LoginAsync(new LoginRequest { UserName = user, Password = password });
         Assert.True(login.Status, login.Message);
     }
 
-    private static string Path(BunitContext ctx)
+    internal static string Path(BunitContext ctx)
     {
         var nav = ctx.Services.GetRequiredService<NavigationManager>();
         return "/" + nav.ToBaseRelativePath(nav.Uri);
