@@ -26,23 +26,15 @@ namespace Syrilix.Tests;
 /// <summary>The 014 backend helpers against real servers on this machine: PostgreSQL, an SMTP listener, a Kestrel pipeline.</summary>
 public class BackendServerTests
 {
-    // PostgreSQL started by .ci/run; SYRILIX_TEST_PG overrides it.
-    private static readonly string PgBase = Environment.GetEnvironmentVariable("SYRILIX_TEST_PG")
-        ?? "Host=127.0.0.1;Username=postgres;Password=postgres";
-
     /// <summary>A database and a Scripts-Test folder of the test's own, dropped and deleted at the end.</summary>
-    private sealed class DeployCase : IAsyncDisposable
+    private sealed class DeployCase : TestDatabase
     {
-        private readonly string _db = "syrilix_t_" + Guid.NewGuid().ToString("N");
         public string Folder { get; } = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "syrilix-" + Guid.NewGuid().ToString("N"), "Scripts-Test")).FullName;
-        public string ConnectionString { get; }
-
-        private DeployCase() => ConnectionString = new NpgsqlConnectionStringBuilder(PgBase) { Database = _db, Pooling = false }.ConnectionString;
 
         public static async Task<DeployCase> CreateAsync()
         {
             var c = new DeployCase();
-            await AdminAsync($"CREATE DATABASE \"{c._db}\"");
+            await c.CreateDatabaseAsync();
             return c;
         }
 
@@ -51,26 +43,9 @@ public class BackendServerTests
         public Task DeployAsync(Func<System.Data.Common.DbConnection>? factory = null) => PostgresDbDeployEngine.ExecuteModuleDeployAsync(
             "Test", Folder, factory ?? (() => new NpgsqlConnection(ConnectionString)), NullLogger.Instance);
 
-        public async Task<List<string>> RowsAsync(string sql)
+        public override async ValueTask DisposeAsync()
         {
-            await using var conn = new NpgsqlConnection(ConnectionString);
-            await conn.OpenAsync();
-            await using var reader = await new NpgsqlCommand(sql, conn).ExecuteReaderAsync();
-            var rows = new List<string>();
-            while (await reader.ReadAsync()) rows.Add(Convert.ToString(reader.GetValue(0))!);
-            return rows;
-        }
-
-        private static async Task AdminAsync(string sql)
-        {
-            await using var conn = new NpgsqlConnection(new NpgsqlConnectionStringBuilder(PgBase) { Database = "postgres", Pooling = false }.ConnectionString);
-            await conn.OpenAsync();
-            await new NpgsqlCommand(sql, conn).ExecuteNonQueryAsync();
-        }
-
-        public async ValueTask DisposeAsync()
-        {
-            await AdminAsync($"DROP DATABASE IF EXISTS \"{_db}\" WITH (FORCE)");
+            await base.DisposeAsync();
             Directory.Delete(Path.GetDirectoryName(Folder)!, recursive: true);
         }
     }

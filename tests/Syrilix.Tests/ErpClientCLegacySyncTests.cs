@@ -7,20 +7,12 @@ using Syrilix.Tests.ErpClientA;
 namespace Syrilix.Tests.ErpClientC;
 
 /// <summary>A legacy PostgreSQL database of the test's own (admin.articulos), dropped at the end.</summary>
-public sealed class LegacyDatabase : IAsyncDisposable
+public sealed class LegacyDatabase : TestDatabase
 {
-    // PostgreSQL started by .ci/run; SYRILIX_TEST_PG overrides it.
-    private static readonly string PgBase = Environment.GetEnvironmentVariable("SYRILIX_TEST_PG")
-        ?? "Host=127.0.0.1;Username=postgres;Password=postgres";
-
-    private readonly string _name = "syrilix_legacy_" + Guid.NewGuid().ToString("N");
-
-    public string ConnectionString => new NpgsqlConnectionStringBuilder(PgBase) { Database = _name, Pooling = false }.ConnectionString;
-
     public static async Task<LegacyDatabase> CreateAsync()
     {
         var db = new LegacyDatabase();
-        await AdminAsync($"CREATE DATABASE \"{db._name}\"");
+        await db.CreateDatabaseAsync();
         await db.ExecAsync("CREATE SCHEMA admin; CREATE TABLE admin.articulos (id_articulo int PRIMARY KEY, descripcion text NOT NULL, precio_venta numeric(12,2));");
         return db;
     }
@@ -31,32 +23,6 @@ public sealed class LegacyDatabase : IAsyncDisposable
         DefaultSchema = "admin",
         TableMappings = tables.Select(t => new TableMappingConfig { LegacySchema = "admin", LegacyTableName = t, ErpEntityName = "Product" }).ToList()
     };
-
-    public async Task ExecAsync(string sql)
-    {
-        await using var conn = new NpgsqlConnection(ConnectionString);
-        await conn.OpenAsync();
-        await new NpgsqlCommand(sql, conn).ExecuteNonQueryAsync();
-    }
-
-    public async Task<List<string>> RowsAsync(string sql)
-    {
-        await using var conn = new NpgsqlConnection(ConnectionString);
-        await conn.OpenAsync();
-        await using var reader = await new NpgsqlCommand(sql, conn).ExecuteReaderAsync();
-        var rows = new List<string>();
-        while (await reader.ReadAsync()) rows.Add(Convert.ToString(reader.GetValue(0))!);
-        return rows;
-    }
-
-    private static async Task AdminAsync(string sql)
-    {
-        await using var conn = new NpgsqlConnection(new NpgsqlConnectionStringBuilder(PgBase) { Database = "postgres", Pooling = false }.ConnectionString);
-        await conn.OpenAsync();
-        await new NpgsqlCommand(sql, conn).ExecuteNonQueryAsync();
-    }
-
-    public async ValueTask DisposeAsync() => await AdminAsync($"DROP DATABASE IF EXISTS \"{_name}\" WITH (FORCE)");
 }
 
 public class ErpClientCLegacySyncTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
