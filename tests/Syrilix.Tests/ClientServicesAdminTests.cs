@@ -28,34 +28,6 @@ using Syrilix.Stub;
 
 namespace Syrilix.Tests.ClientServices;
 
-/// <summary>The API stand-in (both backends) on free loopback ports, one per test class.</summary>
-public sealed class ClientServicesStub : IAsyncLifetime
-{
-    public StubHost Host { get; private set; } = null!;
-
-    /// <summary>The ERP API base the desk's "SyrilixAPI" client uses (paths like "billing/checkout" sit under api/).</summary>
-    public string ErpApiUrl => Host.ErpUrl + "api/";
-
-    public string AdminApiUrl => Host.AdminUrl;
-
-    public async Task InitializeAsync() =>
-        Host = await StubHost.StartAsync(["--Stub:ErpUrl=http://127.0.0.1:0", "--Stub:AdminUrl=http://127.0.0.1:0"]);
-
-    public async Task DisposeAsync() => await Host.DisposeAsync();
-
-    /// <summary>A loopback address nothing listens on: the API is down.</summary>
-    public static string DeadUrl()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return $"http://127.0.0.1:{port}/";
-    }
-
-    public static string Unique(string prefix) => $"{prefix} {Guid.NewGuid():N}"[..(prefix.Length + 9)];
-}
-
 /// <summary>
 /// The HTTP clients as 005's <c>RegisterApplicationServices</c> registers them (its lines for the typed Admin
 /// clients, "AdminApiClient", "SyrilixAPI", "SyrilixAPI.License", the licence client and the cloud client).
@@ -101,7 +73,7 @@ public static class ClientServicesRegistration
     }
 }
 
-public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<ClientServicesStub>, IAsyncLifetime
+public class ClientServicesAdminTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _sp = null!;
     private string _token = null!;
@@ -122,7 +94,7 @@ public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<C
     private static async Task RoundTrip<TId>(string prefix, Func<string, Task<TId>> create, Func<string, Task<int>> count,
         Func<TId, Task<string?>> name, Func<TId, string, Task<bool>> update, Func<TId, Task<bool>> delete)
     {
-        var original = ClientServicesStub.Unique(prefix);
+        var original = ApiStandIn.Unique(prefix);
         var id = await create(original);
         Assert.Equal(1, await count(original));
         Assert.Equal(original, await name(id));
@@ -137,7 +109,7 @@ public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<C
     {
         var states = Get<IAdminStateClient>();
         var cities = Get<IAdminCityClient>();
-        var stateName = ClientServicesStub.Unique("Provincia");
+        var stateName = ApiStandIn.Unique("Provincia");
         Assert.True((await states.CreateStateAsync(new SaveStateRequest { Name = stateName }, _token)).Status);
         var stateId = Assert.Single((await states.GetStateLookupAsync(new LookupRequest { SearchTerm = stateName }, authToken: _token)).Data!).AsGuid();
 
@@ -288,7 +260,7 @@ public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<C
     public async Task Scheduled_reports_save_list_toggle_delete()
     {
         var c = Get<IAdminScheduledReportClient>();
-        var name = ClientServicesStub.Unique("Ventas semanales");
+        var name = ApiStandIn.Unique("Ventas semanales");
         var saved = (await c.SaveScheduledReportAsync(new ScheduledReportRequest
         {
             AppCode = "ERP", ReportName = name, ReportType = "Sales", ExportFormat = "PDF", Recipients = "a@demo.com.ar", ScheduleType = "Weekly", DayOfWeek = 1, Time = "08:00"
@@ -393,7 +365,7 @@ public class ClientServicesAdminTests(ClientServicesStub stub) : IClassFixture<C
     [Fact]
     public async Task Api_down_gives_the_connection_error()
     {
-        await using var sp = new ServiceCollection().AddApiClients(ClientServicesStub.DeadUrl(), ClientServicesStub.DeadUrl()).BuildServiceProvider();
+        await using var sp = new ServiceCollection().AddApiClients(ApiStandIn.DeadUrl(), ApiStandIn.DeadUrl()).BuildServiceProvider();
         var search = await sp.GetRequiredService<IAdminUnitClient>().SearchUnitsAsync(new SearchUnitRequest(), _token);
         Assert.Equal(Err.Net.ConnectionError.Code, search.ErrorCode);
         Assert.False((await sp.GetRequiredService<IAdminSystemClient>().CheckHealthAsync()).IsOnline);

@@ -7,7 +7,7 @@ using Syrilix.Shared.Models;
 namespace Syrilix.Tests.ClientServices;
 
 /// <summary>002's cloud clients as 005 registers them: <c>AddSyrilixCloudClient("AdminApiClient")</c>.</summary>
-public class ClientServicesCloudTests(ClientServicesStub stub) : IClassFixture<ClientServicesStub>, IAsyncLifetime
+public class ClientServicesCloudTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _sp = null!;
 
@@ -61,7 +61,7 @@ public class ClientServicesCloudTests(ClientServicesStub stub) : IClassFixture<C
     [Fact]
     public async Task Api_down_gives_the_connection_error()
     {
-        await using var sp = new ServiceCollection().AddApiClients(ClientServicesStub.DeadUrl(), ClientServicesStub.DeadUrl()).BuildServiceProvider();
+        await using var sp = new ServiceCollection().AddApiClients(ApiStandIn.DeadUrl(), ApiStandIn.DeadUrl()).BuildServiceProvider();
         using var scope = sp.CreateScope();
         Assert.Equal(Err.Net.ConnectionError.Code, (await scope.ServiceProvider.GetRequiredService<ITenantCloudClientService>().GetConfigAsync()).ErrorCode);
         Assert.Equal(Err.File.ListError.Code, (await scope.ServiceProvider.GetRequiredService<ICloudStorageClientService>().ListFilesAsync()).ErrorCode);

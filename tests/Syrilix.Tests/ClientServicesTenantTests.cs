@@ -109,7 +109,7 @@ public static class TenantServicesRegistration
             sp.GetRequiredService<IHttpClientFactory>().CreateClient("SyrilixAPI"), sp.GetRequiredService<IAuthStateService>()));
 }
 
-public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<ClientServicesStub>, IAsyncLifetime
+public class ClientServicesTenantTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private const string DemoTenant = "7d19d21b-1374-4a8d-9302-805ba5cb9e02";
     private readonly BunitContext _ctx = new();
@@ -276,7 +276,7 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
         await LoginAsync();
         var states = Get<IProvinceService>();
         var cities = Get<ICityService>();
-        var stateName = ClientServicesStub.Unique("Provincia");
+        var stateName = ApiStandIn.Unique("Provincia");
         var stateId = (await states.SaveStateAsync(new SaveStateRequest { Name = stateName })).Data;
         Assert.Equal(stateId, Assert.Single((await states.GetStateLookupAsync(new LookupRequest { SearchTerm = stateName })).Data!).AsGuid());
         Assert.Equal(stateId, (await states.SaveStateAsync(new SaveStateRequest { StateId = stateId, Name = stateName + " editada" })).Data);
@@ -321,7 +321,7 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
     {
         await LoginAsync();
         var c = Get<IUserService>();
-        var name = ClientServicesStub.Unique("cajero");
+        var name = ApiStandIn.Unique("cajero");
         var id = (await c.SaveUserAsync(new SaveUserRequest { UserName = name, Password = "Clave123!", FirstName = "Caro", Active = true })).Data!.EntityId;
         Assert.Equal(id, Assert.Single((await c.SearchUsersAsync(new SearchUserRequest { SearchTerm = name })).Data!.Items).UserId);
         Assert.True((await c.SaveUserAsync(new SaveUserRequest { UserId = id, UserName = name, FirstName = "Carolina", Active = true })).Status);
@@ -395,7 +395,7 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
     {
         await LoginAsync();
         var c = Get<ISubscriptionPlanService>();
-        var name = ClientServicesStub.Unique("Plan Pyme");
+        var name = ApiStandIn.Unique("Plan Pyme");
         var id = (await c.SaveSubscriptionPlanAsync(new SaveSubscriptionPlanRequest { Name = name, AppCode = "ERP", MonthlyPrice = 25000m, Currency = "ARS", Active = true })).Data;
         Assert.Equal(id, Assert.Single((await c.SearchSubscriptionPlansAsync(new SearchSubscriptionPlanRequest { Name = name })).Data!.Items).SubscriptionPlanId);
         Assert.Equal(id, Assert.Single((await c.GetSubscriptionPlanLookupAsync(new LookupRequest { SearchTerm = name })).Data!).AsGuid());
@@ -410,7 +410,7 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
     {
         await LoginAsync();
         var c = Get<ITenantClientService>();
-        var name = ClientServicesStub.Unique("Ferretería");
+        var name = ApiStandIn.Unique("Ferretería");
         var tenantId = (await c.SaveTenantAsync(new SaveTenantRequest { Name = name, Slug = "ferreteria", Status = "Active" })).Data!.EntityId;
         Assert.Equal(tenantId, Assert.Single((await c.SearchTenantsAsync(new SearchTenantRequest { Name = name })).Data!.Items).Id);
         Assert.Equal(tenantId, Assert.Single((await c.GetTenantLookupAsync(new LookupRequest { SearchTerm = name })).Data!).AsGuid());
@@ -442,7 +442,7 @@ public class ClientServicesTenantTests(ClientServicesStub stub) : IClassFixture<
     public async Task Api_down_gives_the_connection_error()
     {
         await using var ctx = new BunitContext();
-        ctx.Services.AddTenantServices(ClientServicesStub.DeadUrl() + "api/", ClientServicesStub.DeadUrl());
+        ctx.Services.AddTenantServices(ApiStandIn.DeadUrl("api/"), ApiStandIn.DeadUrl());
         var status = await ctx.Services.GetRequiredService<IBillingClientService>().GetSubscriptionStatusAsync("ERP");
         Assert.Equal(Err.Net.ConnectionError.Code, status.ErrorCode);
         Assert.False((await ctx.Services.GetRequiredService<IAuthService>().LoginAsync(new LoginRequest { UserName = "vendedor", Password = "x" })).Status);

@@ -10,7 +10,7 @@ using Syrilix.Tests.DeskShell;
 namespace Syrilix.Tests.DeskPages;
 
 /// <summary>Every screen with a fixed route opens from the program: behind the gate, logged in as admin, through Routes and MainLayout.</summary>
-public class DeskPagesTests(DeskShellStub stub) : IClassFixture<DeskShellStub>
+public class DeskPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 {
     /// <summary>Routes left out, with the reason.</summary>
     private static readonly Dictionary<string, string> Excluded = new(StringComparer.OrdinalIgnoreCase)

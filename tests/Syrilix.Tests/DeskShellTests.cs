@@ -15,27 +15,7 @@ using Syrilix.Stub;
 
 namespace Syrilix.Tests.DeskShell;
 
-/// <summary>The API stand-in (both backends) on free loopback ports, shared by the class.</summary>
-public sealed class DeskShellStub : IAsyncLifetime
-{
-    public StubHost Host { get; private set; } = null!;
-
-    public async Task InitializeAsync() =>
-        Host = await StubHost.StartAsync(["--Stub:ErpUrl=http://127.0.0.1:0", "--Stub:AdminUrl=http://127.0.0.1:0"]);
-
-    public async Task DisposeAsync() => await Host.DisposeAsync();
-}
-
-/// <summary>The device's secure store kept in memory, so parallel tests don't share the machine's file.</summary>
-internal sealed class MemorySecureStorage : ISecureStorageService
-{
-    private readonly ConcurrentDictionary<string, string> _values = new();
-    public Task SetAsync(string key, string value) { _values[key] = value; return Task.CompletedTask; }
-    public Task<string?> GetAsync(string key) => Task.FromResult(_values.TryGetValue(key, out var v) ? v : null);
-    public Task RemoveAsync(string key) { _values.TryRemove(key, out _); return Task.CompletedTask; }
-}
-
-public class DeskShellTests(DeskShellStub stub) : IClassFixture<DeskShellStub>
+public class DeskShellTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 {
     private BunitContext NewContext() => NewContext(stub.Host);
 

@@ -18,34 +18,6 @@ using Syrilix.Stub;
 
 namespace Syrilix.Tests.ErpClientA;
 
-/// <summary>The API stand-in (both backends) on free loopback ports, one per test class.</summary>
-public sealed class ErpClientAStub : IAsyncLifetime
-{
-    public StubHost Host { get; private set; } = null!;
-
-    /// <summary>ApiSettings:ErpApiUrl as the desk's appsettings gives it (the services' paths sit under api/).</summary>
-    public string ErpApiUrl => Host.ErpUrl + "api/";
-
-    public async Task InitializeAsync() =>
-        Host = await StubHost.StartAsync(["--Stub:ErpUrl=http://127.0.0.1:0", "--Stub:AdminUrl=http://127.0.0.1:0"]);
-
-    public async Task DisposeAsync() => await Host.DisposeAsync();
-
-    public static string Unique(string prefix) => $"{prefix} {Guid.NewGuid():N}"[..(prefix.Length + 9)];
-}
-
-/// <summary>
-/// The secure store kept in memory: the device's SecureStorage is one file per machine, which parallel test
-/// classes logging in at once would share (refresh token, impersonation keys).
-/// </summary>
-public sealed class MemorySecureStorage : ISecureStorageService
-{
-    private readonly ConcurrentDictionary<string, string> _values = new();
-    public Task SetAsync(string key, string value) { _values[key] = value; return Task.CompletedTask; }
-    public Task<string?> GetAsync(string key) => Task.FromResult(_values.TryGetValue(key, out var v) ? v : null);
-    public Task RemoveAsync(string key) { _values.TryRemove(key, out _); return Task.CompletedTask; }
-}
-
 /// <summary>The desk's TenantProvider (005) is still out of the build: the tenant the stand-in's users belong to.</summary>
 public sealed class FixedTenantProvider : IClientTenantProvider
 {
@@ -59,7 +31,7 @@ public sealed class FixedTenantProvider : IClientTenantProvider
 /// </summary>
 public static class ErpClientARegistration
 {
-    public static ServiceProvider Build(ErpClientAStub stub, Action<IServiceCollection>? more = null)
+    public static ServiceProvider Build(ApiStandIn stub, Action<IServiceCollection>? more = null)
     {
         var services = new ServiceCollection();
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
@@ -136,7 +108,7 @@ public static class ErpClientARegistration
     }
 
     /// <summary>A provider with "admin" signed in through the real IAuthService.</summary>
-    public static async Task<ServiceProvider> SignedInAsync(ErpClientAStub stub, string user = "admin", string password = "Admin123!", Action<IServiceCollection>? more = null)
+    public static async Task<ServiceProvider> SignedInAsync(ApiStandIn stub, string user = "admin", string password = "Admin123!", Action<IServiceCollection>? more = null)
     {
         var sp = Build(stub, more);
         var login = await sp.GetRequiredService<IAuthService>().LoginAsync(new LoginRequest { UserName = user, Password = password });
@@ -145,7 +117,7 @@ public static class ErpClientARegistration
     }
 }
 
-public class ErpClientAAuthTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+public class ErpClientAAuthTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _sp = null!;
 
@@ -372,7 +344,7 @@ public class ErpClientAAuthTests(ErpClientAStub stub) : IClassFixture<ErpClientA
 }
 
 /// <summary>A test class signed in as admin against its own stand-in, with the services registered as the program does.</summary>
-public abstract class SignedInErpTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+public abstract class SignedInErpTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _sp = null!;
 

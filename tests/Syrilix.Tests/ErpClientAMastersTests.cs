@@ -11,19 +11,19 @@ using Syrilix.Shared.Models;
 
 namespace Syrilix.Tests.ErpClientA;
 
-public class ErpClientAMastersTests(ErpClientAStub stub) : SignedInErpTests(stub)
+public class ErpClientAMastersTests(ApiStandIn stub) : SignedInErpTests(stub)
 {
 
     /// <summary>Create, search finds it, get, update, get shows the change, delete, get finds nothing.</summary>
     private static async Task RoundTrip(string prefix, Func<string, Task<Guid>> create, Func<string, Task<int>> count,
         Func<Guid, Task<string?>> name, Func<Guid, string, Task<bool>> update, Func<Guid, Task<bool>> delete, Func<Guid, Task<bool>> exists)
     {
-        var first = ErpClientAStub.Unique(prefix);
+        var first = ApiStandIn.Unique(prefix);
         var id = await create(first);
         Assert.NotEqual(Guid.Empty, id);
         Assert.Equal(1, await count(first));
         Assert.Equal(first, await name(id));
-        var second = ErpClientAStub.Unique(prefix);
+        var second = ApiStandIn.Unique(prefix);
         Assert.True(await update(id, second));
         Assert.Equal(second, await name(id));
         Assert.Equal(0, await count(first));
@@ -48,8 +48,8 @@ public class ErpClientAMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
     public async Task Product_components_images_and_bulk_price_update()
     {
         var svc = Get<IProductService>();
-        var parent = Ok(await svc.CreateProductAsync(new SaveProductRequest { Name = ErpClientAStub.Unique("Combo"), Price = 100m })).EntityId;
-        var child = Ok(await svc.CreateProductAsync(new SaveProductRequest { Name = ErpClientAStub.Unique("Parte"), Price = 10m })).EntityId;
+        var parent = Ok(await svc.CreateProductAsync(new SaveProductRequest { Name = ApiStandIn.Unique("Combo"), Price = 100m })).EntityId;
+        var child = Ok(await svc.CreateProductAsync(new SaveProductRequest { Name = ApiStandIn.Unique("Parte"), Price = 10m })).EntityId;
 
         Assert.True(Ok(await svc.UpdateProductComponentsAsync(parent,
             [new ProductComponentDto { ParentProductId = parent, ComponentProductId = child, ChildProductName = "Parte", Quantity = 3m }])));
@@ -79,7 +79,7 @@ public class ErpClientAMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
     public async Task Marks_round_trip_and_lookup()
     {
         var svc = Get<IMarkService>();
-        var name = ErpClientAStub.Unique("Marca");
+        var name = ApiStandIn.Unique("Marca");
         var kept = Ok(await svc.CreateMarkAsync(new SaveMarkRequest { Name = name, Active = true })).EntityId;
         var lookup = Ok(await svc.GetMarkLookupAsync(new LookupRequest { SearchTerm = name }));
         Assert.Equal(kept, Assert.Single(lookup).AsGuid());
@@ -152,7 +152,7 @@ public class ErpClientAMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
             async id => (await svc.DeleteAsync(id)).Status,
             async id => (await svc.GetAsync(id)).Status);
 
-        var list = Ok(await svc.SaveAsync(new SavePriceListRequest { Name = ErpClientAStub.Unique("Lista"), ValidFrom = DateTime.Today })).EntityId;
+        var list = Ok(await svc.SaveAsync(new SavePriceListRequest { Name = ApiStandIn.Unique("Lista"), ValidFrom = DateTime.Today })).EntityId;
         var product = Guid.NewGuid();
         var item = Ok(await svc.SaveItemAsync(list, new SavePriceListItemRequest { PriceListId = list, ProductId = product, Price = 990m })).EntityId;
         Assert.True((await svc.SaveItemAsync(list, new SavePriceListItemRequest { Id = item, PriceListId = list, ProductId = product, Price = 950m })).Status);

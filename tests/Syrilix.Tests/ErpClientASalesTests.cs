@@ -6,7 +6,7 @@ using Syrilix.Shared.Models;
 
 namespace Syrilix.Tests.ErpClientA;
 
-public class ErpClientASalesTests(ErpClientAStub stub) : SignedInErpTests(stub)
+public class ErpClientASalesTests(ApiStandIn stub) : SignedInErpTests(stub)
 {
 
     [Fact]

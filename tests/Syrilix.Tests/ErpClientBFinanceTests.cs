@@ -13,7 +13,7 @@ using Syrilix.ERP.Models.Finance;
 
 namespace Syrilix.Tests.ErpClientB;
 
-public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsyncLifetime
+public class ErpClientBFinanceTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _root = null!;
     private IServiceScope _scope = null!;
@@ -70,7 +70,7 @@ public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IA
     public async Task Cash_movement_is_recorded_on_the_session_and_the_session_is_found_by_pos_name()
     {
         var cash = Get<ICashServiceClient>();
-        var posName = ErpBStub.Unique("Caja");
+        var posName = ApiStandIn.Unique("Caja");
         var sessionId = (await cash.OpenSessionAsync(new OpenCashSessionRequest { PosId = Random.Shared.Next(100_000, 900_000), PosName = posName, OpeningBalance = 100 })).Data!.SessionId;
 
         var movement = await cash.CreateMovementAsync(new CreateCashMovementRequest { SessionId = sessionId, Type = "Expense", Amount = 40, Concept = "Insumos" });
@@ -87,7 +87,7 @@ public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IA
     public async Task Manual_cash_register_movement_is_found_by_its_description()
     {
         var register = Get<ICashRegisterService>();
-        var description = ErpBStub.Unique("Retiro");
+        var description = ApiStandIn.Unique("Retiro");
         var saved = await register.SaveManualCashMovementAsync(new SaveManualCashMovementRequest { Type = "Expense", Description = description, Amount = 250, PosId = 1 });
         Assert.True(saved.Status, saved.Message);
         Assert.True(saved.Data);
@@ -131,7 +131,7 @@ public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IA
     {
         var purchases = Get<IPurchaseService>();
         var providerId = Guid.NewGuid();
-        var number = ErpBStub.Unique("0001");
+        var number = ApiStandIn.Unique("0001");
         var saved = await purchases.SavePurchaseAsync(new SavePurchaseRequest
         {
             ProviderId = providerId, WarehouseId = Guid.NewGuid(), IvaId = 5, Type = "FA", InvoiceNumber = number, PointOfSale = "1", StatusCode = "Confirmed", Total = 5000
@@ -155,7 +155,7 @@ public class ErpClientBFinanceTests(ErpBStub stub) : IClassFixture<ErpBStub>, IA
     [Fact]
     public async Task Stock_report_pdf_holds_the_stored_products()
     {
-        var name = ErpBStub.Unique("Azucar");
+        var name = ApiStandIn.Unique("Azucar");
         Assert.True((await Get<IProductService>().CreateProductAsync(new SaveProductRequest { Name = name })).Status);
         var pdf = await Get<IReportService>().GenerateStockProductsReportPdfAsync(new SearchProductRequest());
         Assert.NotNull(pdf);

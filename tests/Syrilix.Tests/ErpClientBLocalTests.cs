@@ -18,7 +18,7 @@ namespace Syrilix.Tests.ErpClientB;
 /// Local and offline: secure values, theme settings, the LiteDB cache (all under the temp app-data folder the
 /// fixture sets), connectivity, catalog and sales sync, hotkeys. One class, so the LiteDB file is used by one test at a time.
 /// </summary>
-public class ErpClientBLocalTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsyncLifetime
+public class ErpClientBLocalTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _root = null!;
 
@@ -95,8 +95,8 @@ public class ErpClientBLocalTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     [Fact]
     public async Task Sale_saved_while_the_api_is_down_is_kept_locally_and_sent_when_it_answers_again()
     {
-        var posName = ErpBStub.Unique("Caja offline");
-        var (offlineRoot, offline) = await SignedIn(ErpBStub.DeadUrl());
+        var posName = ApiStandIn.Unique("Caja offline");
+        var (offlineRoot, offline) = await SignedIn(ApiStandIn.DeadUrl("api/"));
         await using (offlineRoot)
         {
             var connectivity = offline.GetRequiredService<IConnectivityStatusService>();
@@ -134,7 +134,7 @@ public class ErpClientBLocalTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     [Fact]
     public async Task Catalog_synced_while_online_answers_product_searches_while_offline()
     {
-        var name = ErpBStub.Unique("Catalogo");
+        var name = ApiStandIn.Unique("Catalogo");
         var (onlineRoot, online) = await SignedIn(stub.ErpApiUrl);
         await using (onlineRoot)
         {
@@ -143,7 +143,7 @@ public class ErpClientBLocalTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
             Assert.True(synced.Status, synced.Message);
         }
 
-        var (offlineRoot, offline) = await SignedIn(ErpBStub.DeadUrl());
+        var (offlineRoot, offline) = await SignedIn(ApiStandIn.DeadUrl("api/"));
         await using (offlineRoot)
         {
             await offline.GetRequiredService<IConnectivityStatusService>().CheckStatusAsync();
@@ -179,7 +179,7 @@ public class ErpClientBLocalTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
 }
 
 /// <summary>Third-party integrations (unavailable in the stand-in: the client must say so), e-mail, version and health.</summary>
-public class ErpClientBIntegrationTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsyncLifetime
+public class ErpClientBIntegrationTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private const string Unavailable = "El servicio externo no está disponible en el entorno de prueba (stand-in).";
     private ServiceProvider _root = null!;
@@ -285,7 +285,7 @@ public class ErpClientBIntegrationTests(ErpBStub stub) : IClassFixture<ErpBStub>
     [Fact]
     public async Task Health_check_against_an_api_that_is_down_reports_a_connection_error()
     {
-        await using var root = ErpBRegistration.Build(ErpBStub.DeadUrl(), stub.Host.AdminUrl, Integrations);
+        await using var root = ErpBRegistration.Build(ApiStandIn.DeadUrl("api/"), stub.Host.AdminUrl, Integrations);
         var health = await root.CreateScope().ServiceProvider.GetRequiredService<IHealthCheckService>().CheckHealthAsync();
         Assert.False(health.Status);
         Assert.Null(health.Data);

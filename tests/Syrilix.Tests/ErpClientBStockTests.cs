@@ -30,44 +30,6 @@ using Syrilix.Stub;
 
 namespace Syrilix.Tests.ErpClientB;
 
-/// <summary>The API stand-in on free loopback ports, one per test class; the app-data folder under a temp dir.</summary>
-public sealed class ErpBStub : IAsyncLifetime
-{
-    /// <summary>
-    /// The Maui stand-in keeps secure values, preferences and the LiteDB file under LocalApplicationData
-    /// (XDG_DATA_HOME): point it at a temp dir when the test assembly loads, before any test, not the real home.
-    /// </summary>
-    [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void UseTempAppData()
-    {
-        if (!(Environment.GetEnvironmentVariable("XDG_DATA_HOME") ?? "").StartsWith(Path.GetTempPath(), StringComparison.Ordinal))
-        {
-            var dir = Directory.CreateTempSubdirectory("syrilix-tests-").FullName;
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
-            AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
-        }
-    }
-
-    public StubHost Host { get; private set; } = null!;
-    public string ErpApiUrl => Host.ErpUrl + "api/";
-
-    public async Task InitializeAsync() =>
-        Host = await StubHost.StartAsync(["--Stub:ErpUrl=http://127.0.0.1:0", "--Stub:AdminUrl=http://127.0.0.1:0"]);
-
-    public async Task DisposeAsync() => await Host.DisposeAsync();
-
-    public static string DeadUrl()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return $"http://127.0.0.1:{port}/api/";
-    }
-
-    public static string Unique(string prefix) => $"{prefix} {Guid.NewGuid():N}"[..(prefix.Length + 9)];
-}
-
 /// <summary>
 /// The ERP client services as 005's RegisterApplicationServices registers them: "SyrilixAPI" (BaseAddress = ErpApiUrl),
 /// "AdminApiClient", the scoped HttpClient from "SyrilixAPI", the auth state, permissions and AddScoped&lt;IX, X&gt;.
@@ -133,7 +95,7 @@ public sealed class ErpBTenantProvider(IAuthStateService auth) : IClientTenantPr
     public Guid GetTenantId() => auth.CurrentUser?.TenantId ?? Guid.Empty;
 }
 
-public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsyncLifetime
+public class ErpClientBStockTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _root = null!;
     private IServiceScope _scope = null!;
@@ -157,7 +119,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     {
         var saved = await Get<IProductService>().CreateProductAsync(new SaveProductRequest
         {
-            Name = ErpBStub.Unique("Yerba"),
+            Name = ApiStandIn.Unique("Yerba"),
             StockSettings = [new WarehouseStockDto { WarehouseId = warehouseId, IsMain = true, CurrentStock = stock }]
         });
         Assert.True(saved.Status, saved.Message);
@@ -205,7 +167,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     {
         var batches = Get<IBatchService>();
         var productId = Guid.NewGuid();
-        var number = ErpBStub.Unique("L");
+        var number = ApiStandIn.Unique("L");
         var created = await batches.CreateAsync(new SaveBatchRequest
         {
             BatchNumber = number, ProductId = productId, ManufactureDate = DateTime.Today.AddDays(-10),
@@ -230,7 +192,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     {
         var serials = Get<ISerialNumberService>();
         var productId = Guid.NewGuid();
-        var number = ErpBStub.Unique("SN");
+        var number = ApiStandIn.Unique("SN");
         var created = await serials.CreateAsync(new SaveSerialNumberRequest { Number = number, ProductId = productId, StatusCode = "Available", Active = true });
         Assert.True(created.Status, created.Message);
         var id = created.Data!.EntityId;
@@ -260,7 +222,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     {
         var expirations = Get<IProductExpirationService>();
         var productId = Guid.NewGuid();
-        var lot = ErpBStub.Unique("LOTE");
+        var lot = ApiStandIn.Unique("LOTE");
         var saved = await expirations.SaveAsync(new SaveExpirationRequest { ProductId = productId, Lot = lot, ExpirationDate = DateTime.Today.AddDays(20), Quantity = 4 });
         Assert.True(saved.Status, saved.Message);
 
@@ -280,7 +242,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
         var warehouse = Guid.NewGuid();
         var created = await inventories.CreateAsync(new SaveInventoryRequest
         {
-            WarehouseId = warehouse, InventoryDate = DateTime.Today, InventoryNumber = ErpBStub.Unique("INV"), Status = "Draft",
+            WarehouseId = warehouse, InventoryDate = DateTime.Today, InventoryNumber = ApiStandIn.Unique("INV"), Status = "Draft",
             Items = [new InventoryItem { ProductId = Guid.NewGuid(), SystemStock = 10, PhysicalStock = 9, Difference = -1 }]
         });
         Assert.True(created.Status, created.Message);
@@ -300,7 +262,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
         var from = Guid.NewGuid();
         var created = await transfers.CreateAsync(new SaveTransferRequest
         {
-            FromWarehouseId = from, ToWarehouseId = Guid.NewGuid(), TransferDate = DateTime.Today, TransferNumber = ErpBStub.Unique("TR"),
+            FromWarehouseId = from, ToWarehouseId = Guid.NewGuid(), TransferDate = DateTime.Today, TransferNumber = ApiStandIn.Unique("TR"),
             StatusCode = "Pending", Items = [new TransferItem { ProductId = Guid.NewGuid(), Quantity = 2, Lot = "" }]
         });
         Assert.True(created.Status, created.Message);
@@ -324,7 +286,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     private static async Task RoundTrip(string prefix, Func<string, Task<Guid>> create, Func<string, Task<int>> count,
         Func<Guid, Task<string?>> name, Func<Guid, string, Task<bool>> update, Func<Guid, Task<bool>> delete)
     {
-        var original = ErpBStub.Unique(prefix);
+        var original = ApiStandIn.Unique(prefix);
         var id = await create(original);
         Assert.Equal(1, await count(original));
         Assert.Equal(original, await name(id));
@@ -413,7 +375,7 @@ public class ErpClientBStockTests(ErpBStub stub) : IClassFixture<ErpBStub>, IAsy
     public async Task Pastry_order_is_created_moved_to_a_status_completed_and_found()
     {
         var pastry = Get<IPastryOrderService>();
-        var address = ErpBStub.Unique("Calle Falsa");
+        var address = ApiStandIn.Unique("Calle Falsa");
         var created = await pastry.CreateAsync(new CreatePastryOrderRequest
         {
             ClientId = Guid.NewGuid(), DeliveryDate = DateTime.Today.AddDays(2), IsDelivery = true, DeliveryAddress = address, TotalAmount = 18000, DepositAmount = 5000

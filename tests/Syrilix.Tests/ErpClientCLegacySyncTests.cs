@@ -25,7 +25,7 @@ public sealed class LegacyDatabase : TestDatabase
     };
 }
 
-public class ErpClientCLegacySyncTests(ErpClientAStub stub) : IClassFixture<ErpClientAStub>, IAsyncLifetime
+public class ErpClientCLegacySyncTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private const string Outbox = "SELECT operation || ':' || legacy_pk FROM admin._syrilix_sync_outbox ORDER BY id";
 

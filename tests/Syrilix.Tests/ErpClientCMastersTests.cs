@@ -15,7 +15,7 @@ using Syrilix.Tests.ErpClientA;
 
 namespace Syrilix.Tests.ErpClientC;
 
-public class ErpClientCMastersTests(ErpClientAStub stub) : SignedInErpTests(stub)
+public class ErpClientCMastersTests(ApiStandIn stub) : SignedInErpTests(stub)
 {
 
     private static void NotFound<T>(ServiceResponse<T> r)
@@ -88,7 +88,7 @@ public class ErpClientCMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
     public async Task Warehouse_round_trip_and_lookup()
     {
         var svc = Get<IWarehouseService>();
-        var name = ErpClientAStub.Unique("Depósito");
+        var name = ApiStandIn.Unique("Depósito");
         var id = Ok(await svc.CreateAsync(new SaveWarehouseRequest { Name = name, Address = "Av. Siempreviva 742" })).EntityId;
 
         Assert.Equal(id, Assert.Single(Ok(await svc.SearchWarehousesAsync(new SearchWarehouseRequest { SearchTerm = name })).Items).WarehouseId);
@@ -96,7 +96,7 @@ public class ErpClientCMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
         var read = Ok(await svc.GetWarehouseAsync(id));
         Assert.Equal(name, read.Name);
 
-        var renamed = ErpClientAStub.Unique("Depósito");
+        var renamed = ApiStandIn.Unique("Depósito");
         Ok(await svc.UpdateAsync(id, new SaveWarehouseRequest { WarehouseId = id, Name = renamed, Address = read.Address, RowVersion = read.RowVersion }));
         Assert.Equal(renamed, Ok(await svc.GetWarehouseAsync(id)).Name);
 
@@ -135,7 +135,7 @@ public class ErpClientCMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
     public async Task Email_account_is_saved_listed_read_and_deleted_and_its_test_send_is_unavailable()
     {
         var svc = Get<IEmailAccountClientService>();
-        var name = ErpClientAStub.Unique("Ventas");
+        var name = ApiStandIn.Unique("Ventas");
         var id = Ok(await svc.SaveAccountAsync(new SaveEmailAccountRequest
         {
             Name = name, Purpose = "Orders", Password = "clave-app", FromEmail = "ventas@demo.com.ar", FromName = "Ventas Demo"
@@ -159,7 +159,7 @@ public class ErpClientCMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
     public async Task Payment_integration_is_saved_read_updated_toggled_by_provider_and_deleted()
     {
         var svc = Get<IPaymentIntegrationClientService>();
-        var name = ErpClientAStub.Unique("MP Local");
+        var name = ApiStandIn.Unique("MP Local");
         var id = Ok(await svc.SaveIntegrationAsync(new SavePaymentIntegrationRequest
         {
             Name = name, Provider = "MercadoPago", BaseUrl = "https://api.mercadopago.com", AccessToken = "TEST-123"
@@ -186,7 +186,7 @@ public class ErpClientCMastersTests(ErpClientAStub stub) : SignedInErpTests(stub
     public async Task Price_history_holds_each_price_the_product_was_saved_with()
     {
         var products = Get<IProductService>();
-        var name = ErpClientAStub.Unique("Harina");
+        var name = ApiStandIn.Unique("Harina");
         var id = Ok(await products.CreateProductAsync(new SaveProductRequest { Name = name, Price = 1000m, Active = true })).EntityId;
         Ok(await products.UpdateProductAsync(id, new SaveProductRequest { ProductId = id, Name = name, Price = 1100m }));
         Ok(await products.UpdateProductAsync(id, new SaveProductRequest { ProductId = id, Name = name, Price = 1100m }));

@@ -15,7 +15,7 @@ using Syrilix.Tests.ErpClientA;
 
 namespace Syrilix.Tests.ErpClientC;
 
-public class ErpClientCSalesTests(ErpClientAStub stub) : SignedInErpTests(stub)
+public class ErpClientCSalesTests(ApiStandIn stub) : SignedInErpTests(stub)
 {
 
     private static void NotFound<T>(ServiceResponse<T> r)
@@ -35,7 +35,7 @@ public class ErpClientCSalesTests(ErpClientAStub stub) : SignedInErpTests(stub)
     public async Task Sale_is_saved_online_and_found_by_search()
     {
         var svc = Get<ISaleService>();
-        var pos = ErpClientAStub.Unique("Caja");
+        var pos = ApiStandIn.Unique("Caja");
         var saved = Ok(await svc.SaveSaleAsync(new SaveSaleRequest
         {
             ClientId = Guid.NewGuid(), InvoiceDt = DateTime.Today, PosName = pos, PosId = 1, NetAmount = 1000m, Total = 1210m,
@@ -136,8 +136,8 @@ public class ErpClientCSalesTests(ErpClientAStub stub) : SignedInErpTests(stub)
     public async Task Price_calculator_gives_the_client_special_price_over_the_product_price()
     {
         var products = Get<IProductService>();
-        var first = Ok(await products.CreateProductAsync(new SaveProductRequest { Name = ErpClientAStub.Unique("Aceite"), Price = 1500m, Active = true })).EntityId;
-        var second = Ok(await products.CreateProductAsync(new SaveProductRequest { Name = ErpClientAStub.Unique("Arroz"), Price = 900m, Active = true })).EntityId;
+        var first = Ok(await products.CreateProductAsync(new SaveProductRequest { Name = ApiStandIn.Unique("Aceite"), Price = 1500m, Active = true })).EntityId;
+        var second = Ok(await products.CreateProductAsync(new SaveProductRequest { Name = ApiStandIn.Unique("Arroz"), Price = 900m, Active = true })).EntityId;
         var client = Guid.NewGuid();
         Ok(await Get<IClientSpecialPriceService>().CreateSpecialPriceAsync(new SaveClientSpecialPriceRequest { ClientId = client, ProductId = first, Price = 1200m }));
 
