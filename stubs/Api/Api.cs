@@ -19,6 +19,22 @@ public sealed class StubState
         Auth = new Auth(config.GetSection("Stub"));
         Seed(config.GetSection("Stub:Seed:Erp"), Erp);
         Seed(config.GetSection("Stub:Seed:Admin"), Admin);
+        Erp.Written = Admin.Written = Audit;
+    }
+
+    /// <summary>The user whose request is being answered (requests are answered one at a time, under Gate).</summary>
+    public Auth.Principal? Actor { get; set; }
+
+    /// <summary>Every write of either backend leaves a row of the audit trail (Admin API, audit/search).</summary>
+    private void Audit(string coll, string action, Entry e, JsonObject? before)
+    {
+        if (coll == "audit") return;
+        Admin.Add("audit", new JsonObject
+        {
+            ["auditTrailId"] = Guid.NewGuid(), ["userId"] = Actor?.User.C.Id, ["login"] = Actor?.User.C.UserName ?? "", ["clientIp"] = "127.0.0.1",
+            ["entityType"] = coll, ["primaryKey"] = e.Key, ["action"] = action, ["oldValues"] = before?.ToJsonString(),
+            ["newValues"] = action == "DELETED" ? null : e.Doc.ToJsonString()
+        });
     }
 
     public object Gate { get; } = new();
@@ -128,6 +144,7 @@ public static class Api
     private static Reply Route(Req r, StubState st)
     {
         if (r.Bearer is not null) r.User = st.Auth.Validate(r.Bearer);
+        st.Actor = r.User;
         if (r.Segs.Count == 0) return Reply.Ok(new JsonObject { ["service"] = $"Syrilix {r.Backend} API (stand-in)" });
         if (r.Segs[0] == "_stub") return Debug(r, st);
 
@@ -168,6 +185,8 @@ public static class Api
             case "creditnote" when r.S(1) == "availableitems": return Derived.AvailableItems(r, st.StoreOf(r.Backend));
             case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));
             case "productprice" when r.Method == "GET" && r.Segs.Count == 1: return Derived.PriceHistory(r, st.StoreOf(r.Backend));
+            case "customeraccount" when r.S(2) == "balance": return Derived.Balance(r, st.StoreOf(r.Backend));
+            case "audit" when r.S(1) == "search": return AuditTrail(r, st.Admin);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))
@@ -182,7 +201,7 @@ public static class Api
             return Reply.Fail(200, "EXTERNAL_SERVICE_UNAVAILABLE", unavailable);
         }
 
-        var store = st.StoreOf(r.Backend);
+        var store = s0 == "scheduledreports" ? st.Admin : st.StoreOf(r.Backend); // saved through the Admin API, run through the ERP API
         if (path.EndsWith("publicname", StringComparison.Ordinal)) return Reply.Ok(TenantOf(r, st)?.Name ?? "");
         if (path.EndsWith("totaldebt", StringComparison.Ordinal))
             return Reply.Ok(store.Coll("providers").Sum(e => J.Dec(J.Get(e.Doc, "totalDebt", "debt", "balance", "currentBalance")) ?? 0));
@@ -224,6 +243,19 @@ public static class Api
         return Reply.Ok(new JsonObject
         {
             ["logs"] = new JsonArray(rows.Skip((page - 1) * size).Take(size).Select(e => e.Doc.DeepClone()).ToArray()),
+            ["total"] = rows.Count, ["page"] = page, ["pageSize"] = size
+        });
+    }
+
+    /// <summary>audit/search: one page of the audit trail, newest first, in the GetAuditTrailResponse shape the audit client reads.</summary>
+    private static Reply AuditTrail(Req r, Store store)
+    {
+        var rows = Resources.Filter(store.Coll("audit"), r.BodyObj, null).OrderByDescending(e => e.Seq).ToList();
+        var page = Math.Max((int)(J.Dec(J.Get(r.BodyObj, "page")) ?? 1), 1);
+        var size = (int)(J.Dec(J.Get(r.BodyObj, "pageSize")) ?? 0) is > 0 and var z ? z : 50;
+        return Reply.Ok(new JsonObject
+        {
+            ["audits"] = new JsonArray(rows.Skip((page - 1) * size).Take(size).Select(e => e.Doc.DeepClone()).ToArray()),
             ["total"] = rows.Count, ["page"] = page, ["pageSize"] = size
         });
     }
@@ -327,7 +359,9 @@ public static class Api
         if (reply.Bytes is not null)
         {
             ctx.Response.ContentType = reply.ContentType;
-            ctx.Response.Headers.ContentDisposition = $"attachment; filename=\"{reply.FileName}\"";
+            var disposition = new Microsoft.Net.Http.Headers.ContentDispositionHeaderValue("attachment");
+            disposition.SetHttpFileName(reply.FileName); // a title such as "COMPAÑÍAS" goes as filename*, not as raw header bytes
+            ctx.Response.Headers.ContentDisposition = disposition.ToString();
             await ctx.Response.Body.WriteAsync(reply.Bytes);
         }
         else if (reply.Json is not null)

@@ -38,6 +38,9 @@ public sealed class Store
 
     public IEnumerable<KeyValuePair<string, List<Entry>>> All => _colls;
 
+    /// <summary>Called on each write (ADDED, MODIFIED with the document before, DELETED): the audit trail.</summary>
+    public Action<string, string, Entry, JsonObject?>? Written { get; set; }
+
     public List<Entry> Coll(string name) => _colls.TryGetValue(name, out var list) ? list : _colls[name] = [];
 
     public bool Has(string name) => _colls.TryGetValue(name, out var list) && list.Count > 0;
@@ -50,7 +53,7 @@ public sealed class Store
     public Entry Add(string coll, JsonObject doc, string? key = null)
     {
         var list = Coll(coll);
-        var pk = J.PkName(doc, coll) ?? "id";
+        var pk = J.PkName(doc, coll) ?? Resources.Unsent.GetValueOrDefault(coll).Id ?? "id";
         var current = J.Get(doc, pk);
         JsonNode keyNode;
         if (key is not null)
@@ -64,17 +67,37 @@ public sealed class Store
 
         J.Set(doc, pk, keyNode.DeepClone());
         if (J.IsNumber(J.Get(doc, "rowVersion"))) J.Set(doc, "rowVersion", 1);
+        foreach (var date in new[] { "createdAt", Resources.Unsent.GetValueOrDefault(coll).Date ?? "createdAt" })
+            if (J.IsEmptyId(J.Get(doc, date))) J.Set(doc, date, DateTime.UtcNow);
+        LineIds(doc);
         var entry = new Entry { Key = J.Str(keyNode)!, KeyNode = keyNode, PkField = J.Key(doc, pk)!, Doc = doc, Seq = ++_seq };
         list.Add(entry);
+        Written?.Invoke(coll, "ADDED", entry, null);
         return entry;
     }
 
     public void Update(Entry e, JsonObject changes)
     {
+        var before = (JsonObject)e.Doc.DeepClone();
         foreach (var (k, v) in changes.ToList()) J.Set(e.Doc, k, v?.DeepClone());
         e.Doc[e.PkField] = e.Id;
         e.Version++;
         if (J.IsNumber(J.Get(e.Doc, "rowVersion"))) J.Set(e.Doc, "rowVersion", e.Version);
+        LineIds(e.Doc);
+        Written?.Invoke(_colls.First(c => c.Value.Contains(e)).Key, "MODIFIED", e, before);
+    }
+
+    public void Remove(string coll, Entry e)
+    {
+        Coll(coll).Remove(e);
+        Written?.Invoke(coll, "DELETED", e, e.Doc);
+    }
+
+    /// <summary>Nested lines (BOM items, transfer items…) saved without their id get one.</summary>
+    private static void LineIds(JsonObject doc)
+    {
+        foreach (var line in doc.Select(p => p.Value).OfType<JsonArray>().SelectMany(a => a.OfType<JsonObject>()))
+            if (J.Key(line, "id") is { } k && J.IsEmptyId(line[k])) line[k] = Guid.NewGuid().ToString();
     }
 }
 
@@ -113,7 +136,7 @@ public static class Resources
         ["tracking"] = new(Bool: true),
         ["read"] = new(Flag: "isRead", Bool: true),
         ["setprimary"] = new(Flag: "isPrimary", Bool: true),
-        ["runnow"] = new(Flag: "lastRunAt", Bool: true),
+        ["runnow"] = new(Flag: "lastRunDate", Bool: true),
         ["toggle"] = new(Flag: "!isActive"),
         ["print"] = new(Flag: "printed"),
         ["takeover"] = new(Flag: "takenOver"),
@@ -145,11 +168,16 @@ public static class Resources
     private static readonly Dictionary<string, string> Aliases = new()
     {
         ["store/catalog"] = "products", ["store/product"] = "products", ["cash/sessions"] = "cash", ["cash/closures"] = "cash",
-        ["cashregister/manual"] = "cashregister", ["customeraccount/payment"] = "customeraccount", ["company/current"] = "company/info"
+        ["cashregister/manual"] = "cashregister", ["customeraccount/payment"] = "customeraccount"
     };
+    // What the clients' DTOs read of a row that its save doesn't send: the id field and the date of creation.
+    public static readonly Dictionary<string, (string? Id, string? Date)> Unsent = new() { ["productionorder"] = ("orderId", "orderDate") };
+    // Rows a resource keys by fields rather than by an id of their own (its DELETE path names them): a POST with those values updates the row.
+    private static readonly Dictionary<string, string[]> NaturalKeys = new() { ["productexpirations"] = ["productId", "lot"] };
     private static readonly string[] TextKeys = ["searchTerm", "filter", "term", "search", "q", "query", "text", "keyword", "name", "description"];
     private static readonly HashSet<string> PagingKeys =
-        ["pageindex", "pagesize", "page", "orderby", "orderdescending", "sortby", "sortdirection", "take", "skip", "exportall", "getall"];
+        ["pageindex", "pagesize", "page", "orderby", "orderdescending", "sortby", "sortdirection", "take", "skip", "exportall", "getall",
+         "productsearchterm", "stockfilter"];
 
     public static Reply Handle(Req r, Store s)
     {
@@ -163,6 +191,14 @@ public static class Resources
 
         if (rt is { RawLast: not null, Coll: var c } && c.EndsWith("/exists", StringComparison.Ordinal))
             return Reply.Ok(s.Coll(c[..^7]).Any(e => r.Query.All(q => J.Get(e.Doc, q.Key) is not { } v || J.Eq(v, q.Value))));
+
+        // company/info and company/current are the companies of the lists (company, company/search): by companyId, or the last one.
+        if (rt.Coll is "company/info" or "company/current")
+        {
+            if (r.Method != "GET") return Save(r, s, rt with { Coll = "company", Hint = "info" });
+            var company = s.Find("company", r.Q("companyId")) ?? s.Coll("company").LastOrDefault();
+            return Reply.Ok(company is null ? new JsonObject() : Shaped(s, company));
+        }
 
         var reply = rt.Action is not null ? Action(r, s, rt)
             : rt.Finder is not null ? Find(r, s, rt)
@@ -229,7 +265,7 @@ public static class Resources
     // optional request field is read back into a non-nullable one, e.g. SaveTenantRequest → GetTenantResponse).
     private static Reply Get(Store s, Route rt) =>
         s.Find(rt.Coll, rt.Id) is { } e
-            ? Reply.Ok(WithoutNulls(e))
+            ? Reply.Ok(Shaped(s, e))
             : Reply.NotFound();
 
     private static JsonObject WithoutNulls(Entry e) =>
@@ -239,10 +275,10 @@ public static class Resources
     {
         var crit = Criteria(r);
         if (IsSingleton(rt.Coll))
-            return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt).LastOrDefault()?.Doc.DeepClone() ?? new JsonObject());
+            return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt, s).LastOrDefault()?.Doc.DeepClone() ?? new JsonObject());
         var coll = rt.Coll;
         if (!s.Has(coll) && rt.RawLast is not null && rt.ParentId is null && s.Has(coll[..coll.LastIndexOf('/')])) coll = coll[..coll.LastIndexOf('/')];
-        return Reply.Ok(new JsonArray(Filter(s.Coll(coll), crit, rt).Select(e => (JsonNode)WithoutNulls(e)).ToArray()));
+        return Reply.Ok(new JsonArray(Filter(s.Coll(coll), crit, rt, s).Select(e => (JsonNode)Shaped(s, e)).ToArray()));
     }
 
     private static Reply Save(Req r, Store s, Route rt)
@@ -251,8 +287,12 @@ public static class Resources
         if (rt.ParentField is not null && J.IsEmptyId(J.Get(body, rt.ParentField))) J.Set(body, rt.ParentField, rt.ParentId);
         var pk = J.PkName(body, rt.Coll);
         var target = rt.Id ?? (pk is not null && !J.IsEmptyId(body[pk]) ? J.Str(body[pk]) : null);
-        var e = target is not null ? s.Find(rt.Coll, target) : IsSingleton(rt.Coll) ? s.Coll(rt.Coll).LastOrDefault() : null;
+        var e = target is not null ? s.Find(rt.Coll, target) : IsSingleton(rt.Coll) ? s.Coll(rt.Coll).LastOrDefault()
+            : NaturalKeys.TryGetValue(rt.Coll, out var keys) ? s.Coll(rt.Coll).FirstOrDefault(x => keys.All(k => J.Eq(J.Get(x.Doc, k), J.Str(J.Get(body, k))))) : null;
         var oldPrice = J.Dec(J.Get(e?.Doc, "price"));
+        if (rt.Coll == "products" && J.IsEmptyId(J.Get(body, "productCode"))) // the API numbers a product that comes without its code
+            J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
+                ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
         if (e is null) e = s.Add(rt.Coll, body, rt.Id);
         else s.Update(e, body);
         if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice);
@@ -290,7 +330,7 @@ public static class Resources
             return Reply.Ok(true);
         }
         if (s.Find(rt.Coll, target) is not { } e) return Reply.NotFound();
-        s.Coll(rt.Coll).Remove(e);
+        s.Remove(rt.Coll, e);
         return In(DeleteObjects, r, rt.Coll)
             ? Reply.Ok(new JsonObject { ["entityId"] = e.Id, ["rowVersion"] = e.Version })
             : Reply.Ok(true);
@@ -299,7 +339,7 @@ public static class Resources
     public static Reply Search(Req r, Store s, Route rt)
     {
         var crit = Criteria(r);
-        var rows = Sort(Filter(s.Coll(rt.Coll), crit, rt).ToList(), J.Str(J.Get(crit, "orderBy", "sortBy")));
+        var rows = Sort(Filter(s.Coll(rt.Coll), crit, rt, s).ToList(), J.Str(J.Get(crit, "orderBy", "sortBy")));
         var all = new[] { "exportAll", "getAll" }.Any(k => J.Str(J.Get(crit, k)) == "true");
         var size = (int)(J.Dec(J.Get(crit, "pageSize")) ?? 10);
         if (size <= 0) size = 10;
@@ -309,7 +349,7 @@ public static class Resources
         var page = all ? rows : rows.Skip(index * size).Take(size).ToList();
         return Reply.Ok(new JsonObject
         {
-            ["items"] = new JsonArray(page.Select(e => (JsonNode)WithoutNulls(e)).ToArray()),
+            ["items"] = new JsonArray(page.Select(e => (JsonNode)Shaped(s, e)).ToArray()),
             ["totalCount"] = rows.Count,
             ["pageIndex"] = all ? 0 : index,
             ["pageSize"] = all ? Math.Max(rows.Count, 1) : size
@@ -320,7 +360,8 @@ public static class Resources
     {
         var crit = Criteria(r);
         var take = (int)(J.Dec(J.Get(crit, "take")) ?? 1000);
-        var rows = Filter(s.Coll(rt.Coll), crit, rt).OrderBy(J.NameOf, StringComparer.CurrentCultureIgnoreCase).Take(take);
+        if (take <= 0) take = int.MaxValue; // take=0 asks for no limit
+        var rows = Filter(s.Coll(rt.Coll), crit, rt, s).OrderBy(J.NameOf, StringComparer.CurrentCultureIgnoreCase).Take(take);
         return Reply.Ok(new JsonArray(rows.Select(e => (JsonNode)new JsonObject { ["id"] = e.Id, ["name"] = J.NameOf(e) }).ToArray()));
     }
 
@@ -402,7 +443,7 @@ public static class Resources
                 var field = J.Key(target.Doc, "inactive") ?? flag[1..]; // documents that carry "inactive" flip that one
                 J.Set(target.Doc, field, J.Str(J.Get(target.Doc, field, "active")) != "true");
             }
-            else J.Set(target.Doc, flag, flag.EndsWith("At", StringComparison.Ordinal) ? JsonValue.Create(DateTime.UtcNow) : true);
+            else J.Set(target.Doc, flag, flag.EndsWith("Date", StringComparison.Ordinal) ? JsonValue.Create(DateTime.UtcNow) : true);
         }
         return act.Bool || rt.Id is not null && a == "status" || BoolActionColls.Contains(rt.Coll) ? Reply.Ok(true) : Reply.Ok(target.Saved());
     }
@@ -437,10 +478,11 @@ public static class Resources
         product.Version++;
 
         var movement = (JsonObject)b.DeepClone();
-        movement["movementId"] = Guid.NewGuid();
-        movement["date"] = DateTime.UtcNow;
+        movement["stockMovementId"] = Guid.NewGuid();
+        movement["timestamp"] = DateTime.UtcNow;
         movement["productName"] = J.NameOf(product);
-        movement["resultingStock"] = J.Dec(J.Get(product.Doc, fields[0]));
+        movement["balanceBefore"] = J.Dec(J.Get(product.Doc, fields[0])) - qty;
+        movement["balanceAfter"] = J.Dec(J.Get(product.Doc, fields[0]));
         s.Add(rt.Coll, movement);
         return Reply.Ok(true);
     }
@@ -458,21 +500,90 @@ public static class Resources
     /// The documents matching: the parent of a nested resource, every non-empty id the criteria name that the
     /// document also has, "active" when given, and the text term against every text field.
     /// </summary>
-    public static IEnumerable<Entry> Filter(IEnumerable<Entry> entries, JsonObject crit, Route? rt)
+    public static IEnumerable<Entry> Filter(IEnumerable<Entry> entries, JsonObject crit, Route? rt, Store? s = null)
     {
         var term = TextKeys.Select(k => J.Str(J.Get(crit, k))).FirstOrDefault(v => !string.IsNullOrWhiteSpace(v))?.Trim();
+        var product = J.Str(J.Get(crit, "productSearchTerm"))?.Trim();
+        var stock = J.Str(J.Get(crit, "stockFilter"));
+        // Each other field the request names applies to the stored field of that name: ids and flags equal, text contained.
         var equal = crit.Where(p => !PagingKeys.Contains(J.Norm(p.Key)) && !TextKeys.Contains(p.Key, StringComparer.OrdinalIgnoreCase))
-            .Select(p => (p.Key, Value: J.Str(p.Value), IsActive: J.Norm(p.Key) is "active" or "isactive"))
-            .Where(p => p.Value is not null && (p.IsActive ? p.Value is "true" or "false" : Guid.TryParse(p.Value, out var g) && g != Guid.Empty))
+            .Select(p => (p.Key, Value: J.Str(p.Value), IsActive: J.Norm(p.Key) is "active" or "isactive",
+                Text: p.Value is JsonValue v && v.GetValueKind() == System.Text.Json.JsonValueKind.String && !J.IsId(J.Str(v)!)))
+            .Where(p => p.Value is { Length: > 0 } && (p.IsActive ? p.Value is "true" or "false"
+                : Guid.TryParse(p.Value, out var g) ? g != Guid.Empty : p.Value is not ("0" or "false")))
             .ToList();
         foreach (var e in entries)
         {
             if (rt?.ParentField is not null && !J.Eq(J.Get(e.Doc, rt.ParentField), rt.ParentId)) continue;
-            if (equal.Any(p => J.Get(e.Doc, p.Key) is { } v && !J.Eq(v, p.Value))) continue;
-            if (term is not null && !e.Doc.Any(p => p.Value is JsonValue && J.Str(p.Value) is { } sv
+            if (equal.Any(p => (J.Get(e.Doc, p.Key) ?? (J.Norm(p.Key) == "statuscode" ? J.Get(e.Doc, "status") : null)) is { } v
+                    && !(p.Text ? J.Str(v)?.Contains(p.Value!, StringComparison.CurrentCultureIgnoreCase) == true : J.Eq(v, p.Value)))) continue;
+            if (term is not null && !e.Doc.Any(p => p.Key != "createdAt" && p.Value is JsonValue && J.Str(p.Value) is { } sv
                     && sv.Contains(term, StringComparison.CurrentCultureIgnoreCase))) continue;
+            if (!string.IsNullOrEmpty(product) && !ProductMatches(s, e.Doc, product)) continue;
+            if (stock is { Length: > 0 } && !StockMatches(e.Doc, stock)) continue;
             yield return e;
         }
+    }
+
+    /// <summary>ProductSearchTerm: the row's product (its name, code or barcode, in the row or in the stored product).</summary>
+    private static bool ProductMatches(Store? s, JsonObject doc, string term)
+    {
+        var stored = s?.Find("products", J.Str(J.Get(doc, "productId")))?.Doc;
+        return new[] { doc, stored }.Any(d => new[] { "productName", "productCode", "barcode" }.Append(d == stored ? "name" : "productName")
+            .Any(k => J.Str(J.Get(d, k))?.Contains(term, StringComparison.CurrentCultureIgnoreCase) == true));
+    }
+
+    /// <summary>StockFilter (Stock screen): negative, out (zero), low (up to the minimum), ok (above it).</summary>
+    private static bool StockMatches(JsonObject doc, string filter)
+    {
+        var stock = J.Dec(J.Get(doc, "stock", "currentStock")) ?? 0;
+        var min = J.Dec(J.Get(doc, "minimumStock", "minStock"));
+        return filter switch
+        {
+            "negative" => stock < 0,
+            "out" => stock == 0,
+            "low" => stock > 0 && min is { } m && stock <= m,
+            "ok" => stock > 0 && (min is null || stock > min),
+            _ => true
+        };
+    }
+
+    /// <summary>
+    /// A row as the clients read it, without the members saved as null: the name (and number, and at the top the product code)
+    /// of each stored id it holds, a status also under statusCode, and the count of each list of lines.
+    /// </summary>
+    private static JsonObject Shaped(Store s, Entry e)
+    {
+        var o = WithoutNulls(e);
+        Fill(s, o, e.Key, top: true);
+        return o;
+    }
+
+    private static void Fill(Store s, JsonObject o, string? own, bool top)
+    {
+        foreach (var (k, v) in o.ToList())
+        {
+            if (v is JsonArray lines)
+            {
+                foreach (var line in lines.OfType<JsonObject>()) Fill(s, line, null, top: false);
+                if (J.Key(o, k + "Count") is null) o[k + "Count"] = lines.Count;
+            }
+            else if (k.Length > 2 && k.EndsWith("Id", StringComparison.Ordinal) && !J.IsEmptyId(v) && J.Str(v) is { } id && id != own
+                     && s.FindAnywhere(id) is { } hit)
+            {
+                var prefix = k[..^2];
+                Blank(o, prefix + "Name", J.NameOf(hit));
+                Blank(o, prefix + "Number", J.Get(hit.Doc, prefix + "Number"));
+                if (top && prefix == "product" && J.Dec(J.Get(hit.Doc, "productCode")) is { } code) Blank(o, "productCode", (int)code);
+            }
+        }
+        if (J.Get(o, "status") is JsonValue st && st.GetValueKind() == System.Text.Json.JsonValueKind.String && J.Key(o, "statusCode") is null)
+            o["statusCode"] = st.DeepClone();
+    }
+
+    private static void Blank(JsonObject o, string field, JsonNode? value)
+    {
+        if (value is not null && J.IsEmptyId(J.Get(o, field))) J.Set(o, field, value.DeepClone());
     }
 
     private static List<Entry> Sort(List<Entry> rows, string? orderBy)
