@@ -43,6 +43,16 @@ public class ImportCoreTests
     }
 
     [Fact]
+    public void ParseFileRows_reads_a_doubled_quote_inside_a_quoted_field_as_one_quote()
+    {
+        using var file = new MemoryStream(Encoding.UTF8.GetBytes("Codigo;Nombre\nA1;\"Tornillo 1/2\"\" zinc\""));
+
+        var row = Assert.Single(ImportStreamParser.ParseFileRows(file, ".csv", Mapping));
+
+        Assert.Equal("Tornillo 1/2\" zinc", row["Name"]);
+    }
+
+    [Fact]
     public async Task GetHeadersAndSampleRows_rejects_an_unsupported_extension()
     {
         using var file = new MemoryStream([1, 2, 3]);

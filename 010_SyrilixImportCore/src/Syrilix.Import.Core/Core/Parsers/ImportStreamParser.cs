@@ -185,7 +185,12 @@ namespace Syrilix.Import.Parsers
             {
                 var c = line[i];
 
-                if (c == '"')
+                if (c == '"' && inQuotes && i + 1 < line.Length && line[i + 1] == '"')
+                {
+                    current.Append(c);
+                    i++;
+                }
+                else if (c == '"')
                 {
                     inQuotes = !inQuotes;
                 }

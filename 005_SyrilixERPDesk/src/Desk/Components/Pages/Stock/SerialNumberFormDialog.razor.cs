@@ -1,4 +1,5 @@
 using Syrilix.ERP.Client.Services;
+using Syrilix.ERP.Models.Stock.Batch;
 using Syrilix.ERP.Models.Stock.SerialNumber;
 using Syrilix.Shared.Messages;
 using Microsoft.AspNetCore.Components;
@@ -31,11 +32,20 @@ public partial class SerialNumberFormDialog : ComponentBase
     }
 
     [Inject]
+    private IBatchService _batchService
+    {
+        get;
+        set;
+    }
+
+    [Inject]
     private ISnackbar Snackbar
     {
         get;
         set;
     }
+
+    private List<BatchSummaryItem> _batches = [];
 
     private SaveSerialNumberRequest model =
         new()
@@ -67,8 +77,29 @@ public partial class SerialNumberFormDialog : ComponentBase
                         Active = result.Data.Active,
                         RowVersion = result.Data.RowVersion
                     };
+                await LoadBatchesAsync();
             }
         }
+    }
+
+    private async Task OnProductChangedAsync(Guid? id)
+    {
+        model.ProductId = id ?? Guid.Empty;
+        await LoadBatchesAsync();
+    }
+
+    private async Task LoadBatchesAsync()
+    {
+        var result = model.ProductId == Guid.Empty
+            ? null
+            : await _batchService
+                .GetBatchesByProductAsync(
+                    model.ProductId
+                );
+
+        _batches = result?.Status == true && result.Data is not null
+            ? result.Data
+            : [];
     }
 
     private async Task Submit()

@@ -20,6 +20,7 @@ public partial class CompanyFormDialog : ComponentBase
 
 	[Parameter] public Guid? CompanyId { get; set; }
 
+	private MudForm _form = default!;
 	private SaveCompanyRequest _company = new();
 	private bool _isLoading;
 	private bool _isSaving;
@@ -64,6 +65,10 @@ public partial class CompanyFormDialog : ComponentBase
 	private async Task Save()
 	{
 		if (_isSaving || _isLoading)
+			return;
+
+		await _form.ValidateAsync();
+		if (!_form.IsValid)
 			return;
 
 		_isSaving = true;

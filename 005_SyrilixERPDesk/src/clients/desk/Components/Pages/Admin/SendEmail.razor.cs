@@ -1,5 +1,6 @@
 using Syrilix.ERP.Client.Services.Email;
 using Syrilix.ERP.Models.Email;
+using Syrilix.Shared.Email;
 using Syrilix.Shared.Messages;
 using static Syrilix.Shared.Messages.Err;
 using Microsoft.AspNetCore.Components;
@@ -52,6 +53,15 @@ public class SendEmail : ComponentBase
 		{
 			_loading = true;
 
+			var attachments = new List<EmailAttachmentDto>();
+			foreach (var file in _selectedFiles)
+			{
+				await using var stream = file.OpenReadStream(10 * 1024 * 1024);
+				using var ms = new MemoryStream();
+				await stream.CopyToAsync(ms);
+				attachments.Add(new EmailAttachmentDto(file.Name, ms.ToArray(), string.IsNullOrWhiteSpace(file.ContentType) ? "application/octet-stream" : file.ContentType));
+			}
+
 			var request = new SendEmailRequest
 			{
 				To = [.. _to.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim())],
@@ -59,7 +69,8 @@ public class SendEmail : ComponentBase
 				Bcc = _bcc?.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).ToList(),
 				Subject = _request.Subject,
 				Body = _request.Body,
-				IsHtml = _request.IsHtml
+				IsHtml = _request.IsHtml,
+				Attachments = attachments
 			};
 
 			var response = await EmailClient.SendEmailAsync(request);
