@@ -1,5 +1,5 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: the answers worked out from several
-// stored documents (effective prices, what a sale has left to return, an integration toggled by provider).
+// stored documents (effective prices, what a sale has left to return, an integration toggled by provider, a warehouse's stock settings).
 using System.Text.Json.Nodes;
 
 namespace Syrilix.Stub;
@@ -102,5 +102,45 @@ public static class Derived
                 return (JsonNode)row;
             });
         return Reply.Ok(new JsonObject { ["priceHistories"] = new JsonArray(rows.ToArray()) });
+    }
+
+    /// <summary>
+    /// warehousestocks/warehouse/{id}: GET, each product's stock and minimum/maximum in that warehouse (its stockSettings line);
+    /// PUT, sets the minimum and maximum of the lines sent.
+    /// </summary>
+    public static Reply WarehouseStock(Req r, Store s)
+    {
+        if (s.Find("warehouses", r.Segs[2]) is not { } warehouse) return Reply.NotFound("el depósito");
+        JsonObject? Line(Entry product) => (J.Get(product.Doc, "stockSettings") as JsonArray)?.OfType<JsonObject>()
+            .FirstOrDefault(l => J.Eq(J.Get(l, "warehouseId"), warehouse.Key));
+
+        if (r.Method == "GET")
+            return Reply.Ok(new JsonObject
+            {
+                ["warehouseId"] = warehouse.Id, ["warehouseName"] = J.NameOf(warehouse),
+                ["items"] = new JsonArray(s.Coll("products").Select(p => (JsonNode)new JsonObject
+                {
+                    ["productId"] = p.Id, ["productName"] = J.NameOf(p), ["stock"] = J.Dec(J.Get(Line(p), "currentStock")) ?? 0,
+                    ["minimumStock"] = J.Dec(J.Get(Line(p), "minStock")) ?? 0, ["maximumStock"] = J.Dec(J.Get(Line(p), "maxStock")) ?? 0
+                }).ToArray())
+            });
+
+        foreach (var item in (J.Get(r.BodyObj, "items") as JsonArray ?? []).OfType<JsonObject>())
+        {
+            if (s.Find("products", J.Str(J.Get(item, "productId"))) is not { } product) continue;
+            if (Line(product) is not { } line)
+            {
+                line = new JsonObject
+                {
+                    ["warehouseId"] = warehouse.Id, ["name"] = J.NameOf(warehouse), ["isMain"] = J.Get(warehouse.Doc, "isMain")?.DeepClone() ?? false,
+                    ["currentStock"] = 0
+                };
+                if (J.Get(product.Doc, "stockSettings") is not JsonArray lines) J.Set(product.Doc, "stockSettings", lines = []);
+                lines.Add(line);
+            }
+            line["minStock"] = J.Get(item, "minimumStock")?.DeepClone();
+            line["maxStock"] = J.Get(item, "maximumStock")?.DeepClone();
+        }
+        return Reply.Ok(new JsonObject { ["entityId"] = warehouse.Id, ["rowVersion"] = warehouse.Version });
     }
 }

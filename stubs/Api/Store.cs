@@ -320,6 +320,7 @@ public static class Resources
     {
         var crit = Criteria(r);
         var take = (int)(J.Dec(J.Get(crit, "take")) ?? 1000);
+        if (take <= 0) take = int.MaxValue; // take=0 asks for every row (StateAutocomplete hydrating its selection)
         var rows = Filter(s.Coll(rt.Coll), crit, rt).OrderBy(J.NameOf, StringComparer.CurrentCultureIgnoreCase).Take(take);
         return Reply.Ok(new JsonArray(rows.Select(e => (JsonNode)new JsonObject { ["id"] = e.Id, ["name"] = J.NameOf(e) }).ToArray()));
     }

@@ -1,4 +1,6 @@
+using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Client.Services.Admin;
+using Syrilix.ERP.Models;
 using Syrilix.ERP.Models.Admin.Product;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
@@ -9,6 +11,8 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Product;
 public partial class ProductFormDialog : ComponentBase
 {
 	[Inject] private IProductService ProductService { get; set; } = default!;
+	[Inject] private ICompanyService CompanyService { get; set; } = default!;
+	[Inject] private IPriceHistoryService PriceHistoryService { get; set; } = default!;
 	[Inject] private ISnackbar Snackbar { get; set; } = default!;
 
 	[CascadingParameter] private IMudDialogInstance MudDialog { get; set; } = default!;
@@ -27,19 +31,30 @@ public partial class ProductFormDialog : ComponentBase
 	private string? _categoryName;
 	private string? _markName;
 	private string? _unitName;
+	private List<ProductTypeDto> _productTypes = [];
+	private ProductComponentsEditor? _componentsEditor;
+
+	private bool IsKit => _product.ProductTypeCode == ProductTypeCode.Kit;
 
 	protected override async Task OnInitializedAsync()
 	{
 		if (!ProductId.HasValue)
-			return;
-
-		var response = await ProductService.GetProductAsync(ProductId.Value);
-		if (response is not { Status: true, Data: { } p })
 		{
-			Snackbar.Add(response?.Error?.ErrorMessage ?? "No se pudo cargar el producto.", Severity.Error);
+			var types = await ProductService.GetProductTypesAsync();
+			_productTypes = types is { Status: true, Data: { } list } ? list : [];
+			return;
+		}
+
+		var (initial, error) = await ProductFormPreloader.LoadForEditAsync(ProductId.Value, ProductService, CompanyService, PriceHistoryService);
+		if (initial is null)
+		{
+			Snackbar.Add(error ?? "No se pudo cargar el producto.", Severity.Error);
 			MudDialog.Cancel();
 			return;
 		}
+
+		var p = initial.Product;
+		_productTypes = initial.ProductTypes;
 
 		_product = new SaveProductRequest
 		{
@@ -76,10 +91,16 @@ public partial class ProductFormDialog : ComponentBase
 				? await ProductService.UpdateProductAsync(ProductId.Value, _product)
 				: await ProductService.CreateProductAsync(_product);
 
+			var productId = ProductId ?? response.Data?.EntityId ?? Guid.Empty;
+			if (response.Status && IsKit && _componentsEditor is not null)
+			{
+				response.Attach(await ProductService.UpdateProductComponentsAsync(productId, _componentsEditor.GetComponents()));
+			}
+
 			if (response.Status)
 			{
 				Snackbar.Add(ProductId.HasValue ? "Producto actualizado correctamente" : "Producto creado correctamente", Severity.Success);
-				MudDialog.Close(DialogResult.Ok(ProductId ?? response.Data?.EntityId ?? Guid.Empty));
+				MudDialog.Close(DialogResult.Ok(productId));
 			}
 			else
 			{
