@@ -187,6 +187,7 @@ public static class Api
             case "productprice" when r.Method == "GET" && r.Segs.Count == 1: return Derived.PriceHistory(r, st.StoreOf(r.Backend));
             case "customeraccount" when r.S(2) == "balance": return Derived.Balance(r, st.StoreOf(r.Backend));
             case "audit" when r.S(1) == "search": return AuditTrail(r, st.Admin);
+            case "warehousestocks" when r.S(1) == "warehouse" && r.Segs.Count == 3: return Derived.WarehouseStock(r, st.StoreOf(r.Backend));
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))
