@@ -168,6 +168,7 @@ public static class Api
             case "creditnote" when r.S(1) == "availableitems": return Derived.AvailableItems(r, st.StoreOf(r.Backend));
             case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));
             case "productprice" when r.Method == "GET" && r.Segs.Count == 1: return Derived.PriceHistory(r, st.StoreOf(r.Backend));
+            case "purchase" when r.S(1) == "search": return Derived.PurchaseSearch(r, st.StoreOf(r.Backend));
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

@@ -1,5 +1,5 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: the answers worked out from several
-// stored documents (effective prices, what a sale has left to return, an integration toggled by provider).
+// stored documents (effective prices, what a sale has left to return, an integration toggled by provider, the purchase list).
 using System.Text.Json.Nodes;
 
 namespace Syrilix.Stub;
@@ -102,5 +102,17 @@ public static class Derived
                 return (JsonNode)row;
             });
         return Reply.Ok(new JsonObject { ["priceHistories"] = new JsonArray(rows.ToArray()) });
+    }
+
+    /// <summary>purchase/search: a page of the stored purchases as the list reads them (PurchaseSummaryDto), the point of sale a number and the provider named.</summary>
+    public static Reply PurchaseSearch(Req r, Store s)
+    {
+        var reply = Resources.Search(r, s, Resources.Parse(r));
+        foreach (var row in (reply.Json?["data"]?["items"] as JsonArray ?? []).OfType<JsonObject>())
+        {
+            J.Set(row, "pointOfSale", int.TryParse(J.Str(J.Get(row, "pointOfSale")), out var pointOfSale) ? pointOfSale : 0);
+            if (s.Find("providers", J.Str(J.Get(row, "providerId"))) is { } provider) J.Set(row, "providerName", J.NameOf(provider));
+        }
+        return reply;
     }
 }

@@ -17,9 +17,15 @@ public partial class NavMenu : ComponentBase
     [
         new("Ventas", Icons.Material.Filled.PointOfSale,
         [
+            new("/admin/clients", "Clientes"),
             new("/budgets", "Presupuestos"),
             new("/creditnotes", "Notas de crédito"),
             new("/reprint", "Reimpresión de comprobantes"),
+        ]),
+        new("Compras", Icons.Material.Filled.ShoppingCart,
+        [
+            new("/admin/providers", "Proveedores"),
+            new("/purchases", "Compras"),
         ]),
         new("Catálogo", Icons.Material.Filled.Category,
         [
