@@ -129,7 +129,7 @@ public static class Reports
             var company = store.Coll("company/info").LastOrDefault()?.Doc.DeepClone() ?? new JsonObject();
             return new Reply(200, names[1].Contains("purchase") ? new JsonObject
             {
-                ["purchase"] = printed.Doc.DeepClone(), ["company"] = company, ["logo"] = null,
+                ["purchase"] = Resources.WithoutNulls(printed), ["company"] = company, ["logo"] = null, // as a get answers it (GetPurchaseResponse.IvaId is an int)
                 ["provider"] = store.Find("providers", J.Str(J.Get(printed.Doc, "providerId")))?.Doc.DeepClone()
             } : new JsonObject { ["ticket"] = printed.Doc.DeepClone(), ["company"] = company, ["logo"] = "" });
         }

@@ -232,7 +232,7 @@ public static class Resources
             ? Reply.Ok(WithoutNulls(e))
             : Reply.NotFound();
 
-    private static JsonObject WithoutNulls(Entry e) =>
+    public static JsonObject WithoutNulls(Entry e) =>
         new(e.Doc.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value!.DeepClone())));
 
     private static Reply List(Req r, Store s, Route rt)
@@ -320,6 +320,7 @@ public static class Resources
     {
         var crit = Criteria(r);
         var take = (int)(J.Dec(J.Get(crit, "take")) ?? 1000);
+        if (take <= 0) take = int.MaxValue; // take=0 asks for no limit
         var rows = Filter(s.Coll(rt.Coll), crit, rt).OrderBy(J.NameOf, StringComparer.CurrentCultureIgnoreCase).Take(take);
         return Reply.Ok(new JsonArray(rows.Select(e => (JsonNode)new JsonObject { ["id"] = e.Id, ["name"] = J.NameOf(e) }).ToArray()));
     }
@@ -355,7 +356,8 @@ public static class Resources
                 return Reply.Ok(new JsonArray(s.Coll(rt.Coll).Where(e => ids.Contains(e.Key) || e.Doc.Any(p => ids.Contains(J.Str(p.Value))))
                     .Select(e => (JsonNode)e.Doc.DeepClone()).ToArray()));
             case "info":
-                var probe = r.BodyObj.Where(p => p.Value is JsonValue && !J.IsEmptyId(p.Value)).ToList();
+                // The sales channel picks the price to answer, not the product (GetProductRequest.SalesChannel).
+                var probe = r.BodyObj.Where(p => p.Value is JsonValue && !J.IsEmptyId(p.Value) && J.Norm(p.Key) != "saleschannel").ToList();
                 var hit = s.Coll(rt.Coll).FirstOrDefault(e => probe.Count > 0 && probe.All(p => J.Get(e.Doc, p.Key) is not { } v || J.Eq(v, J.Str(p.Value))));
                 return hit is null ? Reply.NotFound("el producto") : Reply.Ok(hit.Doc.DeepClone());
             case "adjust": return AdjustStock(r, s, rt);
