@@ -17,6 +17,8 @@ public partial class NavMenu : ComponentBase
     [
         new("Ventas", Icons.Material.Filled.PointOfSale,
         [
+            new("/pos", "Punto de venta"),
+            new("/finance", "Caja"),
             new("/budgets", "Presupuestos"),
             new("/creditnotes", "Notas de crédito"),
             new("/reprint", "Reimpresión de comprobantes"),
@@ -49,6 +51,7 @@ public partial class NavMenu : ComponentBase
         new("Reportes", Icons.Material.Filled.Assessment,
         [
             new("/analytics/aging-report", "Antigüedad de saldos"),
+            new("/reports/budget", "Reporte de presupuestos"),
             new("/reports/price-history", "Historial de precios"),
             new("/reports/scheduled-config", "Reportes programados"),
         ]),

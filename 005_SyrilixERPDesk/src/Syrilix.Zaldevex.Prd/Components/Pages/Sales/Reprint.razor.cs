@@ -31,6 +31,8 @@ public partial class Reprint : ComponentBase
 	protected string? _clientName;
 	protected string? _docNumber;
 	protected string? _fiscalStatus;
+	protected SaleSummaryDto? _selectedSale;
+	protected bool _detailsOpen;
 
 	[Inject]
 	protected ISaleService SaleService { get; set; } = default!;
@@ -109,6 +111,13 @@ public partial class Reprint : ComponentBase
 		{
 			_isLoading = false;
 		}
+	}
+
+	/// <summary>Un clic en la fila abre el detalle del comprobante (SaleDetailsDrawer).</summary>
+	protected void OpenDetails(SaleSummaryDto comprobante)
+	{
+		_selectedSale = comprobante;
+		_detailsOpen = true;
 	}
 
 	protected async Task OnFilterChanged()
