@@ -189,6 +189,8 @@ public static class Api
             case "audit" when r.S(1) == "search": return AuditTrail(r, st.Admin);
             case "warehousestocks" when r.S(1) == "warehouse" && r.Segs.Count == 3: return Derived.WarehouseStock(r, st.StoreOf(r.Backend));
             case "purchase" when r.S(1) == "search": return Derived.PurchaseSearch(r, st.StoreOf(r.Backend));
+            case "sales" or "tickets" or "budgets" when r.Backend == Backend.Erp && Sales.Handles(r): return Sales.Handle(r, st.Erp);
+            case "cash" or "cashregister" when r.Backend == Backend.Erp && Cash.Handles(r): return Cash.Handle(r, st.Erp);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))
