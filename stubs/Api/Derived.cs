@@ -153,14 +153,15 @@ public static class Derived
             line["maxStock"] = J.Get(item, "maximumStock")?.DeepClone();
         }
         return Reply.Ok(new JsonObject { ["entityId"] = warehouse.Id, ["rowVersion"] = warehouse.Version });
-    /// <summary>purchase/search: a page of the stored purchases as the list reads them (PurchaseSummaryDto), the point of sale a number and the provider named.</summary>
+    }
+
+    /// <summary>purchase/search: a page of the stored purchases as the list reads them (PurchaseSummaryDto), the point of sale a number.</summary>
     public static Reply PurchaseSearch(Req r, Store s)
     {
         var reply = Resources.Search(r, s, Resources.Parse(r));
         foreach (var row in (reply.Json?["data"]?["items"] as JsonArray ?? []).OfType<JsonObject>())
         {
             J.Set(row, "pointOfSale", int.TryParse(J.Str(J.Get(row, "pointOfSale")), out var pointOfSale) ? pointOfSale : 0);
-            if (s.Find("providers", J.Str(J.Get(row, "providerId"))) is { } provider) J.Set(row, "providerName", J.NameOf(provider));
         }
         return reply;
     }

@@ -116,8 +116,8 @@ public class ErpClientCMastersTests(ApiStandIn stub) : SignedInErpTests(stub)
     public async Task Warehouse_stock_limits_are_saved_and_read_back()
     {
         var svc = Get<IWarehouseStockService>();
-        var warehouse = Guid.NewGuid();
-        var product = Guid.NewGuid();
+        var warehouse = Ok(await Get<IWarehouseService>().CreateAsync(new SaveWarehouseRequest { Name = ApiStandIn.Unique("Depósito") })).EntityId;
+        var product = Ok(await Get<IProductService>().CreateProductAsync(new SaveProductRequest { Name = ApiStandIn.Unique("Yerba"), Active = true })).EntityId;
         Ok(await svc.SaveConfigAsync(warehouse, new SaveWarehouseStockRequest
         {
             WarehouseId = warehouse,
@@ -126,8 +126,7 @@ public class ErpClientCMastersTests(ApiStandIn stub) : SignedInErpTests(stub)
 
         var config = Ok(await svc.GetConfigAsync(warehouse));
         Assert.Equal(warehouse, config.WarehouseId);
-        var item = Assert.Single(config.Items);
-        Assert.Equal(product, item.ProductId);
+        var item = config.Items.Single(i => i.ProductId == product);
         Assert.Equal((5m, 40m), (item.MinimumStock, item.MaximumStock));
     }
 
