@@ -20,6 +20,7 @@ public sealed class StubState
         Seed(config.GetSection("Stub:Seed:Erp"), Erp);
         Seed(config.GetSection("Stub:Seed:Admin"), Admin);
         Erp.Written = Admin.Written = Audit;
+        (Erp.Peer, Admin.Peer) = (Admin, Erp);
     }
 
     /// <summary>The user whose request is being answered (requests are answered one at a time, under Gate).</summary>
@@ -62,7 +63,8 @@ public sealed record StoredFile(string Name, string ContentType, byte[] Bytes);
 /// <summary>An answer: JSON (envelope or raw) or file bytes.</summary>
 public sealed record Reply(int Code, JsonNode? Json, byte[]? Bytes = null, string? ContentType = null, string? FileName = null)
 {
-    public static Reply Ok(JsonNode? data, string message = "") => new(200, Envelope(true, data, message, null));
+    // No message of its own: a screen shows its own text where it reads response.Message ?? "…".
+    public static Reply Ok(JsonNode? data, string? message = null) => new(200, Envelope(true, data, message, null));
 
     // A failure without data leaves "data" out: a ServiceResponse<bool>/<int> can't read null there.
     public static Reply Fail(int code, string errorCode, string message, JsonNode? data = null)
@@ -80,7 +82,7 @@ public sealed record Reply(int Code, JsonNode? Json, byte[]? Bytes = null, strin
     /// <summary>The same answer without the envelope, for the clients that read the bare object or list.</summary>
     public Reply Bare() => Code == 200 && Json is JsonObject env ? new(200, env["data"]?.DeepClone()) : new(Code, null);
 
-    private static JsonObject Envelope(bool ok, JsonNode? data, string message, string? errorCode) => new()
+    private static JsonObject Envelope(bool ok, JsonNode? data, string? message, string? errorCode) => new()
     {
         ["status"] = ok,
         ["message"] = message,
@@ -188,6 +190,7 @@ public static class Api
             case "customeraccount" when r.S(2) == "balance": return Derived.Balance(r, st.StoreOf(r.Backend));
             case "audit" when r.S(1) == "search": return AuditTrail(r, st.Admin);
             case "warehousestocks" when r.S(1) == "warehouse" && r.Segs.Count == 3: return Derived.WarehouseStock(r, st.StoreOf(r.Backend));
+            case "physicalinventories" when r.S(1) == "warehouse" && r.S(3) == "stock": return Derived.WarehouseProducts(r, st.StoreOf(r.Backend));
             case "purchase" when r.S(1) == "search": return Derived.PurchaseSearch(r, st.StoreOf(r.Backend));
             case "sales" or "tickets" or "budgets" when r.Backend == Backend.Erp && Sales.Handles(r): return Sales.Handle(r, st.Erp);
             case "cash" or "cashregister" when r.Backend == Backend.Erp && Cash.Handles(r): return Cash.Handle(r, st.Erp);

@@ -155,6 +155,16 @@ public static class Derived
         return Reply.Ok(new JsonObject { ["entityId"] = warehouse.Id, ["rowVersion"] = warehouse.Version });
     }
 
+    /// <summary>physicalinventories/warehouse/{id}/stock: each product's stock in that warehouse, summed from the stock movements recorded there.</summary>
+    public static Reply WarehouseProducts(Req r, Store s) =>
+        Reply.Ok(new JsonArray(s.Coll("stock").Where(e => J.Eq(J.Get(e.Doc, "warehouseId"), r.Segs[2]))
+            .GroupBy(e => J.Str(J.Get(e.Doc, "productId")) ?? "")
+            .Select(g => (JsonNode)new JsonObject
+            {
+                ["productId"] = g.Key, ["productName"] = s.Find("products", g.Key) is { } p ? J.NameOf(p) : "",
+                ["stock"] = g.Sum(e => J.Dec(J.Get(e.Doc, "quantity")) ?? 0)
+            }).ToArray()));
+
     /// <summary>purchase/search: a page of the stored purchases as the list reads them (PurchaseSummaryDto), the point of sale a number.</summary>
     public static Reply PurchaseSearch(Req r, Store s)
     {

@@ -47,7 +47,12 @@ public sealed class Store
 
     public Entry? Find(string coll, string? key) => key is null ? null : Coll(coll).FirstOrDefault(e => e.Matches(key));
 
-    public Entry? FindAnywhere(string key) => _colls.Values.SelectMany(l => l).FirstOrDefault(e => e.Key.Equals(key, StringComparison.OrdinalIgnoreCase));
+    /// <summary>The other backend's store: a row of one can name a row of the other (a company's default warehouse).</summary>
+    public Store? Peer { get; set; }
+
+    public Entry? FindAnywhere(string key, bool peer = true) =>
+        _colls.Values.SelectMany(l => l).FirstOrDefault(e => e.Key.Equals(key, StringComparison.OrdinalIgnoreCase))
+        ?? (peer ? Peer?.FindAnywhere(key, false) : null);
 
     /// <summary>Adds a document, keeping the id it carries or giving it one (an int where its id field is a number).</summary>
     public Entry Add(string coll, JsonObject doc, string? key = null)
@@ -480,6 +485,8 @@ public static class Resources
 
         var movement = (JsonObject)b.DeepClone();
         movement["stockMovementId"] = Guid.NewGuid();
+        movement["movementType"] = J.Get(b, "stockMovementTypeCode")?.DeepClone();
+        movement["movementTypeName"] = J.Get(b, "stockMovementTypeCode")?.DeepClone(); // the stand-in holds no catalog of type names
         movement["timestamp"] = DateTime.UtcNow;
         movement["productName"] = J.NameOf(product);
         movement["balanceBefore"] = J.Dec(J.Get(product.Doc, fields[0])) - qty;

@@ -109,7 +109,10 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     public async Task A_physical_inventory_in_progress_offers_Completar()
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
-        var (_, warehouse) = await ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Harina"));
+        var (product, warehouse) = await ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Harina"));
+        Assert.True((await Service<IStockClientService>(ctx).AdjustStockAsync(new AdjustStockRequest { ProductId = product, WarehouseId = warehouse, Quantity = 6 })).Status);
+        var counted = await Service<IPhysicalInventoryService>(ctx).GetWarehouseStockAsync(warehouse); // "Cargar stock actual del depósito"
+        Assert.Equal(6m, ((System.Text.Json.JsonElement)counted.Data!).EnumerateArray().Single().GetProperty("stock").GetDecimal());
         var number = ApiStandIn.Unique("INV");
         Assert.True((await Service<IPhysicalInventoryService>(ctx).CreateAsync(new SaveInventoryRequest
         {

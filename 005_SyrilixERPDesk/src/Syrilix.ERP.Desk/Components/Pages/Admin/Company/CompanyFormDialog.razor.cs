@@ -21,7 +21,7 @@ public partial class CompanyFormDialog : ComponentBase
 	[Parameter] public Guid? CompanyId { get; set; }
 
 	private MudForm _form = default!;
-	private SaveCompanyRequest _company = new();
+	private SaveCompanyRequest _company = new() { Active = true };
 	private bool _isLoading;
 	private bool _isSaving;
 
