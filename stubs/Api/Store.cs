@@ -404,7 +404,7 @@ public static class Resources
                 // The sales channel picks the price to answer, not the product (GetProductRequest.SalesChannel).
                 var probe = r.BodyObj.Where(p => p.Value is JsonValue && !J.IsEmptyId(p.Value) && J.Norm(p.Key) != "saleschannel").ToList();
                 var hit = s.Coll(rt.Coll).FirstOrDefault(e => probe.Count > 0 && probe.All(p => J.Get(e.Doc, p.Key) is not { } v || J.Eq(v, J.Str(p.Value))));
-                return hit is null ? Reply.NotFound("el producto") : Reply.Ok(hit.Doc.DeepClone());
+                return hit is null ? Reply.NotFound("el producto") : Reply.Ok(Shaped(s, hit));
             case "adjust": return AdjustStock(r, s, rt);
             case "open":
                 var opened = (JsonObject)r.BodyObj.DeepClone();

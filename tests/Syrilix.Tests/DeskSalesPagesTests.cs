@@ -24,14 +24,12 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         lock (stub.Host.State.Gate)
         {
             stub.Host.State.Erp.Add("clients", new JsonObject { ["clientId"] = Guid.NewGuid().ToString(), ["name"] = client, ["cuitOrCuil"] = "20111111112", ["active"] = true });
-            if (!stub.Host.State.Erp.Has("products"))
-                stub.Host.State.Erp.Add("products", new JsonObject
-                {
-                    ["productId"] = Guid.NewGuid().ToString(), ["productCode"] = 101, ["name"] = "Yerba Mate 1kg", ["price"] = 2500m, ["iva"] = 21m, ["active"] = true
-                });
         }
         var ctx = DeskShellTests.NewContext(stub.Host);
         await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
+        if (!stub.Host.State.Erp.Has("products")) // as the product form saves it
+            await ctx.Services.GetRequiredService<Syrilix.ERP.Client.Services.Admin.IProductService>().CreateProductAsync(
+                new Syrilix.ERP.Models.Admin.Product.SaveProductRequest { ProductCode = "101", Name = "Yerba Mate 1kg", Price = 2500m, Iva = 21m, Active = true });
         before?.Invoke(ctx);
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
         return (ctx, ctx.Render<Routes>(), client);

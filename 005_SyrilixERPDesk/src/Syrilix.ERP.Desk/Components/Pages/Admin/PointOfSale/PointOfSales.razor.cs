@@ -28,6 +28,9 @@ public partial class PointOfSales
     [Inject]
     private IPermissionService PermissionService { get; set; } = null!;
 
+    [Inject]
+    private Syrilix.ERP.Desk.Services.Pos.PosConfigurationService PosConfigService { get; set; } = null!;
+
     private List<PointOfSaleItem> _items = [];
     private bool _loading;
     private string? _searchString = null;
@@ -44,6 +47,12 @@ public partial class PointOfSales
         catch (Exception ex)
         {
             Snackbar.Add(Err.Ui.InitializeError, Severity.Error, ex.Message);
+        }
+
+        // "Esta PC" en el diálogo toma el ID de hardware que carga la configuración del puesto.
+        if (PosConfigService.CurrentPos is null)
+        {
+            await PosConfigService.InitializeAsync();
         }
 
         await LoadAsync();
