@@ -115,7 +115,7 @@ public class DeskCatalogPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForAssertion(() => Assert.Contains($"Stock Mínimo por Depósito - {name}", Dialog(routes).TextContent), Wait);
         Do(routes, () => DialogButton(routes, "Cancelar").Click());
 
-        EditAndDelete(routes, name, "Nombre");
+        EditAndDelete(routes, name, "Nombre", () => Assert.Equal(city, Field(routes, "Ciudad").GetAttribute("value")));
     }
 
     private async Task<BunitContext> SignedInAsync()
@@ -145,10 +145,10 @@ public class DeskCatalogPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     /// <summary>Edit (the row's next to last button) renames the row; delete (its last) and confirm takes it away.</summary>
-    private static void EditAndDelete(IRenderedComponent<Routes> routes, string name, string nameLabel)
+    private static void EditAndDelete(IRenderedComponent<Routes> routes, string name, string nameLabel, Action? loaded = null)
     {
         Do(routes, () => Buttons(Row(routes, name))[^2].Click());
-        routes.WaitForAssertion(() => Assert.Equal(name, Field(routes, nameLabel).GetAttribute("value")), Wait);
+        routes.WaitForAssertion(() => { Assert.Equal(name, Field(routes, nameLabel).GetAttribute("value")); loaded?.Invoke(); }, Wait);
         var renamed = name + " bis";
         Do(routes, () => Field(routes, nameLabel).Change(renamed));
         Do(routes, () => DialogButton(routes, "Guardar").Click());

@@ -86,7 +86,11 @@ public class DeskPartnersPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForAssertion(() => Assert.Single(routes.FindAll("tr.mud-table-row"), r => r.TextContent.Contains(name) && r.TextContent.Contains("30-71234567-8")), Wait);
 
         await Click(routes, () => RowButtons(routes, name)[0]);
-        routes.WaitForAssertion(() => Assert.Equal(name, Field(routes, "Nombre / Razón Social").GetAttribute("value")), Wait);
+        routes.WaitForAssertion(() => // the dialog has loaded the provider and its pickers
+        {
+            Assert.Equal(name, Field(routes, "Nombre / Razón Social").GetAttribute("value"));
+            Assert.Equal(city, Field(routes, "Ciudad").GetAttribute("value"));
+        }, Wait);
         await routes.InvokeAsync(() => Field(routes, "Nombre / Razón Social").Change(name + " SRL"));
         await Click(routes, () => ButtonNamed(routes, "Guardar"));
         routes.WaitForAssertion(() => Assert.Contains(name + " SRL", routes.Find("tbody").TextContent), Wait);
@@ -122,7 +126,11 @@ public class DeskPartnersPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
             r => r.TextContent.Contains(number) && r.TextContent.Contains(provider) && r.TextContent.Contains(amount)), Wait);
 
         await Click(routes, () => RowButtons(routes, number)[0]);
-        routes.WaitForAssertion(() => Assert.Equal(number, Field(routes, "Número de Factura").GetAttribute("value")), Wait);
+        routes.WaitForAssertion(() => // the dialog has loaded the purchase and its lines
+        {
+            Assert.Equal(number, Field(routes, "Número de Factura").GetAttribute("value"));
+            Assert.Contains(amount, routes.Find(".mud-dialog table").TextContent);
+        }, Wait);
         await routes.InvokeAsync(() => Field(routes, "Número de Factura").Change(number + "9"));
         await Click(routes, () => ButtonNamed(routes, "Guardar"));
         routes.WaitForAssertion(() => Assert.Contains(number + "9", routes.Find("tbody").TextContent), Wait);

@@ -74,13 +74,13 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         var name = ApiStandIn.Unique("Firma");
-        var page = await OpenAsync(ctx, "/companies");
+        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         var saved = await Service<ICompanyService>(ctx).SaveCompanyAsync(new SaveCompanyRequest { Name = name, CUIT = "20123456786" });
         Assert.True(saved.Status, saved.Message);
 
         var id = (await Service<ICompanyService>(ctx).SearchCompaniesAsync(new SearchCompanyRequest { SearchTerm = name })).Data!.Items.Single().CompanyId;
         Assert.Equal(name, (await Service<ICompanyService>(ctx).GetCompanyAsync(id)).Data!.Name);
-        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/companies", forceLoad: false);
+        var page = await OpenAsync(ctx, "/companies");
         page.WaitForAssertion(() => Assert.Contains(name, page.Markup), TimeSpan.FromSeconds(10));
 
         Click(page, "PDF");
@@ -232,10 +232,10 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         var province = ApiStandIn.Unique("Auditada");
-        var page = await OpenAsync(ctx, "/audit");
+        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         Assert.True((await Service<IAdminStateClient>(ctx).CreateStateAsync(new SaveStateRequest { Name = province })).Status);
 
-        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/audit");
+        var page = await OpenAsync(ctx, "/audit");
         page.WaitForAssertion(() => Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains("admin") && r.TextContent.Contains("CREAR")),
             TimeSpan.FromSeconds(10));
     }
