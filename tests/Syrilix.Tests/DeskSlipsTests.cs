@@ -10,10 +10,10 @@ using Syrilix.ERP.Client.Services.Admin;
 using Syrilix.ERP.Client.Services.Stock;
 using Syrilix.ERP.Desk.Components;
 using Syrilix.ERP.Models.Admin.Product;
-using Syrilix.ERP.Models.Admin.Warehouse;
 using Syrilix.ERP.Models.Stock;
 using Syrilix.ERP.Models.Stock.Batch;
 using Syrilix.ERP.Models.Stock.SerialNumber;
+using Syrilix.Tests.DeskJobs;
 using Syrilix.Tests.DeskShell;
 
 namespace Syrilix.Tests.DeskSlips;
@@ -51,14 +51,6 @@ public class DeskSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         Pick(page, text);
     }
 
-    private static async Task<(Guid Product, Guid Warehouse)> ProductAndWarehouseAsync(BunitContext ctx, string name)
-    {
-        var product = await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = name, Price = 10, Active = true });
-        var warehouse = await Service<IWarehouseService>(ctx).CreateAsync(new SaveWarehouseRequest { Name = "Depósito " + name });
-        Assert.True(product.Status && warehouse.Status, product.Message + warehouse.Message);
-        return (product.Data!.EntityId, warehouse.Data!.EntityId);
-    }
-
     [Fact]
     public async Task A_click_on_the_user_chip_opens_its_menu_and_logs_out()
     {
@@ -77,7 +69,7 @@ public class DeskSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     public async Task Stock_log_exports_the_movements_to_pdf_and_excel()
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
-        var (product, warehouse) = await ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Tornillo"));
+        var (product, warehouse) = await DeskStandInJobsTests.ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Tornillo"));
         var reference = ApiStandIn.Unique("Conteo");
         Assert.True((await Service<IStockClientService>(ctx).AdjustStockAsync(new AdjustStockRequest
         {
@@ -102,7 +94,7 @@ public class DeskSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         var name = ApiStandIn.Unique("Taladro");
-        var (product, warehouse) = await ProductAndWarehouseAsync(ctx, name);
+        var (product, warehouse) = await DeskStandInJobsTests.ProductAndWarehouseAsync(ctx, name);
         var lot = ApiStandIn.Unique("Lote");
         var batch = await Service<IBatchService>(ctx).CreateAsync(new SaveBatchRequest
         {

@@ -42,7 +42,7 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         page.WaitForAssertion(() => page.FindAll("button").Last(b => b.TextContent.Contains(text, StringComparison.OrdinalIgnoreCase)).Click(),
             TimeSpan.FromSeconds(10));
 
-    private static async Task<(Guid Product, Guid Warehouse)> ProductAndWarehouseAsync(BunitContext ctx, string name)
+    internal static async Task<(Guid Product, Guid Warehouse)> ProductAndWarehouseAsync(BunitContext ctx, string name)
     {
         var product = await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = name, Price = 10, Active = true });
         var warehouse = await Service<IWarehouseService>(ctx).CreateAsync(new SaveWarehouseRequest { Name = "Depósito " + name });
