@@ -177,8 +177,8 @@ public class DeskPartnersPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 
     private static async Task ConfirmDelete(IRenderedComponent<Routes> routes)
     {
-        routes.WaitForAssertion(() => Assert.Contains("Confirmar Eliminación", routes.Markup), Wait);
-        await Click(routes, () => routes.FindAll(".mud-dialog-actions button").Single(b => b.TextContent.Contains("Eliminar")));
+        routes.WaitForAssertion(() => Assert.Contains("¿Está seguro", routes.Find(".mud-dialog").TextContent), Wait);
+        await Click(routes, () => routes.FindAll(".mud-dialog button").Last(b => b.TextContent.Contains("Eliminar")));
     }
 
     /// <summary>Finds and clicks in one go, so that no render comes between.</summary>

@@ -1,6 +1,5 @@
 using Syrilix.Authorization.Contracts;
 using Syrilix.ERP.Client.Services.Admin;
-using Syrilix.ERP.Desk.Components.Shared;
 using Syrilix.ERP.Desk.Extensions;
 using Syrilix.ERP.Models.Admin.Client;
 using Syrilix.Shared.Messages;
@@ -73,29 +72,18 @@ public partial class Clients
 
 	private async Task OpenDeleteDialog(Guid clientId)
 	{
-		var parameters = new DialogParameters
-			{
-				{ nameof(ConfirmDialog.ContentText), "¿Está seguro de que desea eliminar este cliente?" },
-				{ nameof(ConfirmDialog.ButtonText), "Eliminar" },
-				{ nameof(ConfirmDialog.Color), Color.Error }
-			};
+		if (!await DialogService.ConfirmDeleteAsync(Err.Dialog.ConfirmDeleteTitle, "¿Está seguro de que desea eliminar este cliente?"))
+			return;
 
-		var options = new DialogOptions { MaxWidth = MaxWidth.Small, FullWidth = true };
-		var dialog = await DialogService.ShowAsync<ConfirmDialog>("Confirmar Eliminación", parameters, options);
-		var result = await dialog.Result;
-
-		if (result is not null && !result.Canceled)
+		var response = await ClientService.DeleteClientAsync(clientId);
+		if (response.Status)
 		{
-			var response = await ClientService.DeleteClientAsync(clientId);
-			if (response.Status)
-			{
-				Snackbar.Add("Cliente eliminado correctamente", Severity.Success);
-				await _dataGrid.ReloadServerData();
-			}
-			else
-			{
-				Snackbar.Add(response.Error.ErrorMessage, Severity.Error);
-			}
+			Snackbar.Add("Cliente eliminado correctamente", Severity.Success);
+			await _dataGrid.ReloadServerData();
+		}
+		else
+		{
+			Snackbar.Add(response.Error.ErrorMessage, Severity.Error);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using Syrilix.Authorization.Contracts;
 using Syrilix.ERP.Client.Services.Admin;
-using Syrilix.ERP.Desk.Components.Shared;
 using Syrilix.ERP.Desk.Extensions;
 using Syrilix.ERP.Models.Admin.Provider;
 using Syrilix.Shared.Messages;
@@ -113,29 +112,18 @@ public partial class Providers
 
 	private async Task OpenDeleteDialog(Guid providerId)
 	{
-		var parameters = new DialogParameters
-			{
-				{ nameof(ConfirmDialog.ContentText), "¿Está seguro de que desea eliminar este proveedor?" },
-				{ nameof(ConfirmDialog.ButtonText), "Eliminar" },
-				{ nameof(ConfirmDialog.Color), Color.Error }
-			};
+		if (!await DialogService.ConfirmDeleteAsync(Err.Dialog.ConfirmDeleteTitle, "¿Está seguro de que desea eliminar este proveedor?"))
+			return;
 
-		var options = new DialogOptions { MaxWidth = MaxWidth.Small, FullWidth = true };
-		var dialog = await DialogService.ShowAsync<ConfirmDialog>("Confirmar Eliminación", parameters, options);
-		var result = await dialog.Result;
-
-		if (result is not null && !result.Canceled)
+		var response = await ProviderService.DeleteProviderAsync(providerId);
+		if (response.Status)
 		{
-			var response = await ProviderService.DeleteProviderAsync(providerId);
-			if (response.Status)
-			{
-				Snackbar.Add("Proveedor eliminado correctamente", Severity.Success);
-				await _dataGrid.ReloadServerData();
-			}
-			else
-			{
-				Snackbar.Add(response.Error.ErrorMessage, Severity.Error);
-			}
+			Snackbar.Add("Proveedor eliminado correctamente", Severity.Success);
+			await _dataGrid.ReloadServerData();
+		}
+		else
+		{
+			Snackbar.Add(response.Error.ErrorMessage, Severity.Error);
 		}
 	}
 }
