@@ -66,7 +66,11 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
             ClientId = clientId, SaleProducts = [new() { Description = "Yerba Mate 1kg", Quantity = 1, Price = 2500m, TaxRate = 21m, Size = "", Color = "" }]
         });
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo($"/budgets/edit/{saved.Data!.EntityId}");
-        routes.WaitForAssertion(() => Assert.Contains("Yerba Mate 1kg", routes.Find(".budget-items").TextContent), Wait);
+        routes.WaitForAssertion(() => // the editor has loaded the budget's lines and its client
+        {
+            Assert.Contains("Yerba Mate 1kg", routes.Find(".budget-items").TextContent);
+            Assert.Contains(routes.FindAll("input"), i => i.GetAttribute("value")?.Contains(client) == true);
+        }, Wait);
         routes.Find(".budget-quantity input").Change("2");
         routes.WaitForAssertion(() => Assert.Contains(Money(5000m), routes.Find(".budget-total").TextContent), Wait);
         routes.Find("button.budget-save").Click();
