@@ -129,6 +129,7 @@ public class DeskPartnersPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForAssertion(() => // the dialog has loaded the purchase and its lines
         {
             Assert.Equal(number, Field(routes, "Número de Factura").GetAttribute("value"));
+            Assert.Contains(provider, Field(routes, "Proveedor").GetAttribute("value"));
             Assert.Contains(amount, routes.Find(".mud-dialog table").TextContent);
         }, Wait);
         await routes.InvokeAsync(() => Field(routes, "Número de Factura").Change(number + "9"));
