@@ -14,4 +14,5 @@ public class ClientSalesData
 
 public class ClientSalesResponse
 {
+    public List<ClientSalesData> Clients { get; set; } = new();
 }

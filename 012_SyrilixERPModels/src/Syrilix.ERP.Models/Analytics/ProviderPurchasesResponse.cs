@@ -12,4 +12,5 @@ public class ProviderPurchasesData
 
 public class ProviderPurchasesResponse
 {
+    public List<ProviderPurchasesData> Providers { get; set; } = new();
 }

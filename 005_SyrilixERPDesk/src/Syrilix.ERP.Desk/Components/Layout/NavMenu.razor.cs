@@ -59,6 +59,7 @@ public partial class NavMenu : ComponentBase
         ]),
         new("Reportes", Icons.Material.Filled.Assessment,
         [
+            new("/analytics", "Tablero de tendencias"),
             new("/analytics/aging-report", "Antigüedad de saldos"),
             new("/reports/budget", "Reporte de presupuestos"),
             new("/reports/price-history", "Historial de precios"),

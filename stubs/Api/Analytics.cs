@@ -1,0 +1,224 @@
+// Stand-in for the Syrilix ERP API, which this repository doesn't hold: the trends analysis that the analytics screen
+// reads (trends-analysis/analyze-sales, top-products, analyze-clients, analyze-purchases, top-purchased-products,
+// analyze-providers), worked out from the stored invoices and tickets (Sales.cs), purchases, products, clients and
+// providers of the date range asked: totals by day, week or month with the hours of sale, the products sold and bought
+// most, and the client and provider rankings. A document that names another company than the one asked is left out.
+using System.Globalization;
+using System.Text.Json.Nodes;
+
+namespace Syrilix.Stub;
+
+public static class Analytics
+{
+    private static readonly string[] DayNames = ["Domingo", "Lunes", "Martes", "Miércoles", "Jueves", "Viernes", "Sábado"];
+
+    /// <summary>A stored sale or purchase in the range: its date (UTC), total and source (2 invoice, 3 ticket, 0 purchase).</summary>
+    private sealed record Doc(Entry Entry, DateTime Date, decimal Total, int Source);
+
+    public static bool Handles(Req r) => r.Method == "POST"
+        && r.S(1) is "analyzesales" or "topproducts" or "analyzeclients" or "analyzepurchases" or "toppurchasedproducts" or "analyzeproviders";
+
+    public static Reply Handle(Req r, Store s)
+    {
+        var b = r.BodyObj;
+        var offset = TimeSpan.FromMinutes((double)(J.Dec(J.Get(b, "timezoneOffsetMinutes")) ?? 0));
+        var top = (int)(J.Dec(J.Get(b, "topCount")) ?? 10);
+        var answer = r.S(1) switch
+        {
+            "analyzesales" => SalesTrends(b, s, offset),
+            "topproducts" => new JsonObject { ["products"] = Products(SalesOf(b, s), s, top, "saleProducts", "price", "price", "salesCount", "totalRevenue") },
+            "analyzeclients" => new JsonObject { ["clients"] = Clients(SalesOf(b, s), s, top) },
+            "analyzepurchases" => PurchaseTrends(b, s, offset),
+            "toppurchasedproducts" => new JsonObject { ["products"] = Products(PurchasesOf(b, s), s, top, "purchaseProducts", "unitPrice", "costPrice", "purchaseCount", "totalExpenses") },
+            _ => new JsonObject { ["providers"] = Providers(PurchasesOf(b, s), s, top) }
+        };
+        foreach (var name in new[] { "startDate", "endDate" })
+            if (J.Get(b, name) is JsonValue value) answer[name] = value.DeepClone();
+        return Reply.Ok(answer);
+    }
+
+    /// <summary>The invoices and tickets (DocType 0 invoices, 1 tickets, none both), in the collections Sales.cs keeps them.</summary>
+    private static List<Doc> SalesOf(JsonObject b, Store s)
+    {
+        var docType = J.Dec(J.Get(b, "docType"));
+        return In(b, s.Coll("sales"), 2).Where(_ => docType is null or 0)
+            .Concat(In(b, s.Coll("tickets"), 3).Where(_ => docType is null or 1)).ToList();
+    }
+
+    private static List<Doc> PurchasesOf(JsonObject b, Store s) => In(b, s.Coll("purchase"), 0).ToList();
+
+    private static IEnumerable<Doc> In(JsonObject b, List<Entry> coll, int source)
+    {
+        var from = Sales.Date(J.Get(b, "startDate"));
+        var to = Sales.Date(J.Get(b, "endDate"));
+        var company = J.Str(J.Get(b, "companyId"));
+        foreach (var e in coll)
+        {
+            if (Sales.Date(J.Get(e.Doc, "invoiceDt")) is not { } date || date < from || date > to) continue;
+            if (company is not null && !J.IsEmptyId(J.Get(e.Doc, "companyId")) && !J.Eq(J.Get(e.Doc, "companyId"), company)) continue;
+            yield return new Doc(e, date, J.Dec(J.Get(e.Doc, "total")) ?? 0, source);
+        }
+    }
+
+    private static JsonObject SalesTrends(JsonObject b, Store s, TimeSpan offset)
+    {
+        var sales = SalesOf(b, s);
+        var periods = Periods(sales, b, offset);
+        var total = sales.Sum(d => d.Total);
+        var net = sales.Sum(d => Net(d, "netAmount"));
+        return new JsonObject
+        {
+            ["period"] = J.Get(b, "period")?.DeepClone(),
+            ["trends"] = new JsonArray(periods.Select(p => (JsonNode)new JsonObject
+            {
+                ["period"] = p.Short, ["periodLabel"] = p.Long, ["totalSales"] = p.Docs.Sum(d => d.Total), ["totalDocuments"] = p.Docs.Count,
+                ["averageTicket"] = Average(p.Docs.Sum(d => d.Total), p.Docs.Count), ["netAmount"] = p.Docs.Sum(d => Net(d, "netAmount")),
+                ["taxAmount"] = p.Docs.Sum(d => d.Total - Net(d, "netAmount"))
+            }).ToArray()),
+            ["summary"] = new JsonObject
+            {
+                ["totalSales"] = total, ["totalPurchases"] = PurchasesOf(b, s).Sum(d => d.Total), ["totalDocuments"] = sales.Count,
+                ["averageTicket"] = Average(total, sales.Count), ["totalNetAmount"] = net, ["totalTaxAmount"] = total - net,
+                ["growthPercentage"] = Growth(periods), ["bestDay"] = Best(periods)
+            },
+            ["heatmap"] = Heatmap(sales, offset)
+        };
+    }
+
+    private static JsonObject PurchaseTrends(JsonObject b, Store s, TimeSpan offset)
+    {
+        var purchases = PurchasesOf(b, s);
+        var periods = Periods(purchases, b, offset);
+        var total = purchases.Sum(d => d.Total);
+        return new JsonObject
+        {
+            ["period"] = J.Get(b, "period")?.DeepClone(),
+            ["trends"] = new JsonArray(periods.Select(p => (JsonNode)new JsonObject
+            {
+                ["period"] = p.Short, ["periodLabel"] = p.Long, ["totalPurchases"] = p.Docs.Sum(d => d.Total), ["totalDocuments"] = p.Docs.Count,
+                ["averagePurchase"] = Average(p.Docs.Sum(d => d.Total), p.Docs.Count), ["netAmount"] = p.Docs.Sum(d => Net(d, "neto")),
+                ["taxAmount"] = p.Docs.Sum(d => d.Total - Net(d, "neto"))
+            }).ToArray()),
+            ["summary"] = new JsonObject
+            {
+                ["totalPurchases"] = total, ["totalDocuments"] = purchases.Count, ["averagePurchase"] = Average(total, purchases.Count),
+                ["bestDay"] = Best(periods), ["totalNetAmount"] = purchases.Sum(d => Net(d, "neto")),
+                ["totalTaxAmount"] = purchases.Sum(d => d.Total - Net(d, "neto")), ["growthPercentage"] = Growth(periods)
+            }
+        };
+    }
+
+    /// <summary>The documents by local day, week (from Monday) or month (TrendPeriod 1, 2, 3), in date order.</summary>
+    private static List<(string Short, string Long, List<Doc> Docs)> Periods(List<Doc> docs, JsonObject b, TimeSpan offset)
+    {
+        var period = J.Str(J.Get(b, "period")) switch { "2" or "Weekly" => 2, "3" or "Monthly" => 3, _ => 1 };
+        var culture = CultureInfo.GetCultureInfo("es-AR");
+        return docs.GroupBy(d =>
+            {
+                var day = (d.Date + offset).Date;
+                return period switch
+                {
+                    2 => day.AddDays(-(((int)day.DayOfWeek + 6) % 7)),
+                    3 => new DateTime(day.Year, day.Month, 1),
+                    _ => day
+                };
+            })
+            .OrderBy(g => g.Key)
+            .Select(g => period switch
+            {
+                2 => (g.Key.ToString("dd/MM", culture), $"Semana del {g.Key.ToString("dd/MM/yyyy", culture)}", g.ToList()),
+                3 => (g.Key.ToString("MM/yyyy", culture), g.Key.ToString("MMMM yyyy", culture), g.ToList()),
+                _ => (g.Key.ToString("dd/MM", culture), g.Key.ToString("dd/MM/yyyy", culture), g.ToList())
+            }).ToList();
+    }
+
+    /// <summary>Each weekday and hour (local) with sales, its amount as a share of the busiest one (0-100).</summary>
+    private static JsonObject Heatmap(List<Doc> sales, TimeSpan offset)
+    {
+        var cells = sales.GroupBy(d => ((d.Date + offset).DayOfWeek, (d.Date + offset).Hour))
+            .Select(g => (g.Key.DayOfWeek, g.Key.Hour, Amount: g.Sum(d => d.Total))).ToList();
+        var peak = cells.Select(c => c.Amount).DefaultIfEmpty(0).Max();
+        return new JsonObject
+        {
+            ["days"] = new JsonArray(cells.Select(c => c.DayOfWeek).Distinct().Order().Select(d => (JsonNode)DayNames[(int)d]).ToArray()),
+            ["cells"] = new JsonArray(cells.Select(c => (JsonNode)new JsonObject
+            {
+                ["day"] = DayNames[(int)c.DayOfWeek], ["hour"] = c.Hour, ["intensity"] = peak > 0 ? (int)Math.Round(c.Amount * 100 / peak) : 0
+            }).ToArray())
+        };
+    }
+
+    /// <summary>The lines of the documents by product: quantity, amount, average and current price, documents; most quantity first.</summary>
+    private static JsonArray Products(List<Doc> docs, Store s, int top, string linesField, string priceField, string currentPriceField,
+        string countName, string amountName)
+    {
+        var lines = docs.SelectMany(d => (J.Get(d.Entry.Doc, linesField) as JsonArray ?? []).OfType<JsonObject>().Select(line => (Doc: d, Line: line)));
+        var rows = lines.GroupBy(x => J.IsEmptyId(J.Get(x.Line, "productId")) ? J.Str(J.Get(x.Line, "description", "productName")) ?? "" : J.Str(J.Get(x.Line, "productId"))!)
+            .Select(g =>
+            {
+                var product = s.Find("products", g.Key);
+                var quantity = g.Sum(x => J.Dec(J.Get(x.Line, "quantity")) ?? 0);
+                var amount = g.Sum(x => (J.Dec(J.Get(x.Line, priceField)) ?? 0) * (J.Dec(J.Get(x.Line, "quantity")) ?? 0));
+                var current = J.Dec(J.Get(product?.Doc, currentPriceField)) is > 0 and var price ? price : J.Dec(J.Get(g.Last().Line, priceField)) ?? 0;
+                return new JsonObject
+                {
+                    ["productId"] = product?.Id ?? Guid.Empty.ToString(),
+                    ["productName"] = product is null ? J.Str(J.Get(g.First().Line, "description", "productName")) ?? "" : J.NameOf(product),
+                    ["totalQuantity"] = quantity, [amountName] = amount, ["averagePrice"] = Average(amount, quantity), ["unitPrice"] = current,
+                    [countName] = g.Select(x => x.Doc.Entry).Distinct().Count()
+                };
+            })
+            .OrderByDescending(p => J.Dec(p["totalQuantity"])).ThenByDescending(p => J.Dec(p[amountName]));
+        return new JsonArray((top > 0 ? rows.Take(top) : rows).Select(p => (JsonNode)p).ToArray());
+    }
+
+    /// <summary>The sales by client: total, count, average ticket, last sale, invoices and tickets; biggest total first.</summary>
+    private static JsonArray Clients(List<Doc> sales, Store s, int top)
+    {
+        var rows = sales.GroupBy(d => J.Str(J.Get(d.Entry.Doc, "clientId")) ?? "").Select(g =>
+        {
+            var client = s.Find("clients", g.Key);
+            return new JsonObject
+            {
+                ["clientId"] = client?.Id ?? Guid.Empty.ToString(),
+                ["clientName"] = client is null ? J.Str(J.Get(g.First().Entry.Doc, "clientName")) ?? "Consumidor Final" : J.NameOf(client),
+                ["totalPurchases"] = g.Sum(d => d.Total), ["purchaseCount"] = g.Count(), ["averageTicket"] = Average(g.Sum(d => d.Total), g.Count()),
+                ["lastPurchaseDate"] = g.Max(d => d.Date), ["invoiceCount"] = g.Count(d => d.Source == 2), ["ticketCount"] = g.Count(d => d.Source == 3)
+            };
+        }).OrderByDescending(c => J.Dec(c["totalPurchases"]));
+        return new JsonArray((top > 0 ? rows.Take(top) : rows).Select(c => (JsonNode)c).ToArray());
+    }
+
+    /// <summary>The purchases by provider: total, count, average, last purchase; biggest total first.</summary>
+    private static JsonArray Providers(List<Doc> purchases, Store s, int top)
+    {
+        var rows = purchases.GroupBy(d => J.Str(J.Get(d.Entry.Doc, "providerId")) ?? "").Select(g =>
+        {
+            var provider = s.Find("providers", g.Key);
+            return new JsonObject
+            {
+                ["providerId"] = provider?.Id ?? Guid.Empty.ToString(),
+                ["providerName"] = provider is null ? J.Str(J.Get(g.First().Entry.Doc, "providerName")) ?? "" : J.NameOf(provider),
+                ["totalExpenses"] = g.Sum(d => d.Total), ["purchaseCount"] = g.Count(), ["averagePurchase"] = Average(g.Sum(d => d.Total), g.Count()),
+                ["lastPurchaseDate"] = g.Max(d => d.Date)
+            };
+        }).OrderByDescending(p => J.Dec(p["totalExpenses"]));
+        return new JsonArray((top > 0 ? rows.Take(top) : rows).Select(p => (JsonNode)p).ToArray());
+    }
+
+    /// <summary>The net amount the document was sent with, or its total where it has none.</summary>
+    private static decimal Net(Doc d, string field) => J.Dec(J.Get(d.Entry.Doc, field)) is > 0 and var net ? net : d.Total;
+
+    private static decimal Average(decimal amount, decimal count) => count > 0 ? Math.Round(amount / count, 2) : 0;
+
+    /// <summary>From the first period of the range to the last, in percent.</summary>
+    private static decimal Growth(List<(string Short, string Long, List<Doc> Docs)> periods)
+    {
+        var first = periods.FirstOrDefault().Docs?.Sum(d => d.Total) ?? 0;
+        var last = periods.LastOrDefault().Docs?.Sum(d => d.Total) ?? 0;
+        return first > 0 ? Math.Round((last - first) * 100 / first, 2) : 0;
+    }
+
+    private static string Best(List<(string Short, string Long, List<Doc> Docs)> periods) =>
+        periods.OrderByDescending(p => p.Docs.Sum(d => d.Total)).Select(p => p.Long).FirstOrDefault() ?? "";
+}
