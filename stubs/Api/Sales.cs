@@ -101,7 +101,7 @@ public static class Sales
         return Cash.Page(r, rows);
     }
 
-    private static JsonObject Summary(Entry e, int source)
+    public static JsonObject Summary(Entry e, int source)
     {
         var d = e.Doc;
         var pos = (int)(J.Dec(J.Get(d, "posId")) ?? 0);
