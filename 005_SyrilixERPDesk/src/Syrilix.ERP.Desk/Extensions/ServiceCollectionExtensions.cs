@@ -220,6 +220,7 @@ public static class ServiceCollectionExtensions
         builder.Services.AddScoped<IPaymentIntegrationClientService, PaymentIntegrationClientService>();
         builder.Services.AddScoped<IEmailAccountClientService, EmailAccountClientService>();
         builder.Services.AddScoped<ICompanyService, CompanyService>();
+        builder.Services.AddScoped<Syrilix.ERP.Client.Services.Store.IStoreClientService, Syrilix.ERP.Client.Services.Store.StoreClientService>();
         builder.Services.AddScoped<IBackupApiService, BackupApiService>();
 
         builder.Services.AddScoped<IFileService, Services.File.FileService>();

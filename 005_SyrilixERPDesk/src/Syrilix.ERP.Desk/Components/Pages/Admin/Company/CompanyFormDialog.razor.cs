@@ -1,6 +1,7 @@
 using System.Text.Json;
 using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Models.Admin.Company;
+using Syrilix.ERP.Models.Security.Authentication;
 using Syrilix.Shared.Messages;
 using Syrilix.Shared.Serialization;
 using Microsoft.AspNetCore.Components;
@@ -22,6 +23,7 @@ public partial class CompanyFormDialog : ComponentBase
 
 	private MudForm _form = default!;
 	private SaveCompanyRequest _company = new() { Active = true };
+	private SaveSecurityPolicyRequest _securityPolicy = new();
 	private bool _isLoading;
 	private bool _isSaving;
 
@@ -30,6 +32,25 @@ public partial class CompanyFormDialog : ComponentBase
 		if (CompanyId.HasValue)
 		{
 			await LoadCompany();
+		}
+		await LoadSecurityPolicy();
+	}
+
+	private async Task LoadSecurityPolicy()
+	{
+		try
+		{
+			var response = await CompanyService.GetSecurityPolicyAsync();
+			if (response is { Status: true, Data: not null })
+			{
+				// GetSecurityPolicyResponse carries the same members as SaveSecurityPolicyRequest.
+				var json = JsonSerializer.Serialize(response.Data, JsonHelper.DefaultOptions);
+				_securityPolicy = JsonSerializer.Deserialize<SaveSecurityPolicyRequest>(json, JsonHelper.DefaultOptions) ?? new SaveSecurityPolicyRequest();
+			}
+		}
+		catch (Exception ex)
+		{
+			Snackbar.Add(Err.Net.SimpleStatusError, Severity.Error, ex.Message);
 		}
 	}
 
@@ -77,14 +98,15 @@ public partial class CompanyFormDialog : ComponentBase
 		try
 		{
 			var response = await CompanyService.SaveCompanyAsync(_company);
-			if (response.Status)
+			var policyResponse = response.Status ? await CompanyService.SaveSecurityPolicyAsync(_securityPolicy) : null;
+			if (policyResponse is { Status: true })
 			{
 				Snackbar.Add(CompanyId.HasValue ? "Empresa actualizada correctamente" : "Empresa creada correctamente", Severity.Success);
 				MudDialog.Close(DialogResult.Ok(true));
 			}
 			else
 			{
-				Snackbar.Add(response.Error?.ErrorMessage ?? "No se pudo guardar la empresa.", Severity.Error);
+				Snackbar.Add(response.Error?.ErrorMessage ?? policyResponse?.Error?.ErrorMessage ?? "No se pudo guardar la empresa.", Severity.Error);
 			}
 		}
 		catch (Exception ex)

@@ -1,3 +1,4 @@
+using Syrilix.ERP.Desk.Components.Shared;
 using Syrilix.ERP.Desk.Services.License;
 using Syrilix.ERP.Client.Services.License;
 using Syrilix.Shared.Security.License;
@@ -16,6 +17,7 @@ public partial class LicenseManagement : ComponentBase
     [Inject] private ILicenseValidationService LicenseValidation { get; set; } = default!;
     [Inject] private ILicenseClientService LicenseClient { get; set; } = default!;
     [Inject] private ISnackbar Snackbar { get; set; } = default!;
+    [Inject] private IDialogService DialogService { get; set; } = default!;
 
     private LicenseValidationResult? _result;
     private string _hardwareId = string.Empty;
@@ -39,6 +41,12 @@ public partial class LicenseManagement : ComponentBase
         {
             _loading = false;
         }
+    }
+
+    private async Task ShowContractAsync()
+    {
+        var options = new DialogOptions { MaxWidth = MaxWidth.Medium, FullWidth = true, CloseOnEscapeKey = true };
+        await DialogService.ShowAsync<PlanContractViewerDialog>("Contrato de Licencia y Servicio", options);
     }
 
     private async Task ApplyManualTokenAsync()
