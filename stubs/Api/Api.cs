@@ -119,7 +119,7 @@ public static class Api
     [
         "afip", "mercadopago", "mercadopagosync", "posnet", "payments", "copilot", "legacysync",
         "store/auth", "store/shipping", "store/checkout", "store/coupon", "cloudconfig/google", "cloudconfig/test",
-        "backup/testconnection", "backup/restore", "emailaccount/test", "warehouses/geocode", "products/intuition",
+        "backup/testconnection", "emailaccount/test", "warehouses/geocode", "products/intuition",
         "clients/createfromafip", "definitions", "preview", "execute"
     ];
 
@@ -183,6 +183,7 @@ public static class Api
             case "contracts" when r.S(1) == "status" && r.Segs.Count > 2: return ContractStatus(r, st);
             case "onboarding" when r.S(1) == "checkslug" && r.Segs.Count > 2: return Reply.Ok(SlugIsFree(r.Segs[2], st, r.Backend));
             case "logs" when r.Backend == Backend.Admin && r.Segs.Count == 1 && r.Method == "GET": return AdminLogs(r, st.Admin);
+            case "logs" or "backup" when Maintenance.Handles(r): return Maintenance.Handle(r, st);
             case "pricecalculator" when r.Backend == Backend.Erp: return Derived.Prices(r, st.Erp);
             case "creditnote" when r.S(1) == "availableitems": return Derived.AvailableItems(r, st.StoreOf(r.Backend));
             case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));

@@ -80,6 +80,8 @@ public partial class NavMenu : ComponentBase
         [
             new("/Syrilix-copilot", "Copiloto Syrilix"),
             new("/audit", "Auditoría"),
+            new("/logs", "Logs del sistema"),
+            new("/backup", "Copias de seguridad"),
             new("/system/cloud-storage", "Almacenamiento en la nube"),
             new("/system/license", "Licencia"),
         ]),

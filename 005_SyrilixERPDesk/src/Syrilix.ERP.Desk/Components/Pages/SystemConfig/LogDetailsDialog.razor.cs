@@ -28,7 +28,7 @@ public class LogDetailsDialog : ComponentBase
     
     private void Close() => MudDialog.Close();
     
-    private Color GetLevelColor(string level) => level switch
+    internal static Color GetLevelColor(string level) => level switch
     {
         "Error" or "Critical" => Color.Error,
         "Warning" => Color.Warning,
