@@ -194,6 +194,7 @@ public static class Api
             case "purchase" when r.S(1) == "search": return Derived.PurchaseSearch(r, st.StoreOf(r.Backend));
             case "sales" or "tickets" or "budgets" when r.Backend == Backend.Erp && Sales.Handles(r): return Sales.Handle(r, st.Erp);
             case "cash" or "cashregister" when r.Backend == Backend.Erp && Cash.Handles(r): return Cash.Handle(r, st.Erp);
+            case "roles" or "users" or "permissions" when Security.Handles(r): return Security.Handle(r, st);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

@@ -83,6 +83,8 @@ public sealed class Auth
 
     public List<TenantConfig> Tenants { get; }
 
+    public IReadOnlyList<Account> Accounts => _accounts;
+
     public TenantConfig? TenantOf(Account a) =>
         Tenants.FirstOrDefault(t => string.Equals(t.Slug, a.C.Tenant, StringComparison.OrdinalIgnoreCase) || t.Id.ToString() == a.C.Tenant)
         ?? Tenants.FirstOrDefault();
@@ -353,7 +355,7 @@ public sealed class Auth
         return $"{head}.{body}.{Sign(head + "." + body)}";
     }
 
-    private JsonObject Profile(Account a)
+    public JsonObject Profile(Account a)
     {
         var p = new JsonObject
         {

@@ -126,7 +126,7 @@ public class DeskCatalogPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     /// <summary>Goes to the route as the program does and waits for the screen's heading.</summary>
-    private static IRenderedComponent<Routes> Open(BunitContext ctx, string route, string heading)
+    internal static IRenderedComponent<Routes> Open(BunitContext ctx, string route, string heading)
     {
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
         var routes = ctx.Render<Routes>();
@@ -170,22 +170,22 @@ public class DeskCatalogPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     /// <summary>Finds and acts in one step on the renderer (the markup can change between the two), retrying until the element is there.</summary>
-    private static void Do(IRenderedComponent<Routes> routes, Action act) =>
+    internal static void Do(IRenderedComponent<Routes> routes, Action act) =>
         routes.WaitForAssertion(() => routes.InvokeAsync(act).GetAwaiter().GetResult(), Wait);
 
     private static IElement Dialog(IRenderedComponent<Routes> routes) => routes.Find(".mud-dialog");
 
-    private static IElement Field(IRenderedComponent<Routes> routes, string label) => routes.FindAll(".mud-dialog .mud-input-control")
+    internal static IElement Field(IRenderedComponent<Routes> routes, string label) => routes.FindAll(".mud-dialog .mud-input-control")
         .Single(c => c.QuerySelector("label")?.TextContent.Trim() == label).QuerySelector("input")!;
 
-    private static IElement DialogButton(IRenderedComponent<Routes> routes, string text) =>
+    internal static IElement DialogButton(IRenderedComponent<Routes> routes, string text) =>
         routes.FindAll(".mud-dialog button").Single(b => b.TextContent.Trim() == text);
 
-    private static IElement HeaderButton(IRenderedComponent<Routes> routes, string text) =>
+    internal static IElement HeaderButton(IRenderedComponent<Routes> routes, string text) =>
         routes.FindAll(".header-actions button").Single(b => b.TextContent.Trim() == text);
 
     private static IElement Row(IRenderedComponent<Routes> routes, string text) =>
         routes.FindAll("tr.mud-table-row").Single(tr => tr.TextContent.Contains(text));
 
-    private static List<IElement> Buttons(IElement row) => row.QuerySelectorAll("button").ToList();
+    internal static List<IElement> Buttons(IElement row) => row.QuerySelectorAll("button").ToList();
 }

@@ -82,6 +82,8 @@ public partial class NavMenu : ComponentBase
             new("/audit", "Auditoría"),
             new("/system/cloud-storage", "Almacenamiento en la nube"),
             new("/system/license", "Licencia"),
+            new("/security/users", "Usuarios"),
+            new("/security/roles", "Roles"),
         ]),
     ];
 
