@@ -197,6 +197,7 @@ public static class Api
             case "cash" or "cashregister" when r.Backend == Backend.Erp && Cash.Handles(r): return Cash.Handle(r, st.Erp);
             case "trendsanalysis" when r.Backend == Backend.Erp && Analytics.Handles(r): return Analytics.Handle(r, st.Erp);
             case "query" when r.Backend == Backend.Erp && r.Path == "query/dashboard/home": return Dashboard.Home(r, st);
+            case "roles" or "users" or "permissions" when Security.Handles(r): return Security.Handle(r, st);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

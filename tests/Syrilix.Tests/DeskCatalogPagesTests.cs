@@ -175,17 +175,17 @@ public class DeskCatalogPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 
     private static IElement Dialog(IRenderedComponent<Routes> routes) => routes.Find(".mud-dialog");
 
-    private static IElement Field(IRenderedComponent<Routes> routes, string label) => routes.FindAll(".mud-dialog .mud-input-control")
+    internal static IElement Field(IRenderedComponent<Routes> routes, string label) => routes.FindAll(".mud-dialog .mud-input-control")
         .Single(c => c.QuerySelector("label")?.TextContent.Trim() == label).QuerySelector("input")!;
 
-    private static IElement DialogButton(IRenderedComponent<Routes> routes, string text) =>
+    internal static IElement DialogButton(IRenderedComponent<Routes> routes, string text) =>
         routes.FindAll(".mud-dialog button").Single(b => b.TextContent.Trim() == text);
 
-    private static IElement HeaderButton(IRenderedComponent<Routes> routes, string text) =>
+    internal static IElement HeaderButton(IRenderedComponent<Routes> routes, string text) =>
         routes.FindAll(".header-actions button").Single(b => b.TextContent.Trim() == text);
 
     internal static IElement Row(IRenderedComponent<Routes> routes, string text) =>
         routes.FindAll("tr.mud-table-row").Single(tr => tr.TextContent.Contains(text));
 
-    private static List<IElement> Buttons(IElement row) => row.QuerySelectorAll("button").ToList();
+    internal static List<IElement> Buttons(IElement row) => row.QuerySelectorAll("button").ToList();
 }

@@ -85,6 +85,8 @@ public partial class NavMenu : ComponentBase
             new("/backup", "Copias de seguridad"),
             new("/system/cloud-storage", "Almacenamiento en la nube"),
             new("/system/license", "Licencia"),
+            new("/security/users", "Usuarios"),
+            new("/security/roles", "Roles"),
         ]),
     ];
 
