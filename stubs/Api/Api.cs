@@ -43,6 +43,7 @@ public sealed class StubState
     public Store Erp { get; } = new();
     public Store Admin { get; } = new();
     public Dictionary<string, StoredFile> Files { get; } = new(StringComparer.OrdinalIgnoreCase);
+    public Microsoft.AspNetCore.SignalR.IHubContext<ImportHub>? ImportProgress { get; set; }
 
     public Store StoreOf(Backend backend) => backend == Backend.Erp ? Erp : Admin;
 
@@ -180,6 +181,7 @@ public static class Api
                 ["apiVersion"] = "stand-in", ["version"] = "stand-in", ["serverTime"] = DateTime.UtcNow
             });
             case "files": return Files.Serve(r, st);
+            case "import" when r.Backend == Backend.Erp: return Import.Handle(r, st);
             case "contracts" when r.S(1) == "status" && r.Segs.Count > 2: return ContractStatus(r, st);
             case "onboarding" when r.S(1) == "checkslug" && r.Segs.Count > 2: return Reply.Ok(SlugIsFree(r.Segs[2], st, r.Backend));
             case "logs" when r.Backend == Backend.Admin && r.Segs.Count == 1 && r.Method == "GET": return AdminLogs(r, st.Admin);

@@ -41,6 +41,7 @@ public sealed class StubHost : IAsyncDisposable
         var erp = Build(args, "Stub:ErpUrl", "http://127.0.0.1:5180");
         var admin = Build(args, "Stub:AdminUrl", "http://127.0.0.1:5181");
         var state = new StubState(erp.Configuration);
+        state.ImportProgress = Import.MapHub(erp);
         erp.Run(ctx => Api.HandleAsync(ctx, state, Backend.Erp));
         admin.Run(ctx => Api.HandleAsync(ctx, state, Backend.Admin));
         await erp.StartAsync();
@@ -69,6 +70,7 @@ public sealed class StubHost : IAsyncDisposable
             ContentRootPath = AppContext.BaseDirectory
         });
         builder.WebHost.UseUrls(builder.Configuration[urlKey] ?? fallback);
+        builder.Services.AddSignalR();
         return builder.Build();
     }
 

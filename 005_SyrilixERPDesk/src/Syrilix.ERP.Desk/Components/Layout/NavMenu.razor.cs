@@ -75,6 +75,7 @@ public partial class NavMenu : ComponentBase
             new("/admin/point-of-sale", "Puntos de venta"),
             new("/admin/doctypes", "Tipos de comprobante"),
             new("/admin/email", "Enviar correo"),
+            new("/admin/import", "Importación de datos"),
         ]),
         new("Sistema", Icons.Material.Filled.Settings,
         [
