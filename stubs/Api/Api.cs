@@ -194,6 +194,8 @@ public static class Api
             case "purchase" when r.S(1) == "search": return Derived.PurchaseSearch(r, st.StoreOf(r.Backend));
             case "sales" or "tickets" or "budgets" when r.Backend == Backend.Erp && Sales.Handles(r): return Sales.Handle(r, st.Erp);
             case "cash" or "cashregister" when r.Backend == Backend.Erp && Cash.Handles(r): return Cash.Handle(r, st.Erp);
+            case "pastryorder" when r.Backend == Backend.Erp && Pastry.Handles(r): return Pastry.Create(r, st.Erp);
+            case "serialnumber" when r.Backend == Backend.Erp && r.S(1) == "trace" && r.Segs.Count == 3: return SerialTrace.Handle(r, st);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

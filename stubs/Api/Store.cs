@@ -295,7 +295,7 @@ public static class Resources
         var e = target is not null ? s.Find(rt.Coll, target) : IsSingleton(rt.Coll) ? s.Coll(rt.Coll).LastOrDefault()
             : NaturalKeys.TryGetValue(rt.Coll, out var keys) ? s.Coll(rt.Coll).FirstOrDefault(x => keys.All(k => J.Eq(J.Get(x.Doc, k), J.Str(J.Get(body, k))))) : null;
         var oldPrice = J.Dec(J.Get(e?.Doc, "price"));
-        if (rt.Coll == "products" && J.IsEmptyId(J.Get(body, "productCode"))) // the API numbers a product that comes without its code
+        if (rt.Coll == "products" && (J.IsEmptyId(J.Get(body, "productCode")) || J.Eq(J.Get(body, "productCode"), "aut"))) // the API numbers a product that comes without its code (or "aut")
             J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
                 ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
         if (e is null) e = s.Add(rt.Coll, body, rt.Id);

@@ -23,24 +23,24 @@ public class DeskSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-    private static async Task<IRenderedComponent<Routes>> OpenAsync(BunitContext ctx, string route)
+    internal static async Task<IRenderedComponent<Routes>> OpenAsync(BunitContext ctx, string route)
     {
         await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
         return ctx.Render<Routes>();
     }
 
-    private static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
+    internal static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
 
-    private static void Click(IRenderedComponent<Routes> page, string text, string scope = "") =>
+    internal static void Click(IRenderedComponent<Routes> page, string text, string scope = "") =>
         page.WaitForAssertion(() => page.FindAll(scope + " button").Last(b => b.TextContent.Contains(text, StringComparison.OrdinalIgnoreCase)).Click(), Wait);
 
     /// <summary>The input of the field with that label, inside the scope (the dialog, the page).</summary>
-    private static IElement Input(IRenderedComponent<Routes> page, string scope, string label) =>
+    internal static IElement Input(IRenderedComponent<Routes> page, string scope, string label) =>
         page.FindAll(scope + " .mud-input-control").First(c => c.QuerySelector("label")?.TextContent.Trim().StartsWith(label) == true)
             .QuerySelector("input, textarea")!;
 
-    private static void Pick(IRenderedComponent<Routes> page, string text) =>
+    internal static void Pick(IRenderedComponent<Routes> page, string text) =>
         page.WaitForAssertion(() => page.FindAll(".mud-list-item").First(i => i.TextContent.Contains(text)).Click(), Wait);
 
     /// <summary>Types the text into the dialog's autocomplete with that label and picks the match.</summary>

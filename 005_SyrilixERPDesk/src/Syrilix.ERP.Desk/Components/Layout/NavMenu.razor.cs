@@ -52,6 +52,7 @@ public partial class NavMenu : ComponentBase
         [
             new("/production/orders", "Órdenes de producción"),
             new("/manufacturing/orders", "Órdenes de fabricación"),
+            new("/production/pastry-orders", "Encargos de pastelería"),
             new("/production/formulas", "Fórmulas"),
             new("/production/formulas-legacy", "Fórmulas (anterior)"),
             new("/manufacturing/boms", "Listas de materiales"),

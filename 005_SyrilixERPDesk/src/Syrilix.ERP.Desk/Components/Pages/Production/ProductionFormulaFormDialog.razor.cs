@@ -23,6 +23,9 @@ public partial class ProductionFormulaFormDialog
 	[Inject]
 	private ISnackbar Snackbar { get; set; } = null!;
 
+	[Inject]
+	private IDialogService DialogService { get; set; } = null!;
+
 	private MudForm? _form;
 	private bool _isValid = true;
 	private bool _isSaving;
@@ -106,6 +109,20 @@ public partial class ProductionFormulaFormDialog
 			ingredient.IsDeleted = true;
 		else
 			_model.Ingredients.Remove(ingredient);
+	}
+
+	/// <summary>
+	/// Da de alta un insumo que aún no existe y lo deja elegido en el renglón.
+	/// </summary>
+	private async Task QuickCreateIngredientAsync(SaveFormulaIngredientDto ingredient)
+	{
+		var parameters = new DialogParameters { ["DefaultProductTypeCode"] = "RawMaterial" };
+		var dialog = await DialogService.ShowAsync<ProductQuickCreateDialog>("Alta Rápida de Insumo", parameters);
+		var result = await dialog.Result;
+		if (result is { Canceled: false, Data: Guid productId })
+		{
+			ingredient.ProductId = productId;
+		}
 	}
 
 	private async Task Save()

@@ -88,6 +88,22 @@ public partial class SerialNumbers : ComponentBase
 		}
 	}
 
+	private async Task OpenTraceabilityDialog(string number)
+	{
+		var parameters = new DialogParameters
+		{
+			["SerialNumber"] = number
+		};
+
+		var options = new DialogOptions
+		{
+			MaxWidth = MaxWidth.Medium,
+			FullWidth = true
+		};
+
+		await DialogService.ShowAsync<SerialTraceabilityDialog>("Trazabilidad del Número de Serie", parameters, options);
+	}
+
 	private async Task OpenEditDialog(Guid serialNumberId)
 	{
 		var parameters = new DialogParameters
