@@ -200,6 +200,8 @@ public static class Api
             case "trendsanalysis" when r.Backend == Backend.Erp && Analytics.Handles(r): return Analytics.Handle(r, st.Erp);
             case "query" when r.Backend == Backend.Erp && r.Path == "query/dashboard/home": return Dashboard.Home(r, st);
             case "roles" or "users" or "permissions" when Security.Handles(r): return Security.Handle(r, st);
+            case "pastryorder" when r.Backend == Backend.Erp && Pastry.Handles(r): return Pastry.Create(r, st.Erp);
+            case "serialnumber" when r.Backend == Backend.Erp && r.S(1) == "trace" && r.Segs.Count == 3: return SerialTrace.Handle(r, st);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))
