@@ -81,7 +81,7 @@ public static class Analytics
                 ["averageTicket"] = Average(total, sales.Count), ["totalNetAmount"] = net, ["totalTaxAmount"] = total - net,
                 ["growthPercentage"] = Growth(periods), ["bestDay"] = Best(periods)
             },
-            ["heatmap"] = Heatmap(sales, offset)
+            ["heatmap"] = Heatmap(sales.Select(d => (d.Date + offset, d.Total)))
         };
     }
 
@@ -132,15 +132,15 @@ public static class Analytics
             }).ToList();
     }
 
-    /// <summary>Each weekday and hour (local) with sales, its amount as a share of the busiest one (0-100).</summary>
-    private static JsonObject Heatmap(List<Doc> sales, TimeSpan offset)
+    /// <summary>Each weekday and hour (local) with sales, its amount as a share of the busiest one (0-100); the home dashboard's too.</summary>
+    public static JsonObject Heatmap(IEnumerable<(DateTime At, decimal Total)> sales)
     {
-        var cells = sales.GroupBy(d => ((d.Date + offset).DayOfWeek, (d.Date + offset).Hour))
+        var cells = sales.GroupBy(d => (d.At.DayOfWeek, d.At.Hour))
             .Select(g => (g.Key.DayOfWeek, g.Key.Hour, Amount: g.Sum(d => d.Total))).ToList();
         var peak = cells.Select(c => c.Amount).DefaultIfEmpty(0).Max();
         return new JsonObject
         {
-            ["days"] = new JsonArray(cells.Select(c => c.DayOfWeek).Distinct().Order().Select(d => (JsonNode)DayNames[(int)d]).ToArray()),
+            ["days"] = new JsonArray(DayNames.Skip(1).Append(DayNames[0]).Select(n => (JsonNode)n).ToArray()),
             ["cells"] = new JsonArray(cells.Select(c => (JsonNode)new JsonObject
             {
                 ["day"] = DayNames[(int)c.DayOfWeek], ["hour"] = c.Hour, ["intensity"] = peak > 0 ? (int)Math.Round(c.Amount * 100 / peak) : 0
@@ -148,7 +148,6 @@ public static class Analytics
         };
     }
 
-    /// <summary>The lines of the documents by product: quantity, amount, average and current price, documents; most quantity first.</summary>
     private static JsonArray Products(List<Doc> docs, Store s, int top, string linesField, string priceField, string currentPriceField,
         string countName, string amountName)
     {

@@ -10,9 +10,6 @@ public static class Dashboard
     // DocType 0 invoices, 1 tickets (as sales/search); the collection each is kept in.
     private static readonly (int DocType, string Coll)[] Sources = [(0, "sales"), (1, "tickets")];
 
-    // The heatmap's day names, by DayOfWeek (SalesHeatmap reads them by name).
-    private static readonly string[] DayNames = ["Domingo", "Lunes", "Martes", "Miércoles", "Jueves", "Viernes", "Sábado"];
-
     /// <summary>
     /// HomeDashboardResponse: the month's sales total, today's sales count, the products at or under their minimum stock,
     /// the latest sales, the month's top products, the latest audit rows, and the charts (today against yesterday by hour,
@@ -46,8 +43,6 @@ public static class Dashboard
         var categories = lines.GroupBy(x => J.Str(J.Get(x.Product?.Doc, "categoryId")) is { } c && s.Find("categories", c) is { } category ? J.NameOf(category) : "Sin rubro")
             .Select(g => (Name: g.Key, Total: g.Sum(x => x.Total))).ToList();
         var categoriesTotal = categories.Sum(c => c.Total);
-        var heat = monthSales.GroupBy(x => (Day: DayNames[(int)x.At.DayOfWeek], x.At.Hour)).Select(g => (g.Key, Total: g.Sum(x => x.Total))).ToList();
-        var peak = heat.Select(h => h.Total).DefaultIfEmpty(0).Max();
 
         double[] ByHour(DateTime day) => Enumerable.Range(0, 24)
             .Select(h => (double)sales.Where(x => x.At.Date == day && x.At.Hour == h).Sum(x => x.Total)).ToArray();
@@ -70,14 +65,7 @@ public static class Dashboard
                     ["categoryName"] = c.Name, ["total"] = (double)c.Total,
                     ["percentage"] = categoriesTotal == 0 ? 0d : (double)(c.Total * 100 / categoriesTotal)
                 }).ToArray()),
-                ["heatmap"] = new JsonObject
-                {
-                    ["days"] = new JsonArray(DayNames.Skip(1).Append(DayNames[0]).Select(n => (JsonNode)n).ToArray()),
-                    ["cells"] = new JsonArray(heat.Select(h => (JsonNode)new JsonObject
-                    {
-                        ["day"] = h.Key.Day, ["hour"] = h.Key.Hour, ["intensity"] = peak == 0 ? 0 : (int)Math.Round(h.Total * 100 / peak)
-                    }).ToArray())
-                }
+                ["heatmap"] = Analytics.Heatmap(monthSales.Select(x => (x.At, x.Total)))
             },
             ["latestSales"] = new JsonArray(sales.Take(5).Select(x => (JsonNode)new JsonObject
             {

@@ -1,7 +1,6 @@
 // Stand-in for the Syrilix ERP API and Admin API, which this repository doesn't hold: the calls of the system screens.
 // The central log (Admin logs/search) is one entry per write the stand-in recorded in its audit trail; the backups
 // (ERP backup/cloud-list, backup/restore) are the dumps that Files.Backup keeps, and a restore puts a dump's documents back.
-using System.Globalization;
 using System.Text.Json.Nodes;
 
 namespace Syrilix.Stub;
@@ -24,11 +23,11 @@ public static class Maintenance
         var b = r.BodyObj;
         var search = J.Str(J.Get(b, "search"));
         var level = J.Str(J.Get(b, "level"));
-        var from = Date(J.Get(b, "dateFrom")) ?? DateTime.MinValue;
-        var to = Date(J.Get(b, "dateTo")) ?? DateTime.MaxValue;
+        var from = Sales.Date(J.Get(b, "dateFrom")) ?? DateTime.MinValue;
+        var to = Sales.Date(J.Get(b, "dateTo")) ?? DateTime.MaxValue;
         var rows = admin.Coll("audit").OrderByDescending(e => e.Seq).Select(e => LogOf(e.Doc))
             .Where(l => (string.IsNullOrEmpty(level) || J.Eq(l["level"], level))
-                        && Date(l["createdAt"]) is { } at && at >= from && at <= to
+                        && Sales.Date(l["createdAt"]) is { } at && at >= from && at <= to
                         && (string.IsNullOrWhiteSpace(search) || new[] { "message", "category", "properties" }
                             .Any(k => J.Str(l[k])?.Contains(search.Trim(), StringComparison.CurrentCultureIgnoreCase) == true)))
             .ToList();
@@ -48,9 +47,6 @@ public static class Maintenance
         ["userId"] = J.Str(audit["userId"]), ["ipAddress"] = J.Str(audit["clientIp"]), ["createdAt"] = audit["createdAt"]?.DeepClone(),
         ["properties"] = J.Str(audit["newValues"]) ?? J.Str(audit["oldValues"])
     };
-
-    private static DateTime? Date(JsonNode? n) =>
-        DateTime.TryParse(J.Str(n), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var d) ? d : null;
 
     /// <summary>backup/cloud-list: the kept backups, newest first, as the bare CloudFile list the backup client reads.</summary>
     private static Reply BackupList(Store erp) => new(200, new JsonArray(erp.Coll("backup").OrderByDescending(e => e.Seq).Select(e => (JsonNode?)new JsonObject
