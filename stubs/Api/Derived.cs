@@ -122,8 +122,7 @@ public static class Derived
     public static Reply WarehouseStock(Req r, Store s)
     {
         if (s.Find("warehouses", r.Segs[2]) is not { } warehouse) return Reply.NotFound("el depósito");
-        JsonObject? Line(Entry product) => (J.Get(product.Doc, "stockSettings") as JsonArray)?.OfType<JsonObject>()
-            .FirstOrDefault(l => J.Eq(J.Get(l, "warehouseId"), warehouse.Key));
+        JsonObject? Line(Entry product) => Stock.Line(product, warehouse.Key);
 
         if (r.Method == "GET")
             return Reply.Ok(new JsonObject
@@ -139,16 +138,7 @@ public static class Derived
         foreach (var item in (J.Get(r.BodyObj, "items") as JsonArray ?? []).OfType<JsonObject>())
         {
             if (s.Find("products", J.Str(J.Get(item, "productId"))) is not { } product) continue;
-            if (Line(product) is not { } line)
-            {
-                line = new JsonObject
-                {
-                    ["warehouseId"] = warehouse.Id, ["name"] = J.NameOf(warehouse), ["isMain"] = J.Get(warehouse.Doc, "isMain")?.DeepClone() ?? false,
-                    ["currentStock"] = 0
-                };
-                if (J.Get(product.Doc, "stockSettings") is not JsonArray lines) J.Set(product.Doc, "stockSettings", lines = []);
-                lines.Add(line);
-            }
+            var line = Stock.LineOf(product, warehouse);
             line["minStock"] = J.Get(item, "minimumStock")?.DeepClone();
             line["maxStock"] = J.Get(item, "maximumStock")?.DeepClone();
         }

@@ -59,6 +59,7 @@ public static class Sales
         {
             body["invoiceNumber"] = (s.Coll(coll).Count + 1).ToString(CultureInfo.InvariantCulture);
             e = s.Add(coll, body);
+            Stock.Created(s, coll, e);
         }
         else
         {

@@ -298,7 +298,7 @@ public static class Resources
         if (rt.Coll == "products" && (J.IsEmptyId(J.Get(body, "productCode")) || J.Eq(J.Get(body, "productCode"), "aut"))) // the API numbers a product that comes without its code (or "aut")
             J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
                 ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
-        if (e is null) e = s.Add(rt.Coll, body, rt.Id);
+        if (e is null) Stock.Created(s, rt.Coll, e = s.Add(rt.Coll, body, rt.Id));
         else s.Update(e, body);
         if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice);
 
@@ -405,7 +405,7 @@ public static class Resources
                 var probe = r.BodyObj.Where(p => p.Value is JsonValue && !J.IsEmptyId(p.Value) && J.Norm(p.Key) != "saleschannel").ToList();
                 var hit = s.Coll(rt.Coll).FirstOrDefault(e => probe.Count > 0 && probe.All(p => J.Get(e.Doc, p.Key) is not { } v || J.Eq(v, J.Str(p.Value))));
                 return hit is null ? Reply.NotFound("el producto") : Reply.Ok(Shaped(s, hit));
-            case "adjust": return AdjustStock(r, s, rt);
+            case "adjust": return AdjustStock(r, s);
             case "open":
                 var opened = (JsonObject)r.BodyObj.DeepClone();
                 opened["status"] = "Open";
@@ -441,6 +441,7 @@ public static class Resources
         var status = act.Status ?? (a != "status" ? null
             : r.Body is JsonValue bare ? J.Str(bare)
             : J.Str(J.Get(r.BodyObj, "newStatusCode", "statusCode", "newStatus", "status", "statusId")));
+        if (a == "complete") status = Stock.Completed(s, rt.Coll, target) ?? status;
         if (status is not null) SetStatus(target.Doc, status);
         if (act.Flag is { } flag)
         {
@@ -463,35 +464,13 @@ public static class Resources
         else existing.ForEach(f => J.Set(doc, f, status));
     }
 
-    /// <summary>Stock/adjust: adds the quantity to the product's stock (and its warehouse line) and records the movement.</summary>
-    private static Reply AdjustStock(Req r, Store s, Route rt)
+    /// <summary>Stock/adjust: books the quantity of the product in the warehouse with its movement type (Stock.Book).</summary>
+    private static Reply AdjustStock(Req r, Store s)
     {
         var b = r.BodyObj;
-        var qty = J.Dec(J.Get(b, "quantity", "delta", "amount")) ?? 0;
-        var warehouse = J.Str(J.Get(b, "warehouseId"));
-        if (s.Find("products", J.Str(J.Get(b, "productId"))) is not { } product) return Reply.NotFound("el producto");
-
-        var fields = new[] { "stock", "currentStock", "stockQuantity", "quantity" }.Where(f => J.IsNumber(J.Get(product.Doc, f))).ToList();
-        foreach (var f in fields) J.Set(product.Doc, f, (J.Dec(J.Get(product.Doc, f)) ?? 0) + qty);
-        var lines = (J.Get(product.Doc, "stockSettings") as JsonArray)?.OfType<JsonObject>().ToList() ?? [];
-        foreach (var line in lines.Where(l => J.Eq(J.Get(l, "warehouseId"), warehouse)))
-            J.Set(line, "currentStock", (J.Dec(J.Get(line, "currentStock")) ?? 0) + qty);
-        if (fields.Count == 0)
-        {
-            fields.Add("stock");
-            J.Set(product.Doc, "stock", lines.Count > 0 ? lines.Sum(l => J.Dec(J.Get(l, "currentStock")) ?? 0) : qty);
-        }
-        product.Version++;
-
-        var movement = (JsonObject)b.DeepClone();
-        movement["stockMovementId"] = Guid.NewGuid();
-        movement["movementType"] = J.Get(b, "stockMovementTypeCode")?.DeepClone();
-        movement["movementTypeName"] = J.Get(b, "stockMovementTypeCode")?.DeepClone(); // the stand-in holds no catalog of type names
-        movement["timestamp"] = DateTime.UtcNow;
-        movement["productName"] = J.NameOf(product);
-        movement["balanceBefore"] = J.Dec(J.Get(product.Doc, fields[0])) - qty;
-        movement["balanceAfter"] = J.Dec(J.Get(product.Doc, fields[0]));
-        s.Add(rt.Coll, movement);
+        if (s.Find("products", J.Str(J.Get(b, "productId"))) is null) return Reply.NotFound("el producto");
+        Stock.Book(s, J.Get(b, "productId"), J.Get(b, "warehouseId"), J.Dec(J.Get(b, "quantity", "delta", "amount")) ?? 0,
+            J.Str(J.Get(b, "stockMovementTypeCode")), J.Str(J.Get(b, "reference")), (JsonObject)b.DeepClone());
         return Reply.Ok(true);
     }
 

@@ -18,7 +18,6 @@ using Syrilix.ERP.Models.Admin.ProductExpiration;
 using Syrilix.ERP.Models.Admin.Warehouse;
 using Syrilix.ERP.Models.Admin.WarehouseTransfer;
 using Syrilix.ERP.Models.Manufacturing.Bom;
-using Syrilix.ERP.Models.Production.ProductionOrder;
 using Syrilix.ERP.Models.Stock;
 using Syrilix.ERP.Models.Stock.SerialNumber;
 using Syrilix.Tests.DeskShell;
@@ -29,16 +28,16 @@ namespace Syrilix.Tests.DeskJobs;
 /// <summary>The jobs that failed against the API stand-in, through the screens (Routes and MainLayout) and the program's client services.</summary>
 public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 {
-    private static async Task<IRenderedComponent<Routes>> OpenAsync(BunitContext ctx, string route)
+    internal static async Task<IRenderedComponent<Routes>> OpenAsync(BunitContext ctx, string route)
     {
         await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
         return ctx.Render<Routes>();
     }
 
-    private static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
+    internal static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
 
-    private static void Click(IRenderedComponent<Routes> page, string text) =>
+    internal static void Click(IRenderedComponent<Routes> page, string text) =>
         page.WaitForAssertion(() => page.FindAll("button").Last(b => b.TextContent.Contains(text, StringComparison.OrdinalIgnoreCase)).Click(),
             TimeSpan.FromSeconds(10));
 
@@ -86,23 +85,6 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         Click(page, "PDF");
         page.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "fileDownload.downloadFile"
             && ((byte[])i.Arguments[0]!).AsSpan(0, 4).SequenceEqual("%PDF"u8)), TimeSpan.FromSeconds(10));
-    }
-
-    [Fact]
-    public async Task A_production_order_is_read_under_its_order_id_and_completes()
-    {
-        await using var ctx = DeskShellTests.NewContext(stub.Host);
-        var (_, warehouse) = await ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Pan"));
-        var orders = Service<IProductionOrderService>(ctx);
-        Assert.True((await orders.CreateAsync(new CreateProductionOrderRequest { StrategyCode = "Formula", QuantityToProduce = 5, WarehouseId = warehouse })).Status);
-        var order = (await orders.SearchProductionOrdersAsync(new SearchProductionOrderRequest { PageSize = 100 })).Data!.Items.First();
-        Assert.NotEqual(Guid.Empty, order.OrderId);
-        Assert.NotEqual(default, order.OrderDate);
-
-        Assert.True((await orders.GetProductionOrderAsync(order.OrderId)).Status);
-        Assert.True((await orders.CompleteAsync(new CompleteProductionOrderRequest { OrderId = order.OrderId, ActualQuantityProduced = 5 })).Status);
-        var done = await orders.SearchProductionOrdersAsync(new SearchProductionOrderRequest { StatusCode = "Completed", PageSize = 100 });
-        Assert.Contains(done.Data!.Items, o => o.OrderId == order.OrderId);
     }
 
     [Fact]
