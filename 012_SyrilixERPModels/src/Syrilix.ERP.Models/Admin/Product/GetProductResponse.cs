@@ -48,6 +48,8 @@ public class GetProductResponse
     public int IvaId { get; set; } = 0;
     /// <summary>Indica si el artículo se encuentra habilitado para venta en terminales y e-commerce. Default false (nuevo).</summary>
     public bool Active { get; set; } = false;
+    /// <summary>Indica si la venta del artículo controla el stock disponible.</summary>
+    public bool CheckStock { get; set; }
     /// <summary>Indica si el producto tiene una campaña promocional activa vigente hoy (Precargado de BD).</summary>
     public bool Promotion { get; set; } = false;
     /// <summary> Enum para identificar el tipo de promocion en producto </summary>

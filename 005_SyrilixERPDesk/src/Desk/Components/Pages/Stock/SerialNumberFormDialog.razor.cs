@@ -45,6 +45,7 @@ public partial class SerialNumberFormDialog : ComponentBase
         set;
     }
 
+    private MudForm _form = null!;
     private List<BatchSummaryItem> _batches = [];
 
     private SaveSerialNumberRequest model =
@@ -104,6 +105,9 @@ public partial class SerialNumberFormDialog : ComponentBase
 
     private async Task Submit()
     {
+        await _form.ValidateAsync();
+        if (!_form.IsValid) return;
+
         var response =
             SerialNumberId.HasValue
                 ? await _serialNumberService

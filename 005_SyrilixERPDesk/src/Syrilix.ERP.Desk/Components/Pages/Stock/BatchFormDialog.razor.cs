@@ -20,6 +20,7 @@ public partial class BatchFormDialog
 	[Inject]
 	private ISnackbar Snackbar { get; set; } = null!;
 
+	private MudForm _form = null!;
 	private SaveBatchRequest model = new() { Active = true };
 	private DateTime? manufactureDate = DateTime.Now;
 	private DateTime? expirationDate = null;
@@ -55,6 +56,9 @@ public partial class BatchFormDialog
 
 	private async Task Submit()
 	{
+		await _form.ValidateAsync();
+		if (!_form.IsValid) return;
+
 		model.ManufactureDate = manufactureDate ?? DateTime.Now;
 		model.ExpirationDate = expirationDate;
 

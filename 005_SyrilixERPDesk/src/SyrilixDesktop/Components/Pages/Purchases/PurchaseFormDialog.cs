@@ -64,6 +64,8 @@ public partial class PurchaseFormDialog : ComponentBase
 					Type = purchase.Type,
 					InvoiceNumber = purchase.InvoiceNumber,
 					ProviderId = purchase.ProviderId ?? Guid.Empty,
+					WarehouseId = purchase.WarehouseId ?? Guid.Empty,
+					PointOfSale = purchase.PointOfSale,
 					Neto = purchase.Neto ?? 0,
 					Total = purchase.Total ?? 0,
 					IvaTotal = purchase.IvaTotal ?? 0,

@@ -179,6 +179,7 @@ public class CityFormDialog : ComponentBase
 		builder.AddComponentParameter(11, "Variant", Variant.Outlined);
 		builder.AddComponentParameter(12, "Required", true);
 		builder.AddComponentParameter(13, "RequiredError", Msg.Get(Err.Validation.ProvinceRequired));
+		builder.AddComponentParameter(27, "Validation", new Func<Guid, string?>(id => id == Guid.Empty ? Msg.Get(Err.Validation.ProvinceRequired) : null));
 		builder.AddComponentParameter(14, "MaxHeight", 400);
 		builder.AddComponentParameter(15, "ToStringFunc", new Func<Guid, string>(state =>
 			_states.FirstOrDefault(s => s.AsGuid() == state)?.Name ?? string.Empty));

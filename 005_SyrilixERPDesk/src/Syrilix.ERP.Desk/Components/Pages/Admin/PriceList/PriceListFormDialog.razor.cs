@@ -40,6 +40,7 @@ public partial class PriceListFormDialog
 	#region Variables
 
 	SavePriceListRequest _model = new();
+	private MudForm _form = null!;
 	private bool _processing = false;
 	private bool _success;
 	private string[] _errors = Array.Empty<string>();
@@ -106,6 +107,9 @@ public partial class PriceListFormDialog
 
 	private async Task Submit()
 	{
+		await _form.ValidateAsync();
+		if (!_form.IsValid) return;
+
 		_processing = true;
 		try
 		{
