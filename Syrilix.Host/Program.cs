@@ -44,6 +44,8 @@ AppDomain.CurrentDomain.ProcessExit += (s, e) =>
 builder.Logging.AddProvider(new FileLoggerProvider(LogLevel.Information));
 
 var app = builder.Build();
+// The connectivity polling that sets IsOffline, which the point of sale's offline path reads.
+app.Services.GetRequiredService<IConnectivityStatusService>().StartPolling();
 
 // The desk's static files (css, the JS functions the components call, help/*.md), where the MAUI host page pointed.
 var deskWebRoot = Path.GetFullPath(Path.Combine(builder.Environment.ContentRootPath, "..", "005_SyrilixERPDesk", "src", "Syrilix.ERP.Desk", "wwwroot"));

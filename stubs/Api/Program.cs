@@ -36,11 +36,12 @@ public sealed class StubHost : IAsyncDisposable
     public string AdminUrl { get; }
     public StubState State { get; }
 
-    public static async Task<StubHost> StartAsync(string[] args)
+    /// <summary>Starts both backends; with the state of a stopped host, they answer from what it held (a restart).</summary>
+    public static async Task<StubHost> StartAsync(string[] args, StubState? state = null)
     {
         var erp = Build(args, "Stub:ErpUrl", "http://127.0.0.1:5180");
         var admin = Build(args, "Stub:AdminUrl", "http://127.0.0.1:5181");
-        var state = new StubState(erp.Configuration);
+        state ??= new StubState(erp.Configuration);
         state.ImportProgress = Import.MapHub(erp);
         erp.Run(ctx => Api.HandleAsync(ctx, state, Backend.Erp));
         admin.Run(ctx => Api.HandleAsync(ctx, state, Backend.Admin));

@@ -21,7 +21,7 @@ public static class Sales
 
     public static bool Handles(Req r) => (r.Method, r.Path) switch
     {
-        ("POST", "sales" or "budgets") => true,
+        ("POST", "sales" or "budgets" or "sales/contingency/sync") => true, // the point of sale's synced offline sales are sales
         ("QUERY", "sales/search") => true,
         ("GET", _) => r.Segs.Count == 3 && r.Path.StartsWith("sales/invoice/", StringComparison.Ordinal)
                       || r.Segs.Count == 2 && r.S(0) is "tickets" or "budgets",

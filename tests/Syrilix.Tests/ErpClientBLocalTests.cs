@@ -18,6 +18,7 @@ namespace Syrilix.Tests.ErpClientB;
 /// Local and offline: secure values, theme settings, the LiteDB cache (all under the temp app-data folder the
 /// fixture sets), connectivity, catalog and sales sync, hotkeys. One class, so the LiteDB file is used by one test at a time.
 /// </summary>
+[Collection("LiteDB pending sales")]
 public class ErpClientBLocalTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, IAsyncLifetime
 {
     private ServiceProvider _root = null!;

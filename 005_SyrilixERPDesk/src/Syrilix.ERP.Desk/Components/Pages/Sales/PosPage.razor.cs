@@ -43,6 +43,7 @@ public partial class PosPage : ComponentBase, IDisposable
 	[Inject] private PosConfigurationService PosConfigurationService { get; set; } = default!;
 	[Inject] private PosOfflineService PosOfflineService { get; set; } = default!;
 	[Inject] private IConnectivityStatusService ConnectivityService { get; set; } = default!;
+	[Inject] private ICatalogSyncService CatalogSyncService { get; set; } = default!;
 	[Inject] private ISaleService SaleService { get; set; } = default!;
 	[Inject] private IProductService ProductService { get; set; } = default!;
 	[Inject] private IClientService ClientService { get; set; } = default!;
@@ -70,6 +71,10 @@ public partial class PosPage : ComponentBase, IDisposable
 		if (TicketId is { } ticketId)
 		{
 			await LoadTicketAsync(ticketId);
+		}
+		if (!ConnectivityService.IsOffline) // the local catalogue that the product and client services read while offline
+		{
+			await CatalogSyncService.SyncAllAsync();
 		}
 	}
 
@@ -308,7 +313,8 @@ public partial class PosPage : ComponentBase, IDisposable
 				Payments = [payment]
 			};
 
-			if (ConnectivityService.IsOffline)
+			var response = ConnectivityService.IsOffline ? null : await SaleService.SaveSaleAsync(request);
+			if (response is null || response.Data?.EntityId == request.Id) // offline, or kept on this PC by SaleService's fallback (it answers with the sale's own id)
 			{
 				await PosOfflineService.SaveOfflineSaleAsync(request);
 				Snackbar.Add("Sin conexión: la venta se guardó en este equipo y se enviará al volver la conexión.", Severity.Warning);
@@ -316,7 +322,6 @@ public partial class PosPage : ComponentBase, IDisposable
 				return;
 			}
 
-			var response = await SaleService.SaveSaleAsync(request);
 			if (!response.Status || response.Data is null)
 			{
 				Snackbar.Add(response.Error?.ErrorMessage ?? "No se pudo guardar la venta.", Severity.Error);
