@@ -202,6 +202,10 @@ public static class Api
             case "roles" or "users" or "permissions" when Security.Handles(r): return Security.Handle(r, st);
             case "pastryorder" when r.Backend == Backend.Erp && Pastry.Handles(r): return Pastry.Create(r, st.Erp);
             case "serialnumber" when r.Backend == Backend.Erp && r.S(1) == "trace" && r.Segs.Count == 3: return SerialTrace.Handle(r, st);
+            case "billofmaterials" when r.Backend == Backend.Erp && r.S(2) == "explosion": return Manufacturing.Explosion(r, st.Erp);
+            case "billofmaterials" or "routing" or "productionformula" when r.Backend == Backend.Erp:
+                Manufacturing.Refresh(st.Erp, s0); // its rows' figures, for the store's reads and searches below
+                break;
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

@@ -98,11 +98,12 @@ public sealed class Store
         Written?.Invoke(coll, "DELETED", e, e.Doc);
     }
 
-    /// <summary>Nested lines (BOM items, transfer items…) saved without their id get one.</summary>
+    /// <summary>Nested lines (BOM items, transfer items…) saved without their id get one, under "id" or the key their list names (ingredients: ingredientId).</summary>
     private static void LineIds(JsonObject doc)
     {
-        foreach (var line in doc.Select(p => p.Value).OfType<JsonArray>().SelectMany(a => a.OfType<JsonObject>()))
-            if (J.Key(line, "id") is { } k && J.IsEmptyId(line[k])) line[k] = Guid.NewGuid().ToString();
+        foreach (var (list, lines) in doc.Where(p => p.Value is JsonArray).ToList())
+            foreach (var line in lines!.AsArray().OfType<JsonObject>())
+                if ((J.Key(line, "id") ?? J.Key(line, J.Singular(list) + "Id")) is { } k && J.IsEmptyId(line[k])) line[k] = Guid.NewGuid().ToString();
     }
 }
 

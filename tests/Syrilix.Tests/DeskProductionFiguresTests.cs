@@ -1,0 +1,101 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Syrilix.ERP.Client.Services;
+using Syrilix.ERP.Client.Services.Admin;
+using Syrilix.ERP.Client.Services.Manufacturing;
+using Syrilix.ERP.Desk.Components;
+using Syrilix.ERP.Models.Admin.Product;
+using Syrilix.ERP.Models.Manufacturing.Bom;
+using Syrilix.ERP.Models.Manufacturing.Routing;
+using Syrilix.ERP.Models.Production.ProductionFormula;
+using Syrilix.Tests.DeskShell;
+
+namespace Syrilix.Tests.DeskProduction;
+
+/// <summary>What the stand-in works out for the production lists, read through the screens and client services.</summary>
+public class DeskProductionFiguresTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+    private static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
+
+    private static async Task<BunitContext> SignedInAsync(ApiStandIn stub)
+    {
+        var ctx = DeskShellTests.NewContext(stub.Host);
+        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
+        return ctx;
+    }
+
+    private static IRenderedComponent<Routes> Open(BunitContext ctx, string route)
+    {
+        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
+        return ctx.Render<Routes>();
+    }
+
+    /// <summary>The grid row's cells, one space between them.</summary>
+    private static string Row(IRenderedComponent<Routes> page, string text) =>
+        string.Join(' ', page.FindAll("tr").Single(r => r.TextContent.Contains(text)).TextContent.Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries));
+
+    private static async Task<Guid> ProductAsync(BunitContext ctx, string name, decimal costPrice)
+    {
+        var product = await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = name, Price = 1, CostPrice = costPrice, Active = true });
+        Assert.True(product.Status, product.Message);
+        return product.Data!.EntityId;
+    }
+
+    [Fact]
+    public async Task A_bom_costs_its_components_with_their_waste_and_explodes_them_for_the_target_quantity()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Torta");
+        var flour = await ProductAsync(ctx, ApiStandIn.Unique("Harina"), 10);
+        var sugar = await ProductAsync(ctx, ApiStandIn.Unique("Azúcar"), 4);
+        Assert.True((await Service<IBillOfMaterialsService>(ctx).CreateAsync(new SaveBomRequest
+        {
+            Code = name, Name = name, OutputProductId = await ProductAsync(ctx, name, 0), OutputQuantity = 2, OutputUnit = "u", IndirectCost = 6,
+            Items = [new() { ComponentProductId = flour, Quantity = 2, WastagePercentage = 10, Unit = "kg" }, new() { ComponentProductId = sugar, Quantity = 3, Unit = "kg" }]
+        })).Status);
+
+        var page = Open(ctx, "/manufacturing/boms");
+        page.WaitForAssertion(() => Assert.Contains($"{34m:C2} {40m:C2}", Row(page, name)), Wait); // 2 × 1,1 × 10 + 3 × 4, plus 6
+        page.WaitForAssertion(() => page.FindAll("tr").Single(r => r.TextContent.Contains(name)).QuerySelector("button")!.Click(), Wait);
+        page.WaitForAssertion(() => Assert.Contains($"{17m:C2}", page.Find(".mud-dialog").TextContent), Wait); // one unit of a batch of two
+        Assert.Equal(2, page.FindAll(".mud-dialog tbody tr").Count);
+    }
+
+    [Fact]
+    public async Task A_routing_lists_the_time_and_cost_of_its_operations()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Ruta");
+        Assert.True((await Service<IRoutingService>(ctx).CreateAsync(new SaveRoutingRequest
+        {
+            Code = name, Name = name,
+            Operations = [new() { Name = "Amasado", SetupTimeMinutes = 5, RunTimeMinutesPerUnit = 2, LaborCostPerUnit = 3, MachineCostPerUnit = 1.5m },
+                new() { Sequence = 2, Name = "Horneado", SetupTimeMinutes = 10, RunTimeMinutesPerUnit = 20, LaborCostPerUnit = 1, MachineCostPerUnit = 4 }]
+        })).Status);
+
+        var page = Open(ctx, "/manufacturing/routings");
+        page.WaitForAssertion(() => Assert.Contains($"{37m:N1} {9.5m:C2}", Row(page, name)), Wait);
+    }
+
+    [Fact]
+    public async Task A_legacy_formula_lists_its_cost_and_status_and_opens_with_its_ingredients()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Receta");
+        Assert.True((await Service<IProductionFormulaService>(ctx).CreateAsync(new SaveProductionFormulaRequest
+        {
+            Name = name, ProductId = await ProductAsync(ctx, ApiStandIn.Unique("Pan"), 0), OutputQuantity = 1, OutputUnit = "u", Active = true,
+            LaborCostPerUnit = 2, OtherCostPerUnit = 1,
+            Ingredients = [new() { ProductId = await ProductAsync(ctx, ApiStandIn.Unique("Harina"), 10), Quantity = 2, WastagePercentage = 50, Sequence = 1 }]
+        })).Status);
+
+        var page = Open(ctx, "/production/formulas-legacy");
+        page.WaitForAssertion(() => Assert.Contains($"{33m:C} Activo", Row(page, name)), Wait); // 2 × 1,5 × 10 + 2 + 1
+        page.WaitForAssertion(() => page.FindAll("tr").Single(r => r.TextContent.Contains(name)).QuerySelector("button")!.Click(), Wait);
+        page.WaitForAssertion(() => Assert.Single(page.FindAll(".mud-dialog tbody tr")), Wait);
+        Assert.Contains(page.FindAll(".mud-dialog input"), i => i.GetAttribute("value") == name);
+    }
+}
