@@ -206,6 +206,9 @@ public static class Api
             case "billofmaterials" or "routing" or "productionformula" when r.Backend == Backend.Erp:
                 Manufacturing.Refresh(st.Erp, s0); // its rows' figures, for the store's reads and searches below
                 break;
+            case "stock" when r.Backend == Backend.Erp && r.S(1) == "searchmovements": return StockViews.Movements(r, st.Erp);
+            case "productexpirations" when r.Backend == Backend.Erp && r.S(1) == "search": return StockViews.Expirations(r, st.Erp);
+            case "batch" when r.Backend == Backend.Erp && r.S(1) == "search": return StockViews.Batches(r, st.Erp);
         }
 
         if (External.Any(p => path == p || path.StartsWith(p + "/", StringComparison.Ordinal)))

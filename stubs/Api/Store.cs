@@ -342,10 +342,11 @@ public static class Resources
             : Reply.Ok(true);
     }
 
-    public static Reply Search(Req r, Store s, Route rt)
+    /// <summary>A page of the documents matching the criteria (and <paramref name="keep"/>, the criteria a resource reads its own way).</summary>
+    public static Reply Search(Req r, Store s, Route rt, Func<Entry, bool>? keep = null)
     {
         var crit = Criteria(r);
-        var rows = Sort(Filter(s.Coll(rt.Coll), crit, rt, s).ToList(), J.Str(J.Get(crit, "orderBy", "sortBy")));
+        var rows = Sort(Filter(s.Coll(rt.Coll), crit, rt, s).Where(keep ?? (_ => true)).ToList(), J.Str(J.Get(crit, "orderBy", "sortBy")));
         var all = new[] { "exportAll", "getAll" }.Any(k => J.Str(J.Get(crit, k)) == "true");
         var size = (int)(J.Dec(J.Get(crit, "pageSize")) ?? 10);
         if (size <= 0) size = 10;

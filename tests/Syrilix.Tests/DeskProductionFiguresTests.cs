@@ -4,16 +4,21 @@ using Microsoft.Extensions.DependencyInjection;
 using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Client.Services.Admin;
 using Syrilix.ERP.Client.Services.Manufacturing;
+using Syrilix.ERP.Client.Services.Stock;
 using Syrilix.ERP.Desk.Components;
 using Syrilix.ERP.Models.Admin.Product;
+using Syrilix.ERP.Models.Admin.ProductExpiration;
 using Syrilix.ERP.Models.Manufacturing.Bom;
 using Syrilix.ERP.Models.Manufacturing.Routing;
 using Syrilix.ERP.Models.Production.ProductionFormula;
+using Syrilix.ERP.Models.Stock;
+using Syrilix.ERP.Models.Stock.Batch;
 using Syrilix.Tests.DeskShell;
+using static Syrilix.Tests.DeskJobs.DeskStandInJobsTests;
 
 namespace Syrilix.Tests.DeskProduction;
 
-/// <summary>What the stand-in works out for the production lists, read through the screens and client services.</summary>
+/// <summary>What the stand-in works out for the production lists and the stock screens, read through the screens and client services.</summary>
 public class DeskProductionFiguresTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
@@ -97,5 +102,54 @@ public class DeskProductionFiguresTests(ApiStandIn stub) : IClassFixture<ApiStan
         page.WaitForAssertion(() => page.FindAll("tr").Single(r => r.TextContent.Contains(name)).QuerySelector("button")!.Click(), Wait);
         page.WaitForAssertion(() => Assert.Single(page.FindAll(".mud-dialog tbody tr")), Wait);
         Assert.Contains(page.FindAll(".mud-dialog input"), i => i.GetAttribute("value") == name);
+    }
+
+    [Fact]
+    public async Task The_stock_log_bounds_movements_by_date_and_matches_their_reference()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Tornillo");
+        var (product, warehouse) = await ProductAndWarehouseAsync(ctx, name);
+        var stock = Service<IStockClientService>(ctx);
+        foreach (var (quantity, reference) in new[] { (5m, "FC-0001-00000012"), (-2m, null) })
+            Assert.True((await stock.AdjustStockAsync(new AdjustStockRequest { ProductId = product, WarehouseId = warehouse, Quantity = quantity, Reference = reference! })).Status);
+
+        async Task<List<decimal>> Moved(DateTime? from, DateTime? to, string? reference = null) => (await stock.SearchStockMovementsAsync(new SearchStockMovementRequest
+        {
+            ProductSearchTerm = name, FromDate = from, ToDate = to, Reference = reference!
+        })).Data!.Items.Select(m => m.Quantity).Order().ToList();
+        Assert.Equal([5m], await Moved(null, null, "00000012"));
+        Assert.Equal([-2m, 5m], await Moved(DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddDays(1)));
+        Assert.Empty(await Moved(DateTime.UtcNow.AddDays(1), null));
+        Assert.Empty(await Moved(null, DateTime.UtcNow.AddDays(-1)));
+    }
+
+    [Fact]
+    public async Task Lots_count_their_days_to_expiry_and_batches_get_their_status()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Yogur");
+        var (product, _) = await ProductAndWarehouseAsync(ctx, name);
+        var expirations = Service<IProductExpirationService>(ctx);
+        var batches = Service<IBatchService>(ctx);
+        foreach (var (lot, days, quantity) in new[] { ("VIEJO", -3, 5m), ("PRONTO", 10, 5m), ("LEJOS", 90, 5m), ("VACIO", 60, 0m) })
+        {
+            Assert.True((await expirations.SaveAsync(new SaveExpirationRequest { ProductId = product, Lot = lot, ExpirationDate = DateTime.Today.AddDays(days), Quantity = quantity })).Status);
+            Assert.True((await batches.CreateAsync(new SaveBatchRequest
+            {
+                BatchNumber = lot, ProductId = product, ManufactureDate = DateTime.Today, ExpirationDate = DateTime.Today.AddDays(days), Quantity = quantity, Active = true
+            })).Status);
+        }
+
+        async Task<List<string>> Lots(bool? expired = null, bool? soon = null) => (await expirations.SearchExpirationsAsync(new SearchExpirationRequest
+        {
+            ProductSearchTerm = name, Expired = expired, ExpiringSoon = soon, DaysUntilExpiration = soon == true ? 30 : null, PageSize = 50
+        })).Data!.Items.OrderBy(e => e.ExpirationDate).Select(e => $"{e.Lot} {e.DaysUntilExpiration} {e.IsExpired} {e.IsExpiringSoon}").ToList();
+        Assert.Equal(["VIEJO -3 True False", "PRONTO 10 False True", "VACIO 60 False False", "LEJOS 90 False False"], await Lots());
+        Assert.Equal(["VIEJO -3 True False"], await Lots(expired: true));
+        Assert.Equal(["PRONTO 10 False True"], await Lots(soon: true));
+
+        var status = (await batches.SearchBatchesAsync(new SearchBatchRequest { ProductSearchTerm = name, PageSize = 50 })).Data!.Items.ToDictionary(b => b.BatchNumber, b => b.Status);
+        Assert.Equal(("Vencido", "Próximo a vencer", "Activo", "Agotado"), (status["VIEJO"], status["PRONTO"], status["LEJOS"], status["VACIO"]));
     }
 }
