@@ -98,11 +98,12 @@ public sealed class Store
         Written?.Invoke(coll, "DELETED", e, e.Doc);
     }
 
-    /// <summary>Nested lines (BOM items, transfer items…) saved without their id get one.</summary>
+    /// <summary>Nested lines (BOM items, transfer items…) saved without their id get one, under "id" or the key their list names (ingredients: ingredientId).</summary>
     private static void LineIds(JsonObject doc)
     {
-        foreach (var line in doc.Select(p => p.Value).OfType<JsonArray>().SelectMany(a => a.OfType<JsonObject>()))
-            if (J.Key(line, "id") is { } k && J.IsEmptyId(line[k])) line[k] = Guid.NewGuid().ToString();
+        foreach (var (list, lines) in doc.Where(p => p.Value is JsonArray).ToList())
+            foreach (var line in lines!.AsArray().OfType<JsonObject>())
+                if ((J.Key(line, "id") ?? J.Key(line, J.Singular(list) + "Id")) is { } k && J.IsEmptyId(line[k])) line[k] = Guid.NewGuid().ToString();
     }
 }
 
@@ -341,10 +342,11 @@ public static class Resources
             : Reply.Ok(true);
     }
 
-    public static Reply Search(Req r, Store s, Route rt)
+    /// <summary>A page of the documents matching the criteria (and <paramref name="keep"/>, the criteria a resource reads its own way).</summary>
+    public static Reply Search(Req r, Store s, Route rt, Func<Entry, bool>? keep = null)
     {
         var crit = Criteria(r);
-        var rows = Sort(Filter(s.Coll(rt.Coll), crit, rt, s).ToList(), J.Str(J.Get(crit, "orderBy", "sortBy")));
+        var rows = Sort(Filter(s.Coll(rt.Coll), crit, rt, s).Where(keep ?? (_ => true)).ToList(), J.Str(J.Get(crit, "orderBy", "sortBy")));
         var all = new[] { "exportAll", "getAll" }.Any(k => J.Str(J.Get(crit, k)) == "true");
         var size = (int)(J.Dec(J.Get(crit, "pageSize")) ?? 10);
         if (size <= 0) size = 10;
