@@ -18,14 +18,14 @@ public static class Manufacturing
     public static decimal ComponentsCost(Store s, JsonNode? lines, decimal times = 1) =>
         Lines(lines).Sum(l => Required(l, times) * CostPrice(Product(s, l)));
 
-    private static IEnumerable<JsonObject> Lines(JsonNode? lines) =>
+    public static IEnumerable<JsonObject> Lines(JsonNode? lines) =>
         (lines as JsonArray ?? []).OfType<JsonObject>().Where(l => J.Str(J.Get(l, "isDeleted")) != "true");
 
     private static Entry? Product(Store s, JsonObject line) => s.Find("products", J.Str(J.Get(line, "componentProductId", "productId")));
 
     private static decimal CostPrice(Entry? product) => J.Dec(J.Get(product?.Doc, "costPrice")) ?? 0;
 
-    private static decimal Required(JsonObject line, decimal times) =>
+    public static decimal Required(JsonObject line, decimal times) =>
         (J.Dec(J.Get(line, "quantity")) ?? 0) * (1 + (J.Dec(J.Get(line, "wastagePercentage")) ?? 0) / 100) * times;
 
     private static decimal Sum(JsonObject o, params string[] fields) => fields.Sum(f => J.Dec(J.Get(o, f)) ?? 0);

@@ -152,14 +152,10 @@ public static class Stock
         var spec = Spec(s, d)?.Doc;
         var produced = J.Dec(J.Get(d, "actualQuantityProduced")) ?? 0;
         var batches = produced / (J.Dec(J.Get(spec, "outputQuantity")) is > 0 and var output ? output : 1);
-        var cost = 0m;
-        foreach (var line in Items(spec, "items", "ingredients"))
-        {
-            var component = J.Get(line, "componentProductId", "productId");
-            var qty = (J.Dec(J.Get(line, "quantity")) ?? 0) * (1 + (J.Dec(J.Get(line, "wastagePercentage")) ?? 0) / 100) * batches;
-            cost += qty * (J.Dec(J.Get(s.Find("products", J.Str(component))?.Doc, "costPrice")) ?? 0);
-            Book(s, component, J.Get(d, "warehouseId"), -qty, "Production", number);
-        }
+        var lines = J.Get(spec, "items", "ingredients");
+        var cost = Manufacturing.ComponentsCost(s, lines, batches);
+        foreach (var line in Manufacturing.Lines(lines))
+            Book(s, J.Get(line, "componentProductId", "productId"), J.Get(d, "warehouseId"), -Manufacturing.Required(line, batches), "Production", number);
         Book(s, J.Get(d, "productId"), J.Get(d, "warehouseId"), produced, "Production", number, new JsonObject { ["lot"] = J.Get(d, "lotNumber")?.DeepClone() });
         var total = (J.Dec(J.Get(d, "quantityProduced")) ?? 0) + produced;
         d["quantityProduced"] = total;
