@@ -83,13 +83,14 @@ public static class Derived
         });
     }
 
-    /// <summary>A product saved with a new price leaves a row of its price history (product-price).</summary>
-    public static void RecordPrice(Store s, Entry product, decimal? oldPrice)
+    /// <summary>A product saved (or bulk updated) with a new price leaves a row of its price history (product-price), by whom.</summary>
+    public static void RecordPrice(Store s, Entry product, decimal? oldPrice, string? user)
     {
         if (J.Dec(J.Get(product.Doc, "price")) is not { } price || price == oldPrice) return;
         s.Add("productprice", new JsonObject
         {
-            ["id"] = null, ["productId"] = product.Id, ["name"] = J.NameOf(product), ["newPrice"] = price, ["updateDt"] = DateTime.Now
+            ["id"] = null, ["productId"] = product.Id, ["name"] = J.NameOf(product), ["oldPrice"] = oldPrice ?? 0, ["newPrice"] = price,
+            ["updateDt"] = DateTime.Now, ["userName"] = user
         });
     }
 
@@ -175,4 +176,5 @@ public static class Derived
         }
         return reply;
     }
+
 }

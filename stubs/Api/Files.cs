@@ -98,6 +98,12 @@ public static class Reports
         ("aging", "clients"), ("product", "products"), ("stock", "products"), ("inventory", "products"), ("price", "products")
     ];
 
+    // Reports worked out from several stored resources rather than listing one: their title and the rows they list.
+    private static readonly Dictionary<string, (string Title, Func<JsonObject, Store, IEnumerable<JsonObject>> Rows)> Computed = new()
+    {
+        ["pricehistory"] = ("Historial de precios", Prices.Rows)
+    };
+
     private static readonly HashSet<string> Prefixes = ["reports", "trendsanalysis", "query", "fiscalexport"];
 
     public static bool IsFile(Req r)
@@ -175,8 +181,9 @@ public static class Reports
         else
         {
             var coll = Source(names);
-            var docs = Resources.Filter(store.Coll(coll), Criteria(r), null).Select(e => e.Doc).ToList();
-            title = $"Reporte de {coll}";
+            var computed = Computed.GetValueOrDefault(names.ElementAtOrDefault(1) ?? "");
+            var docs = computed.Rows?.Invoke(Criteria(r), store).ToList() ?? Resources.Filter(store.Coll(coll), Criteria(r), null).Select(e => e.Doc).ToList();
+            title = computed.Title ?? $"Reporte de {coll}";
             headers = docs.SelectMany(d => d.Where(p => p.Value is JsonValue).Select(p => p.Key)).Distinct().Take(12).ToList();
             rows = docs.Select(d => headers.Select(h => J.Str(d[h]) ?? "").ToList()).ToList();
         }

@@ -154,7 +154,7 @@ public static class Resources
     private static readonly HashSet<string> BoolWrites =
     [
         "company", "company/erpconfig", "company/securitypolicy", "roles", "devices", "logs", "cashregister",
-        "customeraccount", "email/send", "email/senddocument", "products/bulkpriceupdate", "products/bulkcleanup/quickrename",
+        "customeraccount", "email/send", "email/senddocument", "products/bulkcleanup/quickrename",
         "store/wishlist", "cloudconfig/uploadcredentials", "Erp:securitypolicy"
     ];
     private static readonly HashSet<string> IdReturns =
@@ -298,9 +298,10 @@ public static class Resources
         if (rt.Coll == "products" && (J.IsEmptyId(J.Get(body, "productCode")) || J.Eq(J.Get(body, "productCode"), "aut"))) // the API numbers a product that comes without its code (or "aut")
             J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
                 ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
+        if (rt.Coll == "products" && Prices.IvaRates.TryGetValue((int)(J.Dec(J.Get(body, "ivaId")) ?? 0), out var rate)) J.Set(body, "iva", rate);
         if (e is null) e = s.Add(rt.Coll, body, rt.Id);
         else s.Update(e, body);
-        if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice);
+        if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice, r.User?.User.C.UserName);
 
         if (rt.Hint is null && In(BoolWrites, r, rt.Coll)) return Reply.Ok(true);
         if (rt.Hint is null && r.Method == "POST" && In(IdReturns, r, rt.Coll)) return Reply.Ok(e.Id); // their POST saves create or update
@@ -526,7 +527,7 @@ public static class Resources
             if (equal.Any(p => (J.Get(e.Doc, p.Key) ?? (J.Norm(p.Key) == "statuscode" ? J.Get(e.Doc, "status") : null)) is { } v
                     && !(p.Text ? J.Str(v)?.Contains(p.Value!, StringComparison.CurrentCultureIgnoreCase) == true : J.Eq(v, p.Value)))) continue;
             if (term is not null && !e.Doc.Any(p => p.Key != "createdAt" && p.Value is JsonValue && J.Str(p.Value) is { } sv
-                    && sv.Contains(term, StringComparison.CurrentCultureIgnoreCase))) continue;
+                    && sv.Contains(term, StringComparison.CurrentCultureIgnoreCase)) && !ProductMatches(s, e.Doc, term)) continue;
             if (!string.IsNullOrEmpty(product) && !ProductMatches(s, e.Doc, product)) continue;
             if (stock is { Length: > 0 } && !StockMatches(e.Doc, stock)) continue;
             yield return e;

@@ -26,7 +26,7 @@ public class DeskAnalyticsPageTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         var (yerba, cafe, provider) = (ApiStandIn.Unique("Yerba"), ApiStandIn.Unique("Café"), ApiStandIn.Unique("Distribuidora"));
-        var (bigClient, smallClient) = (await NewClientAsync("Cliente"), await NewClientAsync("Cliente"));
+        var (bigClient, smallClient) = (await NewClientAsync(stub.Host, "Cliente"), await NewClientAsync(stub.Host, "Cliente"));
         var products = ctx.Services.GetRequiredService<IProductService>();
         var yerbaId = (await products.CreateProductAsync(new SaveProductRequest { Name = yerba, Price = 1000m, Active = true })).Data!.EntityId;
         var cafeId = (await products.CreateProductAsync(new SaveProductRequest { Name = cafe, Price = 250m, Active = true })).Data!.EntityId;
@@ -84,11 +84,11 @@ public class DeskAnalyticsPageTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     /// <summary>A client stored as the clients list shows it (the ERP client service's save request carries no fields).</summary>
-    private async Task<(Guid Id, string Name)> NewClientAsync(string prefix)
+    internal static async Task<(Guid Id, string Name)> NewClientAsync(Syrilix.Stub.StubHost host, string prefix)
     {
         var name = ApiStandIn.Unique(prefix);
         using var api = new HttpClient();
-        var saved = await (await api.PostAsJsonAsync(stub.Host.ErpUrl + "api/clients", new { clientId = (Guid?)null, name, active = true }))
+        var saved = await (await api.PostAsJsonAsync(host.ErpUrl + "api/clients", new { clientId = (Guid?)null, name, active = true }))
             .Content.ReadFromJsonAsync<System.Text.Json.Nodes.JsonObject>();
         return (Guid.Parse(saved!["data"]!["entityId"]!.GetValue<string>()), name);
     }
@@ -96,7 +96,7 @@ public class DeskAnalyticsPageTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     private static ProductModel Line(Guid productId, string name, decimal quantity, decimal price) =>
         new() { ProductId = productId, Description = name, Quantity = quantity, Price = price, TaxRate = 21m, Size = "", Color = "" };
 
-    private static string Kpi(IRenderedComponent<Routes> routes, string label) =>
+    internal static string Kpi(IRenderedComponent<Routes> routes, string label) =>
         routes.FindAll(".report-kpi-card").Single(c => c.QuerySelector(".report-kpi-label")!.TextContent == label).QuerySelector(".report-kpi-value")!.TextContent;
 
     private static string Money(decimal amount) => amount.ToString("N2");

@@ -1,0 +1,121 @@
+using System.Text;
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Syrilix.Admin.Client.Services.Clients;
+using Syrilix.Admin.Models.Cities;
+using Syrilix.Admin.Models.Reports;
+using Syrilix.Admin.Models.States;
+using Syrilix.ERP.Client.Services;
+using Syrilix.ERP.Client.Services.Admin;
+using Syrilix.ERP.Client.Services.Analytics;
+using Syrilix.ERP.Client.Services.Finance;
+using Syrilix.ERP.Desk.Components;
+using Syrilix.ERP.Models;
+using Syrilix.ERP.Models.Admin.ClientSpecialPrice;
+using Syrilix.ERP.Models.Admin.Company;
+using Syrilix.ERP.Models.Admin.Finance;
+using Syrilix.ERP.Models.Admin.PriceHistory;
+using Syrilix.ERP.Models.Admin.PriceList;
+using Syrilix.ERP.Models.Admin.Product;
+using Syrilix.ERP.Models.Analytics;
+using Syrilix.ERP.Models.CreditNote;
+using Syrilix.ERP.Models.Shared;
+using Syrilix.Tests.DeskPages;
+using Syrilix.Tests.DeskShell;
+
+namespace Syrilix.Tests.DeskJobs;
+
+/// <summary>What the API stand-in works out from what it holds (prices, credit notes, aging, companies, schedules), read through the
+/// screens and the program's client services.</summary>
+public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(15);
+
+    private static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
+
+    private async Task<BunitContext> SignedInAsync()
+    {
+        var ctx = DeskShellTests.NewContext(stub.Host);
+        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
+        return ctx;
+    }
+
+    private static IRenderedComponent<Routes> Open(BunitContext ctx, string route)
+    {
+        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
+        return ctx.Render<Routes>();
+    }
+
+    private static async Task<Guid> ProductAsync(BunitContext ctx, string name, decimal price, decimal cost = 0, int ivaId = 0) =>
+        (await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = name, Price = price, CostPrice = cost, IvaId = ivaId, Active = true }))
+        .Data!.EntityId;
+
+    [Fact]
+    public async Task Bulk_price_update_changes_the_selected_products_by_its_mode_value_and_rounding()
+    {
+        await using var ctx = await SignedInAsync();
+        var (first, second) = (await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 150m, 100m), await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 100m, 80m));
+        var products = Service<IProductService>(ctx);
+
+        Assert.True((await products.BulkUpdatePricesAsync(new BulkPriceUpdateRequest { ProductIds = [first, second], UpdateMode = PriceUpdateMode.CostPercentage, Value = 10 })).Data);
+        Assert.True((await products.BulkUpdatePricesAsync(new BulkPriceUpdateRequest
+        {
+            ProductIds = [second], UpdateMode = PriceUpdateMode.SaleFixedAmount, Value = 7, RoundingMode = RoundingMode.Up, RoundingStep = 10
+        })).Data);
+
+        var (a, b) = ((await products.GetProductAsync(first)).Data!, (await products.GetProductAsync(second)).Data!);
+        Assert.Equal((110m, 165m), (a.CostPrice, a.Price)); // the cost up 10 %, the price again at its 50 % margin
+        Assert.Equal((88m, 120m), (b.CostPrice, b.Price)); // 110 + 7, rounded up to 10
+    }
+
+    [Fact]
+    public async Task Price_history_lists_each_change_from_the_form_and_the_bulk_update_with_its_pdf_and_excel()
+    {
+        await using var ctx = await SignedInAsync();
+        var name = ApiStandIn.Unique("Aceite");
+        var product = await ProductAsync(ctx, name, 100m);
+        Assert.True((await Service<IProductService>(ctx).UpdateProductAsync(product, new SaveProductRequest { Name = name, Price = 120m, Active = true })).Status);
+        Assert.True((await Service<IProductService>(ctx).BulkUpdatePricesAsync(new BulkPriceUpdateRequest
+        {
+            ProductIds = [product], UpdateMode = PriceUpdateMode.SalePercentage, Value = 10
+        })).Data);
+
+        var reports = Service<IReportService>(ctx);
+        var request = new GetPriceHistoryReportRequest { ProductId = product, StartDate = DateTime.UtcNow.AddHours(-1), EndDate = DateTime.UtcNow.AddHours(1), PageSize = 25 };
+        var report = await reports.GetPriceHistoryReportAsync(request);
+        Assert.Equal([(120m, 132m, 10m), (100m, 120m, 20m), (0m, 100m, 0m)], report.Items.Select(i => (i.OldPrice, i.NewPrice, i.VariationPercent)));
+        Assert.Equal((3, 2, 0, 20m, name), (report.TotalCount, report.IncreasesCount, report.DecreasesCount, report.MaxIncreasePercent, report.MaxIncreaseProduct));
+        Assert.Equal("admin", report.Items[0].UserName);
+        Assert.Contains($"{name} | 120 | 132", Encoding.Latin1.GetString(await reports.GeneratePriceHistoryReportPdfAsync(request)));
+        Assert.NotEmpty(await reports.GeneratePriceHistoryReportExcelAsync(request));
+
+        var form = await Service<IPriceHistoryService>(ctx).GetPriceHistoryAsync(new GetPriceHistoryRequest { ProductId = product, YearFrom = DateTime.Now.Year - 1, YearTo = DateTime.Now.Year });
+        Assert.Equal([100m, 120m, 132m], form.Data!.PriceHistories.Select(h => h.NewPrice ?? 0));
+    }
+
+    [Fact]
+    public async Task Price_list_items_and_client_special_prices_are_found_by_the_product_name()
+    {
+        await using var ctx = await SignedInAsync();
+        var name = ApiStandIn.Unique("Mermelada");
+        var product = await ProductAsync(ctx, name, 500m);
+        var lists = Service<IPriceListService>(ctx);
+        var list = (await lists.SaveAsync(new SavePriceListRequest { Name = ApiStandIn.Unique("Mayorista"), Description = "", ValidFrom = DateTime.Today, Active = true })).Data!.EntityId;
+        Assert.True((await lists.SaveItemAsync(list, new SavePriceListItemRequest { PriceListId = list, ProductId = product, Price = 450m })).Status);
+        var (client, _) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
+        var special = Service<IClientSpecialPriceService>(ctx);
+        Assert.True((await special.CreateSpecialPriceAsync(new SaveClientSpecialPriceRequest { ClientId = client, ProductId = product, Price = 400m })).Status);
+
+        Assert.Equal(450m, (await lists.SearchPriceListItemsAsync(list, new SearchPriceListItemRequest { PriceListId = list, Term = name })).Data!.Items.Single().Price);
+        Assert.Equal(400m, (await special.SearchSpecialPricesAsync(new SearchClientSpecialPriceRequest { SearchTerm = name })).Data!.Items.Single().Price);
+    }
+
+    [Fact]
+    public async Task A_product_takes_the_iva_rate_of_its_iva_code()
+    {
+        await using var ctx = await SignedInAsync();
+        var product = await ProductAsync(ctx, ApiStandIn.Unique("Pan"), 100m, ivaId: 4);
+        Assert.Equal(10.5m, (await Service<IProductService>(ctx).GetProductAsync(product)).Data!.Iva);
+    }
+}
