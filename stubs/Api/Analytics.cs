@@ -2,7 +2,8 @@
 // reads (trends-analysis/analyze-sales, top-products, analyze-clients, analyze-purchases, top-purchased-products,
 // analyze-providers), worked out from the stored invoices and tickets (Sales.cs), purchases, products, clients and
 // providers of the date range asked: totals by day, week or month with the hours of sale, the products sold and bought
-// most, and the client and provider rankings. A document that names another company than the one asked is left out.
+// most, and the client and provider rankings; and the aging report (aging-report), what each client still owes on its
+// current-account sales by age. A document that names another company than the one asked is left out.
 using System.Globalization;
 using System.Text.Json.Nodes;
 
@@ -16,7 +17,8 @@ public static class Analytics
     private sealed record Doc(Entry Entry, DateTime Date, decimal Total, int Source);
 
     public static bool Handles(Req r) => r.Method == "POST"
-        && r.S(1) is "analyzesales" or "topproducts" or "analyzeclients" or "analyzepurchases" or "toppurchasedproducts" or "analyzeproviders";
+        && r.S(1) is "analyzesales" or "topproducts" or "analyzeclients" or "analyzepurchases" or "toppurchasedproducts" or "analyzeproviders"
+            or "agingreport";
 
     public static Reply Handle(Req r, Store s)
     {
@@ -29,6 +31,7 @@ public static class Analytics
             "topproducts" => new JsonObject { ["products"] = Products(SalesOf(b, s), s, top, "saleProducts", "price", "price", "salesCount", "totalRevenue") },
             "analyzeclients" => new JsonObject { ["clients"] = Clients(SalesOf(b, s), s, top) },
             "analyzepurchases" => PurchaseTrends(b, s, offset),
+            "agingreport" => Aging(b, s),
             "toppurchasedproducts" => new JsonObject { ["products"] = Products(PurchasesOf(b, s), s, top, "purchaseProducts", "unitPrice", "costPrice", "purchaseCount", "totalExpenses") },
             _ => new JsonObject { ["providers"] = Providers(PurchasesOf(b, s), s, top) }
         };
@@ -203,6 +206,66 @@ public static class Analytics
             };
         }).OrderByDescending(p => J.Dec(p["totalExpenses"]));
         return new JsonArray((top > 0 ? rows.Take(top) : rows).Select(p => (JsonNode)p).ToArray());
+    }
+
+    /// <summary>AgingReportResponse: the clients' balances (AgingRows), their total, what is over 60 days, and the debtors.</summary>
+    private static JsonObject Aging(JsonObject b, Store s)
+    {
+        var rows = AgingRows(b, s).ToList();
+        var total = rows.Sum(x => J.Dec(x["totalBalance"]) ?? 0);
+        return new JsonObject
+        {
+            ["asOfDate"] = Sales.Date(J.Get(b, "asOfDate")) ?? DateTime.UtcNow,
+            ["summary"] = new JsonObject
+            {
+                ["totalReceivables"] = total, ["netWorkingCapitalBalance"] = total, ["debtorsCount"] = rows.Count,
+                ["criticalOver60Receivables"] = rows.Sum(x => (J.Dec(x["days61To90"]) ?? 0) + (J.Dec(x["daysOver90"]) ?? 0))
+            },
+            ["receivables"] = new JsonArray(rows.ToArray<JsonNode>())
+        };
+    }
+
+    /// <summary>
+    /// What each client (holding the search term) still owes at the cut-off date (AsOfDate) on its current-account sales of the range:
+    /// each sale's total less its credit notes and the payments imputed to it, the rest of its payments going to the oldest sales; by
+    /// the days past its due date (PaymentDueDate, else its date): not due, 1-30, 31-60, 61-90, over 90. Scope 2 asks for payables only.
+    /// </summary>
+    public static IEnumerable<JsonObject> AgingRows(JsonObject b, Store s)
+    {
+        var asOf = Sales.Date(J.Get(b, "asOfDate")) ?? DateTime.UtcNow;
+        var range = new JsonObject { ["startDate"] = J.Get(b, "startDate")?.DeepClone(), ["endDate"] = asOf, ["companyId"] = J.Get(b, "companyId")?.DeepClone() };
+        var term = J.Str(J.Get(b, "searchTerm"));
+        if (J.Str(J.Get(b, "scope")) is "2" or "PayablesOnly") yield break;
+        var sales = SalesOf(range, s).Where(d => J.Get(d.Entry.Doc, "paymentInfo") is JsonObject p
+            && Cash.Bucket($"{J.Str(J.Get(p, "paymentType"))} {J.Str(J.Get(p, "paymentProvider"))}") == "OnAccount");
+        string[] buckets = ["currentNotDue", "days1To30", "days31To60", "days61To90", "daysOver90"];
+        foreach (var g in sales.GroupBy(d => J.Str(J.Get(d.Entry.Doc, "clientId")) ?? ""))
+        {
+            var payments = s.Coll("customeraccount").Where(e => J.Eq(J.Get(e.Doc, "clientId"), g.Key)).Select(e => e.Doc).ToList();
+            var imputed = payments.SelectMany(p => (J.Get(p, "imputations") as JsonArray ?? []).OfType<JsonObject>()).ToList();
+            var loose = payments.Sum(p => J.Dec(J.Get(p, "totalAmount")) ?? 0) - imputed.Sum(i => J.Dec(J.Get(i, "allocatedAmount")) ?? 0);
+            var row = new JsonObject { ["name"] = s.Find("clients", g.Key) is { } client ? J.NameOf(client) : J.Str(J.Get(g.First().Entry.Doc, "clientName")) };
+            foreach (var bucket in buckets.Append("totalBalance")) row[bucket] = 0m;
+            var unpaid = new List<DateTime>();
+            foreach (var d in g.OrderBy(d => d.Date))
+            {
+                var owed = d.Total
+                    - s.Coll("creditnote").Where(e => J.Eq(J.Get(e.Doc, d.Source == 3 ? "ticketId" : "saleId"), d.Entry.Key)).Sum(e => J.Dec(J.Get(e.Doc, "total")) ?? 0)
+                    - imputed.Where(i => J.Eq(J.Get(i, "saleId"), d.Entry.Key)).Sum(i => J.Dec(J.Get(i, "allocatedAmount")) ?? 0);
+                var paid = Math.Clamp(loose, 0, Math.Max(owed, 0));
+                (owed, loose) = (owed - paid, loose - paid);
+                if (owed <= 0) continue;
+                var days = (asOf - (Sales.Date(J.Get(d.Entry.Doc, "paymentDueDate")) ?? d.Date)).Days;
+                var bucket = buckets[days <= 0 ? 0 : days <= 30 ? 1 : days <= 60 ? 2 : days <= 90 ? 3 : 4];
+                row[bucket] = J.Dec(row[bucket]) + owed;
+                row["totalBalance"] = J.Dec(row["totalBalance"]) + owed;
+                unpaid.Add(d.Date);
+            }
+            if (unpaid.Count == 0 || term is not null && J.Str(row["name"])?.Contains(term, StringComparison.CurrentCultureIgnoreCase) != true) continue;
+            row["unpaidDocumentsCount"] = unpaid.Count;
+            row["oldestDocumentDate"] = unpaid.Min();
+            yield return row;
+        }
     }
 
     /// <summary>The net amount the document was sent with, or its total where it has none.</summary>

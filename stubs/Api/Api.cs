@@ -188,6 +188,7 @@ public static class Api
             case "logs" or "backup" when Maintenance.Handles(r): return Maintenance.Handle(r, st);
             case "pricecalculator" when r.Backend == Backend.Erp: return Derived.Prices(r, st.Erp);
             case "creditnote" when r.S(1) == "availableitems": return Derived.AvailableItems(r, st.StoreOf(r.Backend));
+            case "creditnote" when r.Method == "POST" && r.Segs.Count == 1: return CreditNotes.Create(r, st.StoreOf(r.Backend));
             case "products" when r.S(1) == "bulkpriceupdate": return Prices.BulkUpdate(r, st.StoreOf(r.Backend));
             case "reports" when r.S(1) == "pricehistory" && !Reports.IsFile(r): return Prices.Report(r, st.StoreOf(r.Backend));
             case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));

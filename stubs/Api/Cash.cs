@@ -157,11 +157,10 @@ public static class Cash
 
     private static decimal Signed(JsonObject m) => (J.Dec(J.Get(m, "amount")) ?? 0) * (J.Eq(J.Get(m, "type"), "Expense") ? -1 : 1);
 
-    private static string BucketOf(JsonObject m)
-    {
-        var words = $"{J.Str(J.Get(m, "paymentWayName"))} {J.Str(J.Get(m, "methodCode"))}".ToLowerInvariant();
-        return Methods.First(x => x.Words.Any(words.Contains)).Bucket;
-    }
+    private static string BucketOf(JsonObject m) => Bucket($"{J.Str(J.Get(m, "paymentWayName"))} {J.Str(J.Get(m, "methodCode"))}");
+
+    /// <summary>The bucket of a payment's words (its way or type, and its method or provider): OnAccount is the current account.</summary>
+    public static string Bucket(string words) => Methods.First(x => x.Words.Any(words.ToLowerInvariant().Contains)).Bucket;
 
     /// <summary>Each session (SearchCashSessionsResponse) with its last count, newest first; an open one not yet counted has no closure.</summary>
     private static IEnumerable<JsonObject> SessionRows(Store s) => s.Coll(Sessions).OrderByDescending(e => e.Seq).Select(e =>

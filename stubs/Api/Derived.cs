@@ -34,32 +34,39 @@ public static class Derived
         };
     }
 
-    /// <summary>creditnote/available-items/{FE|Ticket}/{id}: the sale's (ticket's) lines less what its credit notes returned.</summary>
+    /// <summary>creditnote/available-items/{FE|Ticket}/{id}: the sale (ticket) with its lines less what its credit notes returned.</summary>
     public static Reply AvailableItems(Req r, Store s)
     {
         var isTicket = r.S(2) == "ticket";
         var docId = r.Segs.Count > 3 ? r.Segs[3] : null;
         if (s.Find(isTicket ? "tickets" : "sales", docId) is not { } doc) return Reply.NotFound("el comprobante");
+        return Reply.Ok(new JsonObject
+        {
+            ["documentNumber"] = J.Str(J.Get(doc.Doc, "invoiceNumber", "number")) ?? "", ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
+            ["clientName"] = J.Get(doc.Doc, "clientName")?.DeepClone(), ["documentDt"] = J.Get(doc.Doc, "invoiceDt")?.DeepClone(),
+            ["total"] = J.Dec(J.Get(doc.Doc, "total")) ?? 0, ["creditNoteStatus"] = J.Get(doc.Doc, "creditNoteStatus")?.DeepClone() ?? "None",
+            ["pointOfSale"] = J.Dec(J.Get(doc.Doc, "posId")) ?? 0, ["items"] = new JsonArray(Returnable(s, doc, isTicket).ToArray<JsonNode>())
+        });
+    }
+
+    /// <summary>Each line of a sale (ticket) with the units its credit notes returned (their creditNoteProducts) and those left.</summary>
+    public static List<JsonObject> Returnable(Store s, Entry doc, bool isTicket)
+    {
         var returned = s.Coll("creditnote").Where(e => J.Eq(J.Get(e.Doc, isTicket ? "ticketId" : "saleId"), doc.Key))
-            .SelectMany(e => (J.Get(e.Doc, "products", "items") as JsonArray ?? []).OfType<JsonObject>()).ToList();
-        var items = (J.Get(doc.Doc, "saleProducts", "products", "items") as JsonArray ?? []).OfType<JsonObject>().Select(line =>
+            .SelectMany(e => (J.Get(e.Doc, "creditNoteProducts") as JsonArray ?? []).OfType<JsonObject>()).ToList();
+        return (J.Get(doc.Doc, "saleProducts", "products", "items") as JsonArray ?? []).OfType<JsonObject>().Select(line =>
         {
             var product = J.Str(J.Get(line, "productId"));
             var quantity = J.Dec(J.Get(line, "quantity")) ?? 0;
             var back = returned.Where(x => J.Eq(J.Get(x, "productId"), product)).Sum(x => J.Dec(J.Get(x, "quantity")) ?? 0);
-            return (JsonNode)new JsonObject
+            return new JsonObject
             {
                 ["productId"] = product, ["productName"] = J.Str(J.Get(line, "productName", "description")) ?? "",
                 ["originalQuantity"] = quantity, ["returnedQuantity"] = back, ["availableQuantity"] = Math.Max(quantity - back, 0),
                 ["unitPrice"] = J.Dec(J.Get(line, "unitPrice", "price")) ?? 0, ["iva"] = J.Dec(J.Get(line, "iva", "taxRate")) ?? 0,
                 ["isExempt"] = J.Str(J.Get(line, "isExempt")) == "true", ["unitAbbreviation"] = J.Str(J.Get(line, "unitAbbreviation")) ?? ""
             };
-        }).ToArray();
-        return Reply.Ok(new JsonObject
-        {
-            ["documentNumber"] = J.Str(J.Get(doc.Doc, "invoiceNumber", "number")) ?? "", ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
-            ["pointOfSale"] = J.Dec(J.Get(doc.Doc, "posId")) ?? 0, ["items"] = new JsonArray(items)
-        });
+        }).ToList();
     }
 
     /// <summary>PaymentIntegration/toggle/{provider}?inactive=: sets the flag on that provider's integrations.</summary>

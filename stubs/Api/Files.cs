@@ -95,13 +95,13 @@ public static class Reports
         ("purchase", "purchase"), ("provider", "purchase"), ("cashregister", "cashregister"), ("cash", "cash"),
         ("sale", "sales"), ("trend", "sales"), ("profit", "sales"), ("financial", "sales"), ("topproduct", "sales"),
         ("sifere", "sales"), ("libroiva", "sales"), ("dashboard", "sales"), ("customer", "clients"), ("client", "clients"),
-        ("aging", "clients"), ("product", "products"), ("stock", "products"), ("inventory", "products"), ("price", "products")
+        ("product", "products"), ("stock", "products"), ("inventory", "products"), ("price", "products")
     ];
 
     // Reports worked out from several stored resources rather than listing one: their title and the rows they list.
     private static readonly Dictionary<string, (string Title, Func<JsonObject, Store, IEnumerable<JsonObject>> Rows)> Computed = new()
     {
-        ["pricehistory"] = ("Historial de precios", Prices.Rows)
+        ["pricehistory"] = ("Historial de precios", Prices.Rows), ["aging"] = ("Antigüedad de saldos", Analytics.AgingRows)
     };
 
     private static readonly HashSet<string> Prefixes = ["reports", "trendsanalysis", "query", "fiscalexport"];

@@ -105,19 +105,23 @@ public static class Sales
     {
         var d = e.Doc;
         var pos = (int)(J.Dec(J.Get(d, "posId")) ?? 0);
-        var number = long.TryParse(J.Str(J.Get(d, "invoiceNumber")), out var n) ? n : 0;
         var payment = J.Get(d, "paymentInfo") as JsonObject;
         return new JsonObject
         {
-            ["invoiceId"] = e.Id, ["invoiceInfo"] = $"{Kinds[source].Label} {pos:D4}-{number:D8}",
+            ["invoiceId"] = e.Id, ["invoiceInfo"] = $"{Kinds[source].Label} {Number(d)}",
             ["total"] = J.Dec(J.Get(d, "total")) ?? 0, ["netAmount"] = J.Dec(J.Get(d, "netAmount")) ?? 0,
             ["invoiceDt"] = J.Get(d, "invoiceDt")?.DeepClone(), ["posId"] = pos, ["posName"] = J.Get(d, "posName")?.DeepClone(),
             ["source"] = source, ["clientName"] = J.Get(d, "clientName")?.DeepClone(),
             ["paymentType"] = J.Get(payment, "paymentType")?.DeepClone(), ["paymentProvider"] = J.Get(payment, "paymentProvider")?.DeepClone(),
             ["transactionNumber"] = J.Get(payment, "transactionNumber")?.DeepClone(), ["saleId"] = J.Get(d, "saleId")?.DeepClone(),
-            ["discount"] = J.Dec(J.Get(d, "discount")) ?? 0, ["surcharge"] = J.Dec(J.Get(d, "surcharge")) ?? 0
+            ["discount"] = J.Dec(J.Get(d, "discount")) ?? 0, ["surcharge"] = J.Dec(J.Get(d, "surcharge")) ?? 0,
+            ["creditNoteStatus"] = J.Get(d, "creditNoteStatus")?.DeepClone() ?? "None"
         };
     }
+
+    /// <summary>A document's point of sale and number as printed (0001-00000001).</summary>
+    public static string Number(JsonObject d) =>
+        $"{(int)(J.Dec(J.Get(d, "posId")) ?? 0):D4}-{(long.TryParse(J.Str(J.Get(d, "invoiceNumber")), out var n) ? n : 0):D8}";
 
     public static DateTime? Date(JsonNode? n) =>
         DateTime.TryParse(J.Str(n), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var d) ? d : null;

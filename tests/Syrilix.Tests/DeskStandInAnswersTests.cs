@@ -51,6 +51,17 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         (await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = name, Price = price, CostPrice = cost, IvaId = ivaId, Active = true }))
         .Data!.EntityId;
 
+    private static async Task<Guid> SaleAsync(BunitContext ctx, Guid client, decimal total, SalePaymentInfo payment, params ProductModel[] lines)
+    {
+        var sale = await Service<ISaleService>(ctx).SaveSaleAsync(new SaveSaleRequest
+        {
+            ClientId = client, InvoiceDt = DateTime.Now, Source = SourceCode.FacturaElectronica, Total = total, PosId = 1, PosName = "Mostrador",
+            SaleProducts = [.. lines], PaymentInfo = payment
+        }, enableOfflineFallback: false);
+        Assert.True(sale.Status, sale.Message);
+        return sale.Data!.EntityId;
+    }
+
     [Fact]
     public async Task Bulk_price_update_changes_the_selected_products_by_its_mode_value_and_rounding()
     {
@@ -92,6 +103,55 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
 
         var form = await Service<IPriceHistoryService>(ctx).GetPriceHistoryAsync(new GetPriceHistoryRequest { ProductId = product, YearFrom = DateTime.Now.Year - 1, YearTo = DateTime.Now.Year });
         Assert.Equal([100m, 120m, 132m], form.Data!.PriceHistories.Select(h => h.NewPrice ?? 0));
+    }
+
+    [Fact]
+    public async Task Aging_report_shows_what_a_client_still_owes_on_current_account_sales()
+    {
+        await using var ctx = await SignedInAsync();
+        var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Deudor");
+        await SaleAsync(ctx, client, 1000m, new SalePaymentInfo { PaymentType = "Cuenta Corriente", PaymentProvider = "OnAccount" });
+        await SaleAsync(ctx, client, 400m, new SalePaymentInfo()); // cash: nothing owed
+        Assert.True((await Service<ICustomerAccountService>(ctx).RegisterPaymentAsync(new RegisterCustomerPaymentRequest { ClientId = client, TotalAmount = 300m })).Status);
+
+        var page = Open(ctx, "/analytics/aging-report");
+        page.WaitForAssertion(() =>
+        {
+            Assert.Contains(700m.ToString("N2"), DeskAnalyticsPageTests.Kpi(page, "Total a Cobrar (CxC)"));
+            Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(clientName) && r.TextContent.Contains(700m.ToString("N2")));
+        }, Wait);
+        var pdf = await Service<IReportService>(ctx).GenerateAgingReportPdfAsync(new AgingReportRequest { SearchTerm = clientName });
+        Assert.Contains($"{clientName} | 700", Encoding.Latin1.GetString(pdf).Replace("(", ""));
+    }
+
+    [Fact]
+    public async Task A_credit_note_is_listed_with_its_number_client_and_total_and_the_invoice_shows_what_was_returned()
+    {
+        await using var ctx = await SignedInAsync();
+        var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
+        var name = ApiStandIn.Unique("Yerba");
+        var product = await ProductAsync(ctx, name, 1000m);
+        var sale = await SaleAsync(ctx, client, 2000m, new SalePaymentInfo(),
+            new ProductModel { ProductId = product, Description = name, Quantity = 2, Price = 1000m, Size = "", Color = "" });
+        var notes = Service<ICreditNoteService>(ctx);
+        Assert.True((await notes.SaveCreditNoteAsync(new SaveCreditNoteRequest
+        {
+            SaleId = sale, ClientId = client, Reason = "Fallado",
+            CreditNoteProducts = [new CreditNoteProductModel { ProductId = product, ProductName = name, Quantity = 1, UnitPrice = 1000m }]
+        })).Status);
+
+        var invoice = (await notes.GetAvailableItemsForCreditNoteAsync("FE", sale)).Data!;
+        Assert.Equal((clientName, 2000m, DateTime.Today, "Partial"), (invoice.ClientName, invoice.Total, invoice.DocumentDt.ToLocalTime().Date, invoice.CreditNoteStatus));
+        Assert.Equal((1m, 1m), (invoice.Items.Single().ReturnedQuantity, invoice.Items.Single().AvailableQuantity));
+
+        var page = Open(ctx, "/creditnotes");
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(clientName)
+            && r.TextContent.Contains("0001-00000001") && r.TextContent.Contains("Factura Electrónica") && r.TextContent.Contains(1000m.ToString("N2"))), Wait);
+        var note = (await notes.SearchCreditNotesAsync(new SearchCreditNotesRequest { ClientName = clientName })).Data!.Items.Single();
+        Assert.Equal("Fallado", (await notes.GetCreditNoteAsync(note.CreditNoteId)).Data!.Reason); // "Ver detalles"
+
+        await page.InvokeAsync(() => ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/reprint"));
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(clientName) && r.TextContent.Contains("N/C Parcial")), Wait);
     }
 
     [Fact]
