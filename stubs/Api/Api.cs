@@ -191,6 +191,7 @@ public static class Api
             case "creditnote" when r.Method == "POST" && r.Segs.Count == 1: return CreditNotes.Create(r, st.StoreOf(r.Backend));
             case "products" when r.S(1) == "bulkpriceupdate": return Prices.BulkUpdate(r, st.StoreOf(r.Backend));
             case "reports" when r.S(1) == "pricehistory" && !Reports.IsFile(r): return Prices.Report(r, st.StoreOf(r.Backend));
+            case "scheduledreports" when r.Method == "GET" && r.Segs.Count == 1: return Derived.Schedules(r, st.Admin);
             case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));
             case "productprice" when r.Method == "GET" && r.Segs.Count == 1: return Derived.PriceHistory(r, st.StoreOf(r.Backend));
             case "customeraccount" when r.S(2) == "balance": return Derived.Balance(r, st.StoreOf(r.Backend));

@@ -184,4 +184,28 @@ public static class Derived
         return reply;
     }
 
+    /// <summary>scheduled-reports: the stored schedules, each with its next run (UTC) worked out from its type (daily, weekly on
+    /// DayOfWeek, monthly on DayOfMonth or the month's last day), its time (business time, UTC-3) and its start and end dates.</summary>
+    public static Reply Schedules(Req r, Store s)
+    {
+        var reply = Resources.Handle(r, s);
+        var offset = TimeSpan.FromHours(-3);
+        foreach (var row in (reply.Json?["data"] as JsonArray ?? []).OfType<JsonObject>())
+        {
+            var from = new[] { DateTime.UtcNow, Sales.Date(J.Get(row, "startDate")) ?? DateTime.MinValue }.Max() + offset;
+            var time = TimeSpan.TryParse(J.Str(J.Get(row, "time")), out var t) ? t : new TimeSpan(8, 0, 0);
+            var weekDay = (int)(J.Dec(J.Get(row, "dayOfWeek")) ?? 1);
+            var monthDay = (int)(J.Dec(J.Get(row, "dayOfMonth")) ?? 1);
+            var type = J.Str(J.Get(row, "scheduleType"))?.ToLowerInvariant();
+            var at = Enumerable.Range(0, 63).Select(n => from.Date.AddDays(n) + time).FirstOrDefault(x => x > from && type switch
+            {
+                "weekly" => (int)x.DayOfWeek == weekDay,
+                "monthly" => x.Day == Math.Min(monthDay, DateTime.DaysInMonth(x.Year, x.Month)),
+                _ => true
+            });
+            DateTime? next = at == default ? null : DateTime.SpecifyKind(at - offset, DateTimeKind.Utc);
+            row["nextRunDate"] = next > Sales.Date(J.Get(row, "endDate")) ? null : next;
+        }
+        return reply;
+    }
 }

@@ -273,14 +273,17 @@ public static class Resources
             ? Reply.Ok(Shaped(s, e))
             : Reply.NotFound();
 
-    public static JsonObject WithoutNulls(Entry e) =>
-        new(e.Doc.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value!.DeepClone())));
+    public static JsonObject WithoutNulls(Entry e) => WithoutNulls(e.Doc);
+
+    // Also in the parts it holds (company/erp-config's erpSetting, storeSetting…).
+    private static JsonObject WithoutNulls(JsonObject o) =>
+        new(o.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value is JsonObject part ? WithoutNulls(part) : p.Value!.DeepClone())));
 
     private static Reply List(Req r, Store s, Route rt)
     {
         var crit = Criteria(r);
         if (IsSingleton(rt.Coll))
-            return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt, s).LastOrDefault()?.Doc.DeepClone() ?? new JsonObject());
+            return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt, s).LastOrDefault() is { } settings ? WithoutNulls(settings) : new JsonObject());
         var coll = rt.Coll;
         if (!s.Has(coll) && rt.RawLast is not null && rt.ParentId is null && s.Has(coll[..coll.LastIndexOf('/')])) coll = coll[..coll.LastIndexOf('/')];
         return Reply.Ok(new JsonArray(Filter(s.Coll(coll), crit, rt, s).Select(e => (JsonNode)Shaped(s, e)).ToArray()));
@@ -294,6 +297,9 @@ public static class Resources
         var target = rt.Id ?? (pk is not null && !J.IsEmptyId(body[pk]) ? J.Str(body[pk]) : null);
         var e = target is not null ? s.Find(rt.Coll, target) : IsSingleton(rt.Coll) ? s.Coll(rt.Coll).LastOrDefault()
             : NaturalKeys.TryGetValue(rt.Coll, out var keys) ? s.Coll(rt.Coll).FirstOrDefault(x => keys.All(k => J.Eq(J.Get(x.Doc, k), J.Str(J.Get(body, k))))) : null;
+        // A settings document under its owner's id (company/erp-config/{companyId}) belongs to that owner in each of its parts.
+        if (IsSingleton(rt.Coll) && rt.Id is not null && J.PkName(body, rt.Coll) is { } owner)
+            foreach (var part in body.Select(p => p.Value).OfType<JsonObject>().Where(part => J.Key(part, owner) is not null)) J.Set(part, owner, rt.Id);
         var oldPrice = J.Dec(J.Get(e?.Doc, "price"));
         if (rt.Coll == "products" && (J.IsEmptyId(J.Get(body, "productCode")) || J.Eq(J.Get(body, "productCode"), "aut"))) // the API numbers a product that comes without its code (or "aut")
             J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
@@ -583,6 +589,7 @@ public static class Resources
                 var prefix = k[..^2];
                 Blank(o, prefix + "Name", J.NameOf(hit));
                 Blank(o, prefix + "Number", J.Get(hit.Doc, prefix + "Number"));
+                if (prefix is "city" or "state") Blank(o, prefix, J.NameOf(hit)); // CompanyItem reads the names under city and state
                 if (top && prefix == "product" && J.Dec(J.Get(hit.Doc, "productCode")) is { } code) Blank(o, "productCode", (int)code);
             }
         }

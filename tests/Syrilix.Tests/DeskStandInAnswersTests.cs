@@ -178,4 +178,45 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         var product = await ProductAsync(ctx, ApiStandIn.Unique("Pan"), 100m, ivaId: 4);
         Assert.Equal(10.5m, (await Service<IProductService>(ctx).GetProductAsync(product)).Data!.Iva);
     }
+
+    [Fact]
+    public async Task A_new_company_keeps_its_erp_settings_and_lists_its_city_and_province()
+    {
+        await using var ctx = await SignedInAsync();
+        var (_, warehouse) = await DeskStandInJobsTests.ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Sal"));
+        var (province, city) = (ApiStandIn.Unique("Provincia"), ApiStandIn.Unique("Ciudad"));
+        var state = (await Service<IAdminStateClient>(ctx).CreateStateAsync(new SaveStateRequest { Name = province })).Data!.EntityId;
+        var cityId = (await Service<IAdminCityClient>(ctx).CreateCityAsync(new SaveCityRequest { Name = city, StateId = state })).Data!.EntityId;
+        var name = ApiStandIn.Unique("Firma");
+        var companies = Service<ICompanyService>(ctx);
+        Assert.True((await companies.SaveCompanyAsync(new SaveCompanyRequest
+        {
+            Name = name, CUIT = "20123456786", CityId = cityId, StateId = state, DefaultWarehouseId = warehouse, TicketTemplate = "{{total}}", StoreSlug = "firma"
+        })).Status);
+
+        var listed = (await companies.SearchCompaniesAsync(new SearchCompanyRequest { SearchTerm = name })).Data!.Items.Single();
+        Assert.Equal((city, province), (listed.City, listed.State));
+        var company = (await companies.GetCompanyAsync(listed.CompanyId)).Data!;
+        Assert.Equal((warehouse, "{{total}}", "firma"), (company.DefaultWarehouseId, company.TicketTemplate, company.StoreSlug));
+    }
+
+    [Fact]
+    public async Task Scheduled_reports_have_their_next_run_worked_out_from_the_schedule()
+    {
+        await using var ctx = await SignedInAsync();
+        var reports = Service<IAdminScheduledReportClient>(ctx);
+        var (daily, weekly) = (ApiStandIn.Unique("Diario"), ApiStandIn.Unique("Semanal"));
+        Assert.True((await reports.SaveScheduledReportAsync(new ScheduledReportRequest { ReportName = daily, ReportType = "sales", ScheduleType = "daily", Time = "08:00" })).Status);
+        Assert.True((await reports.SaveScheduledReportAsync(new ScheduledReportRequest
+        {
+            ReportName = weekly, ReportType = "sales", ScheduleType = "weekly", DayOfWeek = 3, Time = "10:30"
+        })).Status);
+
+        var all = (await reports.GetScheduledReportsAsync("ERP")).Data!;
+        var (next, nextWeekly) = (all.Single(r => r.ReportName == daily).NextRunDate!.Value, all.Single(r => r.ReportName == weekly).NextRunDate!.Value);
+        Assert.InRange(next, DateTime.UtcNow, DateTime.UtcNow.AddHours(24));
+        Assert.Equal(new TimeSpan(8, 0, 0), next.AddHours(-3).TimeOfDay); // business time, UTC-3
+        Assert.InRange(nextWeekly, DateTime.UtcNow, DateTime.UtcNow.AddDays(7));
+        Assert.Equal((DayOfWeek.Wednesday, new TimeSpan(10, 30, 0)), (nextWeekly.AddHours(-3).DayOfWeek, nextWeekly.AddHours(-3).TimeOfDay));
+    }
 }
