@@ -11,7 +11,8 @@ namespace Microsoft.Maui.Storage;
 
 public static class FileSystem
 {
-    public static string AppDataDirectory => Ensure(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Syrilix"));
+    public static string AppDataDirectory => Ensure(Path.Combine(
+        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Syrilix"));
 
     public static string CacheDirectory => Ensure(Path.Combine(AppDataDirectory, "Cache"));
 

@@ -220,3 +220,48 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         Assert.Equal((DayOfWeek.Wednesday, new TimeSpan(10, 30, 0)), (nextWeekly.AddHours(-3).DayOfWeek, nextWeekly.AddHours(-3).TimeOfDay));
     }
 }
+
+/// <summary>
+/// The desktop stand-in (stubs/Maui) on a new user's machine: the local data folder not made yet, and an opener of the test's own on
+/// PATH in place of the desktop's (xdg-open), so that no application opens. Run alone: it changes the process's environment.
+/// </summary>
+[CollectionDefinition(nameof(DeskDesktopTests), DisableParallelization = true)]
+[Collection(nameof(DeskDesktopTests))]
+public class DeskDesktopTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
+{
+    [Fact]
+    public async Task Reimprimir_writes_the_pdf_in_the_users_data_folder_and_opens_it_with_the_desktops_default_application()
+    {
+        var home = Directory.CreateTempSubdirectory("syrilix-desktop-").FullName;
+        var (opener, opened) = (Path.Combine(home, "xdg-open"), Path.Combine(home, "opened.txt"));
+        File.WriteAllText(opener, $"#!/bin/sh\necho \"$1\" >> '{opened}'\n");
+        File.SetUnixFileMode(opener, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        var (path, data) = (Environment.GetEnvironmentVariable("PATH"), Environment.GetEnvironmentVariable("XDG_DATA_HOME"));
+        Environment.SetEnvironmentVariable("PATH", home + ":" + path);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "share"));
+        try
+        {
+            await using var ctx = DeskShellTests.NewContext(stub.Host);
+            await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
+            var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
+            Assert.True((await ctx.Services.GetRequiredService<Syrilix.ERP.Client.Services.IBudgetService>()
+                .SaveBudgetAsync(new SaveSaleRequest { ClientId = client, InvoiceDt = DateTime.Now, Total = 800m, PosId = 1 })).Status);
+            ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/reprint");
+            var page = ctx.Render<Routes>();
+
+            page.WaitForAssertion(() => page.FindAll("tr").Single(r => r.TextContent.Contains(clientName)).QuerySelector("button")!.Click(), TimeSpan.FromSeconds(15));
+            page.WaitForAssertion(() =>
+            {
+                var pdf = Assert.Single(File.ReadAllLines(opened));
+                Assert.StartsWith(Path.Combine(home, "share", "Syrilix", "Cache"), pdf);
+                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            }, TimeSpan.FromSeconds(15));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            Directory.Delete(home, true);
+        }
+    }
+}
