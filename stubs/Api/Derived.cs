@@ -34,32 +34,39 @@ public static class Derived
         };
     }
 
-    /// <summary>creditnote/available-items/{FE|Ticket}/{id}: the sale's (ticket's) lines less what its credit notes returned.</summary>
+    /// <summary>creditnote/available-items/{FE|Ticket}/{id}: the sale (ticket) with its lines less what its credit notes returned.</summary>
     public static Reply AvailableItems(Req r, Store s)
     {
         var isTicket = r.S(2) == "ticket";
         var docId = r.Segs.Count > 3 ? r.Segs[3] : null;
         if (s.Find(isTicket ? "tickets" : "sales", docId) is not { } doc) return Reply.NotFound("el comprobante");
+        return Reply.Ok(new JsonObject
+        {
+            ["documentNumber"] = J.Str(J.Get(doc.Doc, "invoiceNumber", "number")) ?? "", ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
+            ["clientName"] = J.Get(doc.Doc, "clientName")?.DeepClone(), ["documentDt"] = J.Get(doc.Doc, "invoiceDt")?.DeepClone(),
+            ["total"] = J.Dec(J.Get(doc.Doc, "total")) ?? 0, ["creditNoteStatus"] = J.Get(doc.Doc, "creditNoteStatus")?.DeepClone() ?? "None",
+            ["pointOfSale"] = J.Dec(J.Get(doc.Doc, "posId")) ?? 0, ["items"] = new JsonArray(Returnable(s, doc, isTicket).ToArray<JsonNode>())
+        });
+    }
+
+    /// <summary>Each line of a sale (ticket) with the units its credit notes returned (their creditNoteProducts) and those left.</summary>
+    public static List<JsonObject> Returnable(Store s, Entry doc, bool isTicket)
+    {
         var returned = s.Coll("creditnote").Where(e => J.Eq(J.Get(e.Doc, isTicket ? "ticketId" : "saleId"), doc.Key))
-            .SelectMany(e => (J.Get(e.Doc, "products", "items") as JsonArray ?? []).OfType<JsonObject>()).ToList();
-        var items = (J.Get(doc.Doc, "saleProducts", "products", "items") as JsonArray ?? []).OfType<JsonObject>().Select(line =>
+            .SelectMany(e => (J.Get(e.Doc, "creditNoteProducts") as JsonArray ?? []).OfType<JsonObject>()).ToList();
+        return (J.Get(doc.Doc, "saleProducts", "products", "items") as JsonArray ?? []).OfType<JsonObject>().Select(line =>
         {
             var product = J.Str(J.Get(line, "productId"));
             var quantity = J.Dec(J.Get(line, "quantity")) ?? 0;
             var back = returned.Where(x => J.Eq(J.Get(x, "productId"), product)).Sum(x => J.Dec(J.Get(x, "quantity")) ?? 0);
-            return (JsonNode)new JsonObject
+            return new JsonObject
             {
                 ["productId"] = product, ["productName"] = J.Str(J.Get(line, "productName", "description")) ?? "",
                 ["originalQuantity"] = quantity, ["returnedQuantity"] = back, ["availableQuantity"] = Math.Max(quantity - back, 0),
                 ["unitPrice"] = J.Dec(J.Get(line, "unitPrice", "price")) ?? 0, ["iva"] = J.Dec(J.Get(line, "iva", "taxRate")) ?? 0,
                 ["isExempt"] = J.Str(J.Get(line, "isExempt")) == "true", ["unitAbbreviation"] = J.Str(J.Get(line, "unitAbbreviation")) ?? ""
             };
-        }).ToArray();
-        return Reply.Ok(new JsonObject
-        {
-            ["documentNumber"] = J.Str(J.Get(doc.Doc, "invoiceNumber", "number")) ?? "", ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
-            ["pointOfSale"] = J.Dec(J.Get(doc.Doc, "posId")) ?? 0, ["items"] = new JsonArray(items)
-        });
+        }).ToList();
     }
 
     /// <summary>PaymentIntegration/toggle/{provider}?inactive=: sets the flag on that provider's integrations.</summary>
@@ -83,13 +90,14 @@ public static class Derived
         });
     }
 
-    /// <summary>A product saved with a new price leaves a row of its price history (product-price).</summary>
-    public static void RecordPrice(Store s, Entry product, decimal? oldPrice)
+    /// <summary>A product saved (or bulk updated) with a new price leaves a row of its price history (product-price), by whom.</summary>
+    public static void RecordPrice(Store s, Entry product, decimal? oldPrice, string? user)
     {
         if (J.Dec(J.Get(product.Doc, "price")) is not { } price || price == oldPrice) return;
         s.Add("productprice", new JsonObject
         {
-            ["id"] = null, ["productId"] = product.Id, ["name"] = J.NameOf(product), ["newPrice"] = price, ["updateDt"] = DateTime.Now
+            ["id"] = null, ["productId"] = product.Id, ["name"] = J.NameOf(product), ["oldPrice"] = oldPrice ?? 0, ["newPrice"] = price,
+            ["updateDt"] = DateTime.Now, ["userName"] = user
         });
     }
 
@@ -162,6 +170,31 @@ public static class Derived
         foreach (var row in (reply.Json?["data"]?["items"] as JsonArray ?? []).OfType<JsonObject>())
         {
             J.Set(row, "pointOfSale", int.TryParse(J.Str(J.Get(row, "pointOfSale")), out var pointOfSale) ? pointOfSale : 0);
+        }
+        return reply;
+    }
+
+    /// <summary>scheduled-reports: the stored schedules, each with its next run (UTC) worked out from its type (daily, weekly on
+    /// DayOfWeek, monthly on DayOfMonth or the month's last day), its time (business time, UTC-3) and its start and end dates.</summary>
+    public static Reply Schedules(Req r, Store s)
+    {
+        var reply = Resources.Handle(r, s);
+        var offset = TimeSpan.FromHours(-3);
+        foreach (var row in (reply.Json?["data"] as JsonArray ?? []).OfType<JsonObject>())
+        {
+            var from = new[] { DateTime.UtcNow, Sales.Date(J.Get(row, "startDate")) ?? DateTime.MinValue }.Max() + offset;
+            var time = TimeSpan.TryParse(J.Str(J.Get(row, "time")), out var t) ? t : new TimeSpan(8, 0, 0);
+            var weekDay = (int)(J.Dec(J.Get(row, "dayOfWeek")) ?? 1);
+            var monthDay = (int)(J.Dec(J.Get(row, "dayOfMonth")) ?? 1);
+            var type = J.Str(J.Get(row, "scheduleType"))?.ToLowerInvariant();
+            var at = Enumerable.Range(0, 63).Select(n => from.Date.AddDays(n) + time).FirstOrDefault(x => x > from && type switch
+            {
+                "weekly" => (int)x.DayOfWeek == weekDay,
+                "monthly" => x.Day == Math.Min(monthDay, DateTime.DaysInMonth(x.Year, x.Month)),
+                _ => true
+            });
+            DateTime? next = at == default ? null : DateTime.SpecifyKind(at - offset, DateTimeKind.Utc);
+            row["nextRunDate"] = next > Sales.Date(J.Get(row, "endDate")) ? null : next;
         }
         return reply;
     }

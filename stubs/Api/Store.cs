@@ -155,7 +155,7 @@ public static class Resources
     private static readonly HashSet<string> BoolWrites =
     [
         "company", "company/erpconfig", "company/securitypolicy", "roles", "devices", "logs", "cashregister",
-        "customeraccount", "email/send", "email/senddocument", "products/bulkpriceupdate", "products/bulkcleanup/quickrename",
+        "customeraccount", "email/send", "email/senddocument", "products/bulkcleanup/quickrename",
         "store/wishlist", "cloudconfig/uploadcredentials", "Erp:securitypolicy"
     ];
     private static readonly HashSet<string> IdReturns =
@@ -274,14 +274,17 @@ public static class Resources
             ? Reply.Ok(Shaped(s, e))
             : Reply.NotFound();
 
-    public static JsonObject WithoutNulls(Entry e) =>
-        new(e.Doc.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value!.DeepClone())));
+    public static JsonObject WithoutNulls(Entry e) => WithoutNulls(e.Doc);
+
+    // Also in the parts it holds (company/erp-config's erpSetting, storeSetting…).
+    private static JsonObject WithoutNulls(JsonObject o) =>
+        new(o.Where(p => p.Value is not null).Select(p => KeyValuePair.Create(p.Key, p.Value is JsonObject part ? WithoutNulls(part) : p.Value!.DeepClone())));
 
     private static Reply List(Req r, Store s, Route rt)
     {
         var crit = Criteria(r);
         if (IsSingleton(rt.Coll))
-            return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt, s).LastOrDefault()?.Doc.DeepClone() ?? new JsonObject());
+            return Reply.Ok(Filter(s.Coll(rt.Coll), crit, rt, s).LastOrDefault() is { } settings ? WithoutNulls(settings) : new JsonObject());
         var coll = rt.Coll;
         if (!s.Has(coll) && rt.RawLast is not null && rt.ParentId is null && s.Has(coll[..coll.LastIndexOf('/')])) coll = coll[..coll.LastIndexOf('/')];
         return Reply.Ok(new JsonArray(Filter(s.Coll(coll), crit, rt, s).Select(e => (JsonNode)Shaped(s, e)).ToArray()));
@@ -295,13 +298,17 @@ public static class Resources
         var target = rt.Id ?? (pk is not null && !J.IsEmptyId(body[pk]) ? J.Str(body[pk]) : null);
         var e = target is not null ? s.Find(rt.Coll, target) : IsSingleton(rt.Coll) ? s.Coll(rt.Coll).LastOrDefault()
             : NaturalKeys.TryGetValue(rt.Coll, out var keys) ? s.Coll(rt.Coll).FirstOrDefault(x => keys.All(k => J.Eq(J.Get(x.Doc, k), J.Str(J.Get(body, k))))) : null;
+        // A settings document under its owner's id (company/erp-config/{companyId}) belongs to that owner in each of its parts.
+        if (IsSingleton(rt.Coll) && rt.Id is not null && J.PkName(body, rt.Coll) is { } owner)
+            foreach (var part in body.Select(p => p.Value).OfType<JsonObject>().Where(part => J.Key(part, owner) is not null)) J.Set(part, owner, rt.Id);
         var oldPrice = J.Dec(J.Get(e?.Doc, "price"));
         if (rt.Coll == "products" && (J.IsEmptyId(J.Get(body, "productCode")) || J.Eq(J.Get(body, "productCode"), "aut"))) // the API numbers a product that comes without its code (or "aut")
             J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
                 ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
+        if (rt.Coll == "products" && Prices.IvaRates.TryGetValue((int)(J.Dec(J.Get(body, "ivaId")) ?? 0), out var rate)) J.Set(body, "iva", rate);
         if (e is null) Stock.Created(s, rt.Coll, e = s.Add(rt.Coll, body, rt.Id));
         else s.Update(e, body);
-        if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice);
+        if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice, r.User?.User.C.UserName);
 
         if (rt.Hint is null && In(BoolWrites, r, rt.Coll)) return Reply.Ok(true);
         if (rt.Hint is null && r.Method == "POST" && In(IdReturns, r, rt.Coll)) return Reply.Ok(e.Id); // their POST saves create or update
@@ -507,7 +514,7 @@ public static class Resources
             if (equal.Any(p => (J.Get(e.Doc, p.Key) ?? (J.Norm(p.Key) == "statuscode" ? J.Get(e.Doc, "status") : null)) is { } v
                     && !(p.Text ? J.Str(v)?.Contains(p.Value!, StringComparison.CurrentCultureIgnoreCase) == true : J.Eq(v, p.Value)))) continue;
             if (term is not null && !e.Doc.Any(p => p.Key != "createdAt" && p.Value is JsonValue && J.Str(p.Value) is { } sv
-                    && sv.Contains(term, StringComparison.CurrentCultureIgnoreCase))) continue;
+                    && sv.Contains(term, StringComparison.CurrentCultureIgnoreCase)) && !ProductMatches(s, e.Doc, term)) continue;
             if (!string.IsNullOrEmpty(product) && !ProductMatches(s, e.Doc, product)) continue;
             if (stock is { Length: > 0 } && !StockMatches(e.Doc, stock)) continue;
             yield return e;
@@ -563,6 +570,7 @@ public static class Resources
                 var prefix = k[..^2];
                 Blank(o, prefix + "Name", J.NameOf(hit));
                 Blank(o, prefix + "Number", J.Get(hit.Doc, prefix + "Number"));
+                if (prefix is "city" or "state") Blank(o, prefix, J.NameOf(hit)); // CompanyItem reads the names under city and state
                 if (top && prefix == "product" && J.Dec(J.Get(hit.Doc, "productCode")) is { } code) Blank(o, "productCode", (int)code);
             }
         }
