@@ -62,7 +62,11 @@ public class DeskFormSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         var routes = Open(ctx, "/purchases", "Compras");
 
         Do(routes, () => Buttons(Row(routes, number))[0].Click());
-        routes.WaitForAssertion(() => Assert.Equal("Depósito " + name, Field(routes, "Depósito (Opcional)").GetAttribute("value")), Wait);
+        routes.WaitForAssertion(() => // the dialog has loaded the purchase, its provider and its warehouse
+        {
+            Assert.Contains("Proveedor " + name, Field(routes, "Proveedor").GetAttribute("value"));
+            Assert.Equal("Depósito " + name, Field(routes, "Depósito (Opcional)").GetAttribute("value"));
+        }, Wait);
         Do(routes, () => DialogButton(routes, "Guardar").Click());
 
         routes.WaitForAssertion(() => Assert.Empty(routes.FindAll(".mud-dialog")), Wait);
