@@ -73,11 +73,11 @@ public static class Stock
             Book(s, J.Get(line, "productId"), warehouse, sign * (J.Dec(J.Get(line, "quantity")) ?? 0), type, reference);
     }
 
-    /// <summary>A list of a sale's or ticket's lines out of (−1) or back into (+1) its point of sale's warehouse, under its number.</summary>
-    private static void SaleLines(Store s, Entry sale, JsonObject doc, string list, int sign)
+    /// <summary>A list of a sale's or ticket's lines out of (−1) or back into (+1) its point of sale's warehouse, under its number (or the credit note's).</summary>
+    private static void SaleLines(Store s, Entry sale, JsonObject doc, string list, int sign, string? reference = null)
     {
         var source = Sales.SourceOf(sale.Doc, 2);
-        Lines(s, doc, list, J.Get(sale.Doc, "warehouseId"), sign, source == 3 ? "Ticket" : "Sale", J.Str(Sales.Summary(sale, source)["invoiceInfo"]));
+        Lines(s, doc, list, J.Get(sale.Doc, "warehouseId"), sign, source == 3 ? "Ticket" : "Sale", reference ?? J.Str(Sales.Summary(sale, source)["invoiceInfo"]));
     }
 
     /// <summary>The BOM, else the formula, an order is made by.</summary>
@@ -100,7 +100,7 @@ public static class Stock
                 SaleLines(s, e, d, "saleProducts", -1);
                 break;
             case "creditnote" when (s.Find("sales", J.Str(J.Get(d, "saleId"))) ?? s.Find("tickets", J.Str(J.Get(d, "ticketId")))) is { } sale:
-                SaleLines(s, sale, d, "creditNoteProducts", 1);
+                SaleLines(s, sale, d, "creditNoteProducts", 1, $"Nota de Crédito {J.Str(J.Get(d, "creditNoteNumber"))}");
                 break;
             case "productionorder":
                 var spec = Spec(s, d)?.Doc;
