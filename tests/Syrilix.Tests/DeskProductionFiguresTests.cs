@@ -23,16 +23,14 @@ public class DeskProductionFiguresTests(ApiStandIn stub) : IClassFixture<ApiStan
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-    private static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
-
-    private static async Task<BunitContext> SignedInAsync(ApiStandIn stub)
+    internal static async Task<BunitContext> SignedInAsync(ApiStandIn stub)
     {
         var ctx = DeskShellTests.NewContext(stub.Host);
         await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         return ctx;
     }
 
-    private static IRenderedComponent<Routes> Open(BunitContext ctx, string route)
+    internal static IRenderedComponent<Routes> Open(BunitContext ctx, string route)
     {
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
         return ctx.Render<Routes>();

@@ -23,6 +23,8 @@ using Syrilix.ERP.Models.CreditNote;
 using Syrilix.ERP.Models.Shared;
 using Syrilix.Tests.DeskPages;
 using Syrilix.Tests.DeskShell;
+using static Syrilix.Tests.DeskJobs.DeskStandInJobsTests;
+using static Syrilix.Tests.DeskProduction.DeskProductionFiguresTests;
 
 namespace Syrilix.Tests.DeskJobs;
 
@@ -31,21 +33,6 @@ namespace Syrilix.Tests.DeskJobs;
 public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(15);
-
-    private static T Service<T>(BunitContext ctx) where T : notnull => ctx.Services.GetRequiredService<T>();
-
-    private async Task<BunitContext> SignedInAsync()
-    {
-        var ctx = DeskShellTests.NewContext(stub.Host);
-        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
-        return ctx;
-    }
-
-    private static IRenderedComponent<Routes> Open(BunitContext ctx, string route)
-    {
-        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(route);
-        return ctx.Render<Routes>();
-    }
 
     private static async Task<Guid> ProductAsync(BunitContext ctx, string name, decimal price, decimal cost = 0, int ivaId = 0) =>
         (await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = name, Price = price, CostPrice = cost, IvaId = ivaId, Active = true }))
@@ -65,7 +52,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task Bulk_price_update_changes_the_selected_products_by_its_mode_value_and_rounding()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var (first, second) = (await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 150m, 100m), await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 100m, 80m));
         var products = Service<IProductService>(ctx);
 
@@ -83,7 +70,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task Price_history_lists_each_change_from_the_form_and_the_bulk_update_with_its_pdf_and_excel()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var name = ApiStandIn.Unique("Aceite");
         var product = await ProductAsync(ctx, name, 100m);
         Assert.True((await Service<IProductService>(ctx).UpdateProductAsync(product, new SaveProductRequest { Name = name, Price = 120m, Active = true })).Status);
@@ -108,7 +95,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task Aging_report_shows_what_a_client_still_owes_on_current_account_sales()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Deudor");
         await SaleAsync(ctx, client, 1000m, new SalePaymentInfo { PaymentType = "Cuenta Corriente", PaymentProvider = "OnAccount" });
         await SaleAsync(ctx, client, 400m, new SalePaymentInfo()); // cash: nothing owed
@@ -127,7 +114,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task A_credit_note_is_listed_with_its_number_client_and_total_and_the_invoice_shows_what_was_returned()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
         var name = ApiStandIn.Unique("Yerba");
         var product = await ProductAsync(ctx, name, 1000m);
@@ -157,7 +144,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task Price_list_items_and_client_special_prices_are_found_by_the_product_name()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var name = ApiStandIn.Unique("Mermelada");
         var product = await ProductAsync(ctx, name, 500m);
         var lists = Service<IPriceListService>(ctx);
@@ -174,7 +161,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task A_product_takes_the_iva_rate_of_its_iva_code()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var product = await ProductAsync(ctx, ApiStandIn.Unique("Pan"), 100m, ivaId: 4);
         Assert.Equal(10.5m, (await Service<IProductService>(ctx).GetProductAsync(product)).Data!.Iva);
     }
@@ -182,7 +169,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task A_new_company_keeps_its_erp_settings_and_lists_its_city_and_province()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var (_, warehouse) = await DeskStandInJobsTests.ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Sal"));
         var (province, city) = (ApiStandIn.Unique("Provincia"), ApiStandIn.Unique("Ciudad"));
         var state = (await Service<IAdminStateClient>(ctx).CreateStateAsync(new SaveStateRequest { Name = province })).Data!.EntityId;
@@ -203,7 +190,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     [Fact]
     public async Task Scheduled_reports_have_their_next_run_worked_out_from_the_schedule()
     {
-        await using var ctx = await SignedInAsync();
+        await using var ctx = await SignedInAsync(stub);
         var reports = Service<IAdminScheduledReportClient>(ctx);
         var (daily, weekly) = (ApiStandIn.Unique("Diario"), ApiStandIn.Unique("Semanal"));
         Assert.True((await reports.SaveScheduledReportAsync(new ScheduledReportRequest { ReportName = daily, ReportType = "sales", ScheduleType = "daily", Time = "08:00" })).Status);
