@@ -151,6 +151,7 @@ public static class Analytics
         };
     }
 
+    /// <summary>The lines of the documents by product: quantity, amount, average and current price, documents; most quantity first.</summary>
     private static JsonArray Products(List<Doc> docs, Store s, int top, string linesField, string priceField, string currentPriceField,
         string countName, string amountName)
     {
