@@ -96,6 +96,7 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
             SaleProducts = [new() { Description = "Yerba Mate 1kg", Quantity = 1, Price = 1210m, TaxRate = 21m, Size = "", Color = "" }]
         }, enableOfflineFallback: false);
         Assert.True(saved.Status, saved.Message);
+        routes.WaitForAssertion(() => Button(routes, "Buscar").Click(), Wait); // the list may have loaded before the sale was made
 
         routes.WaitForAssertion(() => routes.FindAll("tr.mud-table-row").First(r => r.TextContent.Contains(client)).Click(), Wait);
 
