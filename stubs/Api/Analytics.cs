@@ -245,7 +245,12 @@ public static class Analytics
             var payments = s.Coll("customeraccount").Where(e => J.Eq(J.Get(e.Doc, "clientId"), g.Key)).Select(e => e.Doc).ToList();
             var imputed = payments.SelectMany(p => (J.Get(p, "imputations") as JsonArray ?? []).OfType<JsonObject>()).ToList();
             var loose = payments.Sum(p => J.Dec(J.Get(p, "totalAmount")) ?? 0) - imputed.Sum(i => J.Dec(J.Get(i, "allocatedAmount")) ?? 0);
-            var row = new JsonObject { ["name"] = s.Find("clients", g.Key) is { } client ? J.NameOf(client) : J.Str(J.Get(g.First().Entry.Doc, "clientName")) };
+            var client = s.Find("clients", g.Key);
+            var row = new JsonObject
+            {
+                ["name"] = client is not null ? J.NameOf(client) : J.Str(J.Get(g.First().Entry.Doc, "clientName")),
+                ["documentNumber"] = J.Get(client?.Doc, "cuitOrCuil", "documentNumber")?.DeepClone() // its CUIT, else its document
+            };
             foreach (var bucket in buckets.Append("totalBalance")) row[bucket] = 0m;
             var unpaid = new List<DateTime>();
             foreach (var d in g.OrderBy(d => d.Date))

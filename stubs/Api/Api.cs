@@ -148,6 +148,7 @@ public static class Api
     {
         if (r.Bearer is not null) r.User = st.Auth.Validate(r.Bearer);
         st.Actor = r.User;
+        st.Erp.UserName = r.User?.User.C.UserName;
         if (r.Segs.Count == 0) return Reply.Ok(new JsonObject { ["service"] = $"Syrilix {r.Backend} API (stand-in)" });
         if (r.Segs[0] == "_stub") return Debug(r, st);
 
@@ -206,6 +207,7 @@ public static class Api
             case "roles" or "users" or "permissions" when Security.Handles(r): return Security.Handle(r, st);
             case "pastryorder" when r.Backend == Backend.Erp && Pastry.Handles(r): return Pastry.Create(r, st.Erp);
             case "serialnumber" when r.Backend == Backend.Erp && r.S(1) == "trace" && r.Segs.Count == 3: return SerialTrace.Handle(r, st);
+            case "productionorder" when r.Backend == Backend.Erp && r.S(1) == "operations": return Manufacturing.Operation(r, st.Erp);
             case "billofmaterials" when r.Backend == Backend.Erp && r.S(2) == "explosion": return Manufacturing.Explosion(r, st.Erp);
             case "billofmaterials" or "routing" or "productionformula" when r.Backend == Backend.Erp:
                 Manufacturing.Refresh(st.Erp, s0); // its rows' figures, for the store's reads and searches below

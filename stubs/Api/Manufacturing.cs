@@ -1,6 +1,7 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: the figures it works out for the manufacturing
 // documents from the stored rows. A BOM's and a legacy formula's costs come from their components' cost prices, a BOM's
-// explosion lists its materials for a quantity, and a routing's time and cost come from its operations.
+// explosion lists its materials for a quantity, and a routing's time and cost come from its operations. A production order is
+// made of its BOM's or formula's materials and its routing's operations, which start and finish.
 using System.Globalization;
 using System.Text.Json.Nodes;
 
@@ -60,6 +61,50 @@ public static class Manufacturing
                     J.Set(doc, "status", J.Str(J.Get(doc, "active")) == "true" ? "Activo" : "Inactivo");
                     break;
             }
+    }
+
+    /// <summary>
+    /// What a new production order is made of: an item for each component of its BOM or formula (spec), with the quantity the order
+    /// requires (Required, for its quantity over the spec's output quantity) at its cost price; and an operation for each of its routing's,
+    /// pending, with its work centre's name and its planned minutes for the order's quantity (setup plus run time per unit).
+    /// </summary>
+    public static void Plan(Store s, JsonObject order, JsonObject? spec)
+    {
+        var quantity = J.Dec(J.Get(order, "quantityToProduce")) ?? 0;
+        var times = quantity / (J.Dec(J.Get(spec, "outputQuantity")) is > 0 and var output ? output : 1);
+        order["items"] = new JsonArray(Lines(J.Get(spec, "items", "ingredients")).Select(line => (JsonNode)new JsonObject
+        {
+            ["itemId"] = Guid.NewGuid(), ["productId"] = J.Get(line, "componentProductId", "productId")?.DeepClone(),
+            ["productName"] = Product(s, line) is { } product ? J.NameOf(product) : null, ["requiredQuantity"] = Required(line, times),
+            ["actualQuantity"] = 0, ["unitCost"] = CostPrice(Product(s, line)), ["isConsumed"] = false, ["unit"] = J.Get(line, "unit")?.DeepClone()
+        }).ToArray());
+        var routing = s.Find("routing", J.Str(J.Get(order, "routingId")))?.Doc;
+        order["operations"] = new JsonArray(Lines(J.Get(routing, "operations")).OrderBy(o => J.Dec(J.Get(o, "sequence"))).Select(o => (JsonNode)new JsonObject
+        {
+            ["operationId"] = Guid.NewGuid(), ["sequence"] = (int)Sum(o, "sequence"), ["name"] = J.Get(o, "name")?.DeepClone(),
+            ["workCenterId"] = J.Get(o, "workCenterId")?.DeepClone(),
+            ["workCenterName"] = s.Find("workcenter", J.Str(J.Get(o, "workCenterId"))) is { } centre ? J.NameOf(centre) : null,
+            ["statusCode"] = "Pending", ["plannedDurationMinutes"] = Sum(o, "setupTimeMinutes") + Sum(o, "runTimeMinutesPerUnit") * quantity,
+            ["actualDurationMinutes"] = 0
+        }).ToArray());
+    }
+
+    /// <summary>
+    /// productionorder/operations/start and …/complete: the order's operation starts (InProgress, with the signed-in user and when) or
+    /// finishes (Completed, when, with the actual minutes sent); answers ProductionOrderOperationResultResponse.
+    /// </summary>
+    public static Reply Operation(Req r, Store s)
+    {
+        var b = r.BodyObj;
+        var order = s.Find("productionorder", J.Str(J.Get(b, "orderId")));
+        if (Lines(J.Get(order?.Doc, "operations")).FirstOrDefault(o => J.Eq(J.Get(o, "operationId"), J.Str(J.Get(b, "operationId")))) is not { } op)
+            return Reply.NotFound("la operación");
+        if (r.S(2) == "start") (op["statusCode"], op["startedAt"], op["userId"], op["userName"]) = ("InProgress", DateTime.UtcNow, r.User?.User.C.Id, r.User?.User.C.UserName);
+        else (op["statusCode"], op["completedAt"], op["actualDurationMinutes"]) = ("Completed", DateTime.UtcNow, Sum(b, "actualDurationMinutes"));
+        if (J.Get(b, "notes") is { } notes) op["notes"] = notes.DeepClone();
+        order!.Version++;
+        return Reply.Ok(new JsonObject(new[] { "operationId", "statusCode", "startedAt", "completedAt", "actualDurationMinutes" }
+            .Select(k => KeyValuePair.Create(k, op[k]?.DeepClone()))));
     }
 
     /// <summary>

@@ -5,6 +5,7 @@
 using System.Text.Json.Nodes;
 using Syrilix.ERP.Models.Admin.Product;
 using Syrilix.ERP.Models.Shared;
+using Syrilix.Shared.Pricing;
 
 namespace Syrilix.Stub;
 
@@ -15,7 +16,8 @@ public static class Prices
 
     /// <summary>
     /// products/bulk-price-update: for each product, the cost raised by a percentage or an amount with the price worked out again at
-    /// its margin (over the cost), the price raised directly, or the price set at a new margin; then rounded to the step asked.
+    /// its margin, the price raised directly, or the price set at a new margin; then rounded to the step asked. A margin is the gross
+    /// margin on the sale price, as the project's ProductPricingCalculator reckons it.
     /// </summary>
     public static Reply BulkUpdate(Req r, Store s)
     {
@@ -29,7 +31,8 @@ public static class Prices
         {
             var cost = J.Dec(J.Get(product.Doc, "costPrice")) ?? 0;
             var price = J.Dec(J.Get(product.Doc, "price")) ?? 0;
-            var margin = J.Dec(J.Get(product.Doc, "margenGanancia")) ?? (cost > 0 ? (price / cost - 1) * 100 : 0);
+            var iva = (J.Dec(J.Get(product.Doc, "iva")) ?? 0) / 100;
+            var margin = J.Dec(J.Get(product.Doc, "margenGanancia")) ?? ProductPricingCalculator.CalculateProfitMargin(cost, price, iva, 0) * 100;
             var newCost = mode switch
             {
                 PriceUpdateMode.CostPercentage => cost * (1 + value / 100),
@@ -40,14 +43,14 @@ public static class Prices
             {
                 PriceUpdateMode.SalePercentage => price * (1 + value / 100),
                 PriceUpdateMode.SaleFixedAmount => price + value,
-                _ when newCost > 0 => newCost * (1 + (mode == PriceUpdateMode.DesiredMargin ? value : margin) / 100),
+                _ when newCost > 0 => ProductPricingCalculator.CalculateSellingPrice(newCost, iva, (mode == PriceUpdateMode.DesiredMargin ? value : margin) / 100, 0),
                 _ => price
             };
             newPrice = Math.Round(PriceRoundingHelper.Apply(newPrice, rounding, J.Dec(J.Get(b, "roundingStep")) ?? 100), 2);
             s.Update(product, new JsonObject
             {
                 ["costPrice"] = Math.Round(newCost, 2), ["price"] = newPrice,
-                ["margenGanancia"] = newCost > 0 ? Math.Round((newPrice / newCost - 1) * 100, 2) : margin
+                ["margenGanancia"] = newCost > 0 ? ProductPricingCalculator.CalculateProfitMargin(newCost, newPrice, iva, 0) * 100 : margin
             });
             Derived.RecordPrice(s, product, price, r.User?.User.C.UserName);
         }

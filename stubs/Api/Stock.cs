@@ -1,7 +1,7 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: the stock that moves. Every write that moves stock
-// (Stock/adjust, a purchase, a sale or ticket, a credit note, a completed transfer, physical inventory or production order)
-// books each movement here: the product's line of that warehouse (stockSettings, made when missing) and its total change,
-// and the movement (Stock/search-movements) keeps that warehouse's balance before and after.
+// (Stock/adjust, a purchase or its edit, a sale or ticket, a credit note, a completed transfer, physical inventory or production
+// order) books each movement here: the product's line of that warehouse (stockSettings, made when missing) and its total change,
+// and the movement (Stock/search-movements) keeps that warehouse's balance before and after, its type's name and its user.
 using System.Globalization;
 using System.Text.Json.Nodes;
 
@@ -9,6 +9,14 @@ namespace Syrilix.Stub;
 
 public static class Stock
 {
+    /// <summary>The name of each movement type, as the stock log's "Tipo de Movimiento" list names it.</summary>
+    private static readonly Dictionary<string, string> TypeNames = new()
+    {
+        ["ManualAdjustment"] = "Ajuste Manual", ["Expiration"] = "Vencimiento / Descarte", ["Purchase"] = "Compra", ["Sale"] = "Venta",
+        ["Ticket"] = "Ticket", ["Production"] = "Producción", ["TransferIn"] = "Transf. Entrante", ["TransferOut"] = "Transf. Saliente",
+        ["PhysicalInventory"] = "Inventario Físico"
+    };
+
     /// <summary>The product's stockSettings line of a warehouse.</summary>
     public static JsonObject? Line(Entry product, string? warehouseId) =>
         (J.Get(product.Doc, "stockSettings") as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => J.Eq(J.Get(l, "warehouseId"), warehouseId));
@@ -55,7 +63,8 @@ public static class Stock
         J.Set(movement, "warehouseId", J.Get(line, "warehouseId")?.DeepClone());
         J.Set(movement, "quantity", qty);
         J.Set(movement, "movementType", type);
-        J.Set(movement, "movementTypeName", type); // the stand-in holds no catalog of type names
+        J.Set(movement, "movementTypeName", type is not null && TypeNames.TryGetValue(type, out var typeName) ? typeName : type);
+        J.Set(movement, "userName", s.UserName);
         J.Set(movement, "reference", reference);
         J.Set(movement, "timestamp", DateTime.UtcNow);
         J.Set(movement, "productName", J.NameOf(product));
@@ -113,8 +122,24 @@ public static class Stock
                 d["scheduledDate"] = J.Get(d, "scheduledStartDate")?.DeepClone();
                 d["quantityProduced"] = 0;
                 d["status"] = "Draft";
+                Manufacturing.Plan(s, d, spec);
                 break;
         }
+    }
+
+    /// <summary>
+    /// What an edited purchase books: what changed in each line, its quantity before going out of the warehouse it came into and its
+    /// quantity now coming into the purchase's warehouse now (a line left as it was moves nothing).
+    /// </summary>
+    public static void Edited(Store s, string coll, Entry e, JsonObject before)
+    {
+        if (coll != "purchase") return;
+        static string? Warehouse(JsonObject doc) => J.IsEmptyId(J.Get(doc, "warehouseId")) ? null : J.Str(J.Get(doc, "warehouseId"));
+        var lines = Items(before, "purchaseProducts").Select(l => (Line: l, Warehouse: Warehouse(before), Sign: -1))
+            .Concat(Items(e.Doc, "purchaseProducts").Select(l => (Line: l, Warehouse: Warehouse(e.Doc), Sign: 1)));
+        foreach (var g in lines.GroupBy(l => (J.Str(J.Get(l.Line, "productId")), l.Warehouse)))
+            Book(s, J.Get(g.First().Line, "productId"), g.Key.Warehouse, g.Sum(l => l.Sign * (J.Dec(J.Get(l.Line, "quantity")) ?? 0)),
+                "Purchase", J.Str(J.Get(e.Doc, "invoiceNumber")));
     }
 
     /// <summary>
@@ -155,7 +180,12 @@ public static class Stock
         var lines = J.Get(spec, "items", "ingredients");
         var cost = Manufacturing.ComponentsCost(s, lines, batches);
         foreach (var line in Manufacturing.Lines(lines))
-            Book(s, J.Get(line, "componentProductId", "productId"), J.Get(d, "warehouseId"), -Manufacturing.Required(line, batches), "Production", number);
+        {
+            var (component, used) = (J.Get(line, "componentProductId", "productId"), Manufacturing.Required(line, batches));
+            Book(s, component, J.Get(d, "warehouseId"), -used, "Production", number);
+            if (Items(d, "items").FirstOrDefault(i => J.Eq(J.Get(i, "productId"), J.Str(component))) is { } item) // the order's line of that material
+                (item["actualQuantity"], item["isConsumed"]) = ((J.Dec(J.Get(item, "actualQuantity")) ?? 0) + used, true);
+        }
         Book(s, J.Get(d, "productId"), J.Get(d, "warehouseId"), produced, "Production", number, new JsonObject { ["lot"] = J.Get(d, "lotNumber")?.DeepClone() });
         var total = (J.Dec(J.Get(d, "quantityProduced")) ?? 0) + produced;
         d["quantityProduced"] = total;

@@ -47,6 +47,9 @@ public sealed class Store
 
     public Entry? Find(string coll, string? key) => key is null ? null : Coll(coll).FirstOrDefault(e => e.Matches(key));
 
+    /// <summary>The user name of the request being answered (StubState.Actor): who a write records as having made it.</summary>
+    public string? UserName { get; set; }
+
     /// <summary>The other backend's store: a row of one can name a row of the other (a company's default warehouse).</summary>
     public Store? Peer { get; set; }
 
@@ -307,7 +310,12 @@ public static class Resources
                 ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
         if (rt.Coll == "products" && Prices.IvaRates.TryGetValue((int)(J.Dec(J.Get(body, "ivaId")) ?? 0), out var rate)) J.Set(body, "iva", rate);
         if (e is null) Stock.Created(s, rt.Coll, e = s.Add(rt.Coll, body, rt.Id));
-        else s.Update(e, body);
+        else
+        {
+            var before = (JsonObject)e.Doc.DeepClone();
+            s.Update(e, body);
+            Stock.Edited(s, rt.Coll, e, before);
+        }
         if (rt.Coll == "products") Derived.RecordPrice(s, e, oldPrice, r.User?.User.C.UserName);
 
         if (rt.Hint is null && In(BoolWrites, r, rt.Coll)) return Reply.Ok(true);

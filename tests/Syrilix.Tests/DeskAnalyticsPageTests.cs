@@ -84,11 +84,11 @@ public class DeskAnalyticsPageTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     /// <summary>A client stored as the clients list shows it (the ERP client service's save request carries no fields).</summary>
-    internal static async Task<(Guid Id, string Name)> NewClientAsync(Syrilix.Stub.StubHost host, string prefix)
+    internal static async Task<(Guid Id, string Name)> NewClientAsync(Syrilix.Stub.StubHost host, string prefix, string? cuit = null)
     {
         var name = ApiStandIn.Unique(prefix);
         using var api = new HttpClient();
-        var saved = await (await api.PostAsJsonAsync(host.ErpUrl + "api/clients", new { clientId = (Guid?)null, name, active = true }))
+        var saved = await (await api.PostAsJsonAsync(host.ErpUrl + "api/clients", new { clientId = (Guid?)null, name, cuitOrCuil = cuit, active = true }))
             .Content.ReadFromJsonAsync<System.Text.Json.Nodes.JsonObject>();
         return (Guid.Parse(saved!["data"]!["entityId"]!.GetValue<string>()), name);
     }

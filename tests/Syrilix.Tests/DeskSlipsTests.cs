@@ -71,12 +71,14 @@ public class DeskSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         var (product, warehouse) = await DeskStandInJobsTests.ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Tornillo"));
         var reference = ApiStandIn.Unique("Conteo");
+        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
         Assert.True((await Service<IStockClientService>(ctx).AdjustStockAsync(new AdjustStockRequest
         {
-            ProductId = product, WarehouseId = warehouse, Quantity = 4, StockMovementTypeCode = "ADJ", Reference = reference, Observations = ""
+            ProductId = product, WarehouseId = warehouse, Quantity = 4, StockMovementTypeCode = "ManualAdjustment", Reference = reference, Observations = ""
         })).Status);
         var page = await OpenAsync(ctx, "/admin/stock-log");
-        page.WaitForAssertion(() => Assert.Contains(reference, page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(reference)
+            && r.TextContent.Contains("Ajuste Manual") && r.TextContent.Contains("admin")), Wait); // the type's name and who made it
 
         Click(page, "PDF");
         Click(page, "Excel");
@@ -85,7 +87,8 @@ public class DeskSlipsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         {
             var files = ctx.JSInterop.Invocations.Where(i => i.Identifier == "fileDownload.downloadFile").ToList();
             Assert.Contains(files, f => (string)f.Arguments[2]! == "application/pdf" && ((byte[])f.Arguments[0]!).AsSpan(0, 4).SequenceEqual("%PDF"u8));
-            Assert.Contains(files, f => (string)f.Arguments[2]! == "text/csv" && Encoding.UTF8.GetString((byte[])f.Arguments[0]!).Contains(reference));
+            Assert.Contains(files, f => (string)f.Arguments[2]! == "text/csv" && Encoding.UTF8.GetString((byte[])f.Arguments[0]!) is var csv
+                && csv.Contains("\"Ajuste Manual\";") && csv.Contains($"\"{reference}\";\"admin\""));
         }, Wait);
     }
 

@@ -53,7 +53,8 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     public async Task Bulk_price_update_changes_the_selected_products_by_its_mode_value_and_rounding()
     {
         await using var ctx = await SignedInAsync(stub);
-        var (first, second) = (await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 150m, 100m), await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 100m, 80m));
+        var (first, second) = (await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 200m, 100m), await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 100m, 80m));
+        var third = await ProductAsync(ctx, ApiStandIn.Unique("Lata"), 600m, 500m);
         var products = Service<IProductService>(ctx);
 
         Assert.True((await products.BulkUpdatePricesAsync(new BulkPriceUpdateRequest { ProductIds = [first, second], UpdateMode = PriceUpdateMode.CostPercentage, Value = 10 })).Data);
@@ -61,10 +62,12 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         {
             ProductIds = [second], UpdateMode = PriceUpdateMode.SaleFixedAmount, Value = 7, RoundingMode = RoundingMode.Up, RoundingStep = 10
         })).Data);
+        Assert.True((await products.BulkUpdatePricesAsync(new BulkPriceUpdateRequest { ProductIds = [third], UpdateMode = PriceUpdateMode.DesiredMargin, Value = 40 })).Data);
 
-        var (a, b) = ((await products.GetProductAsync(first)).Data!, (await products.GetProductAsync(second)).Data!);
-        Assert.Equal((110m, 165m), (a.CostPrice, a.Price)); // the cost up 10 %, the price again at its 50 % margin
+        var (a, b, c) = ((await products.GetProductAsync(first)).Data!, (await products.GetProductAsync(second)).Data!, (await products.GetProductAsync(third)).Data!);
+        Assert.Equal((110m, 220m), (a.CostPrice, a.Price)); // the cost up 10 %, the price again at its 50 % margin on the price
         Assert.Equal((88m, 120m), (b.CostPrice, b.Price)); // 110 + 7, rounded up to 10
+        Assert.Equal((833.33m, 40m), (c.Price, c.MargenGanancia)); // 40 % of the price is margin: 500 / 0,6
     }
 
     [Fact]
@@ -96,7 +99,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     public async Task Aging_report_shows_what_a_client_still_owes_on_current_account_sales()
     {
         await using var ctx = await SignedInAsync(stub);
-        var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Deudor");
+        var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Deudor", "20-12345678-6");
         await SaleAsync(ctx, client, 1000m, new SalePaymentInfo { PaymentType = "Cuenta Corriente", PaymentProvider = "OnAccount" });
         await SaleAsync(ctx, client, 400m, new SalePaymentInfo()); // cash: nothing owed
         Assert.True((await Service<ICustomerAccountService>(ctx).RegisterPaymentAsync(new RegisterCustomerPaymentRequest { ClientId = client, TotalAmount = 300m })).Status);
@@ -105,10 +108,10 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         page.WaitForAssertion(() =>
         {
             Assert.Contains(700m.ToString("N2"), DeskAnalyticsPageTests.Kpi(page, "Total a Cobrar (CxC)"));
-            Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(clientName) && r.TextContent.Contains(700m.ToString("N2")));
+            Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(clientName) && r.TextContent.Contains("20-12345678-6") && r.TextContent.Contains(700m.ToString("N2")));
         }, Wait);
         var pdf = await Service<IReportService>(ctx).GenerateAgingReportPdfAsync(new AgingReportRequest { SearchTerm = clientName });
-        Assert.Contains($"{clientName} | 700", Encoding.Latin1.GetString(pdf).Replace("(", ""));
+        Assert.Contains($"{clientName} | 20-12345678-6 | 700", Encoding.Latin1.GetString(pdf).Replace("(", ""));
     }
 
     [Fact]

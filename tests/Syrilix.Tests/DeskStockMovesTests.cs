@@ -13,6 +13,8 @@ using Syrilix.ERP.Models.Admin.Warehouse;
 using Syrilix.ERP.Models.Admin.WarehouseTransfer;
 using Syrilix.ERP.Models.CreditNote;
 using Syrilix.ERP.Models.Manufacturing.Bom;
+using Syrilix.ERP.Models.Manufacturing.Routing;
+using Syrilix.ERP.Models.Manufacturing.WorkCenter;
 using Syrilix.ERP.Models.Production.ProductionOrder;
 using Syrilix.ERP.Models.Shared;
 using Syrilix.ERP.Models.Stock;
@@ -33,6 +35,20 @@ public class DeskStockMovesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     private static void Shows(IRenderedComponent<Routes> page, string name, decimal stock) =>
         page.WaitForAssertion(() => Assert.Equal(UnitHelper.FormatQuantity(stock, ""),
             page.FindAll("tr").Single(r => r.TextContent.Contains(name)).QuerySelector("td[data-label='Stock Actual']")!.TextContent.Trim()), Wait);
+
+    /// <summary>A product and its own warehouse, made by a BOM of half a kilo of flour ($2) with 10 % waste for each <paramref name="batch"/> units.</summary>
+    private static async Task<(Guid Output, Guid Warehouse, Guid Flour, string FlourName, Guid Bom)> BreadAsync(BunitContext ctx, string name, decimal batch)
+    {
+        var (output, warehouse) = await ProductAndWarehouseAsync(ctx, name);
+        var flourName = ApiStandIn.Unique("Harina");
+        var flour = (await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = flourName, CostPrice = 2, Active = true })).Data!.EntityId;
+        var bom = await Service<IBillOfMaterialsService>(ctx).CreateAsync(new SaveBomRequest
+        {
+            Code = "B-" + name, Name = name, OutputProductId = output, OutputQuantity = batch, OutputUnit = "u",
+            Items = [new SaveBomItemDto { ComponentProductId = flour, Quantity = 0.5m, Unit = "kg", WastagePercentage = 10 }]
+        });
+        return (output, warehouse, flour, flourName, bom.Data!.EntityId);
+    }
 
     [Fact]
     public async Task Fijar_stock_books_the_difference_in_the_warehouse_line_with_its_balances()
@@ -84,6 +100,25 @@ public class DeskStockMovesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     [Fact]
+    public async Task Editing_a_purchase_books_what_changed_in_its_lines()
+    {
+        await using var ctx = DeskShellTests.NewContext(stub.Host);
+        var name = ApiStandIn.Unique("Azúcar");
+        var (product, warehouse) = await ProductAndWarehouseAsync(ctx, name);
+        await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
+        var purchases = Service<IPurchaseService>(ctx);
+        SavePurchaseRequest Purchase(decimal quantity, Guid? id = null) => new()
+        {
+            PurchaseId = id, WarehouseId = warehouse, InvoiceNumber = "0001-00000078", InvoiceDt = DateTime.Today,
+            PurchaseProducts = [new PurchaseProductModel { ProductId = product, Quantity = quantity, CostPrice = 5 }]
+        };
+        var saved = await purchases.SavePurchaseAsync(Purchase(10));
+        Assert.True((await purchases.SavePurchaseAsync(Purchase(12, saved.Data!.EntityId))).Status); // "Guardar" on the reopened purchase
+
+        Shows(await OpenAsync(ctx, "/stock"), name, 12);
+    }
+
+    [Fact]
     public async Task A_completed_transfer_and_inventory_move_each_warehouse_line()
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
@@ -116,17 +151,10 @@ public class DeskStockMovesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         var name = ApiStandIn.Unique("Pan");
-        var (output, warehouse) = await ProductAndWarehouseAsync(ctx, name);
-        var flourName = ApiStandIn.Unique("Harina");
-        var flour = (await Service<IProductService>(ctx).CreateProductAsync(new SaveProductRequest { Name = flourName, CostPrice = 2, Active = true })).Data!.EntityId;
+        var (_, warehouse, flour, flourName, bom) = await BreadAsync(ctx, name, 1);
         Assert.True((await AdjustAsync(ctx, flour, warehouse, 100)).Status);
-        var bom = await Service<IBillOfMaterialsService>(ctx).CreateAsync(new SaveBomRequest
-        {
-            Code = "B-" + name, Name = name, OutputProductId = output, OutputQuantity = 1, OutputUnit = "u",
-            Items = [new SaveBomItemDto { ComponentProductId = flour, Quantity = 0.5m, Unit = "kg", WastagePercentage = 10 }]
-        });
         var orders = Service<IProductionOrderService>(ctx);
-        Assert.True((await orders.CreateAsync(new CreateProductionOrderRequest { BomId = bom.Data!.EntityId, QuantityToProduce = 10, WarehouseId = warehouse })).Status);
+        Assert.True((await orders.CreateAsync(new CreateProductionOrderRequest { BomId = bom, QuantityToProduce = 10, WarehouseId = warehouse })).Status);
 
         var page = await OpenAsync(ctx, "/production/orders");
         page.WaitForAssertion(() =>
@@ -144,5 +172,38 @@ public class DeskStockMovesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         Service<NavigationManager>(ctx).NavigateTo("/stock");
         Shows(page, name, 10);
         Shows(page, flourName, 94.5m);
+    }
+
+    [Fact]
+    public async Task A_production_orders_view_lists_the_materials_it_consumed_and_runs_its_route_operations()
+    {
+        await using var ctx = DeskShellTests.NewContext(stub.Host);
+        var name = ApiStandIn.Unique("Galleta");
+        var (output, warehouse, _, flourName, bom) = await BreadAsync(ctx, name, 2);
+        var oven = ApiStandIn.Unique("Horno");
+        var centre = await Service<IWorkCenterService>(ctx).CreateAsync(new SaveWorkCenterRequest { Code = oven, Name = oven });
+        var routing = await Service<IRoutingService>(ctx).CreateAsync(new SaveRoutingRequest
+        {
+            Code = "R-" + name, Name = name, OutputProductId = output,
+            Operations = [new() { Name = "Horneado", WorkCenterId = centre.Data!.EntityId, SetupTimeMinutes = 5, RunTimeMinutesPerUnit = 2 }]
+        });
+        var orders = Service<IProductionOrderService>(ctx);
+        var order = await orders.CreateAsync(new CreateProductionOrderRequest
+        {
+            BomId = bom, RoutingId = routing.Data!.EntityId, QuantityToProduce = 10, WarehouseId = warehouse
+        });
+        Assert.True((await orders.CompleteAsync(new CompleteProductionOrderRequest { OrderId = order.Data!.EntityId, ActualQuantityProduced = 10 })).Status);
+
+        var page = await OpenAsync(ctx, "/production/orders");
+        page.WaitForAssertion(() => page.FindAll("tr").Single(r => r.TextContent.Contains(name)).QuerySelector("button")!.Click(), Wait); // "Ver Detalle"
+        string Row(string text) => string.Join(' ', page.FindAll(".mud-dialog tr").Single(r => r.TextContent.Contains(text)).TextContent
+            .Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries));
+        var required = UnitHelper.FormatQuantity(2.75m, null); // 10 / 2 × 0,5 kg × 1,1 (waste)
+        page.WaitForAssertion(() => Assert.Equal($"{flourName} {required} {required}", Row(flourName)), Wait); // required and consumed
+        Assert.Equal($"1 Horneado {oven} - Pendiente {25m:N1} m {0m:N1} m Iniciar", Row("Horneado")); // 5 + 2 × 10 minutes
+        Click(page, "Iniciar");
+        page.WaitForAssertion(() => Assert.Equal($"1 Horneado {oven} admin En Progreso {25m:N1} m {0m:N1} m Finalizar", Row("Horneado")), Wait);
+        Click(page, "Finalizar");
+        page.WaitForAssertion(() => Assert.Equal($"1 Horneado {oven} admin Completada {25m:N1} m {25m:N1} m", Row("Horneado")), Wait);
     }
 }
