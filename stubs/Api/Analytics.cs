@@ -14,7 +14,7 @@ public static class Analytics
     private static readonly string[] DayNames = ["Domingo", "Lunes", "Martes", "Miércoles", "Jueves", "Viernes", "Sábado"];
 
     /// <summary>A stored sale or purchase in the range: its date (UTC), total and source (2 invoice, 3 ticket, 0 purchase).</summary>
-    private sealed record Doc(Entry Entry, DateTime Date, decimal Total, int Source);
+    public sealed record Doc(Entry Entry, DateTime Date, decimal Total, int Source);
 
     public static bool Handles(Req r) => r.Method == "POST"
         && r.S(1) is "analyzesales" or "topproducts" or "analyzeclients" or "analyzepurchases" or "toppurchasedproducts" or "analyzeproviders"
@@ -226,6 +226,10 @@ public static class Analytics
         };
     }
 
+    /// <summary>The current-account sales (paid "Cuenta Corriente") of the range.</summary>
+    public static IEnumerable<Doc> OnAccount(JsonObject range, Store s) => SalesOf(range, s).Where(d => J.Get(d.Entry.Doc, "paymentInfo") is JsonObject p
+        && Cash.Bucket($"{J.Str(J.Get(p, "paymentType"))} {J.Str(J.Get(p, "paymentProvider"))}") == "OnAccount");
+
     /// <summary>
     /// What each client (holding the search term) still owes at the cut-off date (AsOfDate) on its current-account sales of the range:
     /// each sale's total less its credit notes and the payments imputed to it, the rest of its payments going to the oldest sales; by
@@ -237,14 +241,9 @@ public static class Analytics
         var range = new JsonObject { ["startDate"] = J.Get(b, "startDate")?.DeepClone(), ["endDate"] = asOf, ["companyId"] = J.Get(b, "companyId")?.DeepClone() };
         var term = J.Str(J.Get(b, "searchTerm"));
         if (J.Str(J.Get(b, "scope")) is "2" or "PayablesOnly") yield break;
-        var sales = SalesOf(range, s).Where(d => J.Get(d.Entry.Doc, "paymentInfo") is JsonObject p
-            && Cash.Bucket($"{J.Str(J.Get(p, "paymentType"))} {J.Str(J.Get(p, "paymentProvider"))}") == "OnAccount");
         string[] buckets = ["currentNotDue", "days1To30", "days31To60", "days61To90", "daysOver90"];
-        foreach (var g in sales.GroupBy(d => J.Str(J.Get(d.Entry.Doc, "clientId")) ?? ""))
+        foreach (var g in OnAccount(range, s).GroupBy(d => J.Str(J.Get(d.Entry.Doc, "clientId")) ?? ""))
         {
-            var payments = s.Coll("customeraccount").Where(e => J.Eq(J.Get(e.Doc, "clientId"), g.Key)).Select(e => e.Doc).ToList();
-            var imputed = payments.SelectMany(p => (J.Get(p, "imputations") as JsonArray ?? []).OfType<JsonObject>()).ToList();
-            var loose = payments.Sum(p => J.Dec(J.Get(p, "totalAmount")) ?? 0) - imputed.Sum(i => J.Dec(J.Get(i, "allocatedAmount")) ?? 0);
             var client = s.Find("clients", g.Key);
             var row = new JsonObject
             {
@@ -253,13 +252,8 @@ public static class Analytics
             };
             foreach (var bucket in buckets.Append("totalBalance")) row[bucket] = 0m;
             var unpaid = new List<DateTime>();
-            foreach (var d in g.OrderBy(d => d.Date))
+            foreach (var (d, owed) in Accounts.Client(s, g.Key, g).Sales)
             {
-                var owed = d.Total
-                    - s.Coll("creditnote").Where(e => J.Eq(J.Get(e.Doc, d.Source == 3 ? "ticketId" : "saleId"), d.Entry.Key)).Sum(e => J.Dec(J.Get(e.Doc, "total")) ?? 0)
-                    - imputed.Where(i => J.Eq(J.Get(i, "saleId"), d.Entry.Key)).Sum(i => J.Dec(J.Get(i, "allocatedAmount")) ?? 0);
-                var paid = Math.Clamp(loose, 0, Math.Max(owed, 0));
-                (owed, loose) = (owed - paid, loose - paid);
                 if (owed <= 0) continue;
                 var days = (asOf - (Sales.Date(J.Get(d.Entry.Doc, "paymentDueDate")) ?? d.Date)).Days;
                 var bucket = buckets[days <= 0 ? 0 : days <= 30 ? 1 : days <= 60 ? 2 : days <= 90 ? 3 : 4];

@@ -195,7 +195,9 @@ public static class Api
             case "scheduledreports" when r.Method == "GET" && r.Segs.Count == 1: return Derived.Schedules(r, st.Admin);
             case "paymentintegration" when r.S(1) == "toggle": return Derived.ToggleIntegrations(r, st.StoreOf(r.Backend));
             case "productprice" when r.Method == "GET" && r.Segs.Count == 1: return Derived.PriceHistory(r, st.StoreOf(r.Backend));
-            case "customeraccount" when r.S(2) == "balance": return Derived.Balance(r, st.StoreOf(r.Backend));
+            case "customeraccount" when r.S(1) == "search" || r.S(2) is "balance" or "pendinginvoices": return Accounts.Customer(r, st.StoreOf(r.Backend));
+            case "providercurrentaccount": return Accounts.ProviderAccount(r, st.StoreOf(r.Backend));
+            case "providers" when r.S(1) == "search": return Accounts.Providers(r, st.StoreOf(r.Backend));
             case "audit" when r.S(1) == "search": return AuditTrail(r, st.Admin);
             case "warehousestocks" when r.S(1) == "warehouse" && r.Segs.Count == 3: return Derived.WarehouseStock(r, st.StoreOf(r.Backend));
             case "physicalinventories" when r.S(1) == "warehouse" && r.S(3) == "stock": return Derived.WarehouseProducts(r, st.StoreOf(r.Backend));

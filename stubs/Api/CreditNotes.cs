@@ -1,6 +1,7 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: the credit notes. A note (SaveCreditNoteRequest) gives back
 // units of an invoice or ticket; it is kept under its creditNoteId with its number, date, client, original document and total,
-// and leaves the original with a partial or total credit note (what creditnote/available-items and sales/search read).
+// and leaves the original with a partial or total credit note (what creditnote/available-items and sales/search read); its print data
+// is a ticket's.
 using System.Text.Json.Nodes;
 
 namespace Syrilix.Stub;
@@ -27,5 +28,29 @@ public static class CreditNotes
         var left = Derived.Returnable(s, original, isTicket);
         s.Update(original, new JsonObject { ["creditNoteStatus"] = left.All(l => J.Dec(l["availableQuantity"]) == 0) ? "Total" : "Partial" });
         return Reply.Ok(saved.Saved());
+    }
+
+    /// <summary>
+    /// A note's print data as the ticket printer reads a document (GetTicketResponse, as an invoice's): its point of sale and number, date,
+    /// reason, the original's client and letter, the returned lines and the total, with Source "CreditNote".
+    /// </summary>
+    public static JsonObject Ticket(Store s, JsonObject note)
+    {
+        var original = (s.Find("sales", J.Str(J.Get(note, "saleId"))) ?? s.Find("tickets", J.Str(J.Get(note, "ticketId"))))?.Doc;
+        var number = (J.Str(J.Get(note, "creditNoteNumber")) ?? "").Split('-');
+        var ticket = new JsonObject
+        {
+            ["pointOfSale"] = int.TryParse(number[0], out var pos) ? pos : 0, ["invoiceNumber"] = number[^1], ["invoiceDt"] = J.Get(note, "creditNoteDt")?.DeepClone(),
+            ["source"] = "CreditNote", ["discountComment"] = J.Get(note, "reason")?.DeepClone(), ["total"] = J.Get(note, "total")?.DeepClone(),
+            ["saleProducts"] = new JsonArray((J.Get(note, "creditNoteProducts") as JsonArray ?? []).OfType<JsonObject>().Select(l => (JsonNode)new JsonObject
+            {
+                ["productId"] = J.Get(l, "productId")?.DeepClone(), ["description"] = J.Str(J.Get(l, "productName")) ?? "", ["quantity"] = J.Dec(J.Get(l, "quantity")) ?? 0,
+                ["price"] = J.Dec(J.Get(l, "unitPrice")) ?? 0, ["taxRate"] = J.Dec(J.Get(l, "iva")) ?? 0, ["isExempt"] = J.Str(J.Get(l, "isExempt")) == "true",
+                ["unitAbbreviation"] = J.Str(J.Get(l, "unitAbbreviation")) ?? ""
+            }).ToArray())
+        };
+        foreach (var field in new[] { "clientId", "clientName", "clientAddress", "clientIvaName", "docNumber", "invoiceType", "posId", "posName" })
+            if ((J.Get(original, field) ?? J.Get(note, field)) is { } value) ticket[field] = value.DeepClone();
+        return ticket;
     }
 }

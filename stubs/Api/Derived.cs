@@ -79,17 +79,6 @@ public static class Derived
         return Reply.Ok(true);
     }
 
-    /// <summary>CustomerAccount/{clientId}/balance: the holder (the stored client) and what its payments have paid in.</summary>
-    public static Reply Balance(Req r, Store s)
-    {
-        var clientId = r.Segs[1];
-        var paid = s.Coll("customeraccount").Where(e => J.Eq(J.Get(e.Doc, "clientId"), clientId)).Sum(e => J.Dec(J.Get(e.Doc, "totalAmount")) ?? 0);
-        return Reply.Ok(new JsonObject
-        {
-            ["clientId"] = clientId, ["clientName"] = s.Find("clients", clientId) is { } c ? J.NameOf(c) : "", ["totalBalance"] = -paid
-        });
-    }
-
     /// <summary>A product saved (or bulk updated) with a new price leaves a row of its price history (product-price), by whom.</summary>
     public static void RecordPrice(Store s, Entry product, decimal? oldPrice, string? user)
     {

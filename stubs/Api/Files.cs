@@ -123,7 +123,7 @@ public static class Reports
                || (names[0] == "sales" && names[^1] == "topproducts");
     }
 
-    /// <summary>The stored rows a report covers, with totals; print data (Generate…Printer) is the bare document.</summary>
+    /// <summary>The stored rows a report covers, with totals; print data (Generate…Printer) is the bare document, a credit note's as a ticket.</summary>
     public static Reply Json(Req r, Store store)
     {
         var names = r.Segs.Select(J.Norm).ToList();
@@ -137,7 +137,10 @@ public static class Reports
             {
                 ["purchase"] = Resources.WithoutNulls(printed), ["company"] = company, ["logo"] = null, // as a get answers it (GetPurchaseResponse.IvaId is an int)
                 ["provider"] = store.Find("providers", J.Str(J.Get(printed.Doc, "providerId")))?.Doc.DeepClone()
-            } : new JsonObject { ["ticket"] = printed.Doc.DeepClone(), ["company"] = company, ["logo"] = "" });
+            } : new JsonObject
+            {
+                ["ticket"] = names[1].Contains("creditnote") ? CreditNotes.Ticket(store, printed.Doc) : printed.Doc.DeepClone(), ["company"] = company, ["logo"] = ""
+            });
         }
 
         var coll = Source(names);

@@ -184,6 +184,8 @@ public static class Resources
     // Rows a resource keys by fields rather than by an id of their own (its DELETE path names them): a POST with those values updates the row.
     private static readonly Dictionary<string, string[]> NaturalKeys = new() { ["productexpirations"] = ["productId", "lot"] };
     private static readonly string[] TextKeys = ["searchTerm", "filter", "term", "search", "q", "query", "text", "keyword", "name", "description"];
+    // A bound of a date range (DateFrom, FromDate, DtTo, ExpirationDateTo…): the name of the date it bounds, and from or to.
+    private static readonly System.Text.RegularExpressions.Regex RangeKey = new("^(.*?)(from|to)(date|dt)?$");
     private static readonly HashSet<string> PagingKeys =
         ["pageindex", "pagesize", "page", "orderby", "orderdescending", "sortby", "sortdirection", "take", "skip", "exportall", "getall",
          "productsearchterm", "stockfilter"];
@@ -309,6 +311,8 @@ public static class Resources
             J.Set(body, "productCode", J.Get(e?.Doc, "productCode")?.DeepClone()
                 ?? s.Coll("products").Select(x => (int)(J.Dec(J.Get(x.Doc, "productCode")) ?? 0)).DefaultIfEmpty(0).Max() + 1);
         if (rt.Coll == "products" && Prices.IvaRates.TryGetValue((int)(J.Dec(J.Get(body, "ivaId")) ?? 0), out var rate)) J.Set(body, "iva", rate);
+        foreach (var lines in body.Select(p => p.Value).OfType<JsonArray>()) // a line sent marked isDeleted (a formula's ingredient) is removed
+            foreach (var line in lines.OfType<JsonObject>().Where(l => J.Str(J.Get(l, "isDeleted")) == "true").ToList()) lines.Remove(line);
         if (e is null) Stock.Created(s, rt.Coll, e = s.Add(rt.Coll, body, rt.Id));
         else
         {
@@ -502,15 +506,17 @@ public static class Resources
 
     /// <summary>
     /// The documents matching: the parent of a nested resource, every non-empty id the criteria name that the
-    /// document also has, "active" when given, and the text term against every text field.
+    /// document also has, "active" when given, the date ranges, and the text term against every text field.
     /// </summary>
     public static IEnumerable<Entry> Filter(IEnumerable<Entry> entries, JsonObject crit, Route? rt, Store? s = null)
     {
         var term = TextKeys.Select(k => J.Str(J.Get(crit, k))).FirstOrDefault(v => !string.IsNullOrWhiteSpace(v))?.Trim();
         var product = J.Str(J.Get(crit, "productSearchTerm"))?.Trim();
         var stock = J.Str(J.Get(crit, "stockFilter"));
+        var ranges = crit.Select(p => (p.Key, Match: RangeKey.Match(J.Norm(p.Key)), At: Sales.Date(p.Value))).Where(x => x.Match.Success && x.At is not null)
+            .Select(x => (x.Key, Date: x.Match.Groups[1].Value + x.Match.Groups[3].Value, From: x.Match.Groups[2].Value == "from", At: x.At!.Value)).ToList();
         // Each other field the request names applies to the stored field of that name: ids and flags equal, text contained.
-        var equal = crit.Where(p => !PagingKeys.Contains(J.Norm(p.Key)) && !TextKeys.Contains(p.Key, StringComparer.OrdinalIgnoreCase))
+        var equal = crit.Where(p => !PagingKeys.Contains(J.Norm(p.Key)) && !TextKeys.Contains(p.Key, StringComparer.OrdinalIgnoreCase) && ranges.All(x => x.Key != p.Key))
             .Select(p => (p.Key, Value: J.Str(p.Value), IsActive: J.Norm(p.Key) is "active" or "isactive",
                 Text: p.Value is JsonValue v && v.GetValueKind() == System.Text.Json.JsonValueKind.String && !J.IsId(J.Str(v)!)))
             .Where(p => p.Value is { Length: > 0 } && (p.IsActive ? p.Value is "true" or "false"
@@ -521,6 +527,7 @@ public static class Resources
             if (rt?.ParentField is not null && !J.Eq(J.Get(e.Doc, rt.ParentField), rt.ParentId)) continue;
             if (equal.Any(p => (J.Get(e.Doc, p.Key) ?? (J.Norm(p.Key) == "statuscode" ? J.Get(e.Doc, "status") : null)) is { } v
                     && !(p.Text ? J.Str(v)?.Contains(p.Value!, StringComparison.CurrentCultureIgnoreCase) == true : J.Eq(v, p.Value)))) continue;
+            if (ranges.Any(x => DateOf(e.Doc, x.Date) is { } at && (x.From ? at < x.At : at > x.At))) continue;
             if (term is not null && !e.Doc.Any(p => p.Key != "createdAt" && p.Value is JsonValue && J.Str(p.Value) is { } sv
                     && sv.Contains(term, StringComparison.CurrentCultureIgnoreCase)) && !ProductMatches(s, e.Doc, term)) continue;
             if (!string.IsNullOrEmpty(product) && !ProductMatches(s, e.Doc, product)) continue;
@@ -528,6 +535,11 @@ public static class Resources
             yield return e;
         }
     }
+
+    /// <summary>The row's date a range bounds: the one of that name (expirationDate), else its first …Date or …Dt, else when it was made.</summary>
+    private static DateTime? DateOf(JsonObject doc, string name) => Sales.Date(J.Get(doc, name)
+        ?? doc.FirstOrDefault(p => p.Key.EndsWith("Date", StringComparison.Ordinal) || p.Key.EndsWith("Dt", StringComparison.Ordinal)).Value
+        ?? J.Get(doc, "createdAt"));
 
     /// <summary>ProductSearchTerm: the row's product (its name, code or barcode, in the row or in the stored product).</summary>
     private static bool ProductMatches(Store? s, JsonObject doc, string term)

@@ -103,6 +103,31 @@ public class DeskProductionFiguresTests(ApiStandIn stub) : IClassFixture<ApiStan
     }
 
     [Fact]
+    public async Task A_legacy_formulas_removed_ingredient_is_gone_when_it_is_opened_again()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var formulas = Service<IProductionFormulaService>(ctx);
+        var saved = await formulas.CreateAsync(new SaveProductionFormulaRequest
+        {
+            Name = ApiStandIn.Unique("Receta"), ProductId = await ProductAsync(ctx, ApiStandIn.Unique("Pan"), 0), OutputQuantity = 1, OutputUnit = "u", Active = true,
+            Ingredients = [new() { ProductId = await ProductAsync(ctx, ApiStandIn.Unique("Harina"), 10), Quantity = 30, Sequence = 1 },
+                new() { ProductId = await ProductAsync(ctx, ApiStandIn.Unique("Sal"), 50), Quantity = 1, Sequence = 2 }]
+        });
+        var id = saved.Data!.EntityId;
+        var formula = (await formulas.GetProductionFormulaAsync(id)).Data!;
+        var request = new SaveProductionFormulaRequest // as the dialog reopens it, the salt removed ("Eliminar")
+        {
+            FormulaId = id, ProductId = formula.ProductId, Name = formula.Name, OutputQuantity = 1, OutputUnit = "u", Active = true,
+            Ingredients = [.. formula.Ingredients.Select((i, n) => new SaveFormulaIngredientDto
+                { IngredientId = i.IngredientId, ProductId = i.ProductId, Quantity = i.Quantity, Sequence = n + 1, IsDeleted = i.Quantity == 1 })]
+        };
+        Assert.True((await formulas.UpdateAsync(id, request)).Status);
+        var reopened = (await formulas.GetProductionFormulaAsync(id)).Data!;
+        Assert.Equal(30m, Assert.Single(reopened.Ingredients).Quantity);
+        Assert.Equal(300m, reopened.TotalCost);
+    }
+
+    [Fact]
     public async Task The_stock_log_bounds_movements_by_date_and_matches_their_reference()
     {
         await using var ctx = await SignedInAsync(stub);

@@ -16,8 +16,11 @@ using Syrilix.ERP.Models.Admin.ClientSpecialPrice;
 using Syrilix.ERP.Models.Admin.Company;
 using Syrilix.ERP.Models.Admin.Finance;
 using Syrilix.ERP.Models.Admin.PriceHistory;
+using Syrilix.ERP.Models.Admin.PaymentProvider;
 using Syrilix.ERP.Models.Admin.PriceList;
 using Syrilix.ERP.Models.Admin.Product;
+using Syrilix.ERP.Models.Admin.Provider;
+using Syrilix.ERP.Models.Admin.Purchase;
 using Syrilix.ERP.Models.Analytics;
 using Syrilix.ERP.Models.CreditNote;
 using Syrilix.ERP.Models.Shared;
@@ -115,7 +118,59 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     }
 
     [Fact]
-    public async Task A_credit_note_is_listed_with_its_number_client_and_total_and_the_invoice_shows_what_was_returned()
+    public async Task A_clients_current_account_shows_what_it_owes_its_movements_and_pending_invoices_before_and_after_a_payment()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cuenta");
+        var onAccount = new SalePaymentInfo { PaymentType = "Cuenta Corriente", PaymentProvider = "OnAccount" };
+        var first = await SaleAsync(ctx, client, 1000m, onAccount);
+        await SaleAsync(ctx, client, 600m, onAccount);
+        await SaleAsync(ctx, client, 400m, new SalePaymentInfo()); // cash: not on the account
+        var accounts = Service<ICustomerAccountService>(ctx);
+        Assert.Equal(1600m, (await accounts.GetCustomerBalanceAsync(client)).Data!.TotalBalance);
+        Assert.Equal([1000m, 600m], (await accounts.GetPendingInvoicesAsync(client)).Data!.Select(i => i.PendingBalance));
+
+        Assert.True((await accounts.RegisterPaymentAsync(new RegisterCustomerPaymentRequest // "Nuevo Cobro": 1.000 against the first sale
+        {
+            ClientId = client, TotalAmount = 1000m, Imputations = [new InvoiceImputationDto { SaleId = first, AllocatedAmount = 1000m }]
+        })).Status);
+        Assert.Equal([600m], (await accounts.GetPendingInvoicesAsync(client)).Data!.Select(i => i.PendingBalance));
+        var page = Open(ctx, $"/finance/customer-account/{client}");
+        page.WaitForAssertion(() =>
+        {
+            Assert.Equal((clientName, 600m.ToString("C2")), (page.Find(".summary-title").TextContent, page.FindAll(".balance-amount")[0].TextContent));
+            Assert.Equal([("Venta", 1000m), ("Venta", 600m), ("Cobro", -1000m)], page.FindAll("tbody tr").Select(r =>
+                (r.QuerySelector(".mud-chip")!.TextContent.Trim(), decimal.Parse(r.QuerySelector(".balance-amount")!.TextContent, System.Globalization.NumberStyles.Currency))));
+        }, Wait);
+    }
+
+    [Fact]
+    public async Task A_providers_current_account_is_its_purchases_less_its_payments_and_lists_it_among_the_debtors()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var providers = Service<IProviderService>(ctx);
+        var provider = (await providers.CreateProviderAsync(new SaveProviderRequest { Name = ApiStandIn.Unique("Proveedor"), Active = true })).Data!.EntityId;
+        var paidUp = (await providers.CreateProviderAsync(new SaveProviderRequest { Name = ApiStandIn.Unique("Proveedor"), Active = true })).Data!.EntityId;
+        foreach (var (id, total) in new[] { (provider, 1210m), (paidUp, 500m) })
+            Assert.True((await Service<IPurchaseService>(ctx).SavePurchaseAsync(new SavePurchaseRequest
+            {
+                ProviderId = id, InvoiceNumber = "0001-00000123", InvoiceDt = DateTime.Now, Total = total
+            })).Status);
+        foreach (var (id, total) in new[] { (provider, 210m), (paidUp, 500m) })
+            Assert.True((await Service<IPaymentProviderService>(ctx).SavePaymentProviderAsync(new SavePaymentProviderRequest { ProviderId = id, Total = total })).Status);
+
+        var account = Service<IProviderCurrentAccountService>(ctx);
+        var balance = (await account.GetProviderBalanceAsync(provider)).Data!;
+        Assert.Equal((1000m, 1210m, 210m, 1), (balance.TotalBalance, balance.TotalPurchases, balance.TotalPayments, balance.PendingInvoicesCount));
+        var moves = (await account.SearchProviderAccountMovementsAsync(new SearchProviderCurrentAccountRequest { ProviderId = provider, PageSize = 100 })).Data!.Items;
+        Assert.Equal([("Purchase", 1210m, "Compra 0001-00000123"), ("PaymentProvider", -210m, "Pago")], moves.Select(m => (m.Type, m.Amount, m.Concept)));
+        var debtors = (await providers.SearchProvidersAsync(new SearchProviderRequest { OnlyDebtors = true, PageSize = 1000 })).Data!.Items; // "Solo deudores"
+        Assert.Equal(1000m, debtors.Single(p => p.ProviderId == provider).Balance);
+        Assert.DoesNotContain(debtors, p => p.ProviderId == paidUp);
+    }
+
+    [Fact]
+    public async Task A_credit_note_is_listed_with_its_number_client_and_total_the_invoice_shows_what_was_returned_and_it_prints_as_a_credit_note()
     {
         await using var ctx = await SignedInAsync(stub);
         var (client, clientName) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
@@ -142,6 +197,10 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
 
         await page.InvokeAsync(() => ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/reprint"));
         page.WaitForAssertion(() => Assert.Contains(page.FindAll("tr"), r => r.TextContent.Contains(clientName) && r.TextContent.Contains("N/C Parcial")), Wait);
+
+        var ticket = (await Service<IReportService>(ctx).GetCreditNotePrintDataAsync(note.CreditNoteId))!.Ticket; // "Reimprimir en Ticketera"
+        Assert.Equal(("CreditNote", 1, "00000001", "Fallado", 1000m), (ticket.Source, ticket.PointOfSale, ticket.InvoiceNumber, ticket.DiscountComment, ticket.Total));
+        Assert.Equal((name, 1m, 1000m), (ticket.SaleProducts.Single().Description, ticket.SaleProducts[0].Quantity, ticket.SaleProducts[0].Price));
     }
 
     [Fact]

@@ -7,7 +7,6 @@ using Syrilix.Admin.Models.Reports;
 using Syrilix.Admin.Models.States;
 using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Client.Services.Admin;
-using Syrilix.ERP.Client.Services.Finance;
 using Syrilix.ERP.Client.Services.Manufacturing;
 using Syrilix.ERP.Client.Services.Stock;
 using Syrilix.ERP.Desk.Components;
@@ -21,7 +20,6 @@ using Syrilix.ERP.Models.Manufacturing.Bom;
 using Syrilix.ERP.Models.Stock;
 using Syrilix.ERP.Models.Stock.SerialNumber;
 using Syrilix.Tests.DeskShell;
-using System.Text.Json.Nodes;
 
 namespace Syrilix.Tests.DeskJobs;
 
@@ -177,18 +175,9 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         Assert.NotEqual(default, movement.Timestamp);
         var stock = await Service<IProductService>(ctx).SearchProductsAsync(new SearchProductRequest { Name = name, StockFilter = "out" });
         Assert.Empty(stock.Data!.Items);
-    }
-
-    [Fact]
-    public async Task The_customer_account_shows_its_holder()
-    {
-        await using var ctx = DeskShellTests.NewContext(stub.Host);
-        var holder = ApiStandIn.Unique("Cliente");
-        var client = Guid.NewGuid();
-        lock (stub.Host.State.Gate) stub.Host.State.Erp.Add("clients", new JsonObject { ["clientId"] = client, ["name"] = holder });
-
-        var page = await OpenAsync(ctx, $"/finance/customer-account/{client}");
-        page.WaitForAssertion(() => Assert.Contains(holder, page.Find(".summary-title").TextContent), TimeSpan.FromSeconds(10));
+        async Task<int> Dated(DateTime? from, DateTime? to) => // "Rango de Fechas": DateFrom and DateTo bound the transfer's date
+            (await transfers.SearchWarehouseTransfersAsync(new SearchTransferRequest { TransferNumber = transferNumber, DateFrom = from, DateTo = to })).Data!.Items.Count;
+        Assert.Equal((1, 0, 0), (await Dated(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1)), await Dated(DateTime.Today.AddDays(1), null), await Dated(null, DateTime.Today.AddDays(-1))));
     }
 
     [Fact]
