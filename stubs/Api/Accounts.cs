@@ -13,7 +13,7 @@ public static class Accounts
     /// (their <paramref name="lines"/>, naming the document under <paramref name="doc"/> with the <paramref name="amount"/>), the rest
     /// of the payments' <paramref name="total"/> going to the first ones; and what of the payments is left over.
     /// </summary>
-    public static (List<decimal> Owed, decimal Left) Settle(IEnumerable<(string Key, decimal Amount)> docs, List<JsonObject> payments,
+    private static (List<decimal> Owed, decimal Left) Settle(IEnumerable<(string Key, decimal Amount)> docs, List<JsonObject> payments,
         string total, string lines, string doc, string amount)
     {
         var imputed = payments.SelectMany(p => (J.Get(p, lines) as JsonArray ?? []).OfType<JsonObject>()).ToList();
@@ -30,7 +30,7 @@ public static class Accounts
     }
 
     /// <summary>The credit notes of a sale or ticket.</summary>
-    public static List<Entry> CreditNotes(Store s, Analytics.Doc d) =>
+    private static List<Entry> CreditNotes(Store s, Analytics.Doc d) =>
         s.Coll("creditnote").Where(e => J.Eq(J.Get(e.Doc, d.Source == 3 ? "ticketId" : "saleId"), d.Entry.Key)).ToList();
 
     /// <summary>A client's current-account sales, oldest first, each with what is still owed on it (its total less its credit notes, Settle'd

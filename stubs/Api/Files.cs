@@ -132,7 +132,7 @@ public static class Reports
         {
             // Print data: the document with the company (and the purchase's provider), the shape ReportService reads.
             if (id is null || store.FindAnywhere(id) is not { } printed) return new Reply(404, null);
-            var company = store.Coll("company/info").LastOrDefault()?.Doc.DeepClone() ?? new JsonObject();
+            var company = store.Coll("company").LastOrDefault() is { } saved ? Resources.WithoutNulls(saved) : new JsonObject(); // as company/info answers it
             return new Reply(200, names[1].Contains("purchase") ? new JsonObject
             {
                 ["purchase"] = Resources.WithoutNulls(printed), ["company"] = company, ["logo"] = null, // as a get answers it (GetPurchaseResponse.IvaId is an int)
