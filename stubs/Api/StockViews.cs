@@ -1,5 +1,5 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: what the stock screens filter and show, worked out
-// from the stored rows. The stock log's date range and reference, a lot's days until expiry and its expired and expiring-soon
+// from the stored rows. The stock log's reference, a lot's days until expiry and its expired and expiring-soon
 // flags, and a batch's status.
 using System.Text.Json.Nodes;
 
@@ -9,14 +9,14 @@ public static class StockViews
 {
     private const int SoonDays = 30; // "Próximos a Vencer" without a number of days
 
-    /// <summary>Stock/search-movements: the store's search, with the date range (fromDate/toDate) bounding the movement's timestamp and the reference matching its reference.</summary>
+    /// <summary>Stock/search-movements: the store's search (its date range bounds when the movement was booked), with the reference matching its reference.</summary>
     public static Reply Movements(Req r, Store s)
     {
         var b = r.BodyObj;
-        var (from, to, reference) = (Sales.Date(J.Get(b, "fromDate")), Sales.Date(J.Get(b, "toDate")), J.Str(J.Get(b, "reference")));
+        var reference = J.Str(J.Get(b, "reference"));
         b.Remove(J.Key(b, "reference") ?? ""); // a part of it, even a number alone, not the row's whole reference
-        return Resources.Search(r, s, Resources.Parse(r), e => Sales.Date(J.Get(e.Doc, "timestamp")) is var at && !(at < from) && !(at > to)
-            && (string.IsNullOrWhiteSpace(reference) || J.Str(J.Get(e.Doc, "reference"))?.Contains(reference.Trim(), StringComparison.CurrentCultureIgnoreCase) == true));
+        return Resources.Search(r, s, Resources.Parse(r), e =>
+            string.IsNullOrWhiteSpace(reference) || J.Str(J.Get(e.Doc, "reference"))?.Contains(reference.Trim(), StringComparison.CurrentCultureIgnoreCase) == true);
     }
 
     /// <summary>Days from now to the row's expirationDate, a day begun counting whole (none without one).</summary>
