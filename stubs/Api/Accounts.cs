@@ -78,11 +78,12 @@ public static class Accounts
         ["id"] = e.Id, ["date"] = date?.DeepClone(), ["concept"] = concept, ["type"] = type, ["amount"] = amount
     };
 
-    /// <summary>A provider's purchases, oldest first, each with what is still owed on it (Settle'd against its payments), its payments, and its balance
-    /// (what is owed less what of the payments is left over).</summary>
-    private static (List<(Entry Purchase, decimal Owed)> Purchases, List<Entry> Payments, decimal Balance) Provider(Store s, string providerId)
+    /// <summary>A provider's purchases (all, or those given), oldest first, each with what is still owed on it (Settle'd against its payments),
+    /// its payments, and its balance (what is owed less what of the payments is left over).</summary>
+    public static (List<(Entry Purchase, decimal Owed)> Purchases, List<Entry> Payments, decimal Balance) Provider(Store s, string providerId,
+        IEnumerable<Entry>? of = null)
     {
-        var purchases = s.Coll("purchase").Where(e => J.Eq(J.Get(e.Doc, "providerId"), providerId)).OrderBy(e => Sales.Date(J.Get(e.Doc, "invoiceDt"))).ToList();
+        var purchases = (of ?? s.Coll("purchase").Where(e => J.Eq(J.Get(e.Doc, "providerId"), providerId))).OrderBy(e => Sales.Date(J.Get(e.Doc, "invoiceDt"))).ToList();
         var payments = s.Coll("paymentprovider").Where(e => J.Eq(J.Get(e.Doc, "providerId"), providerId)).ToList();
         var (owed, left) = Settle(purchases.Select(e => (e.Key, J.Dec(J.Get(e.Doc, "total")) ?? 0)), payments.Select(e => e.Doc).ToList(),
             "total", "allocations", "purchaseId", "amount");

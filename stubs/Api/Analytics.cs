@@ -3,7 +3,8 @@
 // analyze-providers), worked out from the stored invoices and tickets (Sales.cs), purchases, products, clients and
 // providers of the date range asked: totals by day, week or month with the hours of sale, the products sold and bought
 // most, and the client and provider rankings; and the aging report (aging-report), what each client still owes on its
-// current-account sales by age. A document that names another company than the one asked is left out.
+// current-account sales and what is owed to each provider on its purchases, by age. A document that names another company
+// than the one asked is left out.
 using System.Globalization;
 using System.Text.Json.Nodes;
 
@@ -209,20 +210,23 @@ public static class Analytics
         return new JsonArray((top > 0 ? rows.Take(top) : rows).Select(p => (JsonNode)p).ToArray());
     }
 
-    /// <summary>AgingReportResponse: the clients' balances (AgingRows), their total, what is over 60 days, and the debtors.</summary>
+    /// <summary>AgingReportResponse: the clients' balances (AgingRows) and the providers' (PayableRows), their totals, what is over 60 days,
+    /// the debtors and creditors, and the net working capital (receivables less payables).</summary>
     private static JsonObject Aging(JsonObject b, Store s)
     {
-        var rows = AgingRows(b, s).ToList();
-        var total = rows.Sum(x => J.Dec(x["totalBalance"]) ?? 0);
+        var (rows, payables) = (AgingRows(b, s).ToList(), PayableRows(b, s).ToList());
+        var (total, owing) = (rows.Sum(x => J.Dec(x["totalBalance"]) ?? 0), payables.Sum(x => J.Dec(x["totalBalance"]) ?? 0));
+        static decimal Over60(List<JsonObject> list) => list.Sum(x => (J.Dec(x["days61To90"]) ?? 0) + (J.Dec(x["daysOver90"]) ?? 0));
         return new JsonObject
         {
             ["asOfDate"] = Sales.Date(J.Get(b, "asOfDate")) ?? DateTime.UtcNow,
             ["summary"] = new JsonObject
             {
-                ["totalReceivables"] = total, ["netWorkingCapitalBalance"] = total, ["debtorsCount"] = rows.Count,
-                ["criticalOver60Receivables"] = rows.Sum(x => (J.Dec(x["days61To90"]) ?? 0) + (J.Dec(x["daysOver90"]) ?? 0))
+                ["totalReceivables"] = total, ["totalPayables"] = owing, ["netWorkingCapitalBalance"] = total - owing, ["debtorsCount"] = rows.Count,
+                ["creditorsCount"] = payables.Count, ["criticalOver60Receivables"] = Over60(rows), ["criticalOver60Payables"] = Over60(payables)
             },
-            ["receivables"] = new JsonArray(rows.ToArray<JsonNode>())
+            ["receivables"] = new JsonArray(rows.ToArray<JsonNode>()),
+            ["payables"] = new JsonArray(payables.ToArray<JsonNode>())
         };
     }
 
@@ -230,42 +234,71 @@ public static class Analytics
     public static IEnumerable<Doc> OnAccount(JsonObject range, Store s) => SalesOf(range, s).Where(d => J.Get(d.Entry.Doc, "paymentInfo") is JsonObject p
         && Cash.Bucket($"{J.Str(J.Get(p, "paymentType"))} {J.Str(J.Get(p, "paymentProvider"))}") == "OnAccount");
 
-    /// <summary>
-    /// What each client (holding the search term) still owes at the cut-off date (AsOfDate) on its current-account sales of the range:
-    /// each sale's total less its credit notes and the payments imputed to it, the rest of its payments going to the oldest sales; by
-    /// the days past its due date (PaymentDueDate, else its date): not due, 1-30, 31-60, 61-90, over 90. Scope 2 asks for payables only.
-    /// </summary>
-    public static IEnumerable<JsonObject> AgingRows(JsonObject b, Store s)
+    private static readonly string[] Buckets = ["currentNotDue", "days1To30", "days31To60", "days61To90", "daysOver90"];
+
+    /// <summary>The cut-off date (AsOfDate), the range up to it, the search term and the scope (1 receivables only, 2 payables only).</summary>
+    private static (DateTime AsOf, JsonObject Range, string? Term, int Scope) Asked(JsonObject b)
     {
         var asOf = Sales.Date(J.Get(b, "asOfDate")) ?? DateTime.UtcNow;
         var range = new JsonObject { ["startDate"] = J.Get(b, "startDate")?.DeepClone(), ["endDate"] = asOf, ["companyId"] = J.Get(b, "companyId")?.DeepClone() };
-        var term = J.Str(J.Get(b, "searchTerm"));
-        if (J.Str(J.Get(b, "scope")) is "2" or "PayablesOnly") yield break;
-        string[] buckets = ["currentNotDue", "days1To30", "days31To60", "days61To90", "daysOver90"];
+        var scope = J.Str(J.Get(b, "scope")) switch { "1" or "ReceivablesOnly" => 1, "2" or "PayablesOnly" => 2, _ => 0 };
+        return (asOf, range, J.Str(J.Get(b, "searchTerm")), scope);
+    }
+
+    /// <summary>
+    /// What each client (holding the search term) still owes at the cut-off date (AsOfDate) on its current-account sales of the range:
+    /// each sale's total less its credit notes and the payments imputed to it, the rest of its payments going to the oldest sales; by
+    /// the days past its due date (PaymentDueDate, else its date). Scope 2 asks for payables only.
+    /// </summary>
+    public static IEnumerable<JsonObject> AgingRows(JsonObject b, Store s)
+    {
+        var (asOf, range, term, scope) = Asked(b);
+        if (scope == 2) yield break;
         foreach (var g in OnAccount(range, s).GroupBy(d => J.Str(J.Get(d.Entry.Doc, "clientId")) ?? ""))
         {
             var client = s.Find("clients", g.Key);
-            var row = new JsonObject
-            {
-                ["name"] = client is not null ? J.NameOf(client) : J.Str(J.Get(g.First().Entry.Doc, "clientName")),
-                ["documentNumber"] = J.Get(client?.Doc, "cuitOrCuil", "documentNumber")?.DeepClone() // its CUIT, else its document
-            };
-            foreach (var bucket in buckets.Append("totalBalance")) row[bucket] = 0m;
-            var unpaid = new List<DateTime>();
-            foreach (var (d, owed) in Accounts.Client(s, g.Key, g).Sales)
-            {
-                if (owed <= 0) continue;
-                var days = (asOf - (Sales.Date(J.Get(d.Entry.Doc, "paymentDueDate")) ?? d.Date)).Days;
-                var bucket = buckets[days <= 0 ? 0 : days <= 30 ? 1 : days <= 60 ? 2 : days <= 90 ? 3 : 4];
-                row[bucket] = J.Dec(row[bucket]) + owed;
-                row["totalBalance"] = J.Dec(row["totalBalance"]) + owed;
-                unpaid.Add(d.Date);
-            }
-            if (unpaid.Count == 0 || term is not null && J.Str(row["name"])?.Contains(term, StringComparison.CurrentCultureIgnoreCase) != true) continue;
-            row["unpaidDocumentsCount"] = unpaid.Count;
-            row["oldestDocumentDate"] = unpaid.Min();
-            yield return row;
+            var row = Row(client is not null ? J.NameOf(client) : J.Str(J.Get(g.First().Entry.Doc, "clientName")),
+                J.Get(client?.Doc, "cuitOrCuil", "documentNumber"), asOf, term, // its CUIT, else its document
+                Accounts.Client(s, g.Key, g).Sales.Select(x => (Sales.Date(J.Get(x.Sale.Entry.Doc, "paymentDueDate")) ?? x.Sale.Date, x.Sale.Date, x.Owed)));
+            if (row is not null) yield return row;
         }
+    }
+
+    /// <summary>What is owed at the cut-off date to each provider (holding the search term) on its purchases of the range, as its current
+    /// account works it out (Accounts.Provider), by the days since each purchase's date. Scope 1 asks for receivables only.</summary>
+    private static IEnumerable<JsonObject> PayableRows(JsonObject b, Store s)
+    {
+        var (asOf, range, term, scope) = Asked(b);
+        if (scope == 1) yield break;
+        foreach (var g in PurchasesOf(range, s).GroupBy(d => J.Str(J.Get(d.Entry.Doc, "providerId")) ?? ""))
+        {
+            var provider = s.Find("providers", g.Key);
+            var dates = g.ToDictionary(d => d.Entry, d => d.Date);
+            var row = Row(provider is not null ? J.NameOf(provider) : J.Str(J.Get(g.First().Entry.Doc, "providerName")), J.Get(provider?.Doc, "cuit"), asOf, term,
+                Accounts.Provider(s, g.Key, dates.Keys).Purchases.Select(x => (dates[x.Purchase], dates[x.Purchase], x.Owed)));
+            if (row is not null) yield return row;
+        }
+    }
+
+    /// <summary>An AgingBucketRowDto: what is owed on each document by the days past its due date (not due, 1-30, 31-60, 61-90, over 90),
+    /// the unpaid documents and the oldest one's date; none where nothing is owed or the name doesn't hold the search term.</summary>
+    private static JsonObject? Row(string? name, JsonNode? document, DateTime asOf, string? term, IEnumerable<(DateTime Due, DateTime Date, decimal Owed)> docs)
+    {
+        var row = new JsonObject { ["name"] = name, ["documentNumber"] = document?.DeepClone() };
+        foreach (var bucket in Buckets.Append("totalBalance")) row[bucket] = 0m;
+        var unpaid = new List<DateTime>();
+        foreach (var (due, date, owed) in docs.Where(d => d.Owed > 0))
+        {
+            var days = (asOf - due).Days;
+            var bucket = Buckets[days <= 0 ? 0 : days <= 30 ? 1 : days <= 60 ? 2 : days <= 90 ? 3 : 4];
+            row[bucket] = J.Dec(row[bucket]) + owed;
+            row["totalBalance"] = J.Dec(row["totalBalance"]) + owed;
+            unpaid.Add(date);
+        }
+        if (unpaid.Count == 0 || term is not null && name?.Contains(term, StringComparison.CurrentCultureIgnoreCase) != true) return null;
+        row["unpaidDocumentsCount"] = unpaid.Count;
+        row["oldestDocumentDate"] = unpaid.Min();
+        return row;
     }
 
     /// <summary>The net amount the document was sent with, or its total where it has none.</summary>

@@ -42,7 +42,7 @@ public static class Derived
         if (s.Find(isTicket ? "tickets" : "sales", docId) is not { } doc) return Reply.NotFound("el comprobante");
         return Reply.Ok(new JsonObject
         {
-            ["documentNumber"] = J.Str(J.Get(doc.Doc, "invoiceNumber", "number")) ?? "", ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
+            ["documentNumber"] = Sales.Number(doc.Doc), ["clientId"] = J.Get(doc.Doc, "clientId")?.DeepClone(),
             ["clientName"] = J.Get(doc.Doc, "clientName")?.DeepClone(), ["documentDt"] = J.Get(doc.Doc, "invoiceDt")?.DeepClone(),
             ["total"] = J.Dec(J.Get(doc.Doc, "total")) ?? 0, ["creditNoteStatus"] = J.Get(doc.Doc, "creditNoteStatus")?.DeepClone() ?? "None",
             ["pointOfSale"] = J.Dec(J.Get(doc.Doc, "posId")) ?? 0, ["items"] = new JsonArray(Returnable(s, doc, isTicket).ToArray<JsonNode>())

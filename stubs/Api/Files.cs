@@ -132,7 +132,7 @@ public static class Reports
         {
             // Print data: the document with the company (and the purchase's provider), the shape ReportService reads.
             if (id is null || store.FindAnywhere(id) is not { } printed) return new Reply(404, null);
-            var company = store.Coll("company").LastOrDefault() is { } saved ? Resources.WithoutNulls(saved) : new JsonObject(); // as company/info answers it
+            var company = Company(store, J.Str(J.Get(printed.Doc, "companyId")));
             return new Reply(200, names[1].Contains("purchase") ? new JsonObject
             {
                 ["purchase"] = Resources.WithoutNulls(printed), ["company"] = company, ["logo"] = null, // as a get answers it (GetPurchaseResponse.IvaId is an int)
@@ -157,6 +157,18 @@ public static class Reports
             ["generatedAt"] = DateTime.UtcNow,
             ["counts"] = new JsonObject(store.All.Where(c => c.Value.Count > 0).Select(c => KeyValuePair.Create(c.Key, (JsonNode?)c.Value.Count)))
         });
+    }
+
+    /// <summary>The company as CompanyService reads it back: its company/info (the Admin API's, the document's or the last saved) with
+    /// the ERP settings saved for it (company/erp-config's erpSetting) over it.</summary>
+    private static JsonObject Company(Store erp, string? companyId)
+    {
+        var admin = erp.Peer ?? erp;
+        if ((admin.Find("company", companyId) ?? admin.Coll("company").LastOrDefault()) is not { } saved) return new JsonObject();
+        var company = Resources.WithoutNulls(saved);
+        var config = erp.Coll("company/erpconfig").LastOrDefault(e => J.Eq(J.Get(e.Doc, "companyId"), saved.Key));
+        foreach (var (key, value) in J.Get(config?.Doc, "erpSetting") as JsonObject ?? []) if (value is not null) J.Set(company, key, value.DeepClone());
+        return company;
     }
 
     /// <summary>PDF (default), Excel (…/excel) or text (fiscal exports) made from the stored rows or the one document asked for.</summary>

@@ -1,8 +1,12 @@
 // Stand-in for the Syrilix ERP API, which this repository doesn't hold: the sales documents. An invoice, ticket or
 // budget is kept as it was sent (SaveSaleRequest) with the number and the client's name the API gives it; its reads
 // (sales/invoice/{id}, tickets/{id}, budgets/{id}) and sales/search answer from those documents.
+// ARCA (AFIP), which authorizes an invoice, can't be reached from here: the stand-in answers for it. An invoice saved through sales
+// is Autorizado; one synced from the point of sale's offline path (sales/contingency/sync) is Pendiente until sales/{id}/authorize-pending
+// makes it Autorizado. No CAE is made up.
 using System.Globalization;
 using System.Text.Json.Nodes;
+using Syrilix.Shared.AFIP;
 
 namespace Syrilix.Stub;
 
@@ -23,6 +27,7 @@ public static class Sales
     {
         ("POST", "sales" or "budgets" or "sales/contingency/sync") => true, // the point of sale's synced offline sales are sales
         ("QUERY", "sales/search") => true,
+        ("POST", _) => r.Segs.Count == 3 && r.S(0) == "sales" && r.S(2) == "authorizepending",
         ("GET", _) => r.Segs.Count == 3 && r.Path.StartsWith("sales/invoice/", StringComparison.Ordinal)
                       || r.Segs.Count == 2 && r.S(0) is "tickets" or "budgets",
         _ => false
@@ -30,6 +35,7 @@ public static class Sales
 
     public static Reply Handle(Req r, Store s) => r.Method switch
     {
+        "POST" when r.S(2) == "authorizepending" => Authorize(s, r.Segs[1]),
         "POST" => Save(r, s),
         "QUERY" => Search(r, s),
         _ => Read(s, r.S(0) switch { "tickets" => 3, "budgets" => 4, _ => 2 }, r.Segs[^1])
@@ -58,6 +64,7 @@ public static class Sales
         if (e is null)
         {
             body["invoiceNumber"] = (s.Coll(coll).Count + 1).ToString(CultureInfo.InvariantCulture);
+            if (source == 2) body["fiscalStatus"] = r.Path == "sales/contingency/sync" ? FiscalStatus.Pending : FiscalStatus.Authorized;
             e = s.Add(coll, body);
             Stock.Created(s, coll, e);
         }
@@ -68,6 +75,14 @@ public static class Sales
         // An invoice made from a ticket (the point of sale's ?ticketId=) leaves the ticket invoiced.
         if (source == 2 && s.Find("tickets", J.Str(J.Get(body, "ticketId"))) is { } ticket)
             J.Set(ticket.Doc, "saleId", e.Id);
+        return Reply.Ok(new JsonObject { ["entityId"] = e.Id, ["rowVersion"] = e.Version, ["invoiceNumber"] = J.Get(e.Doc, "invoiceNumber")?.DeepClone() });
+    }
+
+    /// <summary>sales/{id}/authorize-pending: ARCA (answered for here) authorizes the invoice; SaveSaleResponse.</summary>
+    private static Reply Authorize(Store s, string id)
+    {
+        if (s.Find("sales", id) is not { } e) return Reply.NotFound("el comprobante");
+        s.Update(e, new JsonObject { ["fiscalStatus"] = FiscalStatus.Authorized });
         return Reply.Ok(new JsonObject { ["entityId"] = e.Id, ["rowVersion"] = e.Version, ["invoiceNumber"] = J.Get(e.Doc, "invoiceNumber")?.DeepClone() });
     }
 
@@ -91,11 +106,13 @@ public static class Sales
         var number = J.Str(J.Get(b, "docNumber"));
         var from = Date(J.Get(b, "dateFrom"));
         var to = Date(J.Get(b, "dateTo"));
+        var fiscal = J.Str(J.Get(b, "fiscalStatus"));
         var rows = kinds.Where(Kinds.ContainsKey)
             .SelectMany(k => s.Coll(Kinds[k].Coll).Select(e => (e, Row: Summary(e, k))))
             .Where(x => string.IsNullOrWhiteSpace(clientName) || (J.Str(x.Row["clientName"]) ?? "").Contains(clientName, StringComparison.CurrentCultureIgnoreCase))
             .Where(x => string.IsNullOrWhiteSpace(number) || (J.Str(x.Row["invoiceInfo"]) ?? "").Contains(number, StringComparison.OrdinalIgnoreCase))
             .Where(x => Cash.HasTerm(r, x.Row))
+            .Where(x => string.IsNullOrEmpty(fiscal) || J.Eq(x.Row["fiscalStatus"], fiscal))
             .Where(x => Date(x.Row["invoiceDt"]) is not { } dt || ((from is null || dt >= from) && (to is null || dt <= to)))
             .OrderByDescending(x => x.e.Seq)
             .Select(x => (JsonNode)x.Row);
@@ -114,7 +131,8 @@ public static class Sales
             ["invoiceDt"] = J.Get(d, "invoiceDt")?.DeepClone(), ["posId"] = pos, ["posName"] = J.Get(d, "posName")?.DeepClone(),
             ["source"] = source, ["clientName"] = J.Get(d, "clientName")?.DeepClone(),
             ["paymentType"] = J.Get(payment, "paymentType")?.DeepClone(), ["paymentProvider"] = J.Get(payment, "paymentProvider")?.DeepClone(),
-            ["transactionNumber"] = J.Get(payment, "transactionNumber")?.DeepClone(), ["saleId"] = J.Get(d, "saleId")?.DeepClone(),
+            ["transactionNumber"] = J.Get(payment, "transactionNumber")?.DeepClone(), ["saleId"] = source == 2 ? e.Id : J.Get(d, "saleId")?.DeepClone(),
+            ["fiscalStatus"] = J.Get(d, "fiscalStatus")?.DeepClone(),
             ["discount"] = J.Dec(J.Get(d, "discount")) ?? 0, ["surcharge"] = J.Dec(J.Get(d, "surcharge")) ?? 0,
             ["creditNoteStatus"] = J.Get(d, "creditNoteStatus")?.DeepClone() ?? "None"
         };

@@ -53,8 +53,9 @@ public sealed class Store
     /// <summary>The other backend's store: a row of one can name a row of the other (a company's default warehouse).</summary>
     public Store? Peer { get; set; }
 
+    /// <summary>The row of that id in any resource of either backend; a settings document kept under its owner's id (company/erp-config) is not it.</summary>
     public Entry? FindAnywhere(string key, bool peer = true) =>
-        _colls.Values.SelectMany(l => l).FirstOrDefault(e => e.Key.Equals(key, StringComparison.OrdinalIgnoreCase))
+        _colls.Where(c => !Resources.IsSingleton(c.Key)).SelectMany(c => c.Value).FirstOrDefault(e => e.Key.Equals(key, StringComparison.OrdinalIgnoreCase))
         ?? (peer ? Peer?.FindAnywhere(key, false) : null);
 
     /// <summary>Adds a document, keeping the id it carries or giving it one (an int where its id field is a number).</summary>
@@ -139,7 +140,6 @@ public static class Resources
         ["complete"] = new("Completed"),
         ["close"] = new("Closed"),
         ["cancel"] = new("Cancelled", Bool: true),
-        ["authorizepending"] = new("Authorized"),
         ["refund"] = new("Refunded", Bool: true),
         ["status"] = new(),
         ["tracking"] = new(Bool: true),

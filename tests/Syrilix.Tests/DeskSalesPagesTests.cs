@@ -110,6 +110,33 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     [Fact]
+    public async Task A_sale_synced_from_offline_is_pending_at_arca_until_its_retry_authorizes_it()
+    {
+        var (ctx, routes, client) = await OpenAsync("/reprint");
+        await using var _ = ctx;
+        var sales = ctx.Services.GetRequiredService<Syrilix.ERP.Client.Services.ISaleService>();
+        var saved = await sales.SaveContingencySaleAsync(new Syrilix.ERP.Models.Shared.SaveSaleRequest // as PosOfflineService syncs it
+        {
+            ClientId = Guid.Parse(stub.Host.State.Erp.Coll("clients").Last().Key), InvoiceDt = DateTime.Now, Source = Syrilix.ERP.Models.SourceCode.PosOffline,
+            Total = 1210m, PosId = 3, SaleProducts = [new() { Description = "Yerba Mate 1kg", Quantity = 1, Price = 1210m, TaxRate = 21m, Size = "", Color = "" }]
+        });
+        Assert.True(saved.Status, saved.Message);
+        async Task<int> Listed(string status) => (await sales.SearchSalesAsync(new() { ClientName = client, FiscalStatus = status })).Data!.Items.Count; // "Estado Fiscal"
+        Assert.Equal((1, 0), (await Listed("Pendiente"), await Listed("Autorizado")));
+        IElement Row() => routes.FindAll("tr.mud-table-row").First(r => r.TextContent.Contains(client));
+        routes.WaitForAssertion(() => Button(routes, "Buscar").Click(), Wait);
+
+        routes.WaitForAssertion(() => Assert.Contains("Pendiente", Row().TextContent), Wait);
+        Row().QuerySelectorAll("button").First().Click(); // "Reintentar Autorización ARCA"
+        routes.WaitForAssertion(() =>
+        {
+            Assert.Contains("Autorizado", Row().TextContent);
+            Assert.Contains("autorizado/conciliado impositivamente", routes.Markup);
+        }, Wait);
+        Assert.Equal((0, 1), (await Listed("Pendiente"), await Listed("Autorizado")));
+    }
+
+    [Fact]
     public async Task Cash_is_opened_and_counted_into_the_closures()
     {
         var (ctx, routes, _) = await OpenAsync("/finance", c => RegisterThisDevice(c, 7, "Caja Siete"));

@@ -24,6 +24,7 @@ using Syrilix.ERP.Models.Admin.Purchase;
 using Syrilix.ERP.Models.Analytics;
 using Syrilix.ERP.Models.CreditNote;
 using Syrilix.ERP.Models.Shared;
+using Syrilix.Shared.Models.Admin;
 using Syrilix.Tests.DeskPages;
 using Syrilix.Tests.DeskShell;
 using static Syrilix.Tests.DeskJobs.DeskStandInJobsTests;
@@ -115,6 +116,40 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         }, Wait);
         var pdf = await Service<IReportService>(ctx).GenerateAgingReportPdfAsync(new AgingReportRequest { SearchTerm = clientName });
         Assert.Contains($"{clientName} | 20-12345678-6 | 700", Encoding.Latin1.GetString(pdf).Replace("(", ""));
+    }
+
+    [Fact]
+    public async Task Aging_report_shows_what_is_owed_to_a_provider_among_the_payables_and_in_the_scope_that_asks_for_them()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Acreedor");
+        var provider = (await Service<IProviderService>(ctx).CreateProviderAsync(new SaveProviderRequest { Name = name, Cuit = "30-71234567-9", Active = true })).Data!.EntityId;
+        Assert.True((await Service<IPurchaseService>(ctx).SavePurchaseAsync(new SavePurchaseRequest { ProviderId = provider, InvoiceDt = DateTime.Now, Total = 1210m })).Status);
+        Assert.True((await Service<IPaymentProviderService>(ctx).SavePaymentProviderAsync(new SavePaymentProviderRequest { ProviderId = provider, Total = 210m })).Status);
+
+        var trends = Service<ITrendsAnalysisService>(ctx);
+        var report = (await trends.GetAgingReportAsync(new AgingReportRequest { SearchTerm = name })).Data!; // "Consolidado"
+        var row = Assert.Single(report.Payables);
+        Assert.Equal((name, "30-71234567-9", 1000m, 1000m, 1), (row.Name, row.DocumentNumber, row.CurrentNotDue, row.TotalBalance, row.UnpaidDocumentsCount));
+        Assert.Equal((1000m, 0m, 1, -1000m), (report.Summary.TotalPayables, report.Summary.CriticalOver60Payables, report.Summary.CreditorsCount, report.Summary.NetWorkingCapitalBalance));
+        Assert.Single((await trends.GetAgingReportAsync(new AgingReportRequest { SearchTerm = name, Scope = AgingAccountScope.PayablesOnly })).Data!.Payables);
+        Assert.Empty((await trends.GetAgingReportAsync(new AgingReportRequest { SearchTerm = name, Scope = AgingAccountScope.ReceivablesOnly })).Data!.Payables);
+    }
+
+    [Fact]
+    public async Task A_reprinted_invoice_carries_the_company_saved_on_its_screen_and_a_point_of_sale_names_it()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = ApiStandIn.Unique("Empresa");
+        var saved = await Service<ICompanyService>(ctx).SaveCompanyAsync(new SaveCompanyRequest { Name = name, CUIT = "20123456786", TicketPort = "/dev/pts/9" });
+        Assert.True(saved.Status);
+        var (client, _) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
+        var company = (await Service<IReportService>(ctx).GetSalePrintDataAsync(await SaleAsync(ctx, client, 500m, new SalePaymentInfo())))!.Company; // "Reimprimir"
+        Assert.Equal((name, "20123456786", "/dev/pts/9"), (company.Name, company.CUIT, company.TicketPort));
+
+        var points = Service<IPointOfSaleServiceClient>(ctx);
+        Assert.True((await points.SavePointOfSaleAsync(new SavePointOfSaleRequest { Number = 9, Name = "Caja Nueve", CompanyId = saved.Data!.EntityId })).Status);
+        Assert.Equal(name, (await points.GetPointOfSalesAsync()).Data!.Single(p => p.Name == "Caja Nueve").CompanyName); // "Empresa"
     }
 
     [Fact]

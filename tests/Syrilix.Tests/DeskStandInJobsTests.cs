@@ -181,6 +181,26 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
     }
 
     [Fact]
+    public async Task The_transfers_pdf_holds_a_transfer_made_today_as_the_list_does()
+    {
+        await using var ctx = DeskShellTests.NewContext(stub.Host);
+        var (product, from) = await ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Clavo"));
+        var (_, to) = await ProductAndWarehouseAsync(ctx, ApiStandIn.Unique("Arandela"));
+        var number = ApiStandIn.Unique("TR");
+        Assert.True((await Service<IWarehouseTransferService>(ctx).CreateAsync(new SaveTransferRequest
+        {
+            FromWarehouseId = from, ToWarehouseId = to, TransferDate = DateTime.Now, TransferNumber = number, StatusCode = "Draft",
+            Items = [new TransferItem { ProductId = product, Quantity = 1 }]
+        })).Status);
+        var page = await OpenAsync(ctx, "/warehouse-transfers"); // the range ends today
+        page.WaitForAssertion(() => Assert.Contains(number, page.Markup), TimeSpan.FromSeconds(10));
+
+        Click(page, "PDF");
+        page.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "fileDownload.downloadFile"
+            && System.Text.Encoding.Latin1.GetString((byte[])i.Arguments[0]!).Contains(number)), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
     public async Task Enviar_ahora_runs_a_schedule_saved_through_the_admin_api()
     {
         await using var ctx = DeskShellTests.NewContext(stub.Host);

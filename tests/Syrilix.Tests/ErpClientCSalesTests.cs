@@ -117,15 +117,16 @@ public class ErpClientCSalesTests(ApiStandIn stub) : SignedInErpTests(stub)
     {
         var product = Guid.NewGuid();
         var client = Guid.NewGuid();
-        var sale = Ok(await Get<ISaleService>().SaveSaleAsync(new SaveSaleRequest
+        var saved = Ok(await Get<ISaleService>().SaveSaleAsync(new SaveSaleRequest
         {
             ClientId = client, InvoiceDt = DateTime.Today, PosName = "Caja 1", PosId = 4, Total = 2420m,
             SaleProducts = [new ProductModel { ProductId = product, Description = "Yerba 1kg", Quantity = 2m, Price = 1000m, TaxRate = 21m, UnitAbbreviation = "un" }]
-        }, enableOfflineFallback: false)).EntityId;
+        }, enableOfflineFallback: false));
+        var sale = saved.EntityId;
 
         var svc = Get<ICreditNoteService>();
         var doc = Ok(await svc.GetAvailableItemsForCreditNoteAsync("FE", sale));
-        Assert.Equal((client, 4), (doc.ClientId, doc.PointOfSale));
+        Assert.Equal((client, 4, $"0004-{int.Parse(saved.InvoiceNumber!):D8}"), (doc.ClientId, doc.PointOfSale, doc.DocumentNumber)); // "Comprobante: FE 0004-…"
         var item = Assert.Single(doc.Items);
         Assert.Equal((product, "Yerba 1kg", 2m, 0m, 2m, 1000m, 21m), (item.ProductId, item.ProductName, item.OriginalQuantity, item.ReturnedQuantity, item.AvailableQuantity, item.UnitPrice, item.Iva));
 

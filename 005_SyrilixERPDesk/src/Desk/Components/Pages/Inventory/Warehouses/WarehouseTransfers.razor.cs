@@ -182,8 +182,8 @@ public class WarehouseTransfers : ComponentBase
             {
                 FromWarehouseId = _fromWarehouseId,
                 StatusCode = _status ?? string.Empty,
-                DateFrom = _dateRange.Start,
-                DateTo = _dateRange.End
+                DateFrom = _dateRange.Start?.ToLocalUtcStart(),
+                DateTo = _dateRange.End?.ToLocalUtcEndInclusive()
             };
             request.PageSize = 10000;
 
