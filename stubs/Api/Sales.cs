@@ -75,7 +75,7 @@ public static class Sales
         // An invoice made from a ticket (the point of sale's ?ticketId=) leaves the ticket invoiced.
         if (source == 2 && s.Find("tickets", J.Str(J.Get(body, "ticketId"))) is { } ticket)
             J.Set(ticket.Doc, "saleId", e.Id);
-        return Reply.Ok(new JsonObject { ["entityId"] = e.Id, ["rowVersion"] = e.Version, ["invoiceNumber"] = J.Get(e.Doc, "invoiceNumber")?.DeepClone() });
+        return Saved(e);
     }
 
     /// <summary>sales/{id}/authorize-pending: ARCA (answered for here) authorizes the invoice; SaveSaleResponse.</summary>
@@ -83,8 +83,12 @@ public static class Sales
     {
         if (s.Find("sales", id) is not { } e) return Reply.NotFound("el comprobante");
         s.Update(e, new JsonObject { ["fiscalStatus"] = FiscalStatus.Authorized });
-        return Reply.Ok(new JsonObject { ["entityId"] = e.Id, ["rowVersion"] = e.Version, ["invoiceNumber"] = J.Get(e.Doc, "invoiceNumber")?.DeepClone() });
+        return Saved(e);
     }
+
+    /// <summary>SaveSaleResponse: the sale's id, version and number.</summary>
+    private static Reply Saved(Entry e) =>
+        Reply.Ok(new JsonObject { ["entityId"] = e.Id, ["rowVersion"] = e.Version, ["invoiceNumber"] = J.Get(e.Doc, "invoiceNumber")?.DeepClone() });
 
     /// <summary>GetInvoiceResponse (and GetTicketResponse/GetBudgetResponse): the document with its point of sale.</summary>
     private static Reply Read(Store s, int source, string id)
