@@ -90,6 +90,7 @@ public class DeskPartnersPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         {
             Assert.Equal(name, Field(routes, "Nombre / Razón Social").GetAttribute("value"));
             Assert.Equal(city, Field(routes, "Ciudad").GetAttribute("value"));
+            Assert.Equal(iva, Field(routes, "Condición IVA").GetAttribute("value"));
         }, Wait);
         await routes.InvokeAsync(() => Field(routes, "Nombre / Razón Social").Change(name + " SRL"));
         await Click(routes, () => ButtonNamed(routes, "Guardar"));

@@ -124,10 +124,11 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         async Task<int> Listed(string status) => (await sales.SearchSalesAsync(new() { ClientName = client, FiscalStatus = status })).Data!.Items.Count; // "Estado Fiscal"
         Assert.Equal((1, 0), (await Listed("Pendiente"), await Listed("Autorizado")));
         IElement Row() => routes.FindAll("tr.mud-table-row").First(r => r.TextContent.Contains(client));
-        routes.WaitForAssertion(() => Button(routes, "Buscar").Click(), Wait);
+        routes.WaitForAssertion(() => Button(routes, "Buscar"), Wait);
+        await routes.InvokeAsync(() => Button(routes, "Buscar").Click());
 
         routes.WaitForAssertion(() => Assert.Contains("Pendiente", Row().TextContent), Wait);
-        Row().QuerySelectorAll("button").First().Click(); // "Reintentar Autorización ARCA"
+        await routes.InvokeAsync(() => Row().QuerySelectorAll("button").First().Click()); // "Reintentar Autorización ARCA"
         routes.WaitForAssertion(() =>
         {
             Assert.Contains("Autorizado", Row().TextContent);
