@@ -250,7 +250,7 @@ public static class Analytics
     /// each sale's total less its credit notes and the payments imputed to it, the rest of its payments going to the oldest sales; by
     /// the days past its due date (PaymentDueDate, else its date). Scope 2 asks for payables only.
     /// </summary>
-    public static IEnumerable<JsonObject> AgingRows(JsonObject b, Store s)
+    private static IEnumerable<JsonObject> AgingRows(JsonObject b, Store s)
     {
         var (asOf, range, term, scope) = Asked(b);
         if (scope == 2) yield break;
@@ -263,6 +263,13 @@ public static class Analytics
             if (row is not null) yield return row;
         }
     }
+
+    /// <summary>The aging report's files (reports/aging/pdf and excel): its clients' rows and then its providers', each led by its side.</summary>
+    public static IEnumerable<JsonObject> AgingFileRows(JsonObject b, Store s) =>
+        AgingRows(b, s).Select(r => Sided("Cliente", r)).Concat(PayableRows(b, s).Select(r => Sided("Proveedor", r)));
+
+    private static JsonObject Sided(string side, JsonObject row) =>
+        new(row.Select(p => KeyValuePair.Create(p.Key, p.Value?.DeepClone())).Prepend(KeyValuePair.Create("side", (JsonNode?)side)));
 
     /// <summary>What is owed at the cut-off date to each provider (holding the search term) on its purchases of the range, as its current
     /// account works it out (Accounts.Provider), by the days since each purchase's date. Scope 1 asks for receivables only.</summary>
@@ -281,7 +288,7 @@ public static class Analytics
     }
 
     /// <summary>An AgingBucketRowDto: what is owed on each document by the days past its due date (not due, 1-30, 31-60, 61-90, over 90),
-    /// the unpaid documents and the oldest one's date; none where nothing is owed or the name doesn't hold the search term.</summary>
+    /// the unpaid documents and the oldest one's date; none where nothing is owed or neither the name nor the CUIT/document holds the search term.</summary>
     private static JsonObject? Row(string? name, JsonNode? document, DateTime asOf, string? term, IEnumerable<(DateTime Due, DateTime Date, decimal Owed)> docs)
     {
         var row = new JsonObject { ["name"] = name, ["documentNumber"] = document?.DeepClone() };
@@ -295,7 +302,8 @@ public static class Analytics
             row["totalBalance"] = J.Dec(row["totalBalance"]) + owed;
             unpaid.Add(date);
         }
-        if (unpaid.Count == 0 || term is not null && name?.Contains(term, StringComparison.CurrentCultureIgnoreCase) != true) return null;
+        if (unpaid.Count == 0 || term is not null && !new[] { name, J.Str(document) }.Any(t => t?.Contains(term, StringComparison.CurrentCultureIgnoreCase) == true))
+            return null;
         row["unpaidDocumentsCount"] = unpaid.Count;
         row["oldestDocumentDate"] = unpaid.Min();
         return row;

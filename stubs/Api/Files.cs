@@ -101,7 +101,7 @@ public static class Reports
     // Reports worked out from several stored resources rather than listing one: their title and the rows they list.
     private static readonly Dictionary<string, (string Title, Func<JsonObject, Store, IEnumerable<JsonObject>> Rows)> Computed = new()
     {
-        ["pricehistory"] = ("Historial de precios", Prices.Rows), ["aging"] = ("Antigüedad de saldos", Analytics.AgingRows)
+        ["pricehistory"] = ("Historial de precios", Prices.Rows), ["aging"] = ("Antigüedad de saldos", Analytics.AgingFileRows)
     };
 
     private static readonly HashSet<string> Prefixes = ["reports", "trendsanalysis", "query", "fiscalexport"];
@@ -165,7 +165,7 @@ public static class Reports
     {
         var admin = erp.Peer ?? erp;
         if ((admin.Find("company", companyId) ?? admin.Coll("company").LastOrDefault()) is not { } saved) return new JsonObject();
-        var company = Resources.WithoutNulls(saved);
+        var company = Resources.Shaped(admin, saved); // with its city's, province's and IVA condition's names
         var config = erp.Coll("company/erpconfig").LastOrDefault(e => J.Eq(J.Get(e.Doc, "companyId"), saved.Key));
         foreach (var (key, value) in J.Get(config?.Doc, "erpSetting") as JsonObject ?? []) if (value is not null) J.Set(company, key, value.DeepClone());
         return company;

@@ -568,7 +568,7 @@ public static class Resources
     /// A row as the clients read it, without the members saved as null: the name (and number, and at the top the product code)
     /// of each stored id it holds, a status also under statusCode, and the count of each list of lines.
     /// </summary>
-    private static JsonObject Shaped(Store s, Entry e)
+    public static JsonObject Shaped(Store s, Entry e)
     {
         var o = WithoutNulls(e);
         Fill(s, o, e.Key, top: true);

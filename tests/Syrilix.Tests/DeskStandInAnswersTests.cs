@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Syrilix.Admin.Client.Services.Clients;
 using Syrilix.Admin.Models.Cities;
+using Syrilix.Admin.Models.Ivas;
 using Syrilix.Admin.Models.Reports;
 using Syrilix.Admin.Models.States;
 using Syrilix.ERP.Client.Services;
@@ -122,10 +123,7 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
     public async Task Aging_report_shows_what_is_owed_to_a_provider_among_the_payables_and_in_the_scope_that_asks_for_them()
     {
         await using var ctx = await SignedInAsync(stub);
-        var name = ApiStandIn.Unique("Acreedor");
-        var provider = (await Service<IProviderService>(ctx).CreateProviderAsync(new SaveProviderRequest { Name = name, Cuit = "30-71234567-9", Active = true })).Data!.EntityId;
-        Assert.True((await Service<IPurchaseService>(ctx).SavePurchaseAsync(new SavePurchaseRequest { ProviderId = provider, InvoiceDt = DateTime.Now, Total = 1210m })).Status);
-        Assert.True((await Service<IPaymentProviderService>(ctx).SavePaymentProviderAsync(new SavePaymentProviderRequest { ProviderId = provider, Total = 210m })).Status);
+        var name = await OwingProviderAsync(ctx, "Acreedor", "30-71234567-9");
 
         var trends = Service<ITrendsAnalysisService>(ctx);
         var report = (await trends.GetAgingReportAsync(new AgingReportRequest { SearchTerm = name })).Data!; // "Consolidado"
@@ -136,16 +134,51 @@ public class DeskStandInAnswersTests(ApiStandIn stub) : IClassFixture<ApiStandIn
         Assert.Empty((await trends.GetAgingReportAsync(new AgingReportRequest { SearchTerm = name, Scope = AgingAccountScope.ReceivablesOnly })).Data!.Payables);
     }
 
+    /// <summary>A provider owed 1.000 today: a purchase of 1.210 less a payment of 210.</summary>
+    private static async Task<string> OwingProviderAsync(BunitContext ctx, string name, string cuit)
+    {
+        name = ApiStandIn.Unique(name);
+        var provider = (await Service<IProviderService>(ctx).CreateProviderAsync(new SaveProviderRequest { Name = name, Cuit = cuit, Active = true })).Data!.EntityId;
+        Assert.True((await Service<IPurchaseService>(ctx).SavePurchaseAsync(new SavePurchaseRequest { ProviderId = provider, InvoiceDt = DateTime.Now, Total = 1210m })).Status);
+        Assert.True((await Service<IPaymentProviderService>(ctx).SavePaymentProviderAsync(new SavePaymentProviderRequest { ProviderId = provider, Total = 210m })).Status);
+        return name;
+    }
+
+    [Fact]
+    public async Task Aging_report_searched_by_part_of_a_providers_cuit_lists_that_provider()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = await OwingProviderAsync(ctx, "Por CUIT", "30-71111111-1");
+        var report = (await Service<ITrendsAnalysisService>(ctx).GetAgingReportAsync(new AgingReportRequest { SearchTerm = "30-71111111" })).Data!;
+        Assert.Contains(report.Payables, p => p.Name == name);
+    }
+
+    [Fact]
+    public async Task Aging_report_pdf_holds_a_provider_that_owes_as_a_provider()
+    {
+        await using var ctx = await SignedInAsync(stub);
+        var name = await OwingProviderAsync(ctx, "En PDF", "30-72222222-2");
+        var pdf = await Service<IReportService>(ctx).GenerateAgingReportPdfAsync(new AgingReportRequest { SearchTerm = name, Scope = AgingAccountScope.PayablesOnly });
+        Assert.Contains($"Proveedor | {name} | 30-72222222-2 | 1000", Encoding.Latin1.GetString(pdf).Replace("(", ""));
+    }
+
     [Fact]
     public async Task A_reprinted_invoice_carries_the_company_saved_on_its_screen_and_a_point_of_sale_names_it()
     {
         await using var ctx = await SignedInAsync(stub);
-        var name = ApiStandIn.Unique("Empresa");
-        var saved = await Service<ICompanyService>(ctx).SaveCompanyAsync(new SaveCompanyRequest { Name = name, CUIT = "20123456786", TicketPort = "/dev/pts/9" });
+        var (name, province, city, iva) = (ApiStandIn.Unique("Empresa"), ApiStandIn.Unique("Provincia"), ApiStandIn.Unique("Ciudad"), ApiStandIn.Unique("Responsable"));
+        var state = (await Service<IAdminStateClient>(ctx).CreateStateAsync(new SaveStateRequest { Name = province })).Data!.EntityId;
+        var cityId = (await Service<IAdminCityClient>(ctx).CreateCityAsync(new SaveCityRequest { Name = city, StateId = state })).Data!.EntityId;
+        var ivaId = (await Service<IAdminIvaClient>(ctx).CreateIvaAsync(new SaveIvaRequest { Name = iva, Client = true, Active = true })).Data!.EntityId;
+        var saved = await Service<ICompanyService>(ctx).SaveCompanyAsync(new SaveCompanyRequest
+        {
+            Name = name, CUIT = "20123456786", TicketPort = "/dev/pts/9", CityId = cityId, StateId = state, IvaId = ivaId
+        });
         Assert.True(saved.Status);
         var (client, _) = await DeskAnalyticsPageTests.NewClientAsync(stub.Host, "Cliente");
         var company = (await Service<IReportService>(ctx).GetSalePrintDataAsync(await SaleAsync(ctx, client, 500m, new SalePaymentInfo())))!.Company; // "Reimprimir"
         Assert.Equal((name, "20123456786", "/dev/pts/9"), (company.Name, company.CUIT, company.TicketPort));
+        Assert.Equal((city, province, iva), (company.City, company.State, company.IvaName)); // the ticket's "(CP) Ciudad - Provincia" and IVA lines
 
         var points = Service<IPointOfSaleServiceClient>(ctx);
         Assert.True((await points.SavePointOfSaleAsync(new SavePointOfSaleRequest { Number = 9, Name = "Caja Nueve", CompanyId = saved.Data!.EntityId })).Status);
