@@ -41,7 +41,7 @@ public class DeskPosOfflineTests
             routes.WaitForElement(".pos-code input", Wait).Input(barcode);
             routes.Find(".pos-code input").KeyDown(new KeyboardEventArgs { Key = "Enter" });
             routes.WaitForAssertion(() => Assert.Contains(name, routes.FindAll("input").Select(i => i.GetAttribute("value"))), Wait);
-            routes.Find("button.pos-add").Click();
+            routes.InvokeAsync(() => routes.Find("button.pos-add").Click()).GetAwaiter().GetResult();
         }
         var kept = 0;
         void Charge()

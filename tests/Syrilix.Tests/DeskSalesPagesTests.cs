@@ -71,9 +71,9 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
             Assert.Contains("Yerba Mate 1kg", routes.Find(".budget-items").TextContent);
             Assert.Contains(routes.FindAll("input"), i => i.GetAttribute("value")?.Contains(client) == true);
         }, Wait);
-        routes.Find(".budget-quantity input").Change("2");
+        await routes.InvokeAsync(() => routes.Find(".budget-quantity input").Change("2"));
         routes.WaitForAssertion(() => Assert.Contains(Money(5000m), routes.Find(".budget-total").TextContent), Wait);
-        routes.Find("button.budget-save").Click();
+        await routes.InvokeAsync(() => routes.Find("button.budget-save").Click());
 
         routes.WaitForAssertion(() =>
         {
@@ -147,7 +147,7 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForElement("button.cash-open:not([disabled])", Wait).Click();
         routes.WaitForAssertion(() => Assert.Contains("Caja abierta", routes.Find(".cash-session").TextContent), Wait);
 
-        routes.Find("button.cash-close").Click();
+        await routes.InvokeAsync(() => routes.Find("button.cash-close").Click());
         routes.WaitForAssertion(() => routes.FindAll(".mud-dialog .mud-input-control").First(c => c.TextContent.Contains("Efectivo en Caja")).QuerySelector("input")!.Input("1000"), Wait);
         routes.WaitForAssertion(() => Button(routes, "Registrar Arqueo Parcial").Click(), Wait);
         routes.WaitForAssertion(() => Assert.Contains("Caja Balanceada", routes.Find(".mud-dialog").TextContent), Wait);
@@ -171,11 +171,11 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForElement(".pos-code input", Wait).Input("101");
         routes.Find(".pos-code input").KeyDown(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Key = "Enter" });
         routes.WaitForAssertion(() => Assert.Contains("Yerba Mate 1kg", routes.FindAll("input").Select(i => i.GetAttribute("value"))), Wait);
-        routes.Find(".pos-quantity input").Change("3");
-        routes.Find("button.pos-add").Click();
+        await routes.InvokeAsync(() => routes.Find(".pos-quantity input").Change("3"));
+        await routes.InvokeAsync(() => routes.Find("button.pos-add").Click());
         routes.WaitForAssertion(() => Assert.Contains(Money(7500m), routes.Find(".pos-total").TextContent), Wait);
-        routes.Find(".pos-ticket input").Change(true);
-        routes.Find("button.pos-charge").Click();
+        await routes.InvokeAsync(() => routes.Find(".pos-ticket input").Change(true));
+        await routes.InvokeAsync(() => routes.Find("button.pos-charge").Click());
 
         routes.WaitForAssertion(() =>
         {
