@@ -38,15 +38,17 @@ public class DeskPosOfflineTests
         routes.WaitForAssertion(() => Assert.NotNull(local.GetProductByBarcodeAsync(barcode).GetAwaiter().GetResult()), Wait); // the catalogue sync on opening
         void Scan()
         {
-            routes.WaitForElement(".pos-code input", Wait).Input(barcode);
-            routes.Find(".pos-code input").KeyDown(new KeyboardEventArgs { Key = "Enter" });
+            routes.WaitForElement(".pos-code input", Wait);
+            routes.InvokeAsync(() => routes.Find(".pos-code input").Input(barcode)).GetAwaiter().GetResult();
+            routes.InvokeAsync(() => routes.Find(".pos-code input").KeyDown(new KeyboardEventArgs { Key = "Enter" })).GetAwaiter().GetResult();
             routes.WaitForAssertion(() => Assert.Contains(name, routes.FindAll("input").Select(i => i.GetAttribute("value"))), Wait);
             routes.InvokeAsync(() => routes.Find("button.pos-add").Click()).GetAwaiter().GetResult();
         }
         var kept = 0;
         void Charge()
         {
-            routes.WaitForElement("button.pos-charge", Wait).Click();
+            routes.WaitForElement("button.pos-charge", Wait);
+            routes.InvokeAsync(() => routes.Find("button.pos-charge").Click()).GetAwaiter().GetResult();
             kept++;
             routes.WaitForAssertion(() =>
             {

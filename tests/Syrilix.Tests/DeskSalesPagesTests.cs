@@ -151,7 +151,7 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForAssertion(() => routes.FindAll(".mud-dialog .mud-input-control").First(c => c.TextContent.Contains("Efectivo en Caja")).QuerySelector("input")!.Input("1000"), Wait);
         routes.WaitForAssertion(() => Button(routes, "Registrar Arqueo Parcial").Click(), Wait);
         routes.WaitForAssertion(() => Assert.Contains("Caja Balanceada", routes.Find(".mud-dialog").TextContent), Wait);
-        Button(routes, "Aceptar").Click();
+        await routes.InvokeAsync(() => Button(routes, "Aceptar").Click());
 
         routes.WaitForAssertion(() =>
         {
@@ -168,8 +168,9 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         var (ctx, routes, _) = await OpenAsync("/pos", c => RegisterThisDevice(c, 8, "Mostrador Ocho", printer.Path));
         await using var __ = ctx;
 
-        routes.WaitForElement(".pos-code input", Wait).Input("101");
-        routes.Find(".pos-code input").KeyDown(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Key = "Enter" });
+        routes.WaitForElement(".pos-code input", Wait);
+        await routes.InvokeAsync(() => routes.Find(".pos-code input").Input("101"));
+        await routes.InvokeAsync(() => routes.Find(".pos-code input").KeyDown(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Key = "Enter" }));
         routes.WaitForAssertion(() => Assert.Contains("Yerba Mate 1kg", routes.FindAll("input").Select(i => i.GetAttribute("value"))), Wait);
         await routes.InvokeAsync(() => routes.Find(".pos-quantity input").Change("3"));
         await routes.InvokeAsync(() => routes.Find("button.pos-add").Click());
