@@ -10,6 +10,7 @@ using Syrilix.ERP.Desk.Services.Pos;
 using Syrilix.ERP.Models.Admin.Product;
 using Syrilix.Stub;
 using Syrilix.Tests.DeskShell;
+using static Syrilix.Tests.DeskCatalogPages.DeskCatalogPagesTests;
 
 namespace Syrilix.Tests.DeskPosOffline;
 
@@ -38,17 +39,15 @@ public class DeskPosOfflineTests
         routes.WaitForAssertion(() => Assert.NotNull(local.GetProductByBarcodeAsync(barcode).GetAwaiter().GetResult()), Wait); // the catalogue sync on opening
         void Scan()
         {
-            routes.WaitForElement(".pos-code input", Wait);
-            routes.InvokeAsync(() => routes.Find(".pos-code input").Input(barcode)).GetAwaiter().GetResult();
-            routes.InvokeAsync(() => routes.Find(".pos-code input").KeyDown(new KeyboardEventArgs { Key = "Enter" })).GetAwaiter().GetResult();
+            Do(routes, () => routes.Find(".pos-code input").Input(barcode));
+            Do(routes, () => routes.Find(".pos-code input").KeyDown(new KeyboardEventArgs { Key = "Enter" }));
             routes.WaitForAssertion(() => Assert.Contains(name, routes.FindAll("input").Select(i => i.GetAttribute("value"))), Wait);
-            routes.InvokeAsync(() => routes.Find("button.pos-add").Click()).GetAwaiter().GetResult();
+            Do(routes, () => routes.Find("button.pos-add").Click());
         }
         var kept = 0;
         void Charge()
         {
-            routes.WaitForElement("button.pos-charge", Wait);
-            routes.InvokeAsync(() => routes.Find("button.pos-charge").Click()).GetAwaiter().GetResult();
+            Do(routes, () => routes.Find("button.pos-charge").Click());
             kept++;
             routes.WaitForAssertion(() =>
             {

@@ -9,6 +9,7 @@ using Microsoft.Win32.SafeHandles;
 using MudBlazor;
 using Syrilix.ERP.Desk.Components;
 using Syrilix.Tests.DeskShell;
+using static Syrilix.Tests.DeskCatalogPages.DeskCatalogPagesTests;
 
 namespace Syrilix.Tests.DeskSalesPages;
 
@@ -71,9 +72,9 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
             Assert.Contains("Yerba Mate 1kg", routes.Find(".budget-items").TextContent);
             Assert.Contains(routes.FindAll("input"), i => i.GetAttribute("value")?.Contains(client) == true);
         }, Wait);
-        await routes.InvokeAsync(() => routes.Find(".budget-quantity input").Change("2"));
+        Do(routes, () => routes.Find(".budget-quantity input").Change("2"));
         routes.WaitForAssertion(() => Assert.Contains(Money(5000m), routes.Find(".budget-total").TextContent), Wait);
-        await routes.InvokeAsync(() => routes.Find("button.budget-save").Click());
+        Do(routes, () => routes.Find("button.budget-save").Click());
 
         routes.WaitForAssertion(() =>
         {
@@ -124,11 +125,10 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         async Task<int> Listed(string status) => (await sales.SearchSalesAsync(new() { ClientName = client, FiscalStatus = status })).Data!.Items.Count; // "Estado Fiscal"
         Assert.Equal((1, 0), (await Listed("Pendiente"), await Listed("Autorizado")));
         IElement Row() => routes.FindAll("tr.mud-table-row").First(r => r.TextContent.Contains(client));
-        routes.WaitForAssertion(() => Button(routes, "Buscar"), Wait);
-        await routes.InvokeAsync(() => Button(routes, "Buscar").Click());
+        Do(routes, () => Button(routes, "Buscar").Click());
 
         routes.WaitForAssertion(() => Assert.Contains("Pendiente", Row().TextContent), Wait);
-        await routes.InvokeAsync(() => Row().QuerySelectorAll("button").First().Click()); // "Reintentar Autorización ARCA"
+        Do(routes, () => Row().QuerySelectorAll("button").First().Click()); // "Reintentar Autorización ARCA"
         routes.WaitForAssertion(() =>
         {
             Assert.Contains("Autorizado", Row().TextContent);
@@ -147,11 +147,11 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         routes.WaitForElement("button.cash-open:not([disabled])", Wait).Click();
         routes.WaitForAssertion(() => Assert.Contains("Caja abierta", routes.Find(".cash-session").TextContent), Wait);
 
-        await routes.InvokeAsync(() => routes.Find("button.cash-close").Click());
+        Do(routes, () => routes.Find("button.cash-close").Click());
         routes.WaitForAssertion(() => routes.FindAll(".mud-dialog .mud-input-control").First(c => c.TextContent.Contains("Efectivo en Caja")).QuerySelector("input")!.Input("1000"), Wait);
         routes.WaitForAssertion(() => Button(routes, "Registrar Arqueo Parcial").Click(), Wait);
         routes.WaitForAssertion(() => Assert.Contains("Caja Balanceada", routes.Find(".mud-dialog").TextContent), Wait);
-        await routes.InvokeAsync(() => Button(routes, "Aceptar").Click());
+        Do(routes, () => Button(routes, "Aceptar").Click());
 
         routes.WaitForAssertion(() =>
         {
@@ -168,15 +168,14 @@ public class DeskSalesPagesTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         var (ctx, routes, _) = await OpenAsync("/pos", c => RegisterThisDevice(c, 8, "Mostrador Ocho", printer.Path));
         await using var __ = ctx;
 
-        routes.WaitForElement(".pos-code input", Wait);
-        await routes.InvokeAsync(() => routes.Find(".pos-code input").Input("101"));
-        await routes.InvokeAsync(() => routes.Find(".pos-code input").KeyDown(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Key = "Enter" }));
+        Do(routes, () => routes.Find(".pos-code input").Input("101"));
+        Do(routes, () => routes.Find(".pos-code input").KeyDown(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Key = "Enter" }));
         routes.WaitForAssertion(() => Assert.Contains("Yerba Mate 1kg", routes.FindAll("input").Select(i => i.GetAttribute("value"))), Wait);
-        await routes.InvokeAsync(() => routes.Find(".pos-quantity input").Change("3"));
-        await routes.InvokeAsync(() => routes.Find("button.pos-add").Click());
+        Do(routes, () => routes.Find(".pos-quantity input").Change("3"));
+        Do(routes, () => routes.Find("button.pos-add").Click());
         routes.WaitForAssertion(() => Assert.Contains(Money(7500m), routes.Find(".pos-total").TextContent), Wait);
-        await routes.InvokeAsync(() => routes.Find(".pos-ticket input").Change(true));
-        await routes.InvokeAsync(() => routes.Find("button.pos-charge").Click());
+        Do(routes, () => routes.Find(".pos-ticket input").Change(true));
+        Do(routes, () => routes.Find("button.pos-charge").Click());
 
         routes.WaitForAssertion(() =>
         {
