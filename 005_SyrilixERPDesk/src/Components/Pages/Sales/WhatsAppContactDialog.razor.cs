@@ -51,8 +51,8 @@ public class WhatsAppContactDialog : ComponentBase
 		content.AddComponentParameter(4, "Variant", Variant.Outlined);
 		content.AddComponentParameter(5, "Class", "flex-grow-0");
 		content.AddComponentParameter(6, "Style", "width: 250px;");
-		content.AddComponentParameter(7, "SearchBox", "true");
-		content.AddComponentParameter(8, "SearchBoxAutoFocus", "true");
+		content.AddComponentParameter(7, "SearchBox", true);
+		content.AddComponentParameter(8, "SearchBoxAutoFocus", true);
 		content.AddComponentParameter(9, "Margin", Margin.Dense);
 		content.AddComponentParameter(10, "Value", SelectedCountry);
 		content.AddComponentParameter(11, "ValueChanged",
