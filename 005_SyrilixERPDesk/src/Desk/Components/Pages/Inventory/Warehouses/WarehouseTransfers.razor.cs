@@ -183,7 +183,8 @@ public class WarehouseTransfers : ComponentBase
                 FromWarehouseId = _fromWarehouseId,
                 StatusCode = _status ?? string.Empty,
                 DateFrom = _dateRange.Start?.ToLocalUtcStart(),
-                DateTo = _dateRange.End?.ToLocalUtcEndInclusive()
+                DateTo = _dateRange.End?.ToLocalUtcEndInclusive(),
+                TransferNumber = _searchNumber
             };
             request.PageSize = 10000;
 
