@@ -16,6 +16,7 @@ namespace Syrilix.ERP.Desk.Services
 
         // Puerto serial nativo para Escritorio Nativo Blazor Hybrid (.NET MAUI)
         private System.IO.Ports.SerialPort? _nativeSerialPort;
+        private string _nativeBuffer = string.Empty;
 
         public ScaleService(IJSRuntime jsRuntime)
         {
@@ -117,6 +118,14 @@ namespace Syrilix.ERP.Desk.Services
                 if (_nativeSerialPort == null || !_nativeSerialPort.IsOpen) return;
 
                 var rawData = _nativeSerialPort.ReadExisting();
+                if (string.IsNullOrEmpty(rawData)) return;
+
+                _nativeBuffer += rawData;
+                var lastBreak = _nativeBuffer.LastIndexOfAny(new[] { '\r', '\n' });
+                if (lastBreak < 0) return;
+                var frames = _nativeBuffer.Substring(0, lastBreak).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                _nativeBuffer = _nativeBuffer.Substring(lastBreak + 1);
+                rawData = frames.LastOrDefault(f => !string.IsNullOrWhiteSpace(f)) ?? string.Empty;
                 if (string.IsNullOrWhiteSpace(rawData)) return;
 
                 // Extracción de peso a través de RegEx (decimales con punto)
@@ -150,6 +159,7 @@ namespace Syrilix.ERP.Desk.Services
                     }
                     _nativeSerialPort.Dispose();
                     _nativeSerialPort = null;
+                    _nativeBuffer = string.Empty;
                 }
             }
             catch { }
