@@ -339,13 +339,13 @@ using Syrilix.Shared.Messages;
                 if (_details.Discount > 0 || summary.Discount > 0)
                 {
                     var discount = _details.Discount > 0 ? _details.Discount : summary.Discount;
-                    RenderDataRow(builder, 8, $"Descuento ({discount:0.##}%):", "-" + (summary.Total * (discount / 100)).ToString("C"), "data-value text-success");
+                    RenderDataRow(builder, 8, "Descuento:", "-" + discount.ToString("C"), "data-value text-success");
                 }
 
                 if (_details.Surcharge > 0 || summary.Surcharge > 0)
                 {
                     var surcharge = _details.Surcharge > 0 ? _details.Surcharge : summary.Surcharge;
-                    RenderDataRow(builder, 9, $"Recargo ({surcharge:0.##}%):", "+" + (summary.Total * (surcharge / 100)).ToString("C"), "data-value text-warning");
+                    RenderDataRow(builder, 9, "Recargo:", "+" + surcharge.ToString("C"), "data-value text-warning");
                 }
 
                 RenderDivider(builder, 10);
