@@ -33,8 +33,19 @@ public static class ConfigurationHelper
             using var stream = assembly.GetManifestResourceStream(assemblyName);
             if (stream != null)
             {
-                using var fileStream = File.Create(appSettingsPath);
-                stream.CopyTo(fileStream);
+                try
+                {
+                    using var fileStream = File.Create(appSettingsPath);
+                    stream.CopyTo(fileStream);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // Directory not writable; the embedded resource is used below
+                }
+                catch (IOException)
+                {
+                    // Directory not writable; the embedded resource is used below
+                }
             }
         }
         else
