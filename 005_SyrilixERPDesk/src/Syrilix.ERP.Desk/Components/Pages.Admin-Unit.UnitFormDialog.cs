@@ -77,11 +77,18 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Unit
 
 		private async Task Save()
 		{
-			await _form.ValidateAsync();
-
-			if (!_form.IsValid) return;
+			if (_isSaving) return;
 
 			_isSaving = true;
+
+			await _form.ValidateAsync();
+
+			if (!_form.IsValid)
+			{
+				_isSaving = false;
+				return;
+			}
+
 			StateHasChanged();
 
 			try
