@@ -123,4 +123,34 @@ public static class MudBlazorExtensions
 
         return response.Data.ToGridData();
     }
+
+    /// <summary>
+    /// Every row of a server-paged grid in its current sort, read page by page through its ServerData
+    /// (FilteredItems holds only the page on screen).
+    /// </summary>
+    /// <typeparam name="T">The type of items in the grid.</typeparam>
+    /// <param name="grid">The grid to read.</param>
+    /// <returns>All the rows its server answers.</returns>
+    public static async Task<List<T>> AllServerItemsAsync<T>(this MudDataGrid<T> grid)
+    {
+        var items = new List<T>();
+        var state = new GridState<T>
+        {
+            Page = 0,
+            PageSize = grid.RowsPerPage,
+            SortDefinitions = grid.SortDefinitions.Values.ToList()
+        };
+        while (true)
+        {
+            var page = await grid.ServerData!(state, CancellationToken.None);
+            var pageItems = page.Items?.ToList() ?? new List<T>();
+            items.AddRange(pageItems);
+            if (pageItems.Count == 0 || items.Count >= page.TotalItems)
+            {
+                break;
+            }
+            state.Page++;
+        }
+        return items;
+    }
 }

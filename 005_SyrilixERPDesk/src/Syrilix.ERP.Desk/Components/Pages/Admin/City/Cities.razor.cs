@@ -154,7 +154,7 @@ public class Cities : ComponentBase
 			return;
 		}
 
-		var items = _dataGrid.FilteredItems.ToList();
+		var items = await _dataGrid.AllServerItemsAsync();
 		if (items is null || !items.Any())
 		{
 			Snackbar.Add(Err.Ui.NothingToExport, Severity.Warning, "ciudades");
