@@ -90,6 +90,7 @@ public class CityFormDialog : ComponentBase
 	}
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form!.ValidateAsync();
 		if (_form.IsValid is false) return;
 		
