@@ -104,9 +104,14 @@ public partial class CompanyFormDialog : ComponentBase
 				Snackbar.Add(CompanyId.HasValue ? "Empresa actualizada correctamente" : "Empresa creada correctamente", Severity.Success);
 				MudDialog.Close(DialogResult.Ok(true));
 			}
+			else if (response.Status)
+			{
+				Snackbar.Add(policyResponse?.Error?.ErrorMessage ?? "La empresa se guardó, pero no se pudo guardar la política de seguridad.", Severity.Warning);
+				MudDialog.Close(DialogResult.Ok(true));
+			}
 			else
 			{
-				Snackbar.Add(response.Error?.ErrorMessage ?? policyResponse?.Error?.ErrorMessage ?? "No se pudo guardar la empresa.", Severity.Error);
+				Snackbar.Add(response.Error?.ErrorMessage ?? "No se pudo guardar la empresa.", Severity.Error);
 			}
 		}
 		catch (Exception ex)
