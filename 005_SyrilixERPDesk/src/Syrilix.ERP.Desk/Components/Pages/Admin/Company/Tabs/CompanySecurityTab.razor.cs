@@ -58,7 +58,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs
 			builder.AddAttribute(5, "Label", "Duración del Bloqueo");
 			builder.AddAttribute(6, "Variant", Variant.Outlined);
 			builder.AddAttribute(7, "Margin", Margin.Dense);
-			builder.AddAttribute(8, "Color", "Color.Primary");
+			builder.AddAttribute(8, "Color", Color.Primary);
 			builder.AddAttribute(9, "Value", SecurityPolicy.FreezeTimeManagement);
 			builder.AddAttribute(10, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => SecurityPolicy.FreezeTimeManagement = value)));
 			builder.AddAttribute(11, "ChildContent", (RenderFragment)(items =>
@@ -91,7 +91,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Company.Tabs
 			builder.AddAttribute(1, "Label", label);
 			builder.AddAttribute(2, "Variant", Variant.Outlined);
 			builder.AddAttribute(3, "Margin", Margin.Dense);
-			builder.AddAttribute(4, "Color", "Color.Primary");
+			builder.AddAttribute(4, "Color", Color.Primary);
 			builder.AddAttribute(5, "Value", value);
 			builder.AddAttribute(6, "ValueChanged", EventCallback.Factory.Create<int>(this, setValue));
 			builder.CloseComponent();
