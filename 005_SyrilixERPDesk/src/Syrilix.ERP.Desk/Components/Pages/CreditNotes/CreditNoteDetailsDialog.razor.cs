@@ -139,6 +139,9 @@ public partial class CreditNoteDetailsDialog : ComponentBase {
 			}
 			// Fallback a descarga vía JS si MAUI no está disponible (caso web)
 			catch {
+				if (pdfStream.CanSeek) {
+					pdfStream.Position = 0;
+				}
 				using var streamRef = new DotNetStreamReference(pdfStream);
 				await JS.InvokeVoidAsync("downloadFileFromStream", fileName, streamRef);
 				Snackbar.Add(Err.Ui.PdfDownloaded, Severity.Success);
