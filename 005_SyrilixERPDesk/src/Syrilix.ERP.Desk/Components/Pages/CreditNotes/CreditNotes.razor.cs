@@ -464,7 +464,7 @@ public class CreditNotes : ComponentBase, IAsyncDisposable
         builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<string>(this, OnClientNameChanged));
         builder.AddComponentParameter(3, "Label", "Cliente");
         builder.AddComponentParameter(4, "Variant", Variant.Outlined);
-        builder.AddComponentParameter(5, "Dense", "true");
+        builder.AddComponentParameter(5, "Dense", true);
         builder.AddComponentParameter(6, "Margin", Margin.Dense);
         builder.AddComponentParameter(7, "Clearable", true);
         builder.AddComponentParameter(8, "Adornment", Adornment.End);
