@@ -37,7 +37,10 @@ public class ProductQuickCreateDialog : ComponentBase
 
 	protected override void OnInitialized()
 	{
-		_model.ProductTypeCode = DefaultProductTypeCode;
+		if (!string.IsNullOrEmpty(DefaultProductTypeCode))
+		{
+			_model.ProductTypeCode = DefaultProductTypeCode;
+		}
 	}
 
 	private void OnProductTypeChanged(string code)
