@@ -103,6 +103,11 @@ public class ScheduledReportFormDialog : ComponentBase
 
 	private async Task SaveAsync()
 	{
+		if (_saving)
+		{
+			return;
+		}
+
 		// Validaciones básicas del formulario
 		if (string.IsNullOrWhiteSpace(_request.ReportName))
 		{
