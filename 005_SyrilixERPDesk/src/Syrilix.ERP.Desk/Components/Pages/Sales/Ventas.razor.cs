@@ -818,7 +818,6 @@ namespace Syrilix.ERP.Desk.Components.Pages.Sales
 			builder.AddComponentParameter(4, "Adornment", Adornment.Start);
 			builder.AddComponentParameter(5, "AdornmentIcon", icon);
 			builder.AddComponentParameter(6, "Placeholder", placeholder);
-			builder.AddComponentParameter(7, "Validation", new Func<string, string>(s => s?.Trim()));
 			builder.AddComponentParameter(8, "OnKeyDown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
 			builder.AddComponentParameter(9, "Value", value);
 			builder.AddComponentParameter(10, "ValueChanged", EventCallback.Factory.Create<string>(this, onValueChanged));
