@@ -87,20 +87,21 @@ public class FileUploader : ComponentBase
 			builder.AddComponentParameter(15, "ChildContent", (RenderFragment)(text => text.AddContent(16, "Subiendo archivo...")));
 			builder.CloseComponent();
 		}
-		else
-		{
-			// Hidden file input, opened by the button below
-			builder.OpenElement(17, "div");
-			builder.AddAttribute(18, "style", "position: relative; display: inline-block;");
-			builder.OpenComponent<InputFile>(19);
-			builder.AddComponentParameter(20, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, HandleFileSelected));
-			builder.AddComponentParameter(21, "accept", AcceptTypes);
-			builder.AddComponentParameter(22, "multiple", AllowMultiple);
-			builder.AddComponentParameter(23, "style", "position: absolute; opacity: 0; width: 0; height: 0; pointer-events: none;");
-			builder.AddComponentParameter(24, "id", _fileInputId);
-			builder.CloseComponent();
-			builder.CloseElement();
 
+		// Hidden file input, opened by the button below
+		builder.OpenElement(17, "div");
+		builder.AddAttribute(18, "style", "position: relative; display: inline-block;");
+		builder.OpenComponent<InputFile>(19);
+		builder.AddComponentParameter(20, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, HandleFileSelected));
+		builder.AddComponentParameter(21, "accept", AcceptTypes);
+		builder.AddComponentParameter(22, "multiple", AllowMultiple);
+		builder.AddComponentParameter(23, "style", "position: absolute; opacity: 0; width: 0; height: 0; pointer-events: none;");
+		builder.AddComponentParameter(24, "id", _fileInputId);
+		builder.CloseComponent();
+		builder.CloseElement();
+
+		if (!_isUploading)
+		{
 			builder.OpenComponent<MudButton>(25);
 			builder.AddComponentParameter(26, "Variant", Variant.Outlined);
 			builder.AddComponentParameter(27, "Color", Color.Primary);
