@@ -343,9 +343,10 @@ public class ImageUploader : ComponentBase
         }
         
         // Reordenar las imágenes restantes
-        for (int i = 0; i < _uploadedImages.Count; i++)
+        var orderedImages = _uploadedImages.OrderByDescending(i => i.IsPrimary).ThenBy(i => i.DisplayOrder).ToList();
+        for (int i = 0; i < orderedImages.Count; i++)
         {
-            _uploadedImages[i].DisplayOrder = i + 1;
+            orderedImages[i].DisplayOrder = i + 1;
         }
         
         await OnImageRemoved.InvokeAsync(image);
