@@ -63,7 +63,25 @@ public class MercadoPagoPointDialog : ComponentBase, IAsyncDisposable
 			CompanyId = CompanyId
 		};
 
+		var ct = _cts?.Token ?? CancellationToken.None;
 		var response = await MercadoPagoService!.SavePointOrderAsync(request);
+		if (ct.IsCancellationRequested)
+		{
+			if (response.Status && response.Data != null && response.Data.Success)
+			{
+				var cancelResponse = await MercadoPagoService.CancelPointOrderAsync(new CancelPointOrderRequest
+				{
+					OrderId = response.Data.OrderId,
+					DeviceId = DeviceId,
+					CompanyId = CompanyId
+				});
+				if (!cancelResponse.Status)
+				{
+					Snackbar?.Add($"No se pudo cancelar la orden en la terminal: {cancelResponse.Error?.ErrorMessage}", Severity.Error);
+				}
+			}
+			return;
+		}
 		if (response.Status && response.Data != null && response.Data.Success)
 		{
 			_orderId = response.Data.OrderId;
@@ -71,7 +89,7 @@ public class MercadoPagoPointDialog : ComponentBase, IAsyncDisposable
 			StateHasChanged();
 
 			// Iniciar polling asíncrono en segundo plano cada 1.5s
-			_ = PollOrderStatusAsync(_orderId, _cts?.Token ?? CancellationToken.None);
+			_ = PollOrderStatusAsync(_orderId, ct);
 		}
 		else
 		{
@@ -174,14 +192,25 @@ public class MercadoPagoPointDialog : ComponentBase, IAsyncDisposable
 			StateHasChanged();
 			try
 			{
-				await MercadoPagoService!.CancelPointOrderAsync(new CancelPointOrderRequest
+				var cancelResponse = await MercadoPagoService!.CancelPointOrderAsync(new CancelPointOrderRequest
 				{
 					OrderId = _orderId,
 					DeviceId = DeviceId,
 					CompanyId = CompanyId
 				});
+				if (!cancelResponse.Status)
+					throw new InvalidOperationException(cancelResponse.Error?.ErrorMessage);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				_isCancelling = false;
+				Snackbar?.Add($"No se pudo cancelar la orden en la terminal: {ex.Message}", Severity.Error);
+				_cts?.Dispose();
+				_cts = new CancellationTokenSource();
+				_ = PollOrderStatusAsync(_orderId, _cts.Token);
+				StateHasChanged();
+				return;
+			}
 			finally
 			{
 				_isCancelling = false;
