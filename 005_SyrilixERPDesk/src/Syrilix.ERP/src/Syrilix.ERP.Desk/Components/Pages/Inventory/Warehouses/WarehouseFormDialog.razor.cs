@@ -89,6 +89,9 @@ public class WarehouseFormDialog : ComponentBase
 
 	private async Task Save()
 	{
+		if (_isSaving)
+			return;
+
 		await _form.ValidateAsync();
 
 		if (!_form.IsValid)
