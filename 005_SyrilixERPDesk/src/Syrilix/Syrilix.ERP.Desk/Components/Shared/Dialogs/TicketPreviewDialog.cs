@@ -182,6 +182,7 @@ namespace Syrilix.ERP.Desk.Components.Shared.Dialogs
 				}
 				catch
 				{
+					if (stream.CanSeek) stream.Position = 0;
 					using var streamRef = new Microsoft.JSInterop.DotNetStreamReference(stream);
 					await JSRuntime.InvokeVoidAsync("downloadFileFromStream", fileName, streamRef);
 					Snackbar.Add(Err.Ui.PdfDownloaded, Severity.Success);
