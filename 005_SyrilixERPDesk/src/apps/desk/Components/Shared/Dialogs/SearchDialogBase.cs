@@ -79,6 +79,7 @@ public abstract class SearchDialogBase<TItem> : ComponentBase, IDisposable
 
         if (trimmed.Length < 3 && !int.TryParse(trimmed, out _))
         {
+            _searchCts?.Cancel();
             Items.Clear();
             SelectedItem = null;
             StateHasChanged();
