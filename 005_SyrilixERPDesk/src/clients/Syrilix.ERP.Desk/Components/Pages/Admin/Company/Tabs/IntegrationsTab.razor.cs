@@ -89,6 +89,7 @@ public class IntegrationsTab : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
+        SelectedAdaProvider = FindAdaProviderForModel(Company?.AiModel) ?? SelectedAdaProvider;
         await Task.WhenAll(LoadIntegrations(), LoadEmailAccounts());
     }
 
@@ -577,6 +578,19 @@ public class IntegrationsTab : ComponentBase
             }
         }));
         builder.CloseComponent();
+    }
+
+    private static string? FindAdaProviderForModel(string? model)
+    {
+        if (string.IsNullOrEmpty(model)) return null;
+        foreach (var provider in new[] { "GEMINI", "OPENAI", "ANTHROPIC", "GROQ", "OLLAMA_CUSTOM", "HEURISTIC_LOCAL" })
+        {
+            foreach (var option in AdaProviderCode.GetModelsForProvider(provider))
+            {
+                if (option.Value == model) return provider;
+            }
+        }
+        return null;
     }
 
     private static RenderFragment Text(string? text) => builder => builder.AddContent(0, text);
