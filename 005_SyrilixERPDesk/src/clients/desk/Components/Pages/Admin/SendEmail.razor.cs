@@ -35,6 +35,12 @@ public class SendEmail : ComponentBase
 
 	private void OnFilesChanged(InputFileChangeEventArgs e)
 	{
+		if (e.FileCount > 10)
+		{
+			Snackbar.Add("Solo se permiten hasta 10 archivos por selección.", Severity.Warning);
+			return;
+		}
+
 		foreach (var file in e.GetMultipleFiles(10))
 		{
 			_selectedFiles.Add(file);
