@@ -164,6 +164,7 @@ public class TransferFormDialog : ComponentBase
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form.ValidateAsync();
 		if (!_form.IsValid) return;
 
