@@ -1,5 +1,6 @@
 namespace Syrilix.AI.Contexts;
 
+using System.Text.RegularExpressions;
 using Syrilix.AI.Contracts;
 
 public static class AdaZeroTokenEngine
@@ -57,7 +58,7 @@ public static class AdaZeroTokenEngine
         if ((msg.Contains("como") || msg.Contains("cómo") || msg.Contains("donde") || msg.Contains("dónde") || msg.Contains("configurar")))
         {
             // ARCA fiscal
-            if (msg.Contains("arca") || msg.Contains("afip") || msg.Contains("certificado") || (msg.Contains("factura") && msg.Contains("electronica")))
+            if (Regex.IsMatch(msg, @"\barca\b") || msg.Contains("afip") || msg.Contains("certificado") || (msg.Contains("factura") && msg.Contains("electronica")))
             {
                 responseText = "📄 **Facturación Electrónica ARCA (ex-AFIP) en Syrilix ERP**:\n1. Ingresa en **Administración → Empresa → Pestaña ARCA / Fiscal**.\n2. Genera o sube tu certificado digital `.crt` / `.pfx` vinculado al WSAA y WSFEv1.\n3. Define tu **Punto de Venta Fiscal** y los topes de Consumidor Final.\n4. Al emitir una venta con comprobante fiscal, el sistema autoriza el **CAE**, formatea el número en 8 dígitos (`D8`) e imprime el **QR oficial RG 4291** automáticamente.";
                 return true;
