@@ -209,6 +209,8 @@ public class AiModuleTests
 
         var response = await ada.CompleteAsync(AdaTestHost.Ask(), settings);
         var structured = await ada.AskStructuredJsonAsync<LeadScore>(AdaTestHost.Ask(), () => new LeadScore(), settings);
+        await foreach (var chunk in ada.StreamAsync(AdaTestHost.Ask(), settings))
+            Assert.Fail($"a disabled Ada streamed \"{chunk.Text}\"");
 
         Assert.False(response.IsSuccess);
         Assert.Equal(403, response.StatusCode);

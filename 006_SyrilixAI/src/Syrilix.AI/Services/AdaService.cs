@@ -211,7 +211,17 @@ public sealed class AdaService : IAdaService
 			? await _settingsResolver.ResolveSettingsAsync(ct)
 			: new AdaSettingsDto { ProviderCode = "HEURISTIC_LOCAL" });
 
-		var provider = _providerFactory.GetProvider(settings.ProviderCode);
+		if (!settings.EnableAda)
+		{
+			// Bloqueado por gobernanza: no se invoca ningún proveedor
+			yield break;
+		}
+
+		var providerCode = settings.HasUsableCredentials
+			? AdaProviderCode.Normalize(settings.ProviderCode)
+			: "HEURISTIC_LOCAL";
+
+		var provider = _providerFactory.GetProvider(providerCode);
 
 		await foreach (var chunk in provider.StreamAsync(settings, request, ct))
 		{
