@@ -230,6 +230,24 @@ public class ErpClientAAuthTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, I
     }
 
     [Fact]
+    public async Task A_session_whose_token_expired_comes_back_at_start_through_its_refresh_token()
+    {
+        Assert.True((await Get<IAuthService>().LoginAsync(new LoginRequest { UserName = "admin", Password = "Admin123!" })).Status);
+        await using var restarted = ErpClientARegistration.Build(stub);
+        var storage = restarted.GetRequiredService<ISecureStorageService>();
+        foreach (var key in new[] { "currentUser", "refreshToken" })
+            await storage.SetAsync(key, (await Get<ISecureStorageService>().GetAsync(key))!);
+        await storage.SetAsync("authToken", "vencido");
+
+        var state = restarted.GetRequiredService<IAuthStateService>();
+        await state.InitializeAsync();
+
+        Assert.True(state.IsAuthenticated);
+        Assert.Equal("admin", state.CurrentUser!.UserName);
+        Assert.NotEqual("vencido", state.Token);
+    }
+
+    [Fact]
     public async Task Refresh_without_a_stored_refresh_token_is_an_error()
     {
         var refreshed = await Get<IAuthService>().RefreshTokenAsync();

@@ -109,8 +109,14 @@ public class AuthStateService : IAuthStateService, IDisposable
                     if (!refreshed)
                     {
                         await ClearUserAsync();
+                        return;
                     }
-                    return;
+                    _currentUser = JsonSerializer.Deserialize<LoginResponse>(userJson);
+                    if (_currentUser is not null)
+                    {
+                        _currentUser.Token = _token!;
+                    }
+                    _isLocked = isLockedStored == "true";
                 }
                 else
                 {
