@@ -94,6 +94,22 @@ public class ErpClientBLocalTests(ApiStandIn stub) : IClassFixture<ApiStandIn>, 
     }
 
     [Fact]
+    public async Task Sale_whose_request_is_cancelled_is_not_kept_to_be_sent_again()
+    {
+        var posName = ApiStandIn.Unique("Caja cancelada");
+        var (root, services) = await SignedIn(stub.ErpApiUrl);
+        await using (root)
+        {
+            using var cancelled = new CancellationTokenSource();
+            await cancelled.CancelAsync();
+
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => services.GetRequiredService<ISaleService>().SaveSaleAsync(
+                new SaveSaleRequest { ClientId = Guid.NewGuid(), PosName = posName, PosId = 3, Total = 850, InvoiceDt = DateTime.Now }, ct: cancelled.Token));
+            Assert.DoesNotContain(await services.GetRequiredService<ILocalPersistenceService>().GetPendingSalesAsync(), s => s.PosName == posName);
+        }
+    }
+
+    [Fact]
     public async Task Sale_saved_while_the_api_is_down_is_kept_locally_and_sent_when_it_answers_again()
     {
         var posName = ApiStandIn.Unique("Caja offline");

@@ -16,13 +16,13 @@ public class SaleService : BaseApiService, ISaleService
 
     public async Task<ServiceResponse<SaveSaleResponse>> SaveSaleAsync(SaveSaleRequest request, bool enableOfflineFallback = true, CancellationToken ct = default)
     {
+        HttpResponseMessage response;
         try
         {
             EnsureAuthorizationHeader();
-            var response = await HttpClient.PostAsJsonAsync("sales", request, ct);
-            return await this.HandleResponse<SaveSaleResponse>(response);
+            response = await HttpClient.PostAsJsonAsync("sales", request, ct);
         }
-        catch (Exception ex)
+        catch (Exception ex) when (!ct.IsCancellationRequested)
         {
             if (!enableOfflineFallback) throw;
 
@@ -42,6 +42,8 @@ public class SaleService : BaseApiService, ISaleService
                 Data = new SaveSaleResponse { EntityId = request.Id }
             };
         }
+
+        return await this.HandleResponse<SaveSaleResponse>(response);
     }
 
     public async Task<ServiceResponse<PagedResult<SaleSummaryDto>>> SearchSalesAsync(SearchSalesReport request, CancellationToken ct = default)
