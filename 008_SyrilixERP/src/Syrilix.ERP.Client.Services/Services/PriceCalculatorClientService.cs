@@ -12,7 +12,7 @@ public class PriceCalculatorClientService : BaseApiService, IPriceCalculatorClie
 
     public async Task<ServiceResponse<PriceCalculationResult>> GetEffectivePriceAsync(Guid productId, Guid? clientId, decimal quantity = 1, CancellationToken ct = default)
     {
-        var query = $"?quantity={quantity}";
+        var query = $"?quantity={quantity.ToString(System.Globalization.CultureInfo.InvariantCulture)}";
         if (clientId.HasValue) query += $"&clientId={clientId}";
         return await GetAsync<PriceCalculationResult>($"{BaseUrl}/{productId}{query}", ct);
     }
