@@ -213,7 +213,9 @@ namespace Syrilix.ERP.Client.Services
                 // Intentamos deserializar el contenido como ServiceResponse
                 try
                 {
-                    ServiceResponse<T>? standardResponse = JsonSerializer.Deserialize<ServiceResponse<T>>(content, _jsonSerializerOptions);
+                    ServiceResponse<T>? standardResponse = !response.IsSuccessStatusCode || JsonHelper.HasEnvelopeShape(content)
+                        ? JsonSerializer.Deserialize<ServiceResponse<T>>(content, _jsonSerializerOptions)
+                        : null;
                     if (standardResponse is not null)
                     {
                         NormalizeFailureStatus(response, content, standardResponse);
