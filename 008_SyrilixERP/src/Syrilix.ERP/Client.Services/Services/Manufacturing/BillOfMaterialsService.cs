@@ -1,3 +1,4 @@
+using System.Globalization;
 using Syrilix.ERP.Models.Manufacturing.Bom;
 using Syrilix.Shared.Models;
 
@@ -35,6 +36,6 @@ public class BillOfMaterialsService : BaseApiService, IBillOfMaterialsService
 
     public async Task<ServiceResponse<BomExplosionResponse>> GetBomExplosionAsync(Guid id, decimal targetQuantity = 1.0m, CancellationToken ct = default)
     {
-        return await GetAsync<BomExplosionResponse>($"billofmaterials/{id}/explosion?targetQuantity={targetQuantity}", ct);
+        return await GetAsync<BomExplosionResponse>($"billofmaterials/{id}/explosion?targetQuantity={targetQuantity.ToString(CultureInfo.InvariantCulture)}", ct);
     }
 }
