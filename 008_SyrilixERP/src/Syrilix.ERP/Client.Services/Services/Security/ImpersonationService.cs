@@ -84,15 +84,23 @@ public class ImpersonationService : IImpersonationService
             
         if (ImpersonatedUserId.HasValue)
             await _secureStorage.SetAsync("imp_userId", ImpersonatedUserId.Value.ToString());
+        else
+            await _secureStorage.RemoveAsync("imp_userId");
             
         if (!string.IsNullOrEmpty(ImpersonatedUserName))
             await _secureStorage.SetAsync("imp_userName", ImpersonatedUserName);
+        else
+            await _secureStorage.RemoveAsync("imp_userName");
             
         if (ImpersonatedRoleId.HasValue)
             await _secureStorage.SetAsync("imp_roleId", ImpersonatedRoleId.Value.ToString());
+        else
+            await _secureStorage.RemoveAsync("imp_roleId");
             
         if (!string.IsNullOrEmpty(ImpersonatedRoleName))
             await _secureStorage.SetAsync("imp_roleName", ImpersonatedRoleName);
+        else
+            await _secureStorage.RemoveAsync("imp_roleName");
     }
 
     public async Task StopImpersonationAsync()
