@@ -83,7 +83,7 @@ public class AuthorizationCoreTests
     [Fact]
     public void PermissionService_LoadFromClaimsReplacesPermissionsAndNotifies()
     {
-        var user = new ActiveUser();
+        var user = new ActiveUser { IsSuperAdmin = true }; // the identity loaded before was a super admin
         user.StringPermissions["OLD"] = PermissionFlags.AllowRead;
         var service = new PermissionService(user);
         var changes = 0;

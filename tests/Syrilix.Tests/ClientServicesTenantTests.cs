@@ -153,6 +153,10 @@ public class ClientServicesTenantTests(ApiStandIn stub) : IClassFixture<ApiStand
         var permissions = Get<IPermissionService>();
         Assert.True(permissions.HasPermission("ERP_SALES_SALE", PermissionAction.Delete));
         Assert.False(permissions.HasPermission("ERP_INV_PRODUCT", PermissionAction.Edit));
+        state.CurrentUser!.Permissions["ERP_INV_MARK"] = 0; // a key whose every allow flag is off grants nothing
+        await permissions.LoadPermissionsAsync();
+        Assert.False(permissions.HasAnyPermission("ERP_INV_MARK"));
+        Assert.False(permissions.HasAllPermissions("ERP_SALES_SALE", "ERP_INV_MARK"));
         Assert.Equal("vendedor", (await RestoredStateAsync()).CurrentUser?.UserName);
 
         await auth.LogoutAsync();

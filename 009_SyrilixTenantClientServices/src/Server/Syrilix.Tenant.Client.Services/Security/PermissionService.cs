@@ -162,7 +162,7 @@ public class PermissionService : IPermissionService
             return true;
         }
 
-        return permissionCodes.Any(code => _cachedPermissions.ContainsKey(code));
+        return permissionCodes.Any(code => _cachedPermissions.TryGetValue(code, out var value) && value != 0);
     }
 
     public bool HasAllPermissions(params string[] permissionCodes)
@@ -173,7 +173,7 @@ public class PermissionService : IPermissionService
             return true;
         }
 
-        return permissionCodes.All(code => _cachedPermissions.ContainsKey(code));
+        return permissionCodes.All(code => _cachedPermissions.TryGetValue(code, out var value) && value != 0);
     }
 
     public bool HasModuleAccess(string moduleCode)
@@ -184,7 +184,7 @@ public class PermissionService : IPermissionService
             return true;
         }
 
-        return _cachedPermissions.Keys.Any(k => k.StartsWith(moduleCode));
+        return _cachedPermissions.Any(p => p.Key.StartsWith(moduleCode) && p.Value != 0);
     }
 
     public void LoadFromClaims(IEnumerable<Claim> claims)
