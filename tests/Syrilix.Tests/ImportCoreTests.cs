@@ -53,6 +53,17 @@ public class ImportCoreTests
     }
 
     [Fact]
+    public void ParseFileRows_keeps_a_line_break_inside_a_quoted_field_in_its_row()
+    {
+        using var file = new MemoryStream(Encoding.UTF8.GetBytes("Codigo;Nombre;Precio\nA1;\"Caja\ngrande\";10\nA2;Taza;5"));
+
+        var rows = ImportStreamParser.ParseFileRows(file, ".csv", Mapping).ToList();
+
+        Assert.Equal(2, rows.Count);
+        Assert.Equal(new Dictionary<string, string> { ["Code"] = "A1", ["Name"] = "Caja\ngrande", ["Price"] = "10" }, rows[0]);
+    }
+
+    [Fact]
     public async Task GetHeadersAndSampleRows_rejects_an_unsupported_extension()
     {
         using var file = new MemoryStream([1, 2, 3]);

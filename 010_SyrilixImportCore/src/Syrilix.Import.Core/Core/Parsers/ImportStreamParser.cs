@@ -65,6 +65,12 @@ namespace Syrilix.Import.Parsers
                     if (ct.IsCancellationRequested) break;
                     if (string.IsNullOrWhiteSpace(line)) continue;
 
+                    string? nextLine;
+                    while (line.Count(c => c == '"') % 2 != 0 && (nextLine = await reader.ReadLineAsync(ct)) != null)
+                    {
+                        line += "\n" + nextLine;
+                    }
+
                     var row = SplitLine(line, delimiter);
                     result.SampleRows.Add(row);
                     sampleCount++;
@@ -136,6 +142,12 @@ namespace Syrilix.Import.Parsers
                 while ((line = reader.ReadLine()) != null)
                 {
                     if (string.IsNullOrWhiteSpace(line)) continue;
+
+                    string? nextLine;
+                    while (line.Count(c => c == '"') % 2 != 0 && (nextLine = reader.ReadLine()) != null)
+                    {
+                        line += "\n" + nextLine;
+                    }
 
                     var rowValues = SplitLine(line, delimiter);
                     var mappedRow = new Dictionary<string, string>();
