@@ -27,7 +27,16 @@ namespace Syrilix.Import.Services
             // 1. Copiar el stream de forma segura a un MemoryStream puro para evitar que el lector se 
             // cierre o invalide el flujo original de la Request prematuramente
             using var memoryStream = new MemoryStream();
-            await fileStream.CopyToAsync(memoryStream, ct);
+            var copyBuffer = new byte[81920];
+            int bytesRead;
+            while ((bytesRead = await fileStream.ReadAsync(copyBuffer, 0, copyBuffer.Length, ct)) > 0)
+            {
+                if (memoryStream.Length + bytesRead > 15L * 1024 * 1024)
+                {
+                    throw new InvalidOperationException("El archivo excede el límite máximo permitido de 15MB.");
+                }
+                memoryStream.Write(copyBuffer, 0, bytesRead);
+            }
             
             if (memoryStream.Length > 15L * 1024 * 1024)
             {
