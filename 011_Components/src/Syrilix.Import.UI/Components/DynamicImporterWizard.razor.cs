@@ -221,7 +221,7 @@ public partial class DynamicImporterWizard : IAsyncDisposable
 		try
 		{
 			this.SelectedFileName = file.Name;
-			this.SelectedFileContentType = file.ContentType;
+			this.SelectedFileContentType = string.IsNullOrEmpty(file.ContentType) ? "application/octet-stream" : file.ContentType;
 
 			using var ms = new MemoryStream();
 			await file.OpenReadStream(15 * 1024 * 1024).CopyToAsync(ms);
