@@ -40,7 +40,7 @@ public class ImportHelpDialog : ComponentBase
 			content.OpenComponent<MudTabs>(17);
 			content.AddComponentParameter(18, "Elevation", 0);
 			content.AddComponentParameter(19, "Rounded", true);
-			content.AddComponentParameter(20, "ApplyEffectsToPanels", "true");
+			content.AddComponentParameter(20, "ApplyEffectsToPanels", true);
 			content.AddComponentParameter(21, "Color", Color.Primary);
 			content.AddComponentParameter(22, "Class", "rounded-lg border border-solid");
 			content.AddComponentParameter(23, "Style", "border-color: var(--mud-palette-divider); background-color: var(--mud-palette-background);");
