@@ -40,7 +40,7 @@ public class QueryModelResponse
             return Value switch
             {
                 int i => i,
-                JsonElement je => je.TryGetInt32(out var i) ? i : int.Parse(je.GetString()!),
+                JsonElement je => je.ValueKind == JsonValueKind.Number && je.TryGetInt32(out var i) ? i : int.Parse(je.GetString()!),
                 long l => (int)l,
                 string s => int.Parse(s),
                 _ => (int)Value!
