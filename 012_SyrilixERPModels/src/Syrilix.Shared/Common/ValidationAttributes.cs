@@ -20,7 +20,7 @@ namespace Syrilix.Shared.Utils.Validation
             if (value is IFormFile file)
             {
                 var extension = Path.GetExtension(file.FileName);
-                if (!string.IsNullOrEmpty(extension) && !_extensions.Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase)))
+                if (string.IsNullOrEmpty(extension) || !_extensions.Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase)))
                 {
                     return new ValidationResult($"Extensión no permitida. Solo: {string.Join(", ", _extensions)}");
                 }
