@@ -430,6 +430,18 @@ namespace Syrilix.Shared.DbDeploy
 
                     try
                     {
+                        if (!alwaysRun)
+                        {
+                            // Con el lock tomado, otra instancia pudo haber registrado el script mientras esperábamos
+                            await using var recheckCmd = conn.CreateCommand();
+                            recheckCmd.CommandText = "SELECT EXISTS (SELECT 1 FROM public.\"DbDeployScript\" WHERE (\"ScriptName\" = @Name OR \"ScriptName\" = @LegacyName OR \"ScriptName\" = @FileName) AND \"Success\" = true)";
+                            AddParam(recheckCmd, "Name", scriptName);
+                            AddParam(recheckCmd, "LegacyName", legacyScriptName);
+                            AddParam(recheckCmd, "FileName", fileName);
+                            if (Convert.ToBoolean(await recheckCmd.ExecuteScalarAsync(ct) ?? false))
+                                return;
+                        }
+
                         var commands = SplitScript(scriptText);
                         foreach (var sql in commands)
                         {
@@ -439,6 +451,18 @@ namespace Syrilix.Shared.DbDeploy
                             c.CommandTimeout = 300;
                             await c.ExecuteNonQueryAsync(ct);
                         }
+
+                        await using var insertCmd = conn.CreateCommand();
+                        insertCmd.CommandText = @"INSERT INTO public.""DbDeployScript""
+                        (""ScriptName"", ""Module"", ""ScriptHash"", ""ExecutedAt"", ""ExecutedBy"", ""Success"", ""ExecutionTimeMs"")
+                        VALUES (@Name, @Module, @Hash, @At, @By, true, @Time)";
+                        AddParam(insertCmd, "Name", scriptName);
+                        AddParam(insertCmd, "Module", moduleName);
+                        AddParam(insertCmd, "Hash", hash);
+                        AddParam(insertCmd, "At", DateTime.UtcNow);
+                        AddParam(insertCmd, "By", Environment.UserName);
+                        AddParam(insertCmd, "Time", (long)(DateTime.UtcNow - sw).TotalMilliseconds);
+                        await insertCmd.ExecuteNonQueryAsync(ct);
                     }
                     finally
                     {
@@ -450,22 +474,6 @@ namespace Syrilix.Shared.DbDeploy
                         }
                         catch { }
                     }
-                }
-
-                await using (var conn = connectionFactory())
-                {
-                    await conn.OpenAsync(ct);
-                    await using var cmd = conn.CreateCommand();
-                    cmd.CommandText = @"INSERT INTO public.""DbDeployScript"" 
-					(""ScriptName"", ""Module"", ""ScriptHash"", ""ExecutedAt"", ""ExecutedBy"", ""Success"", ""ExecutionTimeMs"") 
-					VALUES (@Name, @Module, @Hash, @At, @By, true, @Time)";
-                    AddParam(cmd, "Name", scriptName);
-                    AddParam(cmd, "Module", moduleName);
-                    AddParam(cmd, "Hash", hash);
-                    AddParam(cmd, "At", DateTime.UtcNow);
-                    AddParam(cmd, "By", Environment.UserName);
-                    AddParam(cmd, "Time", (long)(DateTime.UtcNow - sw).TotalMilliseconds);
-                    await cmd.ExecuteNonQueryAsync(ct);
                 }
             }
             catch (Exception ex)
