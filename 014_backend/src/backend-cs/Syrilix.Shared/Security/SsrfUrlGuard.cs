@@ -78,6 +78,36 @@ public static class SsrfUrlGuard
             return false;
         }
 
+        if (address == null && !isLoopback)
+        {
+            IPAddress[] resolved;
+            try
+            {
+                resolved = Dns.GetHostAddresses(host);
+            }
+            catch (Exception ex) when (ex is SocketException or ArgumentException)
+            {
+                resolved = []; // a host that does not resolve can not be reached either
+            }
+
+            foreach (var resolvedAddress in resolved)
+            {
+                var candidate = resolvedAddress.IsIPv4MappedToIPv6 ? resolvedAddress.MapToIPv4() : resolvedAddress;
+                var resolvedLoopback = IPAddress.IsLoopback(candidate) || candidate.Equals(IPAddress.Any) || candidate.Equals(IPAddress.IPv6Any);
+                if (resolvedLoopback && !allowLoopback)
+                {
+                    reason = $"El host '{host}' apunta a la máquina local (loopback).";
+                    return false;
+                }
+
+                if (!resolvedLoopback && IsPrivateOrLinkLocal(candidate) && !allowPrivateNetwork)
+                {
+                    reason = $"El host '{host}' pertenece a una red privada o link-local.";
+                    return false;
+                }
+            }
+        }
+
         validatedUri = uri;
         return true;
     }
