@@ -17,12 +17,12 @@ namespace Syrilix.Shared.Security
 
         // Event handler attributes (onclick, onerror, onload, etc.)
         private static readonly Regex EventHandlerAttributesRegex = new(
-            @"\s+on[a-zA-Z0-9_-]+\s*=\s*(?:""[^""]*""|'[^']*'|[^\s>]+)",
+            @"[\s/]+on[a-zA-Z0-9_-]+\s*=\s*(?:""[^""]*""|'[^']*'|[^\s>]+)",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         // srcdoc attribute
         private static readonly Regex SrcDocAttributeRegex = new(
-            @"\s+srcdoc\s*=\s*(?:""[^""]*""|'[^']*'|[^\s>]+)",
+            @"[\s/]+srcdoc\s*=\s*(?:""[^""]*""|'[^']*'|[^\s>]+)",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         // Attributes that contain URIs: href, src, action, formaction, xlink:href, poster
@@ -48,7 +48,7 @@ namespace Syrilix.Shared.Security
             string sanitized = html;
 
             // Pasada recursiva de limpieza para tolerar anidamientos y descubrir tags dobles (ej. <scrip<script></script>t>)
-            for (int i = 0; i < 3; i++)
+            while (true)
             {
                 string previous = sanitized;
                 
