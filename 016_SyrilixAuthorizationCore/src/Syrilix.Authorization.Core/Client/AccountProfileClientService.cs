@@ -18,7 +18,7 @@ public class AccountProfileClientService : IAccountProfileClientService
     private string BuildUrl(string endpoint)
     {
         var baseAddress = _httpClient.BaseAddress?.ToString() ?? string.Empty;
-        if (baseAddress.EndsWith("/api/", StringComparison.OrdinalIgnoreCase) || baseAddress.EndsWith("/api", StringComparison.OrdinalIgnoreCase))
+        if (baseAddress.EndsWith("/api/", StringComparison.OrdinalIgnoreCase))
         {
             return endpoint.TrimStart('/');
         }
