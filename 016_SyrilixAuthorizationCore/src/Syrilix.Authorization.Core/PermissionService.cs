@@ -130,6 +130,9 @@ public class PermissionService : IPermissionService
         _activeUser.StringPermissions.Clear();
         _activeUser.Modules.Clear();
         _activeUser.Roles.Clear();
+        _activeUser.IsSuperAdmin = false;
+        _activeUser.IsSystems = false;
+        _activeUser.IsHostAdmin = false;
 
         var superAdminClaim = claimList.FirstOrDefault(c => c.Type == "IsSuperAdmin" || c.Type == "SuperAdmin");
         if (superAdminClaim != null && bool.TryParse(superAdminClaim.Value, out var isSuperAdminVal))
