@@ -106,7 +106,9 @@ namespace Syrilix.Tenant.Client.Services
 
                 try
                 {
-                    ServiceResponse<T>? standardResponse = JsonSerializer.Deserialize<ServiceResponse<T>>(content, _jsonSerializerOptions);
+                    ServiceResponse<T>? standardResponse = !response.IsSuccessStatusCode || JsonHelper.HasEnvelopeShape(content)
+                        ? JsonSerializer.Deserialize<ServiceResponse<T>>(content, _jsonSerializerOptions)
+                        : null;
                     if (standardResponse is not null)
                     {
                         if (!response.IsSuccessStatusCode && standardResponse.Status)
