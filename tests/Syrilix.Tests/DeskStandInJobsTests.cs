@@ -72,6 +72,9 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         await using var ctx = DeskShellTests.NewContext(stub.Host);
         var name = ApiStandIn.Unique("Firma");
         await DeskShellTests.SignInAsync(ctx, "admin", "Admin123!");
+        var earlier = Enumerable.Range(1, 10).Select(_ => ApiStandIn.Unique("Firma")).ToList(); // one more than the grid's page: the PDF holds them all
+        foreach (var other in earlier)
+            Assert.True((await Service<ICompanyService>(ctx).SaveCompanyAsync(new SaveCompanyRequest { Name = other, CUIT = "20123456786" })).Status);
         var saved = await Service<ICompanyService>(ctx).SaveCompanyAsync(new SaveCompanyRequest { Name = name, CUIT = "20123456786" });
         Assert.True(saved.Status, saved.Message);
 
@@ -83,6 +86,8 @@ public class DeskStandInJobsTests(ApiStandIn stub) : IClassFixture<ApiStandIn>
         Click(page, "PDF");
         page.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "fileDownload.downloadFile"
             && ((byte[])i.Arguments[0]!).AsSpan(0, 4).SequenceEqual("%PDF"u8)), TimeSpan.FromSeconds(10));
+        var pdf = System.Text.Encoding.Latin1.GetString((byte[])ctx.JSInterop.Invocations.Last(i => i.Identifier == "fileDownload.downloadFile").Arguments[0]!);
+        Assert.All(earlier.Append(name), company => Assert.Contains(company, pdf));
     }
 
     [Fact]

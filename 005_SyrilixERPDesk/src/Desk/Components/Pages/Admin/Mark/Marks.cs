@@ -192,7 +192,7 @@ public class Marks : ComponentBase
             Snackbar.Add("No tiene permisos para exportar marcas.", Severity.Error);
             return;
         }
-        var items = _dataGrid?.FilteredItems?.ToList() ?? new List<MarkItem>();
+        var items = _dataGrid is null ? new List<MarkItem>() : await _dataGrid.AllServerItemsAsync();
 
         if (!items.Any())
         {

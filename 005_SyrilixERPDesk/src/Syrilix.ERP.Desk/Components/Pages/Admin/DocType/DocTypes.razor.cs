@@ -360,7 +360,7 @@ public class DocTypes : ComponentBase
 			return;
 		}
 
-		var items = _dataGrid.FilteredItems.ToList();
+		var items = await _dataGrid.AllServerItemsAsync();
 		if (!items.Any())
 		{
 			Snackbar.Add(Err.Ui.NothingToExport, Severity.Warning, "tipos de documento");

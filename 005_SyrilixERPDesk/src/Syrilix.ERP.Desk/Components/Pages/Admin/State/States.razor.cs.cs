@@ -147,7 +147,7 @@ public partial class States : ComponentBase
             return;
         }
 
-        var items = _dataGrid.FilteredItems?.ToList() ?? new List<StateItem>();
+        var items = await _dataGrid.AllServerItemsAsync();
 
         if (!items.Any())
         {

@@ -148,7 +148,7 @@ public partial class Companies : ComponentBase
             return;
         }
 
-        var filteredItems = _dataGrid?.FilteredItems?.ToList() ?? new List<CompanyItem>();
+        var filteredItems = _dataGrid is null ? new List<CompanyItem>() : await _dataGrid.AllServerItemsAsync();
         
         if (!filteredItems.Any())
         {
