@@ -281,6 +281,7 @@ public class CreditNotes : ComponentBase, IAsyncDisposable
             }
             catch
             {
+                if (stream.CanSeek) stream.Position = 0;
                 using var streamRef = new DotNetStreamReference(stream);
 
                 await JS.InvokeVoidAsync("downloadFileFromStream", fileName, streamRef);
