@@ -69,20 +69,21 @@ public class ImageUploader : ComponentBase
             builder.AddComponentParameter(15, "ChildContent", (RenderFragment)(content => content.AddContent(0, "Subiendo imagen...")));
             builder.CloseComponent();
         }
-        else
-        {
-            // Input oculto, se abre desde el botón
-            builder.OpenElement(20, "div");
-            builder.AddAttribute(21, "style", "position: relative; display: inline-block;");
-            builder.OpenComponent<InputFile>(22);
-            builder.AddComponentParameter(23, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, HandleFileSelected));
-            builder.AddComponentParameter(24, "accept", AcceptTypes);
-            builder.AddComponentParameter(25, "multiple", AllowMultiple);
-            builder.AddComponentParameter(26, "style", "position: absolute; opacity: 0; width: 0; height: 0; pointer-events: none;");
-            builder.AddComponentParameter(27, "id", _fileInputId);
-            builder.CloseComponent();
-            builder.CloseElement();
 
+        // Input oculto, se abre desde el botón
+        builder.OpenElement(20, "div");
+        builder.AddAttribute(21, "style", "position: relative; display: inline-block;");
+        builder.OpenComponent<InputFile>(22);
+        builder.AddComponentParameter(23, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, HandleFileSelected));
+        builder.AddComponentParameter(24, "accept", AcceptTypes);
+        builder.AddComponentParameter(25, "multiple", AllowMultiple);
+        builder.AddComponentParameter(26, "style", "position: absolute; opacity: 0; width: 0; height: 0; pointer-events: none;");
+        builder.AddComponentParameter(27, "id", _fileInputId);
+        builder.CloseComponent();
+        builder.CloseElement();
+
+        if (!_isUploading)
+        {
             builder.OpenComponent<MudButton>(30);
             builder.AddComponentParameter(31, "Variant", Variant.Outlined);
             builder.AddComponentParameter(32, "Color", Color.Primary);
