@@ -95,6 +95,7 @@ public partial class BomFormDialog
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form!.Validate();
 		if (!_isValid)
 		{

@@ -157,6 +157,7 @@ public partial class RoutingFormDialog
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form!.Validate();
 		if (!_isValid)
 		{

@@ -127,6 +127,7 @@ public partial class ProductionFormulaFormDialog
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form!.Validate();
 		if (!_isValid)
 		{

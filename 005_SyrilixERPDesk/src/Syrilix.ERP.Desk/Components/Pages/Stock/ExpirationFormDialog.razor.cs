@@ -88,6 +88,7 @@ public class ExpirationFormDialog : ComponentBase
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form.ValidateAsync();
 		if (!_form.IsValid)
 		{

@@ -115,6 +115,7 @@ public partial class PhysicalInventoryFormDialog : ComponentBase
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form.ValidateAsync();
 		if (!_form.IsValid)
 			return;

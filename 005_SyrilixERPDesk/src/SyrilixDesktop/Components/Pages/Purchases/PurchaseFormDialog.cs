@@ -287,6 +287,7 @@ public partial class PurchaseFormDialog : ComponentBase
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form.ValidateAsync();
 		if (!_form.IsValid)
 		{

@@ -65,6 +65,7 @@ public partial class StateFormDialog : ComponentBase
 
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		await _form.ValidateAsync();
 
 		if (!_form.IsValid)

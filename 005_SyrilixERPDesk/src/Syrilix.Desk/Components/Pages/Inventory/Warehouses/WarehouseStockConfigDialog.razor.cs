@@ -80,6 +80,7 @@ public class WarehouseStockConfigDialog : ComponentBase
 	/// </summary>
 	private async Task Save()
 	{
+		if (_isSaving) return;
 		if (_config is null || _config.Items is null || !_config.Items.Any())
 		{
 			MudDialog!.Cancel();

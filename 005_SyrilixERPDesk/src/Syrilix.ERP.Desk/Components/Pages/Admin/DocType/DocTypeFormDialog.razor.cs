@@ -77,6 +77,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.DocType
 
 		private async Task Save()
 		{
+			if (_isSaving) return;
 			await _form.ValidateAsync();
 			if (!_form.IsValid) return;
 

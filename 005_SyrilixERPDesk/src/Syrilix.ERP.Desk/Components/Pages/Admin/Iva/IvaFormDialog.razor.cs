@@ -69,6 +69,7 @@ public class IvaFormDialog : ComponentBase
 
     private async Task Save()
     {
+        if (_isSaving) return;
         await _form!.ValidateAsync();
 
         if (!_form.IsValid)

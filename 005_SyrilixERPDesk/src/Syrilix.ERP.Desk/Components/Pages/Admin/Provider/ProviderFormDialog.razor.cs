@@ -130,6 +130,7 @@ namespace Syrilix.ERP.Desk.Components.Pages.Admin.Provider
 
 		private async Task Save()
 		{
+			if (_isSaving) return;
 			await _form.ValidateAsync();
 			if (!_form.IsValid)
 			{

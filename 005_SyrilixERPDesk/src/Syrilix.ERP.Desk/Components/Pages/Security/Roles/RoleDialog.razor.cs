@@ -104,6 +104,7 @@ public partial class RoleDialog
 
     private async Task Save()
     {
+        if (_isSaving) return;
         await _form.ValidateAsync();
         if (!_isValid) return;
 

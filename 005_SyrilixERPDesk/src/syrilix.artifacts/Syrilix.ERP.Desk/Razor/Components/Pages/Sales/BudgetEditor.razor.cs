@@ -79,6 +79,7 @@ public partial class BudgetEditor : ComponentBase
 
 	private async Task SaveAsync()
 	{
+		if (_isSaving) return;
 		await _form.ValidateAsync();
 		if (!_form.IsValid)
 		{
