@@ -31,7 +31,7 @@ namespace Syrilix.Tests.ClientServices;
 /// <summary>
 /// The HTTP clients as 005's <c>RegisterApplicationServices</c> registers them (its lines for the typed Admin
 /// clients, "AdminApiClient", "SyrilixAPI", "SyrilixAPI.License", the licence client and the cloud client).
-/// Its CustomHttpHandler (bearer token from the desk's session) is still out of the build, so the calls pass the token.
+/// Its CustomHttpHandler (bearer token from the desk's session) is not used here, so the calls pass the token.
 /// </summary>
 public static class ClientServicesRegistration
 {

@@ -61,7 +61,7 @@ public sealed class TenantMemorySecureStorage : ISecureStorageService
 /// "SyrilixAPI" with the tenant auth state, and the others are registered the same way; AuthService as 005's
 /// IAuthService line ("AdminApiClient"); IRoleManagerService (which PermissionService asks when a login carries no
 /// permissions) and its ERP auth state as 005's lines. The tenant auth state is 009's own (005's adapter from the ERP
-/// auth state, ErpTenantAuthStateAdapter, is still out of the build), on a secure storage kept in memory.
+/// auth state, ErpTenantAuthStateAdapter, is not used here), on a secure storage kept in memory.
 /// </summary>
 public static class TenantServicesRegistration
 {

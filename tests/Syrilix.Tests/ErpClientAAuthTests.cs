@@ -18,7 +18,7 @@ using Syrilix.Stub;
 
 namespace Syrilix.Tests.ErpClientA;
 
-/// <summary>The desk's TenantProvider (005) is still out of the build: the tenant the stand-in's users belong to.</summary>
+/// <summary>The tenant the stand-in's users belong to, in place of the desk's TenantProvider (005).</summary>
 public sealed class FixedTenantProvider : IClientTenantProvider
 {
     public Guid GetTenantId() => Guid.Parse("7d19d21b-1374-4a8d-9302-805ba5cb9e02");

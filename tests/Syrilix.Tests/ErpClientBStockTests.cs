@@ -89,7 +89,7 @@ public static class ErpBRegistration
     }
 }
 
-/// <summary>The desk's TenantProvider is still out of the build (issue 6): the tenant of the signed-in user.</summary>
+/// <summary>The tenant of the signed-in user, in place of the desk's TenantProvider.</summary>
 public sealed class ErpBTenantProvider(IAuthStateService auth) : IClientTenantProvider
 {
     public Guid GetTenantId() => auth.CurrentUser?.TenantId ?? Guid.Empty;
