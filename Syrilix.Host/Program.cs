@@ -48,7 +48,7 @@ var app = builder.Build();
 app.Services.GetRequiredService<IConnectivityStatusService>().StartPolling();
 
 // The desk's static files (css, the JS functions the components call, help/*.md), where the MAUI host page pointed.
-var deskWebRoot = Path.GetFullPath(Path.Combine(builder.Environment.ContentRootPath, "..", "005_SyrilixERPDesk", "src", "Syrilix.ERP.Desk", "wwwroot"));
+var deskWebRoot = Path.GetFullPath(Path.Combine(builder.Environment.ContentRootPath, "..", "Syrilix", "ERP", "Desk", "wwwroot"));
 app.UseStaticFiles(new StaticFileOptions
 {
     FileProvider = new PhysicalFileProvider(deskWebRoot),
