@@ -33,7 +33,7 @@ public class ErpModelsTests
 
     [Theory]
     [InlineData(PromotionType.Percentage, 2, 100, 15, 0, 0, 30, "Promo 15%")]
-    [InlineData(PromotionType.Percentage, 2, 100, 0.15, 0, 0, 30, "Promo 15%")]
+    [InlineData(PromotionType.Percentage, 2, 100, 1, 0, 0, 2, "Promo 1%")]
     [InlineData(PromotionType.Percentage, 2, 100, 150, 0, 0, 200, "Promo 150%")]
     [InlineData(PromotionType.SecondUnitDiscount, 5, 10, 50, 0, 0, 10, "2da unidad al 50% (2 unidades bonificadas)")]
     [InlineData(PromotionType.SecondUnitDiscount, 1, 10, 50, 0, 0, 0, "2da unidad al 50% (falta 1 unidad)")]

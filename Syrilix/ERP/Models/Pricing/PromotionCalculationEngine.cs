@@ -38,7 +38,7 @@ public static class PromotionCalculationEngine
         }
 
         decimal rawDiscountPercent = ctx.DiscountPercent ?? 0m;
-        decimal discountRate = rawDiscountPercent > 1m ? (rawDiscountPercent / 100m) : rawDiscountPercent;
+        decimal discountRate = rawDiscountPercent / 100m;
 
         PromotionType promoType = ctx.PromotionType ?? PromotionType.Percentage;
 
