@@ -57,3 +57,23 @@ public sealed class MemorySecureStorage : ISecureStorageService
     public Task<string?> GetAsync(string key) => Task.FromResult(_values.TryGetValue(key, out var v) ? v : null);
     public Task RemoveAsync(string key) { _values.TryRemove(key, out _); return Task.CompletedTask; }
 }
+
+/// <summary>
+/// A server that answers each request as the test says, for the answers the stand-in never gives (the legacy sync cloud,
+/// an error page without a body); the paths it was asked are kept.
+/// </summary>
+public sealed class AnsweringHandler(Func<HttpRequestMessage, HttpResponseMessage> answer) : HttpMessageHandler
+{
+    public ConcurrentQueue<string> Paths { get; } = new();
+
+    public HttpClient Client() => new(this) { BaseAddress = new Uri("http://127.0.0.1/api/") };
+
+    protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+    {
+        Paths.Enqueue(request.RequestUri!.AbsolutePath);
+        return Task.FromResult(answer(request));
+    }
+
+    public static HttpResponseMessage Json(string envelope) =>
+        new(HttpStatusCode.OK) { Content = new StringContent(envelope, System.Text.Encoding.UTF8, "application/json") };
+}

@@ -1,5 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
 using Npgsql;
+using Syrilix.ERP.Client.Services;
 using Syrilix.ERP.Client.Services.LegacySync;
 using Syrilix.ERP.Models.Sync.LegacyBridge;
 using Syrilix.Tests.ErpClientA;
@@ -95,6 +97,55 @@ public class ErpClientCLegacySyncTests(ApiStandIn stub) : IClassFixture<ApiStand
         Assert.False(pushed.Status);
         Assert.Contains("no está disponible", pushed.Error!.ErrorMessage);
         Assert.Equal(["2"], await _db.RowsAsync("SELECT count(*) FROM admin._syrilix_sync_outbox WHERE processed_at IS NULL"));
+
+        var pulled = await Bridge.PullAndApplyErpDeltasAsync(profile);
+        Assert.False(pulled.Status);
+        Assert.Contains("no está disponible", pulled.Error!.ErrorMessage);
+    }
+
+    /// <summary>The bridge over a cloud that answers as the test says (the stand-in has no legacy sync).</summary>
+    private LegacySyncBridgeService BridgeTo(AnsweringHandler cloud) =>
+        new(cloud.Client(), _sp.GetRequiredService<IAuthStateService>(), NullLogger<LegacySyncBridgeService>.Instance);
+
+    [Fact]
+    public async Task A_full_batch_that_the_cloud_rejects_entirely_is_pushed_once_and_stays_pending()
+    {
+        var profile = _db.Profile("articulos");
+        Assert.True((await Bridge.InstallTableTriggersAsync(profile)).Status);
+        await _db.ExecAsync("INSERT INTO admin.articulos VALUES (1, 'Aceite', 2100), (2, 'Fideos', 950)");
+        var cloud = new AnsweringHandler(_ => AnsweringHandler.Json("""{"status":true,"data":{"processedCount":0,"failedCount":2,"processedItemIds":[],"errors":["rechazado","rechazado"]}}"""));
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+
+        var pushed = await BridgeTo(cloud).ProcessPendingOutboxAsync(profile, batchSize: 2, ct: timeout.Token);
+
+        Assert.Single(cloud.Paths);
+        Assert.True(pushed.Status, pushed.Error?.ErrorMessage);
+        Assert.Equal(2, pushed.Data!.FailedCount);
+        Assert.Equal(["2"], await _db.RowsAsync("SELECT count(*) FROM admin._syrilix_sync_outbox WHERE processed_at IS NULL"));
+    }
+
+    [Fact]
+    public async Task A_pulled_row_whose_referenced_catalog_table_is_missing_is_applied_with_the_fallback_id()
+    {
+        Assert.True((await Bridge.InitializeDatabaseAsync(_db.ConnectionString, "admin")).Status);
+        await _db.ExecAsync("ALTER TABLE admin.articulos ADD COLUMN id_rubro int");
+        var profile = _db.Profile("articulos");
+        profile.TableMappings[0].ColumnRules =
+        [
+            new() { LegacyColumnName = "id_articulo", ErpPropertyName = "Code", IsPrimaryKey = true },
+            new() { LegacyColumnName = "descripcion", ErpPropertyName = "Name" },
+            new() { LegacyColumnName = "id_rubro", ErpPropertyName = "CategoryId", SyncTransformType = SyncTransformType.ForeignKeyLookup, TransformParameter = "Rubro" }
+        ];
+        var cloud = new AnsweringHandler(_ => AnsweringHandler.Json($$$"""
+            {"status":true,"data":{"hasMore":false,"items":[{"erpEntityName":"Product","legacyTableName":"articulos","legacyPk":"5",
+             "erpValues":{"Code":5,"Name":"Yerba 1kg","CategoryId":"{{{Guid.NewGuid()}}}"}}]}}
+            """));
+
+        var pulled = await BridgeTo(cloud).PullAndApplyErpDeltasAsync(profile);
+
+        Assert.True(pulled.Status, pulled.Error?.ErrorMessage);
+        Assert.Equal(1, pulled.Data);
+        Assert.Equal(["5:Yerba 1kg:1"], await _db.RowsAsync("SELECT id_articulo || ':' || descripcion || ':' || id_rubro FROM admin.articulos"));
     }
 
     [Fact]

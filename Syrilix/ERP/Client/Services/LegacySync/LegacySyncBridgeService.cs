@@ -518,7 +518,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                         await tx.CommitAsync(ct);
                     }
 
-                    if (outboxItems.Count < batchSize)
+                    if (outboxItems.Count < batchSize || pushResult.ProcessedItemIds.Count == 0)
                         break;
                 }
 
@@ -571,7 +571,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                     var apiResp = await GetAsync<LegacyPullBatchResponse>(relativePath, ct);
                     if (!apiResp.Status || apiResp.Data == null)
                     {
-                        break;
+                        return response.AddError(apiResp.Message ?? "Error al descargar cambios de sincronización desde la nube.");
                     }
 
                     var deltas = apiResp.Data.Items;
@@ -874,6 +874,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
 
             if (parsedGuid != null)
             {
+                await tx.SaveAsync("fk_lookup", ct);
                 try
                 {
                     await using var checkCmd = conn.CreateCommand();
@@ -888,10 +889,11 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                     var existingId = await checkCmd.ExecuteScalarAsync(ct);
                     if (existingId != null && existingId != DBNull.Value) return Convert.ToInt32(existingId);
                 }
-                catch { }
+                catch { await tx.RollbackAsync("fk_lookup", ct); }
             }
 
             // Fallback: query the physical legacy catalog table directly using its "{Entity}Id" primary key
+            await tx.SaveAsync("fk_lookup", ct);
             try
             {
                 var actualTableName = entityName switch
@@ -910,7 +912,7 @@ DO UPDATE SET erp_id = EXCLUDED.erp_id, updated_at = now();";
                 var directObj = await directCmd.ExecuteScalarAsync(ct);
                 if (directObj != null && directObj != DBNull.Value) return Convert.ToInt32(directObj);
             }
-            catch { }
+            catch { await tx.RollbackAsync("fk_lookup", ct); }
 
             // Ultimate fallback to prevent system/database not null violations (id 1 must be seeded on Legacy database)
             return 1;
