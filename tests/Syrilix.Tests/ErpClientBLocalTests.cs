@@ -265,7 +265,7 @@ public class ErpClientBIntegrationTests(ApiStandIn stub) : IClassFixture<ApiStan
     }
 
     [Fact]
-    public async Task Email_send_is_accepted()
+    public async Task Email_send_is_accepted_and_an_error_page_without_a_body_is_a_failed_send()
     {
         var sent = await Get<IEmailClientService>().SendEmailAsync(new SendEmailRequest
         {
@@ -273,6 +273,11 @@ public class ErpClientBIntegrationTests(ApiStandIn stub) : IClassFixture<ApiStan
         });
         Assert.True(sent.Status, sent.Message);
         Assert.True(sent.Data);
+
+        // An error page without a body (a proxy's 401) is a failed send, not an exception.
+        var refused = await new EmailClientService(new AnsweringHandler(_ => new HttpResponseMessage(System.Net.HttpStatusCode.Unauthorized)).Client())
+            .SendEmailAsync(new SendEmailRequest { To = ["cliente@example.com"], Subject = "Factura", Body = "Adjunta" });
+        Assert.False(refused.Status);
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public class EmailClientService : IEmailClientService
     public async Task<ServiceResponse<bool>> SendEmailAsync(SendEmailRequest request, CancellationToken ct = default)
     {
         var rs = await ws.PostAsJsonAsync("Email/send", request, ct);
-        var sr = await rs.Content.ReadFromJsonAsync<ServiceResponse<bool>>(ct);
+        var sr = rs.Content.Headers.ContentType?.MediaType == "application/json" ? await rs.Content.ReadFromJsonAsync<ServiceResponse<bool>>(ct) : null;
         if (sr == null)
         {
             sr = new ServiceResponse<bool>();
@@ -39,7 +39,7 @@ public class EmailClientService : IEmailClientService
     public async Task<ServiceResponse<bool>> SendDocumentEmailAsync(SendDocumentEmailRequest request, CancellationToken ct = default)
     {
         var rs = await ws.PostAsJsonAsync("Email/send-document", request, ct);
-        var sr = await rs.Content.ReadFromJsonAsync<ServiceResponse<bool>>(ct);
+        var sr = rs.Content.Headers.ContentType?.MediaType == "application/json" ? await rs.Content.ReadFromJsonAsync<ServiceResponse<bool>>(ct) : null;
         if (sr == null)
         {
             sr = new ServiceResponse<bool>();
