@@ -57,6 +57,20 @@ public sealed class DeskComponentsTests : IAsyncLifetime
     }
 
     [Fact]
+    public void ImageUploader_previews_an_image_in_a_dialog_in_the_page()
+    {
+        var provider = _ctx.Render<MudDialogProvider>();
+        const string dataUrl = "data:image/png;base64,iVBORw0KGgo=";
+        var cut = _ctx.Render<ImageUploader>(p => p.Add(c => c.InitialImages,
+            [new ImageUploader.UploadedImageInfo { FileName = "frente.png", PreviewUrl = dataUrl, IsPrimary = true }]));
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Preview")).Click();
+
+        provider.WaitForAssertion(() => Assert.Equal(dataUrl, provider.Find(".mud-dialog img").GetAttribute("src")));
+        Assert.Contains("frente.png", provider.Find(".mud-dialog").TextContent);
+    }
+
+    [Fact]
     public void StateAutocomplete_searches_through_the_state_client_and_reports_the_chosen_id()
     {
         var client = new FakeStateClient();

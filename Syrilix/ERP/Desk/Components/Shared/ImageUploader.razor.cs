@@ -26,6 +26,7 @@ public class ImageUploader : ComponentBase
     [Parameter] public List<UploadedImageInfo> InitialImages { get; set; } = new();
 
     [Inject] private IJSRuntime JSRuntime { get; set; } = default!;
+    [Inject] private IDialogService DialogService { get; set; } = default!;
 
     private bool _isUploading = false;
     private string _fileInputId = $"file-input-{Guid.NewGuid()}";
@@ -328,7 +329,11 @@ public class ImageUploader : ComponentBase
 
     private async Task ShowPreview(UploadedImageInfo image)
     {
-        await JSRuntime.InvokeVoidAsync("open", image.PreviewUrl, "_blank");
+        await DialogService.ShowAsync<ImagePreviewDialog>(image.FileName, new DialogParameters
+        {
+            { nameof(ImagePreviewDialog.ImageUrl), image.PreviewUrl },
+            { nameof(ImagePreviewDialog.FileName), image.FileName }
+        });
     }
 
     private async Task RemoveImage(UploadedImageInfo image)
