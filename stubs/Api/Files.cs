@@ -56,7 +56,7 @@ public static class Files
         (r.S(0) == "backup" && r.Segs.Count == 1 && r.Method == "POST")
         || (r.S(0) == "databasebackup" && (r.Segs.Count == 1 || r.S(1) is "backup" or "downloaddirect" or "schemas"));
 
-    /// <summary>A backup is a JSON dump of the backend's documents, kept as a downloadable file.</summary>
+    /// <summary>A backup is a JSON dump of the backend's documents, kept as a downloadable file; a local one (backup, Destination Local) is also written into its DirectoryPath.</summary>
     public static Reply Backup(Req r, StubState st)
     {
         var store = st.StoreOf(r.Backend);
@@ -73,10 +73,13 @@ public static class Files
         var fileName = $"backup_{DateTime.Now:yyyyMMdd_HHmmss}.json";
         var id = Guid.NewGuid().ToString();
         st.Files[id] = new StoredFile(fileName, "application/json", bytes);
+        var local = r.S(0) == "backup" && J.Str(J.Get(r.BodyObj, "destination")) is "0" or "Local";
+        if (local && J.Str(J.Get(r.BodyObj, "directoryPath")) is { Length: > 0 } directory)
+            File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(directory).FullName, fileName), bytes);
         store.Add(coll, new JsonObject
         {
             ["id"] = id, ["name"] = fileName, ["fileName"] = fileName, ["filePath"] = fileName, ["contentType"] = "application/json",
-            ["size"] = bytes.Length, ["createdAt"] = DateTime.UtcNow
+            ["size"] = bytes.Length, ["createdAt"] = DateTime.UtcNow, ["local"] = local
         });
         if (r.S(1) == "downloaddirect") return Reply.File(bytes, "application/json", fileName); // the client reads the file itself
         return Reply.Ok(new JsonObject

@@ -1,6 +1,7 @@
 // Stand-in for the Syrilix ERP API and Admin API, which this repository doesn't hold: the calls of the system screens.
 // The central log (Admin logs/search) is one entry per write the stand-in recorded in its audit trail; the backups
-// (ERP backup/cloud-list, backup/restore) are the dumps that Files.Backup keeps, and a restore puts a dump's documents back.
+// (ERP backup/cloud-list, backup/restore) are the dumps that Files.Backup keeps, the local ones left out of the list as they lie
+// in their folder, and a restore puts a dump's documents back.
 using System.Text.Json.Nodes;
 
 namespace Syrilix.Stub;
@@ -48,8 +49,8 @@ public static class Maintenance
         ["properties"] = J.Str(audit["newValues"]) ?? J.Str(audit["oldValues"])
     };
 
-    /// <summary>backup/cloud-list: the kept backups, newest first, as the bare CloudFile list the backup client reads.</summary>
-    private static Reply BackupList(Store erp) => new(200, new JsonArray(erp.Coll("backup").OrderByDescending(e => e.Seq).Select(e => (JsonNode?)new JsonObject
+    /// <summary>backup/cloud-list: the kept backups but the local ones, newest first, as the bare CloudFile list the backup client reads.</summary>
+    private static Reply BackupList(Store erp) => new(200, new JsonArray(erp.Coll("backup").Where(e => !J.Eq(e.Doc["local"], "true")).OrderByDescending(e => e.Seq).Select(e => (JsonNode?)new JsonObject
     {
         ["id"] = e.Key, ["name"] = J.Str(e.Doc["fileName"]), ["contentType"] = J.Str(e.Doc["contentType"]),
         ["size"] = e.Doc["size"]?.DeepClone(), ["createdTime"] = e.Doc["createdAt"]?.DeepClone()

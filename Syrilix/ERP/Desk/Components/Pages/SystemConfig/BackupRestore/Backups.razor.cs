@@ -36,6 +36,11 @@ namespace Syrilix.ERP.Desk.Components.Pages.SystemConfig.BackupRestore
 		private async Task LoadBackupsAsync()
 		{
 			_backups = await BackupService.ListCloudBackupsAsync();
+			// Los backups locales están en la carpeta elegida, no en la lista de la nube.
+			if (Directory.Exists(_folder))
+			{
+				_backups.AddRange(new DirectoryInfo(_folder).GetFiles().Select(f => new CloudFile { Name = f.FullName, Size = f.Length, CreatedTime = f.LastWriteTime }));
+			}
 		}
 
 		/// <summary>
