@@ -74,8 +74,8 @@ public class PostnetDialog : ComponentBase
 					_result = new PosNetTransactionResponse 
 					{ 
 						Success = true, 
-						AuthorizationCode = "POS-TERM-OK",
-						CardDigits = "????", 
+						AuthorizationCode = data.AuthorizationCode ?? orderId,
+						CardDigits = data.CardLastFourDigits ?? "????", 
 						Message = "Aprobado en Terminal"
 					};
 					_isPolling = false;
