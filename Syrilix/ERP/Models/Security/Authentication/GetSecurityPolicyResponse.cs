@@ -1,3 +1,5 @@
+using Syrilix.Shared.Serialization;
+
 namespace Syrilix.ERP.Models.Security.Authentication;
 
 public class GetSecurityPolicyResponse
@@ -12,6 +14,8 @@ public class GetSecurityPolicyResponse
     public string? SystemSmtpServer { get; set; }
     public int SystemSmtpPort { get; set; }
     public string? SystemSmtpUser { get; set; }
+
+    [Sensitive]
     public string? SystemSmtpPassword { get; set; }
     public bool SystemSmtpEnableSsl { get; set; }
     public string UnknownChats { get; set; } = "Block";
