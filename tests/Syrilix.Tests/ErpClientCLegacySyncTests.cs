@@ -86,7 +86,7 @@ public class ErpClientCLegacySyncTests(ApiStandIn stub) : IClassFixture<ApiStand
     }
 
     [Fact]
-    public async Task Pushing_the_outbox_reports_the_cloud_is_unavailable_and_keeps_the_changes_pending()
+    public async Task Pushing_and_pulling_report_the_cloud_is_unavailable_and_the_changes_stay_pending()
     {
         var profile = _db.Profile("articulos");
         Assert.True((await Bridge.InstallTableTriggersAsync(profile)).Status);
