@@ -72,7 +72,7 @@ public sealed class Store
         else if (J.IsNumber(current))
             keyNode = list.Select(e => J.IsNumber(e.KeyNode) ? (long)J.Dec(e.KeyNode)! : 0).DefaultIfEmpty(0).Max() + 1;
         else
-            keyNode = Guid.NewGuid().ToString();
+            keyNode = Guid.CreateVersion7().ToString(); // time-ordered, so "Id desc" lists the newest first as numeric keys do
 
         J.Set(doc, pk, keyNode.DeepClone());
         if (J.IsNumber(J.Get(doc, "rowVersion"))) J.Set(doc, "rowVersion", 1);
